@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public interface IAchieveRewardFetcher
+{
+    AchieveReward GetAchieveRewardByCopy(int point);
+    List<AchieveReward> GetAchieveRewardAllByNoCopy();
+}

@@ -1,0 +1,4 @@
+public interface IAuxSkillFetcher
+{
+    AuxSkillLevel GetAuxSkilleByCopy(int level, AuxSkillLevel.SkillType type);
+}

@@ -1,0 +1,4 @@
+public interface IAvatarResultFetcher
+{
+    AvatarResult GetAvatarResultByCopy(int order);
+}

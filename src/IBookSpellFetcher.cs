@@ -1,0 +1,5 @@
+public interface IBookSpellFetcher
+{
+    BookSpell GetBookSpellByCopy(int idx);
+    BookSpell GetBookSpellByNoCopy(int idx);
+}

@@ -1,0 +1,4 @@
+public interface ICampFetcher
+{
+    Camp GetCampByCopy(Camp.CampType campType);
+}

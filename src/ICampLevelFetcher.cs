@@ -1,0 +1,4 @@
+public interface ICampLevelFetcher
+{
+    CampLevel GetCampLevelByCopy(int idx);
+}

@@ -1,0 +1,4 @@
+public interface IChildEventFetcher
+{
+    ChildEvent GetChildEventByCopy(int idx);
+}

@@ -1,0 +1,4 @@
+public interface IChildLevelUpFetcher
+{
+    ChildLevelUp GetChildLevelUpByCopy(int level);
+}

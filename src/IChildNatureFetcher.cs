@@ -1,0 +1,4 @@
+public interface IChildNatureFetcher
+{
+    ChildNature GetChildNatureByCopy(int idx);
+}

@@ -1,0 +1,4 @@
+public interface IChildResultFetcher
+{
+    ChildResult GetChildResultByCopy(int idx);
+}

@@ -1,0 +1,4 @@
+public interface IChildTowerFetcher
+{
+    ChildTower GetChildTowerByCopy(int index);
+}

@@ -1,0 +1,4 @@
+public interface ICommodityFetcher
+{
+    Commodity GetCommodityByCopy(int idx);
+}

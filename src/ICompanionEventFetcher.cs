@@ -1,0 +1,4 @@
+public interface ICompanionEventFetcher
+{
+    CompanionEvent GetCompanionEventByCopy(int idx);
+}

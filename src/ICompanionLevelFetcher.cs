@@ -1,0 +1,5 @@
+public interface ICompanionLevelFetcher
+{
+    CompanionLevel GetCompanionLevelByCopy(int level ,bool isCopy = true);
+    CompanionLevel GetTargetCompanionLevelByCopy(int Exp);
+}

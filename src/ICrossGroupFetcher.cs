@@ -1,0 +1,5 @@
+public interface ICrossGroupFetcher
+{
+    CrossGroup GetCrossGroupByNoCopy(int idx);
+    CrossGroup GetCurServerCrossGroup(int serverIdx);
+}

@@ -1,0 +1,4 @@
+public interface ICrossMapFetcher
+{
+    CrossMap GetCrossMapByNoCopy(int key);
+}

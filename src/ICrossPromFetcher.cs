@@ -1,0 +1,4 @@
+public interface ICrossPromFetcher
+{
+    CrossProm GetCrossPromByNoCopy(int key);
+}

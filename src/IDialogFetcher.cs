@@ -1,0 +1,4 @@
+public interface IDialogFetcher
+{
+    Dialog GetDialogByCopy(int idx);
+}

@@ -1,0 +1,4 @@
+public interface IEndlessModFetcher
+{
+    EndlessMod GetEndlessModNoCopy(int idx);
+}

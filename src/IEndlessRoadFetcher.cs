@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public interface IEndlessRoadFetcher
+{
+    EndlessRoad GetEndlessRoadNoCopy(int idx);
+    List<EndlessRoad> GetEndlessRoadAllNoCopy();
+}

@@ -1,0 +1,4 @@
+public interface IEquipFetcher
+{
+    Equip GetEquipByCopy(int idx);
+}

@@ -1,0 +1,4 @@
+public interface IErrorStatusFetcher
+{
+    ErrorStatus GetErrorStatusByCopy(int idx);
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public interface IFestivityFetcher
+{
+    Festivity GetFestivityByCopy(int idx);
+    List<Festivity> GetFestivityByCopyAll();
+}

@@ -1,0 +1,4 @@
+public interface IFormationFetcher
+{
+    Formation GetFormationByCopy(int idx);
+}

@@ -1,0 +1,4 @@
+public interface IGameConstFetcher
+{
+    GameConst GetGameConstNoCopy(string key);
+}

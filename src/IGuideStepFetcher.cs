@@ -1,0 +1,5 @@
+public interface IGuideStepFetcher
+{
+    GuideStep GetGuideStepNoCopy(int step);
+    GuideStep GetGuideStepByCopy(int step);
+}

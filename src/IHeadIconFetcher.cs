@@ -1,0 +1,4 @@
+public interface IHeadIconFetcher
+{
+    HeadIcon GetHeadIconByCopy(int idx);
+}

@@ -1,0 +1,4 @@
+public interface IHeroFetcher
+{
+    Hero GetHeroByCopy(int idx);
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public interface IItemFetcher
+{
+    Item GetItemByCopy(int idx);
+    List<Item> GetItemsAll();
+}

@@ -1,0 +1,4 @@
+public interface ILevelLimitFetcher
+{
+    LevelLimit GetLevelLimitByCopy(int idx);
+}

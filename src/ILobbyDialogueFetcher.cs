@@ -1,0 +1,5 @@
+public interface ILobbyDialogueFetcher
+{
+    LobbyDialogue GetLobbyDialogueByCopy(string key);
+    string GetLobbyDialogStrNoCopy(string key);
+}

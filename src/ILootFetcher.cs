@@ -1,0 +1,4 @@
+public interface ILootFetcher
+{
+    Loot GetLootByCopy(int id);
+}

@@ -1,0 +1,5 @@
+public interface IMapEventFetcher
+{
+    MapEvent GetMapEventByCopy(int id);
+    MapEvent GetMapEventByNoCopy(int id);
+}

@@ -1,0 +1,4 @@
+public interface IMindTreeMapFetcher
+{
+    MindTreeMap GetMindTreeMapByCopy(int id);
+}

@@ -1,0 +1,4 @@
+public interface INimbusFetcher
+{
+    Nimbus GetNimbusByCopy(NimbusType ty);
+}

@@ -1,0 +1,4 @@
+public interface INimbusLevelUpFetcher
+{
+    NimbusLevelUp GetNimbusLevelUpFetcherByCopy(int level);
+}

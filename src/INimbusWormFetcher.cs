@@ -1,0 +1,4 @@
+public interface INimbusWormFetcher
+{
+    NimbusWorm GetNimbusWormByCopy(int id);
+}

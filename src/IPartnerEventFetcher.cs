@@ -1,0 +1,4 @@
+public interface IPartnerEventFetcher
+{
+    PartnerEvent GetPartnerEventByCopy(int idx);
+}

@@ -1,0 +1,4 @@
+public interface IPartnerFetcher
+{
+    Partner GetPartnerByCopy(int idx);
+}

@@ -1,0 +1,4 @@
+public interface IPartnerGroupFetcher
+{
+    PartnerGroup GetPartnerGroupByCopy(int level);
+}

@@ -1,0 +1,4 @@
+public interface IPetFetcher
+{
+    Pet GetPetByCopy(int id);
+}

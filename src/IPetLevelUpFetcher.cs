@@ -1,0 +1,4 @@
+public interface IPetLevelUpFetcher
+{
+    PetLevelUp GetPetLevelUpByCopy(int level);
+}

@@ -1,0 +1,4 @@
+public interface IPrestigeLevelFetcher
+{
+    PrestigeLevel GetPrestigeLevelByCopy(int level, PrestigeLevel.PrestigeType ty);
+}

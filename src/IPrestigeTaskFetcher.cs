@@ -1,0 +1,4 @@
+public interface IPrestigeTaskFetcher
+{
+    PrestigeTask GetPrestigeTaskByCopy(int idx);
+}

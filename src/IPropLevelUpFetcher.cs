@@ -1,0 +1,4 @@
+public interface IPropLevelUpFetcher
+{
+    PropLevelUp GetPropLevelUpByCopy(int level, PropLevelUp.PropLevelType type);
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public interface IRecipeFetcher
+{
+    Recipe GetRecipeByCopy(int idx);
+    List<Recipe> GetRecipeAll(AuxSkillLevel.SkillType type, int level, Sect.SectType sect);
+}

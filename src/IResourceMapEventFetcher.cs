@@ -1,0 +1,4 @@
+public interface IResourceMapEventFetcher
+{
+    ResourceMapEvent GetResourceMapEventByCopy(int idx);
+}

@@ -1,0 +1,5 @@
+public interface IRuleFetcher
+{
+    Rule GetRuleByCopy(int idx);
+    Rule GetRuleCopyByPosKey(int posKey);
+}

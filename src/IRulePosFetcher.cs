@@ -1,0 +1,5 @@
+public interface IRulePosFetcher
+{
+    RulePos GetRulePosByCopy(int idx);
+    RulePos GetRulePosCopyByPosKey(int page, int position);
+}

@@ -1,0 +1,5 @@
+public interface IRuneFetcher
+{
+    Rune GetRuneByCopy(int idx);
+    Rune GetRuneByNoCopy(int idx);
+}

@@ -1,0 +1,4 @@
+public interface IServerSettingFetcher
+{
+    ServerSetting GetServerSettingByNoCopy(int serverId);
+}

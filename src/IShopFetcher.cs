@@ -1,0 +1,4 @@
+public interface IShopFetcher
+{
+    Shop GetShopByCopy(int idx);
+}

@@ -1,0 +1,5 @@
+public interface ISoulFetcher
+{
+    Soul GetSoulByCopy(Soul.SoulType soulType);
+    Soul GetSoulByNoCopy(Soul.SoulType soulType);
+}

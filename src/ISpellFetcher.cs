@@ -1,0 +1,5 @@
+public interface ISpellFetcher
+{
+    Spell GetSpellByCopy(int idx);
+    Spell GetSpellByNoCopy(int idx);
+}

@@ -1,0 +1,4 @@
+public interface ISpellLevelUpFetcher
+{
+    SpellLevelUp GetSpellLevelUpByCopy(int level);
+}

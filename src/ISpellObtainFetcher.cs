@@ -1,0 +1,4 @@
+public interface ISpellObtainFetcher
+{
+    SpellObtain GetSpellObtainByCopy(int id);
+}

@@ -1,0 +1,5 @@
+public interface ISubFestivityFetcher
+{
+    SubFestivity GetSubFestivityByCopy(int idx);
+    SubFestivity GetSubFestivityCopyByType(SubFestivity.SubFestivityType type, int festivityId);
+}

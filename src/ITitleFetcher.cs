@@ -1,0 +1,4 @@
+public interface ITitleFetcher
+{
+    Title GetTitleByCopy(int idx);
+}

@@ -1,0 +1,7 @@
+using System.Collections.Generic;
+
+public interface ITowerFetcher
+{
+    Tower GetTowerByCopy(int floorNum);
+    List<Tower> GetSpeRewardTowersNoCopy();
+}

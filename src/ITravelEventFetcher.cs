@@ -1,0 +1,4 @@
+public interface ITravelEventFetcher
+{
+    TravelEvent GetTravelEventByCopy(int id);
+}

@@ -1,0 +1,4 @@
+public interface ITravelSmallEventFetcher
+{
+    TravelSmallEvent GetTravelSmallEventByCopy(int id);
+}
