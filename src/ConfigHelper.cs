@@ -827,6 +827,7 @@ public class ConfigHelper :
         {
             AddMd5Name(assets, "Achievement");
             mAchievementCached = new Dictionary<int, Achievement>();
+            Achievement.AchieveCout = new int[Achievement.AchieveCout.Length];
             int count = ios.ReadInt16();
             TDebug.LogWarning(string.Format("初始Achievement表:{0}项", count));
             for (int i = 0; i < count; i++)
@@ -2206,7 +2207,7 @@ public class ConfigHelper :
         }
         else
         {
-            TDebug.LogError(string.Format("Travel表为空"));
+            TDebug.LogError(string.Format("Sect表为空"));
             if (mSectCached.Count == 0)
             {
                 AssetsLoader.ResetWhenMissGameData();

@@ -1,4 +1,3 @@
-using GameEntity;
 using NetPacket;
 using UnityEngine;
 

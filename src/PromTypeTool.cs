@@ -1,10 +1,5 @@
-using SelneRo.Client.Config;
 using System.Collections.Generic;
-using SelneRo.Common;
 using UnityEngine;
-using SelneRo;
-using SelneRo.Net;
-using SelneRo.Client.Package;
 using UnityEngine.UI;
 
 public class PromTypeTool

@@ -1,10 +1,6 @@
-using SelneRo.Client.Package;
-using SelneRo.Client;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
-using SelneRo.Client.Config;
-using SelneRo.Common;
 using UnityEngine;
 
 public class ReadBinaryTool

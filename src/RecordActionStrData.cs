@@ -1,9 +1,5 @@
-using SelneRo.Client.Package;
-using SelneRo.Client;
 using System.Collections.Generic;
 using System.IO;
-using SelneRo.Client.Config;
-using SelneRo.Common;
 using UnityEngine;
 
 public class RecordActionStrData

@@ -184,7 +184,7 @@ public class WindowBig_Compensate : WindowBase
         this.mChampionViewObj.Bg_RoleTx.texture = this.BG_SP_1;
         // Default sect text, kept when the champion has no sect or the sect lookup returns null.
         string sectName = "无";
-        if (otherRole.Sect != Sect.SectType.SectNone)
+        if (otherRole.Sect != Sect.SectType.None)
         {
             Sect sectByCopy = Sect.SectFetcher.GetSectByCopy(otherRole.Sect);
             if (sectByCopy != null)

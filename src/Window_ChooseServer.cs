@@ -89,7 +89,7 @@ public class Window_ChooseServer : WindowBase
         // The list is held by reference; FreshScrollItem and Btn_ChooseServer index into this same
         // list.
         mServerList = serverList;
-        if( mCurType == ServerListType.Login )
+        if( mCurType == ServerListType.OldLogin )
         {
             mViewObj.BtnClose.gameObject.SetActive(true);
             mViewObj.BtnSwitchPassport.gameObject.SetActive(false);
@@ -104,7 +104,7 @@ public class Window_ChooseServer : WindowBase
         // Clears the index-to-item map before the scroller rebuilds its items for the new list.
         Reset();
         mViewObj.Scroller.Init(FreshScrollItem, serverList.Count);
-        if( mCurType == ServerListType.Login )
+        if( mCurType == ServerListType.OldLogin )
         {
             // At login the current-server button only closes the window; in-session it re-selects
             // the current server through the parent.
@@ -216,7 +216,7 @@ public class Window_ChooseServer : WindowBase
         }
         mParentWindow.ChooseServer(server.Idx); 
         // Only the login flow closes here; in-session the parent decides what happens next.
-        if( mCurType == ServerListType.Login )
+        if( mCurType == ServerListType.OldLogin )
         {
             CloseWindow();
         }
@@ -253,7 +253,7 @@ public class Window_ChooseServer : WindowBase
             return;
         }
         mParentWindow.ChooseServer(server.Idx);
-        if (mCurType == ServerListType.Login)
+        if (mCurType == ServerListType.OldLogin)
         {
             CloseWindow();
         }

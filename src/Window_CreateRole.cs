@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using System.Collections.Generic;
 using System;
 using NetPacket;
-using NetCode;
 using System.IO;
 
 /// <summary>
@@ -124,7 +123,7 @@ public class Window_CreateRole : WindowBase
 
     public void BtnEvt_ChooseSex(bool isMan)
     {
-        var sex = isMan ? Hero.Sex.Man : Hero.Sex.Woman;
+        var sex = isMan ? Hero.Sex.Male : Hero.Sex.Female;
         // The loading mask stays up until a server reply clears it; the create path keeps it up
         // through the EnterGame round trip.
         UIRootMgr.Instance.IsLoading = true;

@@ -1,4 +1,3 @@
-using MeleeBattle;
 using System;
 using System.Collections;
 using System.Collections.Generic;

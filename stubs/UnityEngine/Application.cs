@@ -7,6 +7,29 @@ namespace UnityEngine
     public static class Application
     {
         private static string mPersistentDataPath;
+        private static string mDataPath;
+
+        /// <summary>The player's own files (its Resources); the host sets it, else Data in the data folder.</summary>
+        public static string dataPath
+        {
+            get { return mDataPath ?? Path.Combine(persistentDataPath, "Data"); }
+            set { mDataPath = value; }
+        }
+
+        public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+
+        public static bool isEditor { get { return false; } }
+
+        public static string version = "1.0.0";
+
+        public static int targetFrameRate = 30;
+
+        /// <summary>There is no browser here: the address is only logged.</summary>
+        public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+
+        public static void Quit() { Quitting = true; }
+
+        public static bool Quitting { get; private set; }
 
         /// <summary>UNITY_DATA_PATH sets it; else a folder under the user's local data.</summary>
         public static string persistentDataPath
@@ -31,5 +54,17 @@ namespace UnityEngine
                 mPersistentDataPath = value;
             }
         }
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13,
+        LinuxEditor = 16,
     }
 }

@@ -1,0 +1,7 @@
+namespace NetPacket
+{
+    public class S2C_CreateRole
+    {
+        public int RoleUid;
+    }
+}

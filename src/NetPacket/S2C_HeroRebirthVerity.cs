@@ -1,0 +1,6 @@
+namespace NetPacket
+{
+    public class S2C_HeroRebirthVerity
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace NetPacket
+{
+    public class S2C_PassportLogin
+    {
+        public string Token;
+        public int PassportId;
+    }
+}

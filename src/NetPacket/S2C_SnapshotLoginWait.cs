@@ -1,0 +1,7 @@
+namespace NetPacket
+{
+    public class S2C_SnapshotLoginWait
+    {
+        public int WaitNum;
+    }
+}

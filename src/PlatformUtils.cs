@@ -1,0 +1,45 @@
+using UnityEngine;
+
+/// <summary>
+/// The platform the game runs on, as its login flows tell them apart.
+/// </summary>
+public class PlatformUtils
+{
+    public static EnviormentType EnviormentTy
+    {
+        get
+        {
+            switch (Application.platform)
+            {
+                case RuntimePlatform.Android:
+                    return EnviormentType.Android;
+                case RuntimePlatform.IPhonePlayer:
+                    return EnviormentType.iOS;
+                case RuntimePlatform.WindowsEditor:
+                case RuntimePlatform.OSXEditor:
+                case RuntimePlatform.LinuxEditor:
+                    return EnviormentType.Editor;
+                default:
+                    return EnviormentType.Standalone;
+            }
+        }
+    }
+
+    public static PlatformType PlatformTy
+    {
+        get
+        {
+            switch (Application.platform)
+            {
+                case RuntimePlatform.Android:
+                    return PlatformType.Android;
+                case RuntimePlatform.IPhonePlayer:
+                    return PlatformType.iOS;
+                case RuntimePlatform.WindowsEditor:
+                    return PlatformType.WindowsEditor;
+                default:
+                    return PlatformType.None;
+            }
+        }
+    }
+}

@@ -1,0 +1,30 @@
+/// <summary>
+/// The start scene: the login screen, and the way from it into the lobby.
+/// </summary>
+public class StartSceneMainUIMgr
+{
+    private static readonly StartSceneMainUIMgr mInstance = new StartSceneMainUIMgr();
+
+    public static StartSceneMainUIMgr Instance
+    {
+        get { return mInstance; }
+    }
+
+    public void OpenLogin()
+    {
+        UIRootMgr.Instance.IsLoading = false;
+        LobbySceneMainUIMgr.Instance.gameObject.SetActive(false);
+        Window_Login login = UIRootMgr.Instance.OpenWindow<Window_Login>(WinName.Window_Login, CloseUIEvent.CloseAll);
+        login.OpenWindow();
+        login.DifferAccount();
+    }
+
+    /// <summary>The role has entered the game: the login screens give way to the lobby.</summary>
+    public void StartEnterRole()
+    {
+        UIRootMgr.Instance.CloseAllOpenWin();
+        LobbySceneMainUIMgr lobby = MainUIMgrContainer.LobbyUI;
+        lobby.Init();
+        lobby.ShowSystemMsg(string.Format("{0}踏入了修仙之路", PlayerPrefsBridge.Instance.PlayerData.Name));
+    }
+}

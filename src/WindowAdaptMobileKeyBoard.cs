@@ -1,0 +1,18 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Moves a screen area up while one of its input fields has the on-screen keyboard open. A console
+/// has no on-screen keyboard, so the area stays where it is.
+/// </summary>
+public class WindowAdaptMobileKeyBoard : MonoBehaviour
+{
+    private GameObject mRoot;
+    private InputField[] mInputFields;
+
+    public void Register(GameObject root, params InputField[] inputFields)
+    {
+        mRoot = root;
+        mInputFields = inputFields;
+    }
+}

@@ -1,0 +1,43 @@
+// Stand-in for the game server: its settings (settings.json beside the program).
+using System.Collections.Generic;
+using System.IO;
+using LitJson;
+
+namespace GameServer
+{
+    public class ServerSettings
+    {
+        public class ServerPort
+        {
+            public int ServerId;
+            public int Port;
+        }
+
+        public class OldAccount
+        {
+            public string Account;
+            public string Password;
+        }
+
+        public class RoleValues
+        {
+            public int Level;
+            public long Gold;
+            public int Diamond;
+        }
+
+        public string Ip = "127.0.0.1";
+        /// <summary>0 takes a free port, as tests do.</summary>
+        public int PassportPort;
+        public List<ServerPort> Servers = new List<ServerPort>();
+        /// <summary>Players in the game at once on one server; the next ones wait in a queue.</summary>
+        public int MaxOnline = 100;
+        public List<OldAccount> OldAccounts = new List<OldAccount>();
+        public RoleValues NewRole = new RoleValues { Level = 1 };
+
+        public static ServerSettings Load(string path)
+        {
+            return JsonMapper.ToObject<ServerSettings>(File.ReadAllText(path));
+        }
+    }
+}

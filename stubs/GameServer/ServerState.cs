@@ -1,0 +1,133 @@
+// Stand-in for the game server: what it keeps in memory — passports and their tokens, old
+// accounts, and each account's roles on each server.
+using System;
+using System.Collections.Generic;
+
+namespace GameServer
+{
+    public class Role
+    {
+        public int Uid;
+        public string Name;
+        public byte Sex;
+        public int Level;
+        public long Exp;
+        public long Gold;
+        public int Diamond;
+        public byte Sect;
+        public long BirthTime;
+    }
+
+    public class ServerState
+    {
+        private readonly object mLock = new object();
+        private readonly Dictionary<string, KeyValuePair<string, int>> mPassports = new Dictionary<string, KeyValuePair<string, int>>();
+        private readonly Dictionary<string, string> mTokens = new Dictionary<string, string>();
+        private readonly Dictionary<string, string> mOldAccounts = new Dictionary<string, string>();
+        private readonly Dictionary<string, List<Role>> mRoles = new Dictionary<string, List<Role>>();
+        private int mNextPassportId = 1;
+        private int mNextRoleUid = 10001;
+
+        public ServerState(ServerSettings settings)
+        {
+            Settings = settings;
+            foreach (ServerSettings.OldAccount account in settings.OldAccounts)
+            {
+                mOldAccounts[account.Account] = account.Password;
+            }
+        }
+
+        public ServerSettings Settings { get; private set; }
+
+        /// <summary>A new passport's id, or 0 when the account is taken.</summary>
+        public int RegisterPassport(string account, string password)
+        {
+            lock (mLock)
+            {
+                if (mPassports.ContainsKey(account))
+                {
+                    return 0;
+                }
+                int id = mNextPassportId++;
+                mPassports[account] = new KeyValuePair<string, int>(password, id);
+                return id;
+            }
+        }
+
+        /// <summary>A fresh token for the passport, or null when account or password is wrong.</summary>
+        public string PassportLogin(string account, string password, out int passportId)
+        {
+            lock (mLock)
+            {
+                KeyValuePair<string, int> passport;
+                passportId = 0;
+                if (!mPassports.TryGetValue(account, out passport) || passport.Key != password)
+                {
+                    return null;
+                }
+                passportId = passport.Value;
+                string token = Guid.NewGuid().ToString("N");
+                mTokens[token] = account;
+                return token;
+            }
+        }
+
+        /// <summary>The passport account a token was given to, or null.</summary>
+        public string AccountOfToken(string token)
+        {
+            lock (mLock)
+            {
+                string account;
+                return mTokens.TryGetValue(token, out account) ? account : null;
+            }
+        }
+
+        public bool OldAccountExists(string account)
+        {
+            lock (mLock)
+            {
+                return mOldAccounts.ContainsKey(account);
+            }
+        }
+
+        public bool OldAccountLogin(string account, string password)
+        {
+            lock (mLock)
+            {
+                string stored;
+                return mOldAccounts.TryGetValue(account, out stored) && stored == password;
+            }
+        }
+
+        public List<Role> Roles(string accountKey, int serverId)
+        {
+            lock (mLock)
+            {
+                List<Role> roles;
+                return mRoles.TryGetValue(accountKey + "@" + serverId, out roles) ? new List<Role>(roles) : new List<Role>();
+            }
+        }
+
+        public Role CreateRole(string accountKey, int serverId, byte sex)
+        {
+            lock (mLock)
+            {
+                var role = new Role();
+                role.Uid = mNextRoleUid++;
+                role.Name = (sex == 1 ? "少侠" : "仙子") + role.Uid;
+                role.Sex = sex;
+                role.Level = Settings.NewRole.Level;
+                role.Gold = Settings.NewRole.Gold;
+                role.Diamond = Settings.NewRole.Diamond;
+                role.BirthTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                string key = accountKey + "@" + serverId;
+                if (!mRoles.ContainsKey(key))
+                {
+                    mRoles[key] = new List<Role>();
+                }
+                mRoles[key].Add(role);
+                return role;
+            }
+        }
+    }
+}

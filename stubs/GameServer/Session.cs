@@ -1,0 +1,242 @@
+// Stand-in for the game server: one client's connection, to the passport server (server id 0)
+// or to a game server, and the answers to its requests.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net.Sockets;
+
+namespace GameServer
+{
+    public class Session
+    {
+        private readonly TcpClient mClient;
+        private readonly NetworkStream mStream;
+        private readonly int mServerId;
+        private readonly ServerState mState;
+        private readonly ServerQueue mQueue;
+        private readonly object mSendLock = new object();
+        private string mAccountKey;
+
+        public Session(TcpClient client, int serverId, ServerState state, ServerQueue queue)
+        {
+            mClient = client;
+            mStream = client.GetStream();
+            mServerId = serverId;
+            mState = state;
+            mQueue = queue;
+        }
+
+        public void Run()
+        {
+            var reader = new BinaryReader(mStream);
+            try
+            {
+                while (true)
+                {
+                    int length = reader.ReadInt32();
+                    var code = (NetCode_C)reader.ReadInt16();
+                    byte[] body = reader.ReadBytes(length);
+                    if (body.Length < length)
+                    {
+                        break;
+                    }
+                    Handle(code, new BinaryReader(new MemoryStream(body)));
+                }
+            }
+            catch (IOException)
+            {
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+            finally
+            {
+                mClient.Close();
+                if (mQueue != null)
+                {
+                    mQueue.Leave(this);
+                }
+            }
+        }
+
+        private void Handle(NetCode_C code, BinaryReader ios)
+        {
+            switch (code)
+            {
+                case NetCode_C.RegisterPassport:
+                    {
+                        string account = NetUtils.ReadUTF(ios);
+                        string password = NetUtils.ReadUTF(ios);
+                        if (mState.RegisterPassport(account, password) == 0)
+                        {
+                            Send(NetCode_S.RegisterPassport, StatusCode.AccountExists, null);
+                            return;
+                        }
+                        Send(NetCode_S.RegisterPassport, StatusCode.Ok, w => NetUtils.WriteUTF(w, account));
+                        return;
+                    }
+                case NetCode_C.PassportLogin:
+                    {
+                        string account = NetUtils.ReadUTF(ios);
+                        string password = NetUtils.ReadUTF(ios);
+                        int passportId;
+                        string token = mState.PassportLogin(account, password, out passportId);
+                        if (token == null)
+                        {
+                            Send(NetCode_S.PassportLogin, StatusCode.WrongPassword, null);
+                            return;
+                        }
+                        Send(NetCode_S.PassportLogin, StatusCode.Ok, w =>
+                        {
+                            NetUtils.WriteUTF(w, token);
+                            w.Write(passportId);
+                        });
+                        return;
+                    }
+                case NetCode_C.PassportVerity:
+                    {
+                        bool valid = mState.AccountOfToken(NetUtils.ReadUTF(ios)) != null;
+                        Send(NetCode_S.PassportVerity, StatusCode.Ok, w => w.Write(valid));
+                        return;
+                    }
+                case NetCode_C.LoginFormPassport:
+                    {
+                        string account = mState.AccountOfToken(NetUtils.ReadUTF(ios));
+                        if (account == null)
+                        {
+                            Send(NetCode_S.LoginFormPassport, StatusCode.TokenInvalid, null);
+                            return;
+                        }
+                        EnterServer("passport:" + account);
+                        return;
+                    }
+                case NetCode_C.Login:
+                    {
+                        string account = NetUtils.ReadUTF(ios);
+                        string password = NetUtils.ReadUTF(ios);
+                        if (!mState.OldAccountExists(account))
+                        {
+                            Send(NetCode_S.Login, StatusCode.NoAccount, null);
+                            return;
+                        }
+                        if (!mState.OldAccountLogin(account, password))
+                        {
+                            Send(NetCode_S.Login, StatusCode.WrongPassword, null);
+                            return;
+                        }
+                        EnterServer("account:" + account);
+                        return;
+                    }
+                case NetCode_C.CreateRole:
+                    {
+                        if (mAccountKey == null)
+                        {
+                            Send(NetCode_S.CreateRole, StatusCode.NoAccount, null);
+                            return;
+                        }
+                        Role role = mState.CreateRole(mAccountKey, mServerId, ios.ReadByte());
+                        Send(NetCode_S.CreateRole, StatusCode.Ok, w => w.Write(role.Uid));
+                        return;
+                    }
+                case NetCode_C.EnterGame:
+                    {
+                        int uid = ios.ReadInt32();
+                        Role role = mAccountKey == null ? null : mState.Roles(mAccountKey, mServerId).Find(r => r.Uid == uid);
+                        if (role == null)
+                        {
+                            Send(NetCode_S.EnterGame, StatusCode.NoRole, null);
+                            return;
+                        }
+                        Send(NetCode_S.EnterGame, StatusCode.Ok, w =>
+                        {
+                            w.Write((long)role.Uid);
+                            NetUtils.WriteUTF(w, role.Name);
+                            w.Write(role.Sex);
+                            w.Write((short)role.Level);
+                            w.Write(role.Exp);
+                            w.Write(role.Gold);
+                            w.Write(role.Diamond);
+                            w.Write(role.Sect);
+                            w.Write(mServerId);
+                        });
+                        return;
+                    }
+                default:
+                    Send((NetCode_S)code, StatusCode.NotOpen, null);
+                    return;
+            }
+        }
+
+        /// <summary>Logged in: into the game, or into the queue while the server is full.</summary>
+        private void EnterServer(string accountKey)
+        {
+            if (mQueue == null)
+            {
+                Send(NetCode_S.Login, StatusCode.NotOpen, null);
+                return;
+            }
+            mAccountKey = accountKey;
+            int place = mQueue.Enter(this);
+            if (place == 0)
+            {
+                Admitted();
+            }
+            else
+            {
+                Waiting(place);
+            }
+        }
+
+        public void Admitted()
+        {
+            List<Role> roles = mState.Roles(mAccountKey, mServerId);
+            Send(NetCode_S.Login, StatusCode.Ok, w =>
+            {
+                w.Write((byte)roles.Count);
+                foreach (Role role in roles)
+                {
+                    w.Write(role.Uid);
+                    NetUtils.WriteUTF(w, role.Name);
+                    w.Write(role.Sect);
+                    w.Write((short)role.Level);
+                    w.Write(role.BirthTime);
+                }
+            });
+        }
+
+        public void Waiting(int place)
+        {
+            Send(NetCode_S.SnapshotLoginWait, StatusCode.Ok, w => w.Write(place));
+        }
+
+        private void Send(NetCode_S code, int status, Action<BinaryWriter> writeBody)
+        {
+            var body = new MemoryStream();
+            var writer = new BinaryWriter(body);
+            writer.Write(status);
+            if (writeBody != null)
+            {
+                writeBody(writer);
+            }
+            writer.Flush();
+            var frame = new MemoryStream();
+            var frameWriter = new BinaryWriter(frame);
+            frameWriter.Write((int)body.Length);
+            frameWriter.Write((short)code);
+            frameWriter.Write(body.ToArray());
+            lock (mSendLock)
+            {
+                try
+                {
+                    mStream.Write(frame.GetBuffer(), 0, (int)frame.Length);
+                }
+                catch (IOException)
+                {
+                }
+                catch (ObjectDisposedException)
+                {
+                }
+            }
+        }
+    }
+}

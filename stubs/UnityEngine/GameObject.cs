@@ -1,0 +1,282 @@
+// Stand-in for Unity's UnityEngine.GameObject: a node of the scene tree holding components, with
+// an active flag of its own and one that follows its parents.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed class GameObject : Object
+    {
+        private readonly List<Component> mComponents = new List<Component>();
+        private readonly Transform mTransform;
+        internal bool mActiveSelf = true;
+
+        public GameObject() : this("New Game Object") { }
+
+        public GameObject(string name) : this(name, false, true) { }
+
+        /// <summary>Asking for a RectTransform makes it the object's transform, as in Unity.</summary>
+        public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0, true)
+        {
+            foreach (Type type in components)
+            {
+                AddComponent(type);
+            }
+        }
+
+        internal GameObject(string name, bool rect, bool register)
+        {
+            this.name = name;
+            mTransform = rect ? new RectTransform() : new Transform();
+            mTransform.mGameObject = this;
+            mComponents.Add(mTransform);
+            if (register)
+            {
+                PlayerLoop.AddRoot(this);
+            }
+        }
+
+        internal List<Component> Components { get { return mComponents; } }
+
+        public Transform transform { get { return mTransform; } }
+
+        public GameObject gameObject { get { return this; } }
+
+        public bool activeSelf { get { return mActiveSelf; } }
+
+        public bool activeInHierarchy
+        {
+            get { return mActiveSelf && (mTransform.parent == null || mTransform.parent.gameObject.activeInHierarchy); }
+        }
+
+        public string tag { get; set; }
+
+        public int layer { get; set; }
+
+        public void SetActive(bool value)
+        {
+            if (mActiveSelf == value)
+            {
+                return;
+            }
+            bool wasActive = activeInHierarchy;
+            mActiveSelf = value;
+            if (!wasActive && activeInHierarchy)
+            {
+                ActivateTree();
+            }
+            else if (wasActive && !activeInHierarchy)
+            {
+                DeactivateTree();
+            }
+        }
+
+        public T AddComponent<T>() where T : Component
+        {
+            return (T)AddComponent(typeof(T));
+        }
+
+        public Component AddComponent(Type type)
+        {
+            Component component = AddComponentSilently(type);
+            if (activeInHierarchy)
+            {
+                Behaviour behaviour = component as Behaviour;
+                if (behaviour != null)
+                {
+                    behaviour.Wake();
+                    if (behaviour.enabled)
+                    {
+                        behaviour.CallEnable();
+                    }
+                }
+            }
+            return component;
+        }
+
+        internal Component AddComponentSilently(Type type)
+        {
+            if (type == typeof(RectTransform) && mTransform is RectTransform)
+            {
+                return mTransform;
+            }
+            var component = (Component)Activator.CreateInstance(type, true);
+            component.mGameObject = this;
+            mComponents.Add(component);
+            return component;
+        }
+
+        internal void RemoveComponent(Component component)
+        {
+            Behaviour behaviour = component as Behaviour;
+            if (behaviour != null && activeInHierarchy && behaviour.enabled && behaviour.mAwoken)
+            {
+                behaviour.CallDisable();
+            }
+            if (behaviour != null)
+            {
+                behaviour.CallDestroy();
+            }
+            mComponents.Remove(component);
+            component.mDestroyed = true;
+        }
+
+        public T GetComponent<T>()
+        {
+            foreach (Component component in mComponents)
+            {
+                if (component is T)
+                {
+                    return (T)(object)component;
+                }
+            }
+            return default(T);
+        }
+
+        public Component GetComponent(Type type)
+        {
+            foreach (Component component in mComponents)
+            {
+                if (type.IsInstanceOfType(component))
+                {
+                    return component;
+                }
+            }
+            return null;
+        }
+
+        public T GetComponentInChildren<T>()
+        {
+            T found = GetComponent<T>();
+            if (found != null)
+            {
+                return found;
+            }
+            for (int i = 0; i < mTransform.childCount; i++)
+            {
+                found = mTransform.GetChild(i).gameObject.GetComponentInChildren<T>();
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return default(T);
+        }
+
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+        {
+            var list = new List<T>();
+            CollectComponents(list, includeInactive);
+            return list.ToArray();
+        }
+
+        private void CollectComponents<T>(List<T> list, bool includeInactive)
+        {
+            if (!includeInactive && !activeInHierarchy)
+            {
+                return;
+            }
+            foreach (Component component in mComponents)
+            {
+                if (component is T)
+                {
+                    list.Add((T)(object)component);
+                }
+            }
+            for (int i = 0; i < mTransform.childCount; i++)
+            {
+                mTransform.GetChild(i).gameObject.CollectComponents(list, includeInactive);
+            }
+        }
+
+        public static GameObject Find(string name)
+        {
+            foreach (GameObject root in PlayerLoop.Roots)
+            {
+                if (root.name == name && root.activeInHierarchy)
+                {
+                    return root;
+                }
+                Transform found = root.transform.Find(name);
+                if (found != null && found.gameObject.activeInHierarchy)
+                {
+                    return found.gameObject;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Awake on first activation, then OnEnable, for this object and its active children.</summary>
+        internal void ActivateTree()
+        {
+            if (!activeInHierarchy)
+            {
+                return;
+            }
+            foreach (Component component in mComponents.ToArray())
+            {
+                Behaviour behaviour = component as Behaviour;
+                if (behaviour == null)
+                {
+                    continue;
+                }
+                behaviour.Wake();
+                if (behaviour.enabled)
+                {
+                    behaviour.CallEnable();
+                }
+            }
+            foreach (Transform child in mTransform.Children.ToArray())
+            {
+                child.gameObject.ActivateTree();
+            }
+        }
+
+        internal void DeactivateTree()
+        {
+            foreach (Component component in mComponents.ToArray())
+            {
+                Behaviour behaviour = component as Behaviour;
+                if (behaviour != null && behaviour.enabled && behaviour.mAwoken)
+                {
+                    behaviour.CallDisable();
+                }
+            }
+            foreach (Transform child in mTransform.Children.ToArray())
+            {
+                if (child.gameObject.mActiveSelf)
+                {
+                    child.gameObject.DeactivateTree();
+                }
+            }
+        }
+
+        internal void DestroyTree()
+        {
+            if (mDestroyed)
+            {
+                return;
+            }
+            if (activeInHierarchy)
+            {
+                DeactivateTree();
+            }
+            foreach (Transform child in mTransform.Children.ToArray())
+            {
+                child.gameObject.DestroyTree();
+            }
+            foreach (Component component in mComponents.ToArray())
+            {
+                Behaviour behaviour = component as Behaviour;
+                if (behaviour != null)
+                {
+                    behaviour.CallDestroy();
+                }
+                component.mDestroyed = true;
+            }
+            mTransform.SetParentSilently(null);
+            PlayerLoop.RemoveRoot(this);
+            mDestroyed = true;
+        }
+    }
+}

@@ -1,0 +1,78 @@
+// Stand-in for small Unity types: LogType, physics callbacks' argument types, assets (TextAsset,
+// Sprite, Texture, AudioClip), CanvasGroup and a silent AudioSource.
+using System.Text;
+
+namespace UnityEngine
+{
+    public enum LogType
+    {
+        Error,
+        Assert,
+        Warning,
+        Log,
+        Exception,
+    }
+
+    public class Collision
+    {
+    }
+
+    public class Collider : Component
+    {
+    }
+
+    public class TextAsset : Object
+    {
+        private readonly byte[] mBytes;
+
+        public TextAsset(byte[] bytes) { mBytes = bytes; }
+
+        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text)) { }
+
+        public byte[] bytes { get { return mBytes; } }
+
+        public string text { get { return Encoding.UTF8.GetString(mBytes); } }
+    }
+
+    /// <summary>Art is not part of the slice: a sprite is a blank placeholder with a name.</summary>
+    public class Sprite : Object
+    {
+    }
+
+    public class Texture : Object
+    {
+    }
+
+    public class Texture2D : Texture
+    {
+    }
+
+    public class AudioClip : Object
+    {
+    }
+
+    public class CanvasGroup : Behaviour
+    {
+        public float alpha = 1f;
+        public bool blocksRaycasts = true;
+        public bool interactable = true;
+        public bool ignoreParentGroups;
+    }
+
+    /// <summary>Plays nothing: the console host has no sound.</summary>
+    public class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1f;
+        public bool loop;
+        public bool mute;
+
+        public bool isPlaying { get; private set; }
+
+        public void Play() { isPlaying = clip != null; }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        public void PlayOneShot(AudioClip clip) { }
+        public void PlayOneShot(AudioClip clip, float volumeScale) { }
+    }
+}

@@ -1,0 +1,209 @@
+// Stand-in for Unity's UnityEngine.UI: the widgets as state the game sets and the host reads
+// (text, colour, active, enabled, interactable) and the events a click or typing fires. Nothing is
+// drawn.
+using System;
+using UnityEngine.Events;
+
+namespace UnityEngine.UI
+{
+    public class Graphic : Behaviour
+    {
+        public Color color = Color.white;
+        public bool raycastTarget = true;
+        public Material material;
+
+        public RectTransform rectTransform { get { return transform as RectTransform; } }
+    }
+
+    public class MaskableGraphic : Graphic
+    {
+    }
+
+    public class Material : Object
+    {
+    }
+
+    public class Text : MaskableGraphic
+    {
+        public string text = string.Empty;
+        public int fontSize = 24;
+        public bool supportRichText = true;
+
+        /// <summary>No layout engine here: a line of fontSize per text line, plus line spacing.</summary>
+        public float preferredHeight
+        {
+            get { return string.IsNullOrEmpty(text) ? 0 : (text.Split('\n').Length) * fontSize * 1.2f; }
+        }
+
+        public float preferredWidth
+        {
+            get { return string.IsNullOrEmpty(text) ? 0 : text.Length * fontSize; }
+        }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public Sprite sprite;
+        public Sprite overrideSprite;
+        public float fillAmount = 1f;
+
+        public void SetNativeSize() { }
+    }
+
+    public class RawImage : MaskableGraphic
+    {
+        public Texture texture;
+    }
+
+    public class Selectable : Behaviour
+    {
+        public bool interactable = true;
+        public Graphic targetGraphic;
+
+        public Image image
+        {
+            get { return targetGraphic as Image ?? GetComponent<Image>() ?? gameObject.AddComponent<Image>(); }
+            set { targetGraphic = value; }
+        }
+
+        /// <summary>What a pointer can use: active, enabled, interactable, and no CanvasGroup above that blocks it.</summary>
+        public bool IsInteractable()
+        {
+            if (!interactable)
+            {
+                return false;
+            }
+            for (Transform t = transform; t != null; t = t.parent)
+            {
+                CanvasGroup group = t.GetComponent<CanvasGroup>();
+                if (group != null && group.enabled && (!group.interactable || !group.blocksRaycasts))
+                {
+                    return false;
+                }
+                if (group != null && group.ignoreParentGroups)
+                {
+                    break;
+                }
+            }
+            return true;
+        }
+    }
+
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent
+        {
+        }
+
+        private ButtonClickedEvent mOnClick = new ButtonClickedEvent();
+
+        public ButtonClickedEvent onClick
+        {
+            get { return mOnClick; }
+            set { mOnClick = value; }
+        }
+
+        /// <summary>What a pointer click does; refused on a button a player could not press.</summary>
+        public bool Press()
+        {
+            if (!isActiveAndEnabled || !IsInteractable())
+            {
+                return false;
+            }
+            mOnClick.Invoke();
+            return true;
+        }
+    }
+
+    public class InputField : Selectable
+    {
+        public class SubmitEvent : UnityEvent<string>
+        {
+        }
+
+        public class OnChangeEvent : UnityEvent<string>
+        {
+        }
+
+        private string mText = string.Empty;
+        public int characterLimit;
+        public Text textComponent;
+
+        public SubmitEvent onEndEdit = new SubmitEvent();
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+
+        /// <summary>Setting the text from code fires onValueChanged when it changes, as in Unity.</summary>
+        public string text
+        {
+            get { return mText; }
+            set
+            {
+                string newText = value ?? string.Empty;
+                if (characterLimit > 0 && newText.Length > characterLimit)
+                {
+                    newText = newText.Substring(0, characterLimit);
+                }
+                if (newText == mText)
+                {
+                    return;
+                }
+                mText = newText;
+                onValueChanged.Invoke(mText);
+            }
+        }
+
+        public bool isFocused { get; private set; }
+
+        public void ActivateInputField() { isFocused = true; }
+
+        /// <summary>What typing and leaving the field does; refused on a field a player could not use.</summary>
+        public bool Type(string value)
+        {
+            if (!isActiveAndEnabled || !IsInteractable())
+            {
+                return false;
+            }
+            isFocused = true;
+            text = value;
+            isFocused = false;
+            onEndEdit.Invoke(mText);
+            return true;
+        }
+    }
+
+    public class Scrollbar : Selectable
+    {
+        public float size;
+        public float value;
+    }
+
+    public class Slider : Selectable
+    {
+        public float value;
+        public float minValue;
+        public float maxValue = 1f;
+    }
+
+    public class ScrollRect : Behaviour
+    {
+        public RectTransform content;
+        public Vector2 normalizedPosition;
+        public float verticalNormalizedPosition;
+        public float horizontalNormalizedPosition;
+    }
+
+    public class Mask : Behaviour
+    {
+    }
+
+    public class GridLayoutGroup : Behaviour
+    {
+        public int constraintCount;
+        public Vector2 cellSize;
+        public Vector2 spacing;
+    }
+
+    public class ContentSizeFitter : Behaviour
+    {
+    }
+}

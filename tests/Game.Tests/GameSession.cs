@@ -1,0 +1,75 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using GameServer;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// The game started as the console host starts it, in a fresh data folder, optionally against a
+/// server stand-in on free ports.
+/// </summary>
+public sealed class GameSession : IDisposable
+{
+    public readonly Host Host = new Host();
+    public GameServerHost Server;
+
+    public GameSession(bool withServer)
+    {
+        PlayerLoop.Reset();
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Application.dataPath = Path.Combine(Application.persistentDataPath, "Data");
+        PlayerPrefs.Reload();
+        Host.StepSeconds = 0.05f;
+        Host.Start(AppContext.BaseDirectory);
+        if (withServer)
+        {
+            var settings = ServerSettings.Load(Path.Combine(AppContext.BaseDirectory, "settings.json"));
+            settings.PassportPort = 0;
+            settings.Servers.ForEach(s => s.Port = 0);
+            Server = new GameServerHost(settings);
+            Server.Start();
+            string listPath = Path.Combine(Application.dataPath, "Resources", "ServerList.json");
+            var list = LitJson.JsonMapper.ToObject<ServerAreaInfo.Settings>(File.ReadAllText(listPath));
+            list.PassportPort = Server.PassportPort;
+            list.Servers.ForEach(s => s.Port = Server.ServerPorts[s.ServerId]);
+            File.WriteAllText(listPath, LitJson.JsonMapper.ToJson(list));
+        }
+        WaitFor("游戏版本");
+    }
+
+    /// <summary>Runs frames until the screen shows the text; fails after the timeout.</summary>
+    public string WaitFor(string text, float timeoutSeconds = 15)
+    {
+        var clock = Stopwatch.StartNew();
+        string screen;
+        while (!(screen = Host.Show()).Contains(text))
+        {
+            Assert.True(clock.Elapsed.TotalSeconds < timeoutSeconds, "no '" + text + "' on screen:\n" + screen);
+            Host.Wait(0.05f);
+        }
+        return screen;
+    }
+
+    public void Click(string path)
+    {
+        Assert.Null(Host.Click(path));
+        Host.Wait(0.05f);
+    }
+
+    public void Type(string path, string text)
+    {
+        Assert.Null(Host.Type(path, text));
+    }
+
+    public void Dispose()
+    {
+        PlayerLoop.Reset();
+        if (Server != null)
+        {
+            Server.Stop();
+        }
+    }
+}

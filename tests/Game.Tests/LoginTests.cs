@@ -1,0 +1,105 @@
+using System;
+using Xunit;
+
+/// <summary>
+/// The login screens against the server stand-in, driven through the host as a player would.
+/// </summary>
+public class LoginTests
+{
+    private static void CloseNotice(GameSession game)
+    {
+        game.WaitFor("Window_ServerNotice");
+        game.Click("Window_ServerNotice/BtnClose");
+    }
+
+    private static void AgreeAndChoose(GameSession game, string serverRow)
+    {
+        game.WaitFor("Window_ChooseServer");
+        game.Click("BtnAgree");
+        game.Click("Window_MessageBox/BtnOk");
+        game.Click("Window_Privacy/BtnOk");
+        game.Click("BtnAgree");
+        game.Click("Window_MessageBox/BtnOk");
+        game.Click("Window_Privacy/BtnOk");
+        game.Click("BtnAgree");
+        game.Click(serverRow + "/BtnChoose");
+    }
+
+    [Fact]
+    public void ANewPlayerRegistersChoosesAServerCreatesARoleAndEntersThenLogsInAgain()
+    {
+        using (var game = new GameSession(true))
+        {
+            CloseNotice(game);
+            game.Click("LoginPassport/BtnRegister");
+            game.Type("RegisterPanel/AccountInput", "player01");
+            game.Type("RegisterPanel/PasswordInput", "secret1");
+            game.Type("RegisterPanel/PasswordAgainInput", "secret1");
+            game.Click("RegisterPanel/BtnRegister");
+
+            game.WaitFor("Window_Identify");
+            game.Type("NameInput", "张三");
+            game.Type("IDInput", "110101199001011234");
+            game.Click("Window_Identify/BtnOk");
+            game.WaitFor("实名认证成功");
+            game.Click("Window_MessageBox/BtnOk");
+
+            AgreeAndChoose(game, "Part_ItemServer#4");
+            game.WaitFor("天地初开");
+            game.Host.Wait(0.1f);
+            game.WaitFor("[Window_CreateRole/StoryBgBtn]");
+            Assert.Contains("新的时代即将拉开序幕", game.WaitFor("拉开序幕。"));
+            game.Click("StoryBgBtn");
+            game.WaitFor("请选择你的性别");
+            game.Click("ManBtn");
+            game.WaitFor("一位云游道人叩响了你家的门扉……");
+            game.Click("StoryBgBtn");
+            string lobby = game.WaitFor("Lobby/TextSystemMsg");
+            Assert.Contains("Lobby/TextSystemMsg: 少侠10001踏入了修仙之路", lobby);
+            Assert.Equal(3, PlayerPrefsBridge.Instance.CurServerId);
+
+            GameSDKBridge.Instance.SDKLogout(true);
+            game.WaitFor("LoginPassport/AccountInput [input]: player01");
+            game.Click("LoginPassport/BtnLogin");
+            game.WaitFor("Window_ChooseServer");
+            game.Click("Part_ItemServer#4/BtnChoose");
+            game.WaitFor("Window_ChooseRole/RootItem/Part_ItemRole/TextRole: 少侠10001  等级:1");
+            game.Click("Part_ItemRole/BtnChoose");
+            Assert.Contains("Lobby/TextRole: 少侠10001", game.WaitFor("踏入了修仙之路"));
+        }
+    }
+
+    [Fact]
+    public void AWrongPasswordShowsTheServersErrorText()
+    {
+        using (var game = new GameSession(true))
+        {
+            game.Server.State.RegisterPassport("player02", "secret2");
+            CloseNotice(game);
+            game.Type("LoginPassport/AccountInput", "player02");
+            game.Type("LoginPassport/PasswordInput", "wrong22");
+            game.Click("LoginPassport/BtnLogin");
+
+            Assert.Contains("Window_MessageBox/TextMsg: 账号或密码错误", game.WaitFor("账号或密码错误"));
+            Assert.DoesNotContain("Window_ChooseServer", game.Host.Show());
+        }
+    }
+
+    [Fact]
+    public void AnOldAccountLogsInOnAnOldServer()
+    {
+        using (var game = new GameSession(true))
+        {
+            CloseNotice(game);
+            game.Click("BtnLoginOld");
+            game.Click("ChooseServerOld/Part_ItemOldServer#1/BtnChoose");
+            game.WaitFor("LoginAccount/TextCurServer: 青云山(流畅)");
+            game.Type("LoginAccount/AccountInput", "laowang");
+            game.Type("LoginAccount/PasswordInput", "123456");
+            game.Click("LoginAccount/BtnLoginOld");
+
+            game.WaitFor("天地初开");
+            Assert.Equal("laowang", PlayerPrefsBridge.Instance.PlayerAccount);
+        }
+    }
+}
