@@ -108,6 +108,7 @@ public class Panel_LoginAccount : MonoBehaviour, IChooseServer
 		if (isChange)
 		{
 			UIRootMgr.Instance.IsLoading = true;
+			mGameServerConnected = false;
 			mGameSetLoading = true;
 			System.Action connectedAction = () =>
 				{

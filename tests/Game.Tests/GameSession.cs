@@ -16,7 +16,7 @@ public sealed class GameSession : IDisposable
     public readonly Host Host = new Host();
     public GameServerHost Server;
 
-    public GameSession(bool withServer)
+    public GameSession(bool withServer, Action<ServerSettings> configure = null)
     {
         PlayerLoop.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
@@ -29,6 +29,10 @@ public sealed class GameSession : IDisposable
             var settings = ServerSettings.Load(Path.Combine(AppContext.BaseDirectory, "settings.json"));
             settings.PassportPort = 0;
             settings.Servers.ForEach(s => s.Port = 0);
+            if (configure != null)
+            {
+                configure(settings);
+            }
             Server = new GameServerHost(settings);
             Server.Start();
             string listPath = Path.Combine(Application.dataPath, "Resources", "ServerList.json");

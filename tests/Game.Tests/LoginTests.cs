@@ -102,4 +102,40 @@ public class LoginTests
             Assert.Equal("laowang", PlayerPrefsBridge.Instance.PlayerAccount);
         }
     }
+
+    /// <summary>With the server full, the player waits in its queue and gets in when a place frees.</summary>
+    [Fact]
+    public void AFullServerQueuesTheLoginUntilAPlaceFrees()
+    {
+        using (var game = new GameSession(true, settings => settings.MaxOnline = 1))
+        {
+            int passportId;
+            game.Server.State.RegisterPassport("other01", "secret1");
+            string token = game.Server.State.PassportLogin("other01", "secret1", out passportId);
+            var other = new System.Net.Sockets.TcpClient("127.0.0.1", game.Server.ServerPorts[1]);
+            byte[] body = MessageBridge.Instance.C2S_LoginFormPassport(token, false).GetBody();
+            var writer = new System.IO.BinaryWriter(other.GetStream());
+            writer.Write(body.Length);
+            writer.Write((short)NetCode_C.LoginFormPassport);
+            writer.Write(body);
+            writer.Flush();
+            new System.IO.BinaryReader(other.GetStream()).ReadInt32();
+
+            game.Server.State.RegisterPassport("player03", "secret3");
+            CloseNotice(game);
+            game.Type("LoginPassport/AccountInput", "player03");
+            game.Type("LoginPassport/PasswordInput", "secret3");
+            game.Click("LoginPassport/BtnLogin");
+            game.WaitFor("Window_Identify");
+            game.Type("NameInput", "李四");
+            game.Type("IDInput", "110101199001011234");
+            game.Click("Window_Identify/BtnOk");
+            game.Click("Window_MessageBox/BtnOk");
+            AgreeAndChoose(game, "Part_ItemServer#1");
+            Assert.Contains("Window_MessageBox/BtnOk/Text: 放弃", game.WaitFor("您前面还有1人"));
+
+            other.Close();
+            game.WaitFor("天地初开");
+        }
+    }
 }
