@@ -1,9 +1,11 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The lobby's main view: the role's line (name, realm, wealth) and the message line that screens
-/// post to. The lobby's own screens lie outside this slice.
+/// The lobby's main view: the role's line (name, level, wealth), the message line, the tips line
+/// and the drop notice that screens post to, and the bottom bar. The lobby's own screens lie
+/// outside this slice.
 /// </summary>
 public class LobbySceneMainUIMgr : MonoBehaviour
 {
@@ -11,6 +13,9 @@ public class LobbySceneMainUIMgr : MonoBehaviour
 
     private Text mTextRole;
     private Text mTextSystemMsg;
+    private Text mTextTips;
+    private Text mTextDrop;
+    private GameObject mDownRoot;
 
     public static LobbySceneMainUIMgr Instance
     {
@@ -26,6 +31,9 @@ public class LobbySceneMainUIMgr : MonoBehaviour
                 mInstance = go.AddComponent<LobbySceneMainUIMgr>();
                 mInstance.mTextRole = view.GetCommon<Text>("TextRole");
                 mInstance.mTextSystemMsg = view.GetCommon<Text>("TextSystemMsg");
+                mInstance.mTextTips = view.GetCommon<Text>("TextTips");
+                mInstance.mTextDrop = view.GetCommon<Text>("TextDrop");
+                mInstance.mDownRoot = view.GetCommon<GameObject>("DownRoot");
             }
             return mInstance;
         }
@@ -34,7 +42,7 @@ public class LobbySceneMainUIMgr : MonoBehaviour
     public void Init()
     {
         GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
-        mTextRole.text = string.Format("{0}  等级:{1}  金币:{2}  仙玉:{3}", player.Name, player.Level, player.Gold, player.Diamond);
+        mTextRole.text = string.Format("{0}  等级:{1}  灵石:{2}  仙玉:{3}", player.Name, player.Level, player.Gold, player.Diamond);
         mTextSystemMsg.text = string.Empty;
         gameObject.SetActive(true);
     }
@@ -42,6 +50,33 @@ public class LobbySceneMainUIMgr : MonoBehaviour
     public void ShowSystemMsg(string msg)
     {
         mTextSystemMsg.text = msg;
+    }
+
+    public void AppendLobbyTips(string tips)
+    {
+        mTextTips.text = tips;
+    }
+
+    /// <summary>What the player got, as "title: name×amount, …".</summary>
+    public void ShowDropInfo(IEnumerable<GoodsDrop> drops, string title = "获得")
+    {
+        var texts = new List<string>();
+        foreach (GoodsDrop drop in drops)
+        {
+            texts.Add(string.Format("{0}×{1}", Loot.GetGoodsName(drop.Type, drop.GoodsIdx), drop.Amount));
+        }
+        mTextDrop.text = string.Format("{0}: {1}", string.IsNullOrEmpty(title) ? "获得" : title, string.Join(", ", texts));
+    }
+
+    public void ShowAddWealth(GamePlayer.WealthType type, long amount, string title = "获得")
+    {
+        ShowDropInfo(new[] { GoodsDrop.CreateWealth(type, (int)amount) }, title);
+    }
+
+    /// <summary>Shows or hides the lobby's bottom bar, which full-screen windows cover.</summary>
+    public void SetDownRoot(bool show)
+    {
+        mDownRoot.SetActive(show);
     }
 
     /// <summary>Shows the role's line again after the role changed.</summary>

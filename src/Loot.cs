@@ -85,7 +85,7 @@ public class Loot : DescObject
         return loots;
     }
 
-    private static string GetGoodsName(LootType type, int goodsIdx)
+    public static string GetGoodsName(LootType type, int goodsIdx)
     {
         DescObject goods = null;
         switch (type)

@@ -16,4 +16,20 @@ public class SharedAsset
     {
         return Resources.Load<TextAsset>(bundle + "/" + name);
     }
+
+    /// <summary>An atlas: an object holding its sprites (blank placeholders, art is not in the slice).</summary>
+    public Object LoadSpritePrefabObj(string atlasName)
+    {
+        var go = new GameObject(atlasName);
+        go.AddComponent<SpritePrefab>();
+        return go;
+    }
+
+    /// <summary>A single picture by name, as a blank placeholder.</summary>
+    public T LoadSpritePart<T>(string name) where T : Object, new()
+    {
+        var asset = new T();
+        asset.name = name;
+        return asset;
+    }
 }

@@ -71,6 +71,12 @@ public class WindowBase : MonoBehaviour
         return child;
     }
 
+    /// <summary>An asset the window shows; it stays loaded while the window lives.</summary>
+    public T GetAsset<T>(T asset) where T : Object
+    {
+        return asset;
+    }
+
     public virtual void FreshBadge()
     {
     }

@@ -190,6 +190,9 @@ namespace UnityEngine.UI
         public Vector2 normalizedPosition;
         public float verticalNormalizedPosition;
         public float horizontalNormalizedPosition;
+
+        /// <summary>Nothing moves by itself here, so there is no movement to stop.</summary>
+        public void StopMovement() { }
     }
 
     public class Mask : Behaviour
