@@ -11,16 +11,18 @@ public class UIScroller : MonoBehaviour
 {
     public Queue<ItemIndexObj> _unUsedQueue = new Queue<ItemIndexObj>();
     public List<ItemIndexObj> _itemList = new List<ItemIndexObj>();
-    public ScrollRect ScrollView;
-    public Transform _content;
     public int viewCount;
 
     private Action<int> mFreshItem;
 
-    void Awake()
+    public ScrollRect ScrollView
     {
-        ScrollView = UIExtend.CheckAddComponent<ScrollRect>(gameObject);
-        _content = transform;
+        get { return UIExtend.CheckAddComponent<ScrollRect>(gameObject); }
+    }
+
+    public Transform _content
+    {
+        get { return transform; }
     }
 
     public void Init(Action<int> freshItem, int count)

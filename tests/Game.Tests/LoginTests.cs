@@ -12,6 +12,17 @@ public class LoginTests
         game.Click("Window_ServerNotice/BtnClose");
     }
 
+    /// <summary>A new passport's first login asks for a real-name check.</summary>
+    private static void PassIdentityCheck(GameSession game)
+    {
+        game.WaitFor("Window_Identify");
+        game.Type("NameInput", "张三");
+        game.Type("IDInput", "110101199001011234");
+        game.Click("Window_Identify/BtnOk");
+        game.WaitFor("实名认证成功");
+        game.Click("Window_MessageBox/BtnOk");
+    }
+
     private static void AgreeAndChoose(GameSession game, string serverRow)
     {
         game.WaitFor("Window_ChooseServer");
@@ -37,12 +48,7 @@ public class LoginTests
             game.Type("RegisterPanel/PasswordAgainInput", "secret1");
             game.Click("RegisterPanel/BtnRegister");
 
-            game.WaitFor("Window_Identify");
-            game.Type("NameInput", "张三");
-            game.Type("IDInput", "110101199001011234");
-            game.Click("Window_Identify/BtnOk");
-            game.WaitFor("实名认证成功");
-            game.Click("Window_MessageBox/BtnOk");
+            PassIdentityCheck(game);
 
             AgreeAndChoose(game, "Part_ItemServer#4");
             game.WaitFor("天地初开");
@@ -126,11 +132,7 @@ public class LoginTests
             game.Type("LoginPassport/AccountInput", "player03");
             game.Type("LoginPassport/PasswordInput", "secret3");
             game.Click("LoginPassport/BtnLogin");
-            game.WaitFor("Window_Identify");
-            game.Type("NameInput", "李四");
-            game.Type("IDInput", "110101199001011234");
-            game.Click("Window_Identify/BtnOk");
-            game.Click("Window_MessageBox/BtnOk");
+            PassIdentityCheck(game);
             AgreeAndChoose(game, "Part_ItemServer#1");
             Assert.Contains("Window_MessageBox/BtnOk/Text: 放弃", game.WaitFor("您前面还有1人"));
 
