@@ -10,6 +10,8 @@ public class UIRootMgr : MonoBehaviour
     public static UIRootMgr Instance { get; private set; }
 
     private readonly List<WindowBase> mOpenWindows = new List<WindowBase>();
+    private readonly Dictionary<WinName, List<Transform>> mTopRoots = new Dictionary<WinName, List<Transform>>();
+    private Transform mTopLobby;
     private Window_MessageBox mMessageBox;
     private Window_Introduce mIntroduce;
     private Window_ReinLoad mReinLoad;
@@ -169,6 +171,31 @@ public class UIRootMgr : MonoBehaviour
         }
     }
 
+    /// <summary>
+    /// Raises a window's panel to the top layer, above every window; it is hidden again when that
+    /// window closes.
+    /// </summary>
+    public void SetRootInTopLobby(WinName winName, Transform root, bool worldPositionStays = true)
+    {
+        if (mTopLobby == null)
+        {
+            mTopLobby = new GameObject("TopLobby", typeof(RectTransform)).transform;
+            mTopLobby.SetParent(transform, false);
+        }
+        mTopLobby.SetAsLastSibling();
+        root.SetParent(mTopLobby, worldPositionStays);
+        root.SetAsLastSibling();
+        List<Transform> roots;
+        if (!mTopRoots.TryGetValue(winName, out roots))
+        {
+            mTopRoots[winName] = roots = new List<Transform>();
+        }
+        if (!roots.Contains(root))
+        {
+            roots.Add(root);
+        }
+    }
+
     internal void OnWindowOpened(WindowBase window)
     {
         mOpenWindows.Remove(window);
@@ -182,5 +209,16 @@ public class UIRootMgr : MonoBehaviour
     internal void OnWindowClosed(WindowBase window)
     {
         mOpenWindows.Remove(window);
+        List<Transform> roots;
+        if (mTopRoots.TryGetValue(window.WinName, out roots))
+        {
+            foreach (Transform root in roots)
+            {
+                if (root != null)
+                {
+                    root.gameObject.SetActive(false);
+                }
+            }
+        }
     }
 }
