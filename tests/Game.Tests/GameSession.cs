@@ -68,6 +68,44 @@ public sealed class GameSession : IDisposable
         Assert.Null(Host.Type(path, text));
     }
 
+    public void CloseNotice()
+    {
+        WaitFor("Window_ServerNotice");
+        Click("Window_ServerNotice/BtnClose");
+    }
+
+    public void PassportLogin(string account, string password)
+    {
+        Type("LoginPassport/AccountInput", account);
+        Type("LoginPassport/PasswordInput", password);
+        Click("LoginPassport/BtnLogin");
+    }
+
+    /// <summary>A new passport's first login asks for a real-name check.</summary>
+    public void PassIdentityCheck()
+    {
+        WaitFor("Window_Identify");
+        Type("NameInput", "张三");
+        Type("IDInput", "110101199001011234");
+        Click("Window_Identify/BtnOk");
+        WaitFor("实名认证成功");
+        Click("Window_MessageBox/BtnOk");
+    }
+
+    /// <summary>Reads and agrees to both documents, then picks the server of the list row.</summary>
+    public void AgreeAndChoose(string serverRow)
+    {
+        WaitFor("Window_ChooseServer");
+        Click("BtnAgree");
+        Click("Window_MessageBox/BtnOk");
+        Click("Window_Privacy/BtnOk");
+        Click("BtnAgree");
+        Click("Window_MessageBox/BtnOk");
+        Click("Window_Privacy/BtnOk");
+        Click("BtnAgree");
+        Click(serverRow + "/BtnChoose");
+    }
+
     public void Dispose()
     {
         PlayerLoop.Reset();

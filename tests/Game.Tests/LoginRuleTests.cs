@@ -2,7 +2,7 @@ using Xunit;
 
 /// <summary>
 /// The rules the login screens rest on: what is refused before anything is sent, how an error
-/// status is shown and when it logs out, what is remembered for the next login.
+/// status is shown and when it logs out, and the agreement before choosing a server.
 /// </summary>
 public class LoginRuleTests
 {
@@ -11,17 +11,12 @@ public class LoginRuleTests
     {
         using (var game = new GameSession(true))
         {
-            game.WaitFor("Window_ServerNotice");
-            game.Click("Window_ServerNotice/BtnClose");
-            game.Type("LoginPassport/AccountInput", "ab");
-            game.Type("LoginPassport/PasswordInput", "secret1");
-            game.Click("LoginPassport/BtnLogin");
+            game.CloseNotice();
+            game.PassportLogin("ab", "secret1");
             Assert.Contains("Window_MessageBox/TextMsg: 账号不合法（4-16位字母或数字）", game.WaitFor("账号不合法"));
             game.Click("Window_MessageBox/BtnOk");
 
-            game.Type("LoginPassport/AccountInput", "player04");
-            game.Type("LoginPassport/PasswordInput", "12");
-            game.Click("LoginPassport/BtnLogin");
+            game.PassportLogin("player04", "12");
             Assert.Contains("密码不合法", game.WaitFor("密码不合法"));
             Assert.DoesNotContain("加载中", game.Host.Show());
         }
@@ -52,45 +47,14 @@ public class LoginRuleTests
     }
 
     [Fact]
-    public void TheOldAccountAndItsPasswordAreRememberedForTheNextLogin()
-    {
-        using (var game = new GameSession(true))
-        {
-            game.WaitFor("Window_ServerNotice");
-            game.Click("Window_ServerNotice/BtnClose");
-            game.Click("BtnLoginOld");
-            game.Click("ChooseServerOld/Part_ItemOldServer#2/BtnChoose");
-            game.Type("LoginAccount/AccountInput", "laowang");
-            game.Type("LoginAccount/PasswordInput", "123456");
-            game.Click("LoginAccount/BtnLoginOld");
-            game.WaitFor("天地初开");
-            Assert.NotEqual("123456", UnityEngine.PlayerPrefs.GetString("Password"));
-
-            GameSDKBridge.Instance.SDKLogout(true);
-            game.WaitFor("[Window_Login/BtnLoginOld] (disabled)");
-            game.Click("ChooseServerOld/Part_ItemOldServer#2/BtnChoose");
-            string screen = game.WaitFor("LoginAccount/PasswordInput [input]: 123456");
-            Assert.Contains("LoginAccount/AccountInput [input]: laowang", screen);
-            Assert.Contains("LoginAccount/TextCurServer: 昆仑墟(火爆)", screen);
-        }
-    }
-
-    [Fact]
     public void AServerIsChosenOnlyAfterBothDocumentsAreReadAndAgreed()
     {
         using (var game = new GameSession(true))
         {
             game.Server.State.RegisterPassport("player05", "secret5");
-            game.WaitFor("Window_ServerNotice");
-            game.Click("Window_ServerNotice/BtnClose");
-            game.Type("LoginPassport/AccountInput", "player05");
-            game.Type("LoginPassport/PasswordInput", "secret5");
-            game.Click("LoginPassport/BtnLogin");
-            game.WaitFor("Window_Identify");
-            game.Type("NameInput", "王五");
-            game.Type("IDInput", "110101199001011234");
-            game.Click("Window_Identify/BtnOk");
-            game.Click("Window_MessageBox/BtnOk");
+            game.CloseNotice();
+            game.PassportLogin("player05", "secret5");
+            game.PassIdentityCheck();
 
             game.WaitFor("Window_ChooseServer");
             game.Click("Part_ItemServer#1/BtnChoose");

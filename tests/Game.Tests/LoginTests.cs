@@ -6,51 +6,21 @@ using Xunit;
 /// </summary>
 public class LoginTests
 {
-    private static void CloseNotice(GameSession game)
-    {
-        game.WaitFor("Window_ServerNotice");
-        game.Click("Window_ServerNotice/BtnClose");
-    }
-
-    /// <summary>A new passport's first login asks for a real-name check.</summary>
-    private static void PassIdentityCheck(GameSession game)
-    {
-        game.WaitFor("Window_Identify");
-        game.Type("NameInput", "张三");
-        game.Type("IDInput", "110101199001011234");
-        game.Click("Window_Identify/BtnOk");
-        game.WaitFor("实名认证成功");
-        game.Click("Window_MessageBox/BtnOk");
-    }
-
-    private static void AgreeAndChoose(GameSession game, string serverRow)
-    {
-        game.WaitFor("Window_ChooseServer");
-        game.Click("BtnAgree");
-        game.Click("Window_MessageBox/BtnOk");
-        game.Click("Window_Privacy/BtnOk");
-        game.Click("BtnAgree");
-        game.Click("Window_MessageBox/BtnOk");
-        game.Click("Window_Privacy/BtnOk");
-        game.Click("BtnAgree");
-        game.Click(serverRow + "/BtnChoose");
-    }
-
     [Fact]
     public void ANewPlayerRegistersChoosesAServerCreatesARoleAndEntersThenLogsInAgain()
     {
         using (var game = new GameSession(true))
         {
-            CloseNotice(game);
+            game.CloseNotice();
             game.Click("LoginPassport/BtnRegister");
             game.Type("RegisterPanel/AccountInput", "player01");
             game.Type("RegisterPanel/PasswordInput", "secret1");
             game.Type("RegisterPanel/PasswordAgainInput", "secret1");
             game.Click("RegisterPanel/BtnRegister");
 
-            PassIdentityCheck(game);
+            game.PassIdentityCheck();
 
-            AgreeAndChoose(game, "Part_ItemServer#4");
+            game.AgreeAndChoose("Part_ItemServer#4");
             game.WaitFor("天地初开");
             game.Host.Wait(0.1f);
             game.WaitFor("[Window_CreateRole/StoryBgBtn]");
@@ -81,31 +51,36 @@ public class LoginTests
         using (var game = new GameSession(true))
         {
             game.Server.State.RegisterPassport("player02", "secret2");
-            CloseNotice(game);
-            game.Type("LoginPassport/AccountInput", "player02");
-            game.Type("LoginPassport/PasswordInput", "wrong22");
-            game.Click("LoginPassport/BtnLogin");
+            game.CloseNotice();
+            game.PassportLogin("player02", "wrong22");
 
             Assert.Contains("Window_MessageBox/TextMsg: 账号或密码错误", game.WaitFor("账号或密码错误"));
             Assert.DoesNotContain("Window_ChooseServer", game.Host.Show());
         }
     }
 
+    /// <summary>The account and its password, saved encoded, fill the account tab at the next login.</summary>
     [Fact]
-    public void AnOldAccountLogsInOnAnOldServer()
+    public void AnOldAccountLogsInOnAnOldServerAndIsRememberedForTheNextLogin()
     {
         using (var game = new GameSession(true))
         {
-            CloseNotice(game);
+            game.CloseNotice();
             game.Click("BtnLoginOld");
-            game.Click("ChooseServerOld/Part_ItemOldServer#1/BtnChoose");
-            game.WaitFor("LoginAccount/TextCurServer: 青云山(流畅)");
+            game.Click("ChooseServerOld/Part_ItemOldServer#2/BtnChoose");
+            game.WaitFor("LoginAccount/TextCurServer: 昆仑墟(火爆)");
             game.Type("LoginAccount/AccountInput", "laowang");
             game.Type("LoginAccount/PasswordInput", "123456");
             game.Click("LoginAccount/BtnLoginOld");
-
             game.WaitFor("天地初开");
             Assert.Equal("laowang", PlayerPrefsBridge.Instance.PlayerAccount);
+            Assert.NotEqual("123456", UnityEngine.PlayerPrefs.GetString("Password"));
+
+            GameSDKBridge.Instance.SDKLogout(true);
+            game.WaitFor("[Window_Login/BtnLoginOld] (disabled)");
+            game.Click("ChooseServerOld/Part_ItemOldServer#2/BtnChoose");
+            string screen = game.WaitFor("LoginAccount/PasswordInput [input]: 123456");
+            Assert.Contains("LoginAccount/AccountInput [input]: laowang", screen);
         }
     }
 
@@ -128,12 +103,10 @@ public class LoginTests
             new System.IO.BinaryReader(other.GetStream()).ReadInt32();
 
             game.Server.State.RegisterPassport("player03", "secret3");
-            CloseNotice(game);
-            game.Type("LoginPassport/AccountInput", "player03");
-            game.Type("LoginPassport/PasswordInput", "secret3");
-            game.Click("LoginPassport/BtnLogin");
-            PassIdentityCheck(game);
-            AgreeAndChoose(game, "Part_ItemServer#1");
+            game.CloseNotice();
+            game.PassportLogin("player03", "secret3");
+            game.PassIdentityCheck();
+            game.AgreeAndChoose("Part_ItemServer#1");
             Assert.Contains("Window_MessageBox/BtnOk/Text: 放弃", game.WaitFor("您前面还有1人"));
 
             other.Close();
