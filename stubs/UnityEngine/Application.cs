@@ -18,18 +18,8 @@ namespace UnityEngine
 
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
 
-        public static bool isEditor { get { return false; } }
-
-        public static string version = "1.0.0";
-
-        public static int targetFrameRate = 30;
-
         /// <summary>There is no browser here: the address is only logged.</summary>
         public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
-
-        public static void Quit() { Quitting = true; }
-
-        public static bool Quitting { get; private set; }
 
         /// <summary>UNITY_DATA_PATH sets it; else a folder under the user's local data.</summary>
         public static string persistentDataPath

@@ -17,13 +17,9 @@ namespace UnityEngine
             set { if (mGameObject != null) mGameObject.name = value; else base.name = value; }
         }
 
-        public string tag { get { return mGameObject.tag; } set { mGameObject.tag = value; } }
-
         public T GetComponent<T>() { return mGameObject.GetComponent<T>(); }
 
         public Component GetComponent(Type type) { return mGameObject.GetComponent(type); }
-
-        public T GetComponentInChildren<T>() { return mGameObject.GetComponentInChildren<T>(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return mGameObject.GetComponentsInChildren<T>(includeInactive); }
     }

@@ -11,8 +11,6 @@ namespace UnityEngine
         private readonly Transform mTransform;
         internal bool mActiveSelf = true;
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name) : this(name, false, true) { }
 
         /// <summary>Asking for a RectTransform makes it the object's transform, as in Unity.</summary>
@@ -48,10 +46,6 @@ namespace UnityEngine
         {
             get { return mActiveSelf && (mTransform.parent == null || mTransform.parent.gameObject.activeInHierarchy); }
         }
-
-        public string tag { get; set; }
-
-        public int layer { get; set; }
 
         public void SetActive(bool value)
         {
@@ -143,24 +137,6 @@ namespace UnityEngine
                 }
             }
             return null;
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            T found = GetComponent<T>();
-            if (found != null)
-            {
-                return found;
-            }
-            for (int i = 0; i < mTransform.childCount; i++)
-            {
-                found = mTransform.GetChild(i).gameObject.GetComponentInChildren<T>();
-                if (found != null)
-                {
-                    return found;
-                }
-            }
-            return default(T);
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)

@@ -43,10 +43,6 @@ namespace UnityEngine
     {
     }
 
-    public class Texture2D : Texture
-    {
-    }
-
     public class AudioClip : Object
     {
     }
@@ -56,23 +52,16 @@ namespace UnityEngine
         public float alpha = 1f;
         public bool blocksRaycasts = true;
         public bool interactable = true;
-        public bool ignoreParentGroups;
     }
 
     /// <summary>Plays nothing: the console host has no sound.</summary>
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1f;
         public bool loop;
-        public bool mute;
 
-        public bool isPlaying { get; private set; }
-
-        public void Play() { isPlaying = clip != null; }
-        public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
         public void PlayOneShot(AudioClip clip) { }
-        public void PlayOneShot(AudioClip clip, float volumeScale) { }
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.MonoBehaviour: the script messages (Awake, OnEnable, Start,
-// Update, LateUpdate, OnDisable, OnDestroy) found by name and called by the frame loop, coroutines,
-// and Invoke.
+// Update, LateUpdate, OnDisable, OnDestroy) found by name and called by the frame loop, and
+// coroutines.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,7 +15,6 @@ namespace UnityEngine
 
         internal bool mStarted;
         internal readonly List<Coroutine> mCoroutines = new List<Coroutine>();
-        internal readonly List<KeyValuePair<float, string>> mInvokes = new List<KeyValuePair<float, string>>();
 
         internal void SendScriptMessage(string message)
         {
@@ -104,34 +103,6 @@ namespace UnityEngine
             mCoroutines.RemoveAll(c => c.Root == routine);
         }
 
-        public void StopAllCoroutines() { mCoroutines.Clear(); }
-
-        public void Invoke(string methodName, float time)
-        {
-            mInvokes.Add(new KeyValuePair<float, string>(Time.time + time, methodName));
-        }
-
-        public void CancelInvoke() { mInvokes.Clear(); }
-
-        public void CancelInvoke(string methodName) { mInvokes.RemoveAll(i => i.Value == methodName); }
-
-        public bool IsInvoking(string methodName) { return mInvokes.Exists(i => i.Value == methodName); }
-
-        internal void RunInvokes()
-        {
-            foreach (KeyValuePair<float, string> invoke in mInvokes.ToArray())
-            {
-                if (invoke.Key <= Time.time && mInvokes.Remove(invoke))
-                {
-                    MethodInfo method = GetType().GetMethod(invoke.Value, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                    if (method != null)
-                    {
-                        method.Invoke(this, null);
-                    }
-                }
-            }
-        }
-
         internal void RunCoroutines()
         {
             foreach (Coroutine coroutine in mCoroutines.ToArray())
@@ -146,8 +117,6 @@ namespace UnityEngine
                 }
             }
         }
-
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public class YieldInstruction
@@ -159,10 +128,6 @@ namespace UnityEngine
         internal readonly float Seconds;
 
         public WaitForSeconds(float seconds) { Seconds = seconds; }
-    }
-
-    public sealed class WaitForEndOfFrame : YieldInstruction
-    {
     }
 
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>

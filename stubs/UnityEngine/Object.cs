@@ -58,11 +58,6 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float delay) { Destroy(obj); }
 
-        public static void DestroyImmediate(Object obj) { Destroy(obj); }
-
-        /// <summary>Scene objects live until the host stops; there is only one scene.</summary>
-        public static void DontDestroyOnLoad(Object target) { }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)CloneObject(original, null);

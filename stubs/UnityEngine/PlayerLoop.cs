@@ -1,5 +1,5 @@
 // Stand-in for Unity's player loop: the scene's root objects and one frame of script calls
-// (Start, Update, coroutines, Invoke, LateUpdate). The host calls RunFrame; Time advances in real
+// (Start, Update, coroutines, LateUpdate). The host calls RunFrame; Time advances in real
 // time between frames.
 using System;
 using System.Collections.Generic;
@@ -74,7 +74,6 @@ namespace UnityEngine
             {
                 if (behaviour.isActiveAndEnabled)
                 {
-                    behaviour.RunInvokes();
                     behaviour.RunCoroutines();
                 }
             }

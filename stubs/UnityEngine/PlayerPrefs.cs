@@ -55,21 +55,9 @@ namespace UnityEngine
             return int.TryParse(GetString(key, null), NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : defaultValue;
         }
 
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            float result;
-            return float.TryParse(GetString(key, null), NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : defaultValue;
-        }
-
         public static void SetString(string key, string value) { Set(key, value ?? string.Empty); }
         public static void SetInt(string key, int value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-        public static void SetFloat(string key, float value) { Set(key, value.ToString(CultureInfo.InvariantCulture)); }
-
-        public static bool HasKey(string key) { lock (sLock) { return Values.ContainsKey(key); } }
-
         public static void DeleteKey(string key) { lock (sLock) { Values.Remove(key); Save(); } }
-
-        public static void DeleteAll() { lock (sLock) { Values.Clear(); Save(); } }
 
         private static void Set(string key, string value)
         {

@@ -10,11 +10,8 @@ namespace UnityEngine
 
         public static float time { get { return sTime; } }
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get { return deltaTime; } }
-        public static float unscaledTime { get { return sTime; } }
-        public static float timeScale = 1f;
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup { get { return (float)sClock.Elapsed.TotalSeconds; } }
+        private static float realtimeSinceStartup { get { return (float)sClock.Elapsed.TotalSeconds; } }
 
         internal static void NextFrame()
         {

@@ -11,10 +11,7 @@ namespace UnityEngine
         internal readonly List<Transform> Children = new List<Transform>();
 
         public Vector3 localPosition;
-        public Vector3 position;
         public Vector3 localScale = Vector3.one;
-        public Vector3 localEulerAngles;
-        public Vector3 eulerAngles;
 
         public Transform parent
         {
@@ -23,8 +20,6 @@ namespace UnityEngine
         }
 
         public int childCount { get { return Children.Count; } }
-
-        public Transform root { get { return mParent == null ? this : mParent.root; } }
 
         public Transform GetChild(int index) { return Children[index]; }
 
@@ -70,18 +65,14 @@ namespace UnityEngine
         internal void CopyPlacement(Transform source)
         {
             localPosition = source.localPosition;
-            position = source.position;
             localScale = source.localScale;
-            localEulerAngles = source.localEulerAngles;
             RectTransform rect = this as RectTransform;
             RectTransform sourceRect = source as RectTransform;
             if (rect != null && sourceRect != null)
             {
                 rect.sizeDelta = sourceRect.sizeDelta;
-                rect.anchoredPosition = sourceRect.anchoredPosition;
                 rect.anchorMin = sourceRect.anchorMin;
                 rect.anchorMax = sourceRect.anchorMax;
-                rect.pivot = sourceRect.pivot;
             }
         }
 
@@ -109,10 +100,6 @@ namespace UnityEngine
             return current;
         }
 
-        public Transform FindChild(string path) { return Find(path); }
-
-        public int GetSiblingIndex() { return mParent == null ? 0 : mParent.Children.IndexOf(this); }
-
         public void SetSiblingIndex(int index)
         {
             if (mParent == null)
@@ -127,38 +114,13 @@ namespace UnityEngine
 
         public void SetAsFirstSibling() { SetSiblingIndex(0); }
 
-        public bool IsChildOf(Transform parent)
-        {
-            for (Transform t = this; t != null; t = t.mParent)
-            {
-                if (t == parent)
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
         public IEnumerator GetEnumerator() { return Children.ToArray().GetEnumerator(); }
     }
 
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchoredPosition;
-        public Vector3 anchoredPosition3D;
         public Vector2 anchorMin;
         public Vector2 anchorMax;
-        public Vector2 pivot = new Vector2(0.5f, 0.5f);
-        public Vector2 offsetMin;
-        public Vector2 offsetMax;
-
-        public Rect rect { get { return new Rect(0, 0, sizeDelta.x, sizeDelta.y); } }
-    }
-
-    public struct Rect
-    {
-        public float x, y, width, height;
-        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
     }
 }

@@ -9,17 +9,9 @@ namespace UnityEngine.UI
     public class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public Material material;
-
-        public RectTransform rectTransform { get { return transform as RectTransform; } }
     }
 
     public class MaskableGraphic : Graphic
-    {
-    }
-
-    public class Material : Object
     {
     }
 
@@ -27,43 +19,27 @@ namespace UnityEngine.UI
     {
         public string text = string.Empty;
         public int fontSize = 24;
-        public bool supportRichText = true;
 
         /// <summary>No layout engine here: a line of fontSize per text line, plus line spacing.</summary>
         public float preferredHeight
         {
             get { return string.IsNullOrEmpty(text) ? 0 : (text.Split('\n').Length) * fontSize * 1.2f; }
         }
-
-        public float preferredWidth
-        {
-            get { return string.IsNullOrEmpty(text) ? 0 : text.Length * fontSize; }
-        }
     }
 
     public class Image : MaskableGraphic
     {
         public Sprite sprite;
-        public Sprite overrideSprite;
         public float fillAmount = 1f;
-
-        public void SetNativeSize() { }
-    }
-
-    public class RawImage : MaskableGraphic
-    {
-        public Texture texture;
     }
 
     public class Selectable : Behaviour
     {
         public bool interactable = true;
-        public Graphic targetGraphic;
 
         public Image image
         {
-            get { return targetGraphic as Image ?? GetComponent<Image>() ?? gameObject.AddComponent<Image>(); }
-            set { targetGraphic = value; }
+            get { return GetComponent<Image>() ?? gameObject.AddComponent<Image>(); }
         }
 
         /// <summary>What a pointer can use: active, enabled, interactable, and no CanvasGroup above that blocks it.</summary>
@@ -79,10 +55,6 @@ namespace UnityEngine.UI
                 if (group != null && group.enabled && (!group.interactable || !group.blocksRaycasts))
                 {
                     return false;
-                }
-                if (group != null && group.ignoreParentGroups)
-                {
-                    break;
                 }
             }
             return true;
@@ -126,8 +98,6 @@ namespace UnityEngine.UI
         }
 
         private string mText = string.Empty;
-        public int characterLimit;
-        public Text textComponent;
 
         public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
@@ -139,10 +109,6 @@ namespace UnityEngine.UI
             set
             {
                 string newText = value ?? string.Empty;
-                if (characterLimit > 0 && newText.Length > characterLimit)
-                {
-                    newText = newText.Substring(0, characterLimit);
-                }
                 if (newText == mText)
                 {
                     return;
@@ -152,10 +118,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public bool isFocused { get; private set; }
-
-        public void ActivateInputField() { isFocused = true; }
-
         /// <summary>What typing and leaving the field does; refused on a field a player could not use.</summary>
         public bool Type(string value)
         {
@@ -163,9 +125,7 @@ namespace UnityEngine.UI
             {
                 return false;
             }
-            isFocused = true;
             text = value;
-            isFocused = false;
             onEndEdit.Invoke(mText);
             return true;
         }
@@ -174,39 +134,14 @@ namespace UnityEngine.UI
     public class Scrollbar : Selectable
     {
         public float size;
-        public float value;
-    }
-
-    public class Slider : Selectable
-    {
-        public float value;
-        public float minValue;
-        public float maxValue = 1f;
     }
 
     public class ScrollRect : Behaviour
     {
-        public RectTransform content;
-        public Vector2 normalizedPosition;
         public float verticalNormalizedPosition;
-        public float horizontalNormalizedPosition;
 
         /// <summary>Nothing moves by itself here, so there is no movement to stop.</summary>
         public void StopMovement() { }
     }
 
-    public class Mask : Behaviour
-    {
-    }
-
-    public class GridLayoutGroup : Behaviour
-    {
-        public int constraintCount;
-        public Vector2 cellSize;
-        public Vector2 spacing;
-    }
-
-    public class ContentSizeFitter : Behaviour
-    {
-    }
 }

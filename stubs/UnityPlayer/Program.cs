@@ -22,7 +22,7 @@ public static class Program
         Console.WriteLine("commands: show, click PATH, type PATH TEXT, wait SECONDS, open WinName [args], quit");
         Console.Write(host.Show());
         string line;
-        while (!Application.Quitting && (line = Prompt()) != null)
+        while ((line = Prompt()) != null)
         {
             string[] parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
             if (parts.Length == 0)
