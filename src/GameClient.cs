@@ -26,8 +26,6 @@ public class GameClient : MonoBehaviour
     private int mConnectionId;
     private bool mConnecting;
 
-    public ConnectServerType ConnectType { get; private set; }
-
     public static GameClient Instance
     {
         get
@@ -38,11 +36,6 @@ public class GameClient : MonoBehaviour
             }
             return mInstance;
         }
-    }
-
-    public bool IsConnected
-    {
-        get { return mStream != null; }
     }
 
     public void SetAppMode(bool isSave)
@@ -65,20 +58,19 @@ public class GameClient : MonoBehaviour
     /// <summary>Connects to the passport server; the packet is sent and onConnected runs once connected.</summary>
     public void ConnectPassport(IPacket packet, Action onConnected)
     {
-        Connect(ConnectServerType.Passport, ServerAreaInfo.Setting.PassportIp, ServerAreaInfo.Setting.PassportPort, packet, onConnected);
+        Connect(ServerAreaInfo.Setting.PassportIp, ServerAreaInfo.Setting.PassportPort, packet, onConnected);
     }
 
     /// <summary>Leaves the current connection for the chosen game server.</summary>
     public void SwitchServer(IPacket packet, Action onConnected)
     {
         ServerArea server = ServerInfo.GetCurServer();
-        Connect(ConnectServerType.Game, server.Ip, server.Port, packet, onConnected);
+        Connect(server.Ip, server.Port, packet, onConnected);
     }
 
-    private void Connect(ConnectServerType type, string ip, int port, IPacket packet, Action onConnected)
+    private void Connect(string ip, int port, IPacket packet, Action onConnected)
     {
         Disconnect(false);
-        ConnectType = type;
         mConnecting = true;
         if (packet != null)
         {
@@ -133,7 +125,6 @@ public class GameClient : MonoBehaviour
         }
         mClient = null;
         mStream = null;
-        ConnectType = ConnectServerType.None;
     }
 
     /// <summary>Writes the request; while connecting it waits for the connection.</summary>

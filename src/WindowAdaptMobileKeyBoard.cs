@@ -7,12 +7,7 @@ using UnityEngine.UI;
 /// </summary>
 public class WindowAdaptMobileKeyBoard : MonoBehaviour
 {
-    private GameObject mRoot;
-    private InputField[] mInputFields;
-
     public void Register(GameObject root, params InputField[] inputFields)
     {
-        mRoot = root;
-        mInputFields = inputFields;
     }
 }
