@@ -8,15 +8,15 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// The game started as the console host starts it, in a fresh data folder, optionally against a
-/// server stand-in on free ports.
+/// The game started as the console host starts it, in a fresh data folder, against a server
+/// stand-in on free ports.
 /// </summary>
 public sealed class GameSession : IDisposable
 {
     public readonly Host Host = new Host();
     public GameServerHost Server;
 
-    public GameSession(bool withServer, Action<ServerSettings> configure = null)
+    public GameSession(Action<ServerSettings> configure = null)
     {
         PlayerLoop.Reset();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
@@ -24,23 +24,20 @@ public sealed class GameSession : IDisposable
         PlayerPrefs.Reload();
         Host.StepSeconds = 0.05f;
         Host.Start(AppContext.BaseDirectory);
-        if (withServer)
+        var settings = ServerSettings.Load(Path.Combine(AppContext.BaseDirectory, "settings.json"));
+        settings.PassportPort = 0;
+        settings.Servers.ForEach(s => s.Port = 0);
+        if (configure != null)
         {
-            var settings = ServerSettings.Load(Path.Combine(AppContext.BaseDirectory, "settings.json"));
-            settings.PassportPort = 0;
-            settings.Servers.ForEach(s => s.Port = 0);
-            if (configure != null)
-            {
-                configure(settings);
-            }
-            Server = new GameServerHost(settings);
-            Server.Start();
-            string listPath = Path.Combine(Application.dataPath, "Resources", "ServerList.json");
-            var list = LitJson.JsonMapper.ToObject<ServerAreaInfo.Settings>(File.ReadAllText(listPath));
-            list.PassportPort = Server.PassportPort;
-            list.Servers.ForEach(s => s.Port = Server.ServerPorts[s.ServerId]);
-            File.WriteAllText(listPath, LitJson.JsonMapper.ToJson(list));
+            configure(settings);
         }
+        Server = new GameServerHost(settings);
+        Server.Start();
+        string listPath = Path.Combine(Application.dataPath, "Resources", "ServerList.json");
+        var list = LitJson.JsonMapper.ToObject<ServerAreaInfo.Settings>(File.ReadAllText(listPath));
+        list.PassportPort = Server.PassportPort;
+        list.Servers.ForEach(s => s.Port = Server.ServerPorts[s.ServerId]);
+        File.WriteAllText(listPath, LitJson.JsonMapper.ToJson(list));
         WaitFor("游戏版本");
     }
 
@@ -109,9 +106,6 @@ public sealed class GameSession : IDisposable
     public void Dispose()
     {
         PlayerLoop.Reset();
-        if (Server != null)
-        {
-            Server.Stop();
-        }
+        Server.Stop();
     }
 }

@@ -9,7 +9,7 @@ public class LoginRuleTests
     [Fact]
     public void AnInvalidAccountOrPasswordIsRefusedBeforeSending()
     {
-        using (var game = new GameSession(true))
+        using (var game = new GameSession())
         {
             game.CloseNotice();
             game.PassportLogin("ab", "secret1");
@@ -25,7 +25,7 @@ public class LoginRuleTests
     [Fact]
     public void AnErrorStatusIsShownAndOnlyCodesOutsideThe3SeriesLogOut()
     {
-        using (var game = new GameSession(false))
+        using (var game = new GameSession())
         {
             var handle = new ServerStatusHandle();
             Assert.False(handle.Handle(1));
@@ -49,7 +49,7 @@ public class LoginRuleTests
     [Fact]
     public void AServerIsChosenOnlyAfterBothDocumentsAreReadAndAgreed()
     {
-        using (var game = new GameSession(true))
+        using (var game = new GameSession())
         {
             game.Server.State.RegisterPassport("player05", "secret5");
             game.CloseNotice();

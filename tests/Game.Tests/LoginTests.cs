@@ -9,7 +9,7 @@ public class LoginTests
     [Fact]
     public void ANewPlayerRegistersChoosesAServerCreatesARoleAndEntersThenLogsInAgain()
     {
-        using (var game = new GameSession(true))
+        using (var game = new GameSession())
         {
             game.CloseNotice();
             game.Click("LoginPassport/BtnRegister");
@@ -48,7 +48,7 @@ public class LoginTests
     [Fact]
     public void AWrongPasswordShowsTheServersErrorText()
     {
-        using (var game = new GameSession(true))
+        using (var game = new GameSession())
         {
             game.Server.State.RegisterPassport("player02", "secret2");
             game.CloseNotice();
@@ -63,7 +63,7 @@ public class LoginTests
     [Fact]
     public void AnOldAccountLogsInOnAnOldServerAndIsRememberedForTheNextLogin()
     {
-        using (var game = new GameSession(true))
+        using (var game = new GameSession())
         {
             game.CloseNotice();
             game.Click("BtnLoginOld");
@@ -88,7 +88,7 @@ public class LoginTests
     [Fact]
     public void AFullServerQueuesTheLoginUntilAPlaceFrees()
     {
-        using (var game = new GameSession(true, settings => settings.MaxOnline = 1))
+        using (var game = new GameSession(settings => settings.MaxOnline = 1))
         {
             int passportId;
             game.Server.State.RegisterPassport("other01", "secret1");

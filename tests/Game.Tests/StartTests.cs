@@ -6,7 +6,7 @@ public class StartTests
     [Fact]
     public void TheGameStartsOnTheLoginWindowAfterTheConfigLoads()
     {
-        using (var game = new GameSession(false))
+        using (var game = new GameSession())
         {
             string screen = game.WaitFor("游戏版本");
             Assert.Contains("Window_Login/TextVersion: 游戏版本:1.0.3", screen);
@@ -17,7 +17,7 @@ public class StartTests
     [Fact]
     public void AMessageBoxButtonClickedThroughTheHostRunsItsCallback()
     {
-        using (var game = new GameSession(false))
+        using (var game = new GameSession())
         {
             bool called = false;
             UIRootMgr.Instance.MessageBox.ShowInfo_HaveCancel("是否继续?", () => called = true);
@@ -34,7 +34,7 @@ public class StartTests
     [Fact]
     public void AButtonTurnedOffIsRefused()
     {
-        using (var game = new GameSession(false))
+        using (var game = new GameSession())
         {
             UIRootMgr.Instance.MessageBox.ShowInfo_HaveCancel_OkTimeDown("转世?", () => { }, 5);
             Assert.Contains("[Window_MessageBox/BtnOk] (disabled)", game.WaitFor("转世?"));
