@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using NetPacket;
-using GameEntity;
 
 /// <summary>
 /// Tower, arena, resource map and reputation task state taken from server snapshots.

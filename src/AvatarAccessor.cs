@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using Const;
 using UnityEngine;
 
 public class AvatarAccessor : DescObject

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using System;
-using Game.UI;
 using UnityEngine.Events;
-using Snake.UI;
 
 /// <summary>
 /// Drives two views on one panel: a recruit list of companions and a contrast view comparing a

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Snake.UI;
 
 /// <summary>
 /// Pages through championship rounds, one page per round; page n shows round n-1, fetched from the

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
-using Snake.UI;
 
 /// <summary>
 /// Shows six expedition slots and refreshes whenever the expedition snapshot event fires.

@@ -45,7 +45,7 @@ public class Panel_EndlessChallenge : MonoBehaviour
 
     private ViewObj mViewObj;
     private Window_EndlessRoad mParentWin;
-    private Look.EndlessRoad mEndlessRoad;
+    private EndlessRoad mEndlessRoad;
     private static UnityAction acs;
 
     public Panel_EndlessChallenge() : base() { }
@@ -63,7 +63,7 @@ public class Panel_EndlessChallenge : MonoBehaviour
         this.gameObject.SetActive(true);
 
         mParentWin = win;
-        mEndlessRoad = Look.EndlessRoad.EndlessRoadFetcher.GetEndlessRoadNoCopy(win.CurRoadIdx);
+        mEndlessRoad = EndlessRoad.EndlessRoadFetcher.GetEndlessRoadNoCopy(win.CurRoadIdx);
         
 
         GameClient.Instance.RegisterNetCodeHandler(NetCode_S.EndlessChallenge, S2C_EndlessChallenge);
@@ -82,7 +82,7 @@ public class Panel_EndlessChallenge : MonoBehaviour
         gameObject.SetActive(true);
 
         EndlessItem endlessItem = PlayerPrefsBridge.Instance.EndlessAccessor.GetEndlessItem(mParentWin.CurRoadIdx);
-        Look.EndlessMod endlessMod = Look.EndlessMod.EndlessModFetcher.GetEndlessModNoCopy(endlessItem.EndlessModId);
+        EndlessMod endlessMod = EndlessMod.EndlessModFetcher.GetEndlessModNoCopy(endlessItem.EndlessModId);
 
         // A tower index past the last configured hero means the road is finished, and the cleared
         // message is shown instead.
@@ -92,13 +92,13 @@ public class Panel_EndlessChallenge : MonoBehaviour
             mViewObj.TextTitleName.text = string.Format("{0}第{1}关", mEndlessRoad.Name, endlessItem.TowerIndex + 1);
             Hero hero = Hero.HeroFetcher.GetHeroByCopy(endlessMod.HeroID[endlessItem.TowerIndex]);
             mViewObj.TextNpcName.text = hero.Name;
-            Look.CampLevel campLevel = null;
+            CampLevel campLevel = null;
 
             // A camp title of 0 means none, so the name falls back to the name of the hero's level
             // stage.
             if (hero.CampTitle != 0)
             {
-                campLevel = Look.CampLevel.CampLevelFetcher.GetCampLevelByCopy(hero.CampTitle);
+                campLevel = CampLevel.CampLevelFetcher.GetCampLevelByCopy(hero.CampTitle);
             }
             
             if (campLevel != null)
@@ -147,7 +147,7 @@ public class Panel_EndlessChallenge : MonoBehaviour
     /// </summary>
     string GetTowerRewardStr(params int[] lootIds)
     {
-        List<string> list = Look.Loot.GetGoodsListString(lootIds);
+        List<string> list = Loot.GetGoodsListString(lootIds);
         System.Text.StringBuilder builder = new StringBuilder(256);
 
         for (int i = 0; i < list.Count; i++)
@@ -168,7 +168,7 @@ public class Panel_EndlessChallenge : MonoBehaviour
     private void BtnEvt_Challenge()
     {
         EndlessItem endlessItem = PlayerPrefsBridge.Instance.EndlessAccessor.GetEndlessItem(mParentWin.CurRoadIdx);
-        Look.EndlessMod endlessMod = Look.EndlessMod.EndlessModFetcher.GetEndlessModNoCopy(endlessItem.EndlessModId);
+        EndlessMod endlessMod = EndlessMod.EndlessModFetcher.GetEndlessModNoCopy(endlessItem.EndlessModId);
         if (endlessMod == null)
         {
             UIRootMgr.Instance.MessageBox.ShowInfo_OnlyOk("配置错误", Color.black);
@@ -179,7 +179,7 @@ public class Panel_EndlessChallenge : MonoBehaviour
         // callback; otherwise it is sent directly.
         if (endlessMod.LootID[endlessItem.TowerIndex] > 0)
         {
-            Look.Loot.EnsureGetGoodsDrop(CallBack_Challenge, endlessMod.LootID[endlessItem.TowerIndex]);
+            Loot.EnsureGetGoodsDrop(CallBack_Challenge, endlessMod.LootID[endlessItem.TowerIndex]);
         }
         else
         {

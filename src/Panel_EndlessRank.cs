@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.UI;
-using kr;
 using NetPacket;
-using ProtoBuf;
 
 /// <summary>
 /// Leaderboard for one endless road in a recycling scroller, with the player's own entry pinned
@@ -41,10 +39,10 @@ public class Panel_EndlessRank : MonoBehaviour
 
         public void InitItem(CrossPlayerItem rankItem, int index, SpritePrefab headIconAtlas)
         {
-            Look.CampLevel campLevel = null;
+            CampLevel campLevel = null;
             if (rankItem.CurCampPrestige != 0)
             {
-                campLevel = Look.CampLevel.CampLevelFetcher.GetCampLevelByCopy(rankItem.CurCampPrestige);
+                campLevel = CampLevel.CampLevelFetcher.GetCampLevelByCopy(rankItem.CurCampPrestige);
             }
 
             if (campLevel != null)
@@ -115,7 +113,7 @@ public class Panel_EndlessRank : MonoBehaviour
     private List<CrossPlayerItem> mRankList;
     private SpritePrefab mHeadIconAtlas;
     private Window_EndlessRoad mParentWin;
-    private Look.EndlessRoad mEndlessRoad;
+    private EndlessRoad mEndlessRoad;
     private RankItemObj mMyRankItem;
     private Dictionary<int, RankItemObj> mRankObjDic = new Dictionary<int, RankItemObj>();
 
@@ -138,7 +136,7 @@ public class Panel_EndlessRank : MonoBehaviour
             mHeadIconAtlas = obj.GetComponent<SpritePrefab>();
         }
 
-        mEndlessRoad = Look.EndlessRoad.EndlessRoadFetcher.GetEndlessRoadNoCopy(win.CurRoadIdx);
+        mEndlessRoad = EndlessRoad.EndlessRoadFetcher.GetEndlessRoadNoCopy(win.CurRoadIdx);
 
         mViewObj.TextTitleName.text = string.Format("{0}高手榜", mEndlessRoad.Name);
 

@@ -1,4 +1,3 @@
-using Const;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Const;
 using LitJson;
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,3 @@
-using COM;
-using DG.Tweening;
-using ProtoBuf;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;

@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using NetPacket;
-using NetClient;
-using Data;
 
 /// <summary>
 /// 战斗记录

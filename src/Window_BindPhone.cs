@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using NetClient;
 using NetPacket;
 
 public class Window_BindPhone : WindowBase

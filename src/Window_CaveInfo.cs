@@ -4,11 +4,9 @@
 using System;
 using LitJson;
 using NetPacket;
-using Spine.Unity;
 using System.Security.Cryptography.X509Certificates;
 using UnityEngine;
 using UnityEngine.UI;
-using ClassLibrary;
 using UnityEngine.Events;
 
 /// <summary>

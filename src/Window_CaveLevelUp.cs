@@ -3,12 +3,8 @@
 /// </summary>
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
-using Assets.Scripts.Common.Data;
-using ClassLibrary;
-using GameConstDatas;
 using LitJson;
 using NetPacket;
-using Spine.Unity;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
-using Assets.Scripts.Common.Data;
-using ClassLibrary;
-using Faction;
 using LitJson;
 using NetPacket;
-using Role;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Text;

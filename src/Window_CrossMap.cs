@@ -1,4 +1,3 @@
-using HTBinaryIO;
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;

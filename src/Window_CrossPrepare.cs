@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using HTBinaryIO;
 
 /// <summary>
 /// Intro window for the cross-server battle. Begin opens the prom choice window, and exit goes back

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using EngineCore;
-using EngineUnity;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using LSpell;
+using static LSpell;
 
 public class Window_KingRaceSpell : WindowBase
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using ObviTec;
 
 /// <summary>
 /// Pill picker shown before a breakthrough (Retreat) or a meditation session (Zazen). The choice

@@ -1,6 +1,4 @@
 using System.IO;
-using SelneRo.Client.Package;
-using SelneRo.Client;
 
 /// <summary>
 /// One leaderboard row, filled by whichever ReadFrom method matches the message type.
