@@ -29,6 +29,7 @@ namespace GameServer
 
         public void Start()
         {
+            ServerConfig.Load(Path.Combine(AppContext.BaseDirectory, "Config"));
             ServerSettings settings = State.Settings;
             PassportPort = Listen(settings.PassportPort, 0);
             ServerPorts = new Dictionary<int, int>();

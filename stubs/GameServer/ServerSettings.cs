@@ -33,6 +33,8 @@ namespace GameServer
         /// <summary>Players in the game at once on one server; the next ones wait in a queue.</summary>
         public int MaxOnline = 100;
         public List<OldAccount> OldAccounts = new List<OldAccount>();
+        /// <summary>The seed of the server's chances (searches, draws).</summary>
+        public int Seed = 1;
         public RoleValues NewRole = new RoleValues { Level = 1 };
 
         public static ServerSettings Load(string path)

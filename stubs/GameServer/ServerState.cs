@@ -31,6 +31,7 @@ namespace GameServer
         public ServerState(ServerSettings settings)
         {
             Settings = settings;
+            Random = new Random(settings.Seed);
             foreach (ServerSettings.OldAccount account in settings.OldAccounts)
             {
                 mOldAccounts[account.Account] = account.Password;
@@ -38,6 +39,9 @@ namespace GameServer
         }
 
         public ServerSettings Settings { get; private set; }
+
+        /// <summary>Decides what the real server decides by chance; request handlers run under the state's lock.</summary>
+        public Random Random { get; private set; }
 
         /// <summary>A new passport's id, or 0 when the account is taken.</summary>
         public int RegisterPassport(string account, string password)

@@ -17,6 +17,9 @@ namespace GameServer
         private readonly object mSendLock = new object();
         private string mAccountKey;
 
+        /// <summary>The handlers of the requests beyond login, by code, from every IRequestGroup.</summary>
+        private static readonly Dictionary<NetCode_C, Action<Session, BinaryReader>> mRequests = RequestGroups.Collect();
+
         public Session(TcpClient client, int serverId, ServerState state, ServerQueue queue)
         {
             mClient = client;
@@ -25,6 +28,14 @@ namespace GameServer
             mState = state;
             mQueue = queue;
         }
+
+        public ServerState State
+        {
+            get { return mState; }
+        }
+
+        /// <summary>The role the client entered the game with.</summary>
+        public Role Role { get; private set; }
 
         public void Run()
         {
@@ -147,6 +158,7 @@ namespace GameServer
                             Send(NetCode_S.EnterGame, StatusCode.NoRole, null);
                             return;
                         }
+                        Role = role;
                         Send(NetCode_S.EnterGame, StatusCode.Ok, w =>
                         {
                             w.Write((long)role.Uid);
@@ -162,7 +174,16 @@ namespace GameServer
                         return;
                     }
                 default:
-                    Send((NetCode_S)code, StatusCode.NotOpen, null);
+                    Action<Session, BinaryReader> handler;
+                    if (Role == null || !mRequests.TryGetValue(code, out handler))
+                    {
+                        Send((NetCode_S)code, StatusCode.NotOpen, null);
+                        return;
+                    }
+                    lock (mState)
+                    {
+                        handler(this, ios);
+                    }
                     return;
             }
         }
@@ -209,7 +230,8 @@ namespace GameServer
             Send(NetCode_S.SnapshotLoginWait, StatusCode.Ok, w => w.Write(place));
         }
 
-        private void Send(NetCode_S code, int status, Action<BinaryWriter> writeBody)
+        /// <summary>A reply or push: the status, then what writeBody writes.</summary>
+        public void Send(NetCode_S code, int status, Action<BinaryWriter> writeBody)
         {
             var body = new MemoryStream();
             var writer = new BinaryWriter(body);

@@ -103,6 +103,28 @@ public sealed class GameSession : IDisposable
         Click(serverRow + "/BtnChoose");
     }
 
+    /// <summary>
+    /// A player whose role waits on server 1 logs in and enters the lobby; setup may change the
+    /// role's values on the server first.
+    /// </summary>
+    public Role EnterLobby(Action<Role> setup = null)
+    {
+        Server.State.RegisterPassport("tester", "secret1");
+        Role role = Server.State.CreateRole("passport:tester", 1, 1);
+        if (setup != null)
+        {
+            setup(role);
+        }
+        CloseNotice();
+        PassportLogin("tester", "secret1");
+        PassIdentityCheck();
+        AgreeAndChoose("Part_ItemServer#1");
+        WaitFor("Window_ChooseRole");
+        Click("Part_ItemRole/BtnChoose");
+        WaitFor("Lobby/TextRole");
+        return role;
+    }
+
     public void Dispose()
     {
         PlayerLoop.Reset();
