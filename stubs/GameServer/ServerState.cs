@@ -16,6 +16,19 @@ namespace GameServer
         public int Diamond;
         public byte Sect;
         public long BirthTime;
+
+        private readonly Dictionary<Type, object> mParts = new Dictionary<Type, object>();
+
+        /// <summary>What one group of requests keeps for the role, made on first use.</summary>
+        public T Part<T>() where T : new()
+        {
+            object part;
+            if (!mParts.TryGetValue(typeof(T), out part))
+            {
+                mParts[typeof(T)] = part = new T();
+            }
+            return (T)part;
+        }
     }
 
     public class ServerState
