@@ -1,0 +1,1 @@
+public partial class S2C_SnapshotPlayerAttribute {}

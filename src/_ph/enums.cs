@@ -1,0 +1,1 @@
+public enum ItemInventoryType { None } public enum MindTreeNodeType { npc, map }

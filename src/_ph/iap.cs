@@ -1,0 +1,1 @@
+namespace UnityEngine.Purchasing { public class Product{} public class PurchaseEventArgs{} } public class PurcharseReceipt{}
