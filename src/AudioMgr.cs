@@ -1,13 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays the game's sounds through one engine audio source for effects and one for music.
+/// Plays the game's sounds through engine audio sources: one for short effects, one for a long
+/// sound (a new one replaces it), one for music. The player's music and sound switches are kept in
+/// PlayerPrefs and mute the sources.
 /// </summary>
 public class AudioMgr : MonoBehaviour
 {
     private static AudioMgr mInstance;
 
     private AudioSource mEffectSource;
+    private AudioSource mLongSource;
     private AudioSource mBgSource;
     private BgName mCurBg = BgName.None;
 
@@ -23,11 +26,36 @@ public class AudioMgr : MonoBehaviour
         }
     }
 
+    public bool IsMusic
+    {
+        get { return PlayerPrefs.GetInt("IsMusic", 1) == 1; }
+        set
+        {
+            PlayerPrefs.SetInt("IsMusic", value ? 1 : 0);
+            mBgSource.mute = !value;
+        }
+    }
+
+    public bool IsAudio
+    {
+        get { return PlayerPrefs.GetInt("IsAudio", 1) == 1; }
+        set
+        {
+            PlayerPrefs.SetInt("IsAudio", value ? 1 : 0);
+            mEffectSource.mute = !value;
+            mLongSource.mute = !value;
+        }
+    }
+
     void Awake()
     {
         mEffectSource = gameObject.AddComponent<AudioSource>();
+        mLongSource = gameObject.AddComponent<AudioSource>();
         mBgSource = gameObject.AddComponent<AudioSource>();
         mBgSource.loop = true;
+        mBgSource.mute = !IsMusic;
+        mEffectSource.mute = !IsAudio;
+        mLongSource.mute = !IsAudio;
     }
 
     private static AudioClip LoadClip(string name)
@@ -40,6 +68,13 @@ public class AudioMgr : MonoBehaviour
     public void PlayeAudio(AudioName name)
     {
         mEffectSource.PlayOneShot(LoadClip(name.ToString()));
+    }
+
+    public void PlayLongAudio(AudioName name)
+    {
+        mLongSource.Stop();
+        mLongSource.clip = LoadClip(name.ToString());
+        mLongSource.Play();
     }
 
     public void SwitchBgAudio(BgName name)

@@ -7,10 +7,6 @@ using UnityEngine;
 /// </summary>
 public class GDT_AdsReceiver : MonoBehaviour, IAdsSDK
 {
-    /// <summary>
-    /// Must be assigned before any result arrives, because OnADCallBack_GDT calls it without a null
-    /// check.
-    /// </summary>
     public Action<string> ResultCallback;
     public Action<AdsStatus,string> AdsResultCallback;
     //-------------广点通官方信息----------------
@@ -92,6 +88,6 @@ public class GDT_AdsReceiver : MonoBehaviour, IAdsSDK
     //回调结果
     public void OnADCallBack_GDT(string result)
     {
-        ResultCallback(result);
+        AdsResultCallback((AdsStatus)Enum.Parse(typeof(AdsStatus), result), result);
     }
 }

@@ -24,6 +24,33 @@ public class GameSDKBridge
         }
     }
 
+    /// <summary>
+    /// Signs in with the channel's SDK (loginType "qq" or "wx" on YingYongBao, else empty): Mi and
+    /// Qos have their own glue, the other channels share ChannelSDKMyActivity. The SDK answers with
+    /// an SDK event.
+    /// </summary>
+    public void Login(string loginType)
+    {
+        switch (AppSetting.ChannelGroup)
+        {
+            case ChannelGroupType.Mi:
+                ChannelSDKActivityMi.Instance.Login(loginType);
+                break;
+            case ChannelGroupType.Qos:
+                ChannelSDKActivityQos.Instance.Login(loginType);
+                break;
+            default:
+                ChannelSDKMyActivity.Instance.Login(loginType);
+                break;
+        }
+    }
+
+    /// <summary>Signs in again, without a button, with the sign-in type an earlier choice saved.</summary>
+    public void FreshLoginRet()
+    {
+        Login(PlayerPrefs.GetString("YingYongBaoLoginType", string.Empty));
+    }
+
     /// <summary>Reports the role to the channel; the game's own channel keeps no record of it.</summary>
     public void SetPlayerData(GamePlayer player, SetPlayerDataScene scene)
     {

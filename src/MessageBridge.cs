@@ -53,6 +53,7 @@ public class MessageBridge
         var packet = new S2C_PassportLogin();
         packet.Token = NetUtils.ReadUTF(ios);
         packet.PassportId = ios.ReadInt32();
+        packet.Adult = ios.ReadInt32();
         return packet;
     }
 

@@ -25,6 +25,12 @@ public class PlatformUtils
         }
     }
 
+    /// <summary>The channel number the app's info (support groups and the like) is kept under: the channel group's own.</summary>
+    public static int GetAppInfoChannel(int channelGroup)
+    {
+        return channelGroup;
+    }
+
     public static PlatformType PlatformTy
     {
         get

@@ -88,7 +88,7 @@ public class PurcharseIOS
     public void BuyProductID(string productId)
     {
         // The loading flag is raised before looking up the product. It is lowered by
-        // OnPurchaseFailed or by the not-initialized branch.
+        // OnPurchaseFailed, by the product-not-available branch or by the not-initialized branch.
         if (mPurchaser.IsInitialized())
         {
             if (UIRootMgr.Instance != null)
@@ -106,6 +106,10 @@ public class PurcharseIOS
             else
             {
                 Debug.Log("BuyProductID: FAIL. Not purchasing product, either is not found or is not available for purchase");
+                if (UIRootMgr.Instance != null)
+                {
+                    UIRootMgr.Instance.IsLoading = false;
+                }
             }
         }
         else
@@ -130,6 +134,7 @@ public class PurcharseIOS
             {
                 UIRootMgr.Instance.MessageBox.ShowInfo_OnlyOk("商店初始失败", Color.red);
             }
+            return;
         }
         // 设置参数
         mCurProductId = productId;

@@ -18,7 +18,7 @@ public class SharedAsset
     }
 
     /// <summary>An atlas: an object holding its sprites (blank placeholders, art is not in the slice).</summary>
-    public Object LoadSpritePrefabObj(string atlasName)
+    public GameObject LoadSpritePrefabObj(string atlasName)
     {
         var go = new GameObject(atlasName);
         go.AddComponent<SpritePrefab>();

@@ -227,7 +227,7 @@ public class WindowBig_CaveChoose : WindowBase
             BadgeTips.SetBadgeView(mViewObj.BtnLifeSkill.transform);
         }, true);
 
-        if(GuideMgr.Instance.GetUIStatus(GuidePointUI.LifeSkill) == BadgeStatus.ShowBadge)
+        if(GuideMgr.Instance.GetUIStatus(GuidePointUI.Cave_AuxSkillTab) == BadgeStatus.ShowBadge)
         {
             BadgeTips.SetBadgeView(mViewObj.BtnLifeSkill.transform);
         }
@@ -336,7 +336,7 @@ public class WindowBig_CaveChoose : WindowBase
                 SetCaveBg(false, true);
                 // Opening the crafting tab clears the LifeSkill guide badge. The callback then
                 // refreshes the badges so the cleared state shows on the button.
-                GuideMgr.Instance.SetUIStatus(GuidePointUI.LifeSkill, BadgeStatus.Normal, () => { FreshBadge(); });
+                GuideMgr.Instance.SetUIStatus(GuidePointUI.Cave_AuxSkillTab, BadgeStatus.Normal, () => { FreshBadge(); });
                 this.OpenChildTabWindow<Window_Recipe>(WinName.Window_Recipe).OpenWindow();
                 break;
             default:

@@ -98,9 +98,9 @@ public class Window_System : WindowBase
         mViewObj.TextBtnAudio.text = AudioMgr.Instance.IsAudio ? "已开启" : "已关闭";
         mViewObj.TBtnNight.TextBtn.text = UIRootMgr.Instance.IsNight ? "已开启" : "已关闭";
 
-        // Only the APK_PC channel group shows the bind and reward controls. The other branch hides
+        // Only the game's own channel group shows the bind and reward controls. The other branch hides
         // them and moves the button panel and support block to fill the gap.
-        if (AppSetting.ChannelGroup == AppSetting.ChannnelGroupCode.APK_PC)
+        if (AppSetting.ChannelGroup == ChannelGroupType.Self)
         {
             mViewObj.TBtnGetReward.gameObject.SetActive(true);
             mViewObj.TBtnBind.gameObject.SetActive(true);

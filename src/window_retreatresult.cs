@@ -33,7 +33,7 @@ public class Window_RetreatResult : WindowBase {
         mViewObj.PanelSucess.SetActive(sucess);
 
         if (playAudio) {
-            AudioMgr.Instance.PlayLongAudio((sucess ? AudioName.yuanshen_dengji : AudioName.yuanshen_TiShengShiBai_xuanlv));
+            AudioMgr.Instance.PlayLongAudio((sucess ? AudioName.Audio_LevelUp : AudioName.Audio_BattleLose));
         }
 
         if (!sucess) {

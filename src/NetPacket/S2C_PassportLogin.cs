@@ -4,5 +4,7 @@ namespace NetPacket
     {
         public string Token;
         public int PassportId;
+        /// <summary>What the passport knows of the player's age: 1 adult, -1 under age, 0 not known.</summary>
+        public int Adult;
     }
 }

@@ -1,11 +1,3 @@
-namespace UnityEngine.EventSystems { public class UIBehaviour : UnityEngine.MonoBehaviour {} }
-namespace UnityEngine.Purchasing { }
-namespace UnityEngine.UI { public partial class RawImage {} }
-public class AddComponentMenu : System.Attribute { public AddComponentMenu(string s){} }
-public class RequireComponent : System.Attribute { public RequireComponent(System.Type t){} }
-public class RangeAttribute : System.Attribute { public RangeAttribute(float a, float b){} }
-public partial class BaseMeshEffect : UnityEngine.MonoBehaviour { public virtual void ModifyMesh(VertexHelper vh){} }
-public partial class U3DTypeEvent {}
 public partial class MindTreeNode {}
 public partial class Window_DungeonMap { public partial class NodeItemObj {} }
 public partial class DungeonMapAccessor { public enum MapSaveType {A} }

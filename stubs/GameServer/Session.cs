@@ -90,6 +90,7 @@ namespace GameServer
                         {
                             NetUtils.WriteUTF(w, token);
                             w.Write(passportId);
+                            w.Write(0); // Adult: the stand-in keeps no real-name record, so the age is not known
                         });
                         return;
                     }

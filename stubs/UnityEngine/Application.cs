@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.Application: the data folder a player writes to.
+// Stand-in for Unity's UnityEngine.Application: the data folders a player reads and writes, its
+// package id, quitting, and the log messages' event.
 using System;
 using System.IO;
 
@@ -14,6 +15,38 @@ namespace UnityEngine
         {
             get { return mDataPath ?? Path.Combine(persistentDataPath, "Data"); }
             set { mDataPath = value; }
+        }
+
+        /// <summary>Files shipped beside the player's data as they are (StreamingAssets under dataPath).</summary>
+        public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
+
+        /// <summary>The player's package id; its default is the package the game's Android classes live in.</summary>
+        public static string identifier { get; set; } = "com.sylevia.PocketImmortal";
+
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        /// <summary>Each Debug message, as Unity sends it to subscribers.</summary>
+        public static event LogCallback logMessageReceived;
+
+        /// <summary>Raised by Quit; the host ends the player on it.</summary>
+        public static event Action quitting;
+
+        public static void Quit()
+        {
+            Debug.Log("Quit");
+            if (quitting != null)
+            {
+                quitting();
+            }
+        }
+
+        internal static void SendLogMessage(string condition, string stackTrace, LogType type)
+        {
+            LogCallback callback = logMessageReceived;
+            if (callback != null)
+            {
+                callback(condition, stackTrace, type);
+            }
         }
 
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }

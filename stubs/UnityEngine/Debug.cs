@@ -1,5 +1,6 @@
 // Stand-in for Unity's UnityEngine.Debug: log lines go to Player.log in the persistent data
-// folder, as a built Unity player writes them, so they stay out of the console's screen.
+// folder, as a built Unity player writes them, so they stay out of the console's screen; each
+// message also reaches Application.logMessageReceived.
 using System;
 using System.IO;
 
@@ -9,17 +10,20 @@ namespace UnityEngine
     {
         private static readonly object mLock = new object();
 
-        public static void Log(object message) { Write("Log", message); }
-        public static void LogWarning(object message) { Write("Warning", message); }
-        public static void LogError(object message) { Write("Error", message); }
+        public static void Log(object message) { Write(LogType.Log, message); }
+        public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
+        public static void LogWarning(object message) { Write(LogType.Warning, message); }
+        public static void LogError(object message) { Write(LogType.Error, message); }
 
-        private static void Write(string level, object message)
+        private static void Write(LogType type, object message)
         {
             lock (mLock)
             {
                 File.AppendAllText(Path.Combine(Application.persistentDataPath, "Player.log"),
-                    string.Format("{0:HH:mm:ss.fff} [{1}] {2}{3}", DateTime.Now, level, message, Environment.NewLine));
+                    string.Format("{0:HH:mm:ss.fff} [{1}] {2}{3}", DateTime.Now, type, message, Environment.NewLine));
             }
+            Exception exception = message as Exception;
+            Application.SendLogMessage(string.Concat(message), exception != null ? exception.StackTrace ?? string.Empty : string.Empty, type);
         }
     }
 }

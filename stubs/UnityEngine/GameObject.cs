@@ -72,6 +72,13 @@ namespace UnityEngine
 
         public Component AddComponent(Type type)
         {
+            foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
+            {
+                if (GetComponent(require.m_Type0) == null)
+                {
+                    AddComponent(require.m_Type0);
+                }
+            }
             Component component = AddComponentSilently(type);
             if (activeInHierarchy)
             {
@@ -137,6 +144,19 @@ namespace UnityEngine
                 }
             }
             return null;
+        }
+
+        public T[] GetComponents<T>()
+        {
+            var list = new List<T>();
+            foreach (Component component in mComponents)
+            {
+                if (component is T)
+                {
+                    list.Add((T)(object)component);
+                }
+            }
+            return list.ToArray();
         }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)

@@ -1,5 +1,7 @@
 // Stand-in for small Unity types: LogType, physics callbacks' argument types, assets (TextAsset,
-// Sprite, Texture, AudioClip), CanvasGroup and a silent AudioSource.
+// Sprite, Texture, AudioClip), CanvasGroup, a silent AudioSource and the editor's attributes
+// (AddComponentMenu, RequireComponent, Range).
+using System;
 using System.Text;
 
 namespace UnityEngine
@@ -59,9 +61,31 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
+        public bool mute;
 
         public void Play() { }
         public void Stop() { }
         public void PlayOneShot(AudioClip clip) { }
+    }
+
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class AddComponentMenu : Attribute
+    {
+        public AddComponentMenu(string menuName) { }
+    }
+
+    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+    public sealed class RequireComponent : Attribute
+    {
+        public Type m_Type0;
+
+        /// <summary>AddComponent adds the required component first when the object lacks it, as in Unity.</summary>
+        public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+    }
+
+    [AttributeUsage(AttributeTargets.Field)]
+    public sealed class RangeAttribute : Attribute
+    {
+        public RangeAttribute(float min, float max) { }
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UnityEngine.MonoBehaviour: the script messages (Awake, OnEnable, Start,
-// Update, LateUpdate, OnDisable, OnDestroy) found by name and called by the frame loop, and
+// Update, LateUpdate, OnGUI, OnDisable, OnDestroy) found by name and called by the frame loop, and
 // coroutines.
 using System;
 using System.Collections;
@@ -101,6 +101,15 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine)
         {
             mCoroutines.RemoveAll(c => c.Root == routine);
+        }
+
+        public void StopAllCoroutines()
+        {
+            foreach (Coroutine coroutine in mCoroutines)
+            {
+                coroutine.Done = true;
+            }
+            mCoroutines.Clear();
         }
 
         internal void RunCoroutines()

@@ -58,6 +58,9 @@ namespace UnityEngine
 
         public static void Destroy(Object obj, float delay) { Destroy(obj); }
 
+        /// <summary>The stand-in loads no other scene (PlayerLoop.Reset starts a fresh player), so there is nothing to keep it from.</summary>
+        public static void DontDestroyOnLoad(Object target) { }
+
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)CloneObject(original, null);

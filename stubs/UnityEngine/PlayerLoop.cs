@@ -1,6 +1,6 @@
 // Stand-in for Unity's player loop: the scene's root objects and one frame of script calls
-// (Start, Update, coroutines, LateUpdate). The host calls RunFrame; Time advances in real
-// time between frames.
+// (Start, Update, coroutines, LateUpdate, OnGUI), then the canvas draws the graphics that changed.
+// The host calls RunFrame; Time advances in real time between frames.
 using System;
 using System.Collections.Generic;
 
@@ -82,6 +82,25 @@ namespace UnityEngine
                 if (behaviour.isActiveAndEnabled)
                 {
                     behaviour.SendScriptMessage("LateUpdate");
+                }
+            }
+            GUI.BeginPass();
+            foreach (MonoBehaviour behaviour in behaviours)
+            {
+                if (behaviour.isActiveAndEnabled)
+                {
+                    behaviour.SendScriptMessage("OnGUI");
+                }
+            }
+            GUI.EndPass();
+            foreach (GameObject root in sRoots.ToArray())
+            {
+                foreach (UI.Graphic graphic in root.GetComponentsInChildren<UI.Graphic>())
+                {
+                    if (graphic.isActiveAndEnabled)
+                    {
+                        graphic.Draw();
+                    }
                 }
             }
         }

@@ -71,6 +71,7 @@ namespace UnityEngine
             if (rect != null && sourceRect != null)
             {
                 rect.sizeDelta = sourceRect.sizeDelta;
+                rect.anchoredPosition = sourceRect.anchoredPosition;
                 rect.anchorMin = sourceRect.anchorMin;
                 rect.anchorMax = sourceRect.anchorMax;
             }
@@ -120,6 +121,7 @@ namespace UnityEngine
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
+        public Vector2 anchoredPosition;
         public Vector2 anchorMin;
         public Vector2 anchorMax;
     }

@@ -1,5 +1,6 @@
-// Stand-in for the Unity player: the console's command loop. Options: --data DIR sets the data
-// folder (PlayerPrefs, log, exported tables); UNITY_DATA_PATH does the same.
+// Stand-in for the Unity player: the console's command loop, which ends on quit or when the game
+// quits (Application.Quit). Options: --data DIR sets the data folder (PlayerPrefs, log, exported
+// tables); UNITY_DATA_PATH does the same.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -16,6 +17,8 @@ public static class Program
             }
         }
         PlayerLoop.ExceptionThrown += e => Console.WriteLine("error: " + e.Message);
+        bool quitting = false;
+        Application.quitting += () => quitting = true;
         var host = new Host();
         host.Start(AppContext.BaseDirectory);
         host.Wait(host.StepSeconds * 2);
@@ -64,6 +67,10 @@ public static class Program
                 Console.WriteLine(error);
             }
             host.Wait(host.StepSeconds);
+            if (quitting)
+            {
+                return;
+            }
             Console.Write(host.Show());
         }
     }

@@ -1,1 +1,0 @@
-namespace UnityEngine.Purchasing { public class Product{} public class PurchaseEventArgs{} } public class PurcharseReceipt{}
