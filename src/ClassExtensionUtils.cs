@@ -17,6 +17,12 @@ public static class ClassExtensionUtils
         return value / 1000;
     }
 
+    /// <summary>The guide step's number (_16 is 16).</summary>
+    public static int ToInt(this GuideStepNum step)
+    {
+        return (int)step;
+    }
+
     public static float ToFloat_100(this int value)
     {
         return value / 100f;

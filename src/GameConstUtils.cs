@@ -59,6 +59,7 @@ public class GameConstUtils
     public static int module_rein_rebirth;
     public static int name_cross_city_npc;
     public static int num_breakout_race_daily_battle;
+    public static int num_buyexp_diamond;
     public static int num_child_prom_start;
     public static int num_diamond_change_cross_player;
     public static int num_diamond_child_travel_cost;
@@ -69,6 +70,8 @@ public class GameConstUtils
     public static int num_res_map_enter;
     public static int num_time_child_travel_cost;
     public static int num_visit_recover_time;
+    public static int percent_child_travel_diamond;
+    public static int percent_vip_income_addition;
     public static int ratio_cross_city_join_cd;
     public static int rein_reset_consume_diamond;
     public static int sage_boss_add_challenge_num;

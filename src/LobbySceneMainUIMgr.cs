@@ -47,7 +47,8 @@ public class LobbySceneMainUIMgr : MonoBehaviour
         gameObject.SetActive(true);
     }
 
-    public void ShowSystemMsg(string msg)
+    /// <summary>The lobby has one message line, which every kind of message takes.</summary>
+    public void ShowSystemMsg(string msg, LobbyUIMsgType type = LobbyUIMsgType.System)
     {
         mTextSystemMsg.text = msg;
     }

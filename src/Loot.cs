@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 
@@ -49,6 +50,15 @@ public class Loot : DescObject
             }
         }
         return drops;
+    }
+
+    /// <summary>
+    /// Runs the callback once the goods of the loots are at hand. The loot and goods tables are
+    /// loaded with the other tables at start, so it runs at once.
+    /// </summary>
+    public static void EnsureGetGoodsDrop(Action callback, params int[] lootIds)
+    {
+        callback();
     }
 
     /// <summary>

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using NetPacket;
 
@@ -37,6 +38,71 @@ public class MessageBridge
             player.Diamond = packet.Diamond;
             player.MySect = packet.MySect;
             player.CurServerId = packet.CurServerId;
+            player.Hero = new HeroDataMgr(packet.HeroIdx, packet.Level);
+            player.CaveLevel = packet.CaveLevel;
+            player.Potential = packet.Potential;
+            player.Nimbus = packet.Nimbus;
+            player.CrossGold = packet.CrossGold;
+            player.SagePoint = packet.SagePoint;
+            player.VipTime = packet.VipTime;
+            player.BirthTime = packet.BirthTime;
+            player.RebirthFromUid = packet.RebirthFromUid;
+            player.IsBindPhone = packet.IsBindPhone;
+            player.ExchangeGoldNum = packet.ExchangeGoldNum;
+            player.IsGetCompensateIncome = packet.IsGetCompensateIncome;
+            player.NextDailyRefreshTime = packet.NextDailyRefreshTime;
+            player.Godhood = packet.Godhood;
+            player.CurCampPrestigeIdx = packet.CurCampPrestigeIdx;
+            player.CrossTitle = packet.CrossTitle;
+            player.CrossCityEnterTime = packet.CrossCityEnterTime;
+            player.ZazenStartTime = packet.ZazenStartTime;
+            player.RetreatStartTime = packet.RetreatStartTime;
+            player.RetreatEndTime = packet.RetreatEndTime;
+            player.HeadIcon = packet.HeadIcon;
+            player.IconList = new List<int>(packet.Icons.Keys);
+            player.IconEndTimes = packet.Icons;
+            player.TitleList = packet.Titles;
+            player.PrestigeLevels = packet.PrestigeLevels;
+            player.AuxSkillList = new List<AuxSkillLevel>();
+            for (int i = 0; i < packet.AuxSkillLevels.Length; i++)
+            {
+                player.AuxSkillList.Add(AuxSkillLevel.AuxSkillFetcher.GetAuxSkilleByCopy(packet.AuxSkillLevels[i], (AuxSkillLevel.SkillType)(i + 1)));
+            }
+            player.PropLevelList = new List<PropLevelUp>();
+            for (int i = 0; i < packet.PropLevels.Length; i++)
+            {
+                player.PropLevelList.Add(PropLevelUp.propLevelUpFetcher.GetPropLevelUpByCopy(packet.PropLevels[i], (PropLevelUp.PropLevelType)(i + 1)));
+            }
+            player.SpellList = packet.SpellList;
+            player.EquipList = packet.EquipList;
+            player.SpellInventory = new SpellInventoryList();
+            for (int i = 0; i < packet.SpellSlots.Length; i++)
+            {
+                Spell spell = packet.SpellSlots[i] > 0 ? LSpell.SpellFetcher.GetSpellByCopy(packet.SpellSlots[i]) : null;
+                if (spell != null)
+                {
+                    spell.CurLevel = packet.SpellLevels[i];
+                }
+                player.SpellInventory.AddGoodsOnPos(spell, i);
+            }
+            player.EquipInventory = new List<Equip>();
+            foreach (int idx in packet.EquipSlots)
+            {
+                player.EquipInventory.Add(idx > 0 ? Equip.EquipFetcher.GetEquipByCopy(idx) : null);
+            }
+            player.PetInventory = new List<Pet>();
+            foreach (int idx in packet.PetSlots)
+            {
+                player.PetInventory.Add(idx > 0 ? Pet.PetFetcher.GetPetByCopy(idx) : null);
+            }
+            player.ItemList = new List<Item>();
+            foreach (KeyValuePair<int, int> pair in packet.Items)
+            {
+                Item item = Item.ItemFetcher.GetItemByCopy(pair.Key);
+                item.CurNum = pair.Value;
+                player.ItemList.Add(item);
+            }
+            player.RecipeList = new List<int>(packet.Recipes);
         }
     }
 
@@ -161,6 +227,48 @@ public class MessageBridge
         packet.Diamond = ios.ReadInt32();
         packet.MySect = (Sect.SectType)ios.ReadByte();
         packet.CurServerId = ios.ReadInt32();
+        packet.HeroIdx = ios.ReadInt32();
+        packet.CaveLevel = ios.ReadInt16();
+        packet.Potential = ios.ReadInt64();
+        packet.Nimbus = ios.ReadInt64();
+        packet.CrossGold = ios.ReadInt64();
+        packet.SagePoint = ios.ReadInt32();
+        packet.VipTime = ios.ReadInt64();
+        packet.BirthTime = ios.ReadInt64();
+        packet.RebirthFromUid = ios.ReadInt32();
+        packet.IsBindPhone = ios.ReadBoolean();
+        packet.ExchangeGoldNum = ios.ReadInt32();
+        packet.IsGetCompensateIncome = ios.ReadBoolean();
+        packet.NextDailyRefreshTime = ios.ReadInt64();
+        packet.Godhood = ios.ReadInt32();
+        packet.CurCampPrestigeIdx = ios.ReadInt32();
+        packet.CrossTitle = ios.ReadInt32();
+        packet.CrossCityEnterTime = ios.ReadInt64();
+        packet.ZazenStartTime = ios.ReadInt64();
+        packet.RetreatStartTime = ios.ReadInt64();
+        packet.RetreatEndTime = ios.ReadInt64();
+        packet.HeadIcon = ios.ReadInt32();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            packet.Icons[ios.ReadInt32()] = ios.ReadInt64();
+        }
+        packet.Titles.AddRange(ReadBinaryTool.ReadArrayInt(ios));
+        packet.PrestigeLevels = ReadBinaryTool.ReadArrayShort(ios);
+        packet.AuxSkillLevels = ReadBinaryTool.ReadArrayShort(ios);
+        packet.PropLevels = ReadBinaryTool.ReadArrayShort(ios);
+        packet.SpellList = ReadBinaryTool.ReadArrayInt(ios);
+        packet.EquipList = ReadBinaryTool.ReadArrayInt(ios);
+        packet.SpellSlots = ReadBinaryTool.ReadArrayIntOutLength(ios, ios.ReadInt16());
+        packet.SpellLevels = ReadBinaryTool.ReadArrayIntOutLength(ios, packet.SpellSlots.Length);
+        packet.EquipSlots = ReadBinaryTool.ReadArrayIntOutLength(ios, ios.ReadInt16());
+        packet.PetSlots = ReadBinaryTool.ReadArrayIntOutLength(ios, ios.ReadInt16());
+        count = ios.ReadInt16();
+        for (int i = 0; i < count; i++)
+        {
+            packet.Items[ios.ReadInt32()] = ios.ReadInt32();
+        }
+        packet.Recipes = ReadBinaryTool.ReadArrayIntOutLength(ios, ios.ReadInt16());
         return packet;
     }
 

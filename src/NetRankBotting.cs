@@ -7,7 +7,15 @@ public class NetRankBotting
     {
     }
 
+    /// <summary>Another role as a rank shows it: name, sect, head, age, level and godhood.</summary>
     public class OtherRoleInfo
     {
+        public string Name = string.Empty;
+        public Sect.SectType Sect;
+        public int IconHead;
+        public Hero.Sex Sex;
+        public int Age;
+        public int Level;
+        public int Godhood;
     }
 }

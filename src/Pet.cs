@@ -47,6 +47,10 @@ public class Pet : DescObject
     }
 
     private int mQuality;
+    public int Quality
+    {
+        get { return mQuality; }
+    }
 
     private int[] mSkill;
     /// <summary>

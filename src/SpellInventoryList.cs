@@ -182,9 +182,8 @@ public class SpellInventoryList
     }
 
     /// <summary>
-    /// Reuses the slot of a spell with the same Idx, or one with Idx 0. Otherwise it returns the
-    /// number of non-null slots, not the list length. With gaps this can point at a filled slot:
-    /// for [A, null, B] it returns 2.
+    /// Reuses the slot of a spell with the same Idx, or one with Idx 0. Otherwise the first empty
+    /// slot, or the end of the list when none is empty.
     /// </summary>
     private int GetNextFreePos(Spell goodsToAdd)
     {
@@ -200,7 +199,8 @@ public class SpellInventoryList
                 }
             }
         }
-        return IsUsedLength();
+        int free = mAllInventory.IndexOf(null);
+        return free >= 0 ? free : mAllInventory.Count;
     }
 
     public int IsUsedLength()

@@ -231,7 +231,7 @@ public class Window_MedicineUse : WindowBase
             {
                 // For Retreat, EffectMisc[0] names the state and EffectMisc[1] is the rate, capped
                 // at 100.
-                mMedicineItemList[i].Init("测试", itemTemp.Name + (itemTemp.CurNum < 1 ? string.Empty : string.Format("×{0}", itemTemp.CurNum)), string.Format("{0}突破成功率+{1}%", TUtility.TryGetStateName(itemTemp.EffectMisc[0]), Mathf.Min(100f, itemTemp.EffectMisc[1].ToFloat_100())));
+                mMedicineItemList[i].Init("测试", itemTemp.Name + (itemTemp.CurNum < 1 ? string.Empty : string.Format("×{0}", itemTemp.CurNum)), string.Format("{0}突破成功率+{1}%", HeroLevelUp.GetStateName(itemTemp.EffectMisc[0]), Mathf.Min(100f, itemTemp.EffectMisc[1].ToFloat_100())));
             }
 
             // The Idx is copied to a local so each click handler keeps its own item's Idx rather

@@ -266,7 +266,7 @@ public class Window_WorldSagePVE : WindowBase
             {
                 // HaveMvp selects the extended message. Both variants take the awarded sage
                 // points.
-                string str = WorldCreatorAccessor.GetSystemMsg(packet.HaveMvp ? CreatroSystemMsg.SageBossRewardEx : CreatroSystemMsg.SageBossReward, packet.SagePoint.ToString());
+                string str = WorldCreatorAccessor.GetSystemMsg(packet.HaveMvp ? CreatroSystemMsg.SageBossEndMVP : CreatroSystemMsg.SageBossEnd, packet.SagePoint.ToString());
                 window_WorldCreator.AppendTextNewLine(str);
             }
         });

@@ -24,6 +24,16 @@ namespace GameServer
             public int Level;
             public long Gold;
             public int Diamond;
+            /// <summary>The Hero record of a new role's body, by sex: male, then female.</summary>
+            public int[] Heroes = new int[0];
+            public int HeadIcon;
+            /// <summary>Each reputation's starting level, by type.</summary>
+            public int[] PrestigeLevels = new int[0];
+            /// <summary>Each life skill's starting level, and its tool's.</summary>
+            public int[] AuxSkillLevels = new int[0];
+            public int[] PropLevels = new int[0];
+            /// <summary>The equipment slots, each empty (-1).</summary>
+            public int[] EquipList = new int[0];
         }
 
         public string Ip = "127.0.0.1";

@@ -16,6 +16,47 @@ namespace GameServer
         public int Diamond;
         public byte Sect;
         public long BirthTime;
+        public int HeroIdx;
+        public int CaveLevel;
+        public long Potential;
+        public long Nimbus;
+        public long CrossGold;
+        public int SagePoint;
+        public long VipTime;
+        public int RebirthFromUid;
+        public bool IsBindPhone;
+        public int ExchangeGoldNum;
+        public bool IsGetCompensateIncome;
+        public long NextDailyRefreshTime;
+        public int Godhood;
+        public int CurCampPrestigeIdx;
+        public int CrossTitle;
+        public long CrossCityEnterTime;
+        public long ZazenStartTime;
+        public long RetreatStartTime;
+        public long RetreatEndTime;
+        public int HeadIcon;
+        /// <summary>Each owned head icon and its end time (0 for ever).</summary>
+        public Dictionary<int, long> Icons = new Dictionary<int, long>();
+        public List<int> Titles = new List<int>();
+        /// <summary>By reputation type.</summary>
+        public int[] PrestigeLevels = new int[0];
+        /// <summary>By life skill type, from 1.</summary>
+        public int[] AuxSkillLevels = new int[0];
+        /// <summary>By life skill tool type, from 1.</summary>
+        public int[] PropLevels = new int[0];
+        /// <summary>The spell inventory position on each of the six battle slots.</summary>
+        public int[] SpellList = new int[6];
+        /// <summary>The equipment inventory position worn on each equipment slot; -1 for none.</summary>
+        public int[] EquipList = new int[0];
+        /// <summary>Spell inventory: record id (0 for an empty slot) and level of each slot.</summary>
+        public List<int> SpellSlots = new List<int>();
+        public List<int> SpellLevels = new List<int>();
+        public List<int> EquipSlots = new List<int>();
+        public List<int> PetSlots = new List<int>();
+        /// <summary>Each item held and its count.</summary>
+        public Dictionary<int, int> Items = new Dictionary<int, int>();
+        public List<int> Recipes = new List<int>();
     }
 
     public class ServerState
@@ -119,6 +160,13 @@ namespace GameServer
                 role.Level = Settings.NewRole.Level;
                 role.Gold = Settings.NewRole.Gold;
                 role.Diamond = Settings.NewRole.Diamond;
+                role.HeroIdx = Settings.NewRole.Heroes[sex - 1];
+                role.HeadIcon = Settings.NewRole.HeadIcon;
+                role.Icons[role.HeadIcon] = 0;
+                role.PrestigeLevels = (int[])Settings.NewRole.PrestigeLevels.Clone();
+                role.AuxSkillLevels = (int[])Settings.NewRole.AuxSkillLevels.Clone();
+                role.PropLevels = (int[])Settings.NewRole.PropLevels.Clone();
+                role.EquipList = (int[])Settings.NewRole.EquipList.Clone();
                 role.BirthTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
                 string key = accountKey + "@" + serverId;
                 if (!mRoles.ContainsKey(key))

@@ -158,6 +158,60 @@ namespace GameServer
                             w.Write(role.Diamond);
                             w.Write(role.Sect);
                             w.Write(mServerId);
+                            w.Write(role.HeroIdx);
+                            w.Write((short)role.CaveLevel);
+                            w.Write(role.Potential);
+                            w.Write(role.Nimbus);
+                            w.Write(role.CrossGold);
+                            w.Write(role.SagePoint);
+                            w.Write(role.VipTime);
+                            w.Write(role.BirthTime);
+                            w.Write(role.RebirthFromUid);
+                            w.Write(role.IsBindPhone);
+                            w.Write(role.ExchangeGoldNum);
+                            w.Write(role.IsGetCompensateIncome);
+                            w.Write(role.NextDailyRefreshTime);
+                            w.Write(role.Godhood);
+                            w.Write(role.CurCampPrestigeIdx);
+                            w.Write(role.CrossTitle);
+                            w.Write(role.CrossCityEnterTime);
+                            w.Write(role.ZazenStartTime);
+                            w.Write(role.RetreatStartTime);
+                            w.Write(role.RetreatEndTime);
+                            w.Write(role.HeadIcon);
+                            w.Write((byte)role.Icons.Count);
+                            foreach (KeyValuePair<int, long> icon in role.Icons)
+                            {
+                                w.Write(icon.Key);
+                                w.Write(icon.Value);
+                            }
+                            w.Write((byte)role.Titles.Count);
+                            role.Titles.ForEach(w.Write);
+                            w.Write((byte)role.PrestigeLevels.Length);
+                            Array.ForEach(role.PrestigeLevels, v => w.Write((short)v));
+                            w.Write((byte)role.AuxSkillLevels.Length);
+                            Array.ForEach(role.AuxSkillLevels, v => w.Write((short)v));
+                            w.Write((byte)role.PropLevels.Length);
+                            Array.ForEach(role.PropLevels, v => w.Write((short)v));
+                            w.Write((byte)role.SpellList.Length);
+                            Array.ForEach(role.SpellList, w.Write);
+                            w.Write((byte)role.EquipList.Length);
+                            Array.ForEach(role.EquipList, w.Write);
+                            w.Write((short)role.SpellSlots.Count);
+                            role.SpellSlots.ForEach(w.Write);
+                            role.SpellLevels.ForEach(v => w.Write((short)v));
+                            w.Write((short)role.EquipSlots.Count);
+                            role.EquipSlots.ForEach(w.Write);
+                            w.Write((short)role.PetSlots.Count);
+                            role.PetSlots.ForEach(w.Write);
+                            w.Write((short)role.Items.Count);
+                            foreach (KeyValuePair<int, int> item in role.Items)
+                            {
+                                w.Write(item.Key);
+                                w.Write(item.Value);
+                            }
+                            w.Write((short)role.Recipes.Count);
+                            role.Recipes.ForEach(w.Write);
                         });
                         return;
                     }

@@ -1,0 +1,21 @@
+/// <summary>
+/// Percentage attribute bonuses of a hero, one sum per PromType.
+/// </summary>
+public class HeroAttachPct
+{
+    private readonly int[] mValues = new int[(int)PromType.PoisonDmgDec + 1];
+
+    public void Attach(PromType ty, int num)
+    {
+        mValues[(int)ty] += num;
+    }
+
+    /// <summary>Adds the other's sums to these, or takes them away when isAdd is false.</summary>
+    public void Combine(HeroAttachPct other, bool isAdd)
+    {
+        for (int i = 0; i < mValues.Length; i++)
+        {
+            mValues[i] += isAdd ? other.mValues[i] : -other.mValues[i];
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Which part of an inventory a count covers; None counts every filled slot.
+/// </summary>
+public enum ItemInventoryType
+{
+    None = 0,
+}

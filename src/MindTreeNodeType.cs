@@ -1,0 +1,42 @@
+/// <summary>
+/// The node kinds of a story tree: objects, interaction and entry modules, getters, setters and
+/// conditions (MindTreeNodeTypeExtend.GetBaseType sorts them).
+/// </summary>
+public enum MindTreeNodeType
+{
+    npc,
+    map,
+    modTalk,
+    modFight,
+    modBattle,
+    modSearch,
+    modShop,
+    modObtain,
+    modTeach,
+    modResMap,
+    modPVPResMap,
+    modSpellLearn,
+    modEnter,
+    modLeave,
+    getLevel,
+    getItem,
+    getSpell,
+    getSect,
+    getAtt,
+    getRandom,
+    getEvent,
+    setDesc,
+    setPlace,
+    setItem,
+    setEvent,
+    setEnd,
+    setNPC,
+    setEnter,
+    setMsg,
+    setResMap,
+    setPVPResMap,
+    setSpellLearn,
+    setBattle,
+    setTalk,
+    condition,
+}

@@ -1,1 +1,0 @@
-public enum ItemInventoryType { None } public enum MindTreeNodeType { npc, map }
