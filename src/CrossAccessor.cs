@@ -308,14 +308,14 @@ public class CrossAccessor : DescObject
 
         if (queryNum <= 1)
         {
-            return GameConstUtils.array_cross_server_statis_score[challengerNum];
+            return GetServerStatisScore(challengerNum);
         }
         else
         {
             // Slots past the end of the table add nothing, but the sum is still divided by the
             // full tie count.
             var tPoint = 0;
-            for (var i = challengerNum,
+            for (int i = challengerNum,
                 maxNum = Mathf.Min(queryNum + challengerNum, GameConstUtils.array_cross_server_statis_score.Length);
                 i < maxNum;
                 i++)
@@ -409,7 +409,7 @@ public class CrossAccessor : DescObject
         }
         // Puts a line break after the first character, splitting the two-character names over two
         // lines.
-        if (newLine)
+        if (newLine && groupString.Length > 0)
         {
             groupString = groupString.Insert(1, "\r\n");
         }

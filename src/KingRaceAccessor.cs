@@ -761,6 +761,7 @@ public class KingRacePlayer
     public void ReadFromEntry(BinaryReader ios)
     {
         Uid = ios.ReadInt32();
+        ServerIdx = ios.ReadInt32();
         Name = NetUtils.ReadUTF(ios);
         SectType = (Sect.SectType)ios.ReadByte();
         Sex = (Hero.Sex)ios.ReadByte();

@@ -21,6 +21,9 @@ public class NetMapSaveItem : DescObject
 
     public NetMapSaveItem(NetMapSaveItem origin)
     {
+        SaveType = origin.SaveType;
+        SaveId = origin.SaveId;
+        SaveValue = origin.SaveValue;
     }
     
 }

@@ -117,7 +117,7 @@ public class ReinAccessor
         {
             ReinTalent talent = ReinTalent.ReinTalentFetcher.GetReinTalentByCopy(item.Key, false);
 
-            if (talent != null && (talent.Spell.Length >= item.Value))
+            if (talent != null && (talent.BookSpell.Length >= item.Value))
             {
                 int bookSpellIndex = talent.BookSpell[item.Value - 1];
 

@@ -44,9 +44,9 @@ public class Window_Relationship : WindowBase
 
 
 				if (accessor.PartnerInfos.ContainsKey (partner.Idx)) {
-					// A partner counts only at max_partner_score and when not in the Dispose
+					// A partner counts only at max_partner_score and when not in the Lock
 					// state.
-					if (accessor.PartnerInfos [partner.Idx].Score < GameConstUtils.max_partner_score || accessor.PartnerInfos [partner.Idx].MPartnerState == PartnerAccessor.PartnerInfo.PartnerState.Dispose) {
+					if (accessor.PartnerInfos [partner.Idx].Score < GameConstUtils.max_partner_score || accessor.PartnerInfos [partner.Idx].MPartnerState == PartnerInfo.PartnerState.Lock) {
 						isEnough = false;
 						mViewObj.BgList [showIdx].color = TUtility.Color_Btn_Disable;
 					} else {

@@ -1,1 +1,0 @@
-public partial class S2C_SnapshotPlayerAttributeLong {}
