@@ -68,6 +68,12 @@ public class LobbySceneMainUIMgr : MonoBehaviour
         mTextDrop.text = string.Format("{0}: {1}", string.IsNullOrEmpty(title) ? "获得" : title, string.Join(", ", texts));
     }
 
+    /// <summary>One thing got that no loot kind names, as "获得: name×amount".</summary>
+    public void ShowDropInfo(string name, string amount)
+    {
+        mTextDrop.text = string.Format("获得: {0}×{1}", name, amount);
+    }
+
     public void ShowAddWealth(GamePlayer.WealthType type, long amount, string title = "获得")
     {
         ShowDropInfo(new[] { GoodsDrop.CreateWealth(type, (int)amount) }, title);

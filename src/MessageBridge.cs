@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using NetPacket;
 
@@ -188,5 +189,806 @@ public class MessageBridge
         var packet = new S2C_ReinStart();
         packet.ReinUid = ios.ReadInt32();
         return packet;
+    }
+
+    public IPacket C2S_AccountBind(bool isBind, string account, int smsOrder, string code, string phone)
+    {
+        var packet = new PacketWriter(NetCode_C.AccountBind);
+        packet.Writer.Write(isBind);
+        NetUtils.WriteUTF(packet.Writer, account);
+        packet.Writer.Write(smsOrder);
+        NetUtils.WriteUTF(packet.Writer, code);
+        NetUtils.WriteUTF(packet.Writer, phone);
+        return packet;
+    }
+
+    public S2C_AccountBind S2C_AccountBind(BinaryReader ios)
+    {
+        return new S2C_AccountBind();
+    }
+
+    public IPacket C2S_AvatarDeveLopEndChoose(bool isReplace)
+    {
+        var packet = new PacketWriter(NetCode_C.AvatarDeveLopEndChoose);
+        packet.Writer.Write(isReplace);
+        return packet;
+    }
+
+    public IPacket C2S_BuyExp()
+    {
+        return new PacketWriter(NetCode_C.BuyExp);
+    }
+
+    public S2C_BuyExp S2C_BuyExp(BinaryReader ios)
+    {
+        var packet = new S2C_BuyExp();
+        packet.Exp = ios.ReadInt64();
+        return packet;
+    }
+
+    public IPacket C2S_BuyProduct(int itemIdx, int shopIdx, int amount)
+    {
+        var packet = new PacketWriter(NetCode_C.BuyProduct);
+        packet.Writer.Write(itemIdx);
+        packet.Writer.Write(shopIdx);
+        packet.Writer.Write(amount);
+        return packet;
+    }
+
+    public IPacket C2S_CaveLevelUp(bool useDiamond)
+    {
+        var packet = new PacketWriter(NetCode_C.CaveLevelUp);
+        packet.Writer.Write(useDiamond);
+        return packet;
+    }
+
+    public S2C_CaveLevelUp S2C_CaveLevelUp(BinaryReader ios)
+    {
+        var packet = new S2C_CaveLevelUp();
+        packet.Level = ios.ReadInt32();
+        return packet;
+    }
+
+    public IPacket C2S_ChallengeSelf()
+    {
+        return new PacketWriter(NetCode_C.ChallengeSelf);
+    }
+
+    public S2C_ChallengeSelf S2C_ChallengeSelf(BinaryReader ios)
+    {
+        var packet = new S2C_ChallengeSelf();
+        packet.Status = ios.ReadByte();
+        packet.GoodsList = ReadDrops(ios);
+        return packet;
+    }
+
+    public IPacket C2S_CompanionAssem(int companionIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.CompanionAssem);
+        packet.Writer.Write(companionIdx);
+        return packet;
+    }
+
+    public S2C_CompanionAssem S2C_CompanionAssem(BinaryReader ios)
+    {
+        var packet = new S2C_CompanionAssem();
+        packet.Drops = ReadDrops(ios);
+        return packet;
+    }
+
+    public IPacket C2S_CompanionEventFinish(int eventIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.CompanionEventFinish);
+        packet.Writer.Write(eventIdx);
+        return packet;
+    }
+
+    public S2C_CompanionEventFinish S2C_CompanionEventFinish(BinaryReader ios)
+    {
+        var packet = new S2C_CompanionEventFinish();
+        packet.CompanionIdx = ios.ReadInt32();
+        return packet;
+    }
+
+    public IPacket C2S_CompanionEventSearch(int buildingIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.CompanionEventSearch);
+        packet.Writer.Write(buildingIdx);
+        return packet;
+    }
+
+    public S2C_CompanionEventSearch S2C_CompanionEventSearch(BinaryReader ios)
+    {
+        var packet = new S2C_CompanionEventSearch();
+        packet.EventCount = ios.ReadInt32();
+        return packet;
+    }
+
+    public IPacket C2S_CompanionResReward(int idx)
+    {
+        var packet = new PacketWriter(NetCode_C.CompanionResReward);
+        packet.Writer.Write(idx);
+        return packet;
+    }
+
+    public S2C_CompanionResReward S2C_CompanionResReward(BinaryReader ios)
+    {
+        var packet = new S2C_CompanionResReward();
+        packet.Drops = ReadDrops(ios);
+        return packet;
+    }
+
+    public IPacket C2S_CompanionSensibility(int companionIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.CompanionSensibility);
+        packet.Writer.Write(companionIdx);
+        return packet;
+    }
+
+    public IPacket C2S_CompanionVisit()
+    {
+        return new PacketWriter(NetCode_C.CompanionVisit);
+    }
+
+    public IPacket C2S_CompanionVisitSelect(int idx, bool isJustLook)
+    {
+        var packet = new PacketWriter(NetCode_C.CompanionVisitSelect);
+        packet.Writer.Write(idx);
+        packet.Writer.Write(isJustLook);
+        return packet;
+    }
+
+    public IPacket C2S_CreatorSageLevelReward(int sort)
+    {
+        var packet = new PacketWriter(NetCode_C.CreatorSageLevelReward);
+        packet.Writer.Write(sort);
+        return packet;
+    }
+
+    public S2C_CreatorSageLevelReward S2C_CreatorSageLevelReward(BinaryReader ios)
+    {
+        var packet = new S2C_CreatorSageLevelReward();
+        packet.Drops = ReadDrops(ios);
+        return packet;
+    }
+
+    public IPacket C2S_CreatorSageReward()
+    {
+        return new PacketWriter(NetCode_C.CreatorSageReward);
+    }
+
+    public S2C_CreatorSageReward S2C_CreatorSageReward(BinaryReader ios)
+    {
+        var packet = new S2C_CreatorSageReward();
+        packet.SagePoint = ios.ReadInt32();
+        return packet;
+    }
+
+    public IPacket C2S_CrossChildChange(int index, int childId)
+    {
+        var packet = new PacketWriter(NetCode_C.CrossChildChange);
+        packet.Writer.Write(index);
+        packet.Writer.Write(childId);
+        return packet;
+    }
+
+    public S2C_CrossChildChange S2C_CrossChildChange(BinaryReader ios)
+    {
+        return new S2C_CrossChildChange();
+    }
+
+    public IPacket C2S_CrossCityJoinTeam(int city, int team, int pos, bool isJoin)
+    {
+        var packet = new PacketWriter(NetCode_C.CrossCityJoinTeam);
+        packet.Writer.Write(city);
+        packet.Writer.Write(team);
+        packet.Writer.Write(pos);
+        packet.Writer.Write(isJoin);
+        return packet;
+    }
+
+    public IPacket C2S_CrossSageBuyChallenge()
+    {
+        return new PacketWriter(NetCode_C.CrossSageBuyChallenge);
+    }
+
+    public IPacket C2S_CrossSageReward()
+    {
+        return new PacketWriter(NetCode_C.CrossSageReward);
+    }
+
+    public S2C_CrossSageReward S2C_CrossSageReward(BinaryReader ios)
+    {
+        var packet = new S2C_CrossSageReward();
+        packet.SagePoint = ios.ReadInt32();
+        packet.HaveMvp = ios.ReadBoolean();
+        packet.Drops = ReadDrops(ios);
+        return packet;
+    }
+
+    public IPacket C2S_EndlessChallenge(int roadIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.EndlessChallenge);
+        packet.Writer.Write(roadIdx);
+        return packet;
+    }
+
+    public S2C_EndlessChallenge S2C_EndlessChallenge(BinaryReader ios)
+    {
+        var packet = new S2C_EndlessChallenge();
+        packet.IsFail = ios.ReadBoolean();
+        packet.Drops = ReadDrops(ios);
+        return packet;
+    }
+
+    public IPacket C2S_EnterCrossSagePVE(int bossIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.EnterCrossSagePVE);
+        packet.Writer.Write(bossIdx);
+        return packet;
+    }
+
+    public S2C_EnterCrossSagePVE S2C_EnterCrossSagePVE(BinaryReader ios)
+    {
+        var packet = new S2C_EnterCrossSagePVE();
+        packet.Damage = ios.ReadInt64();
+        packet.Drops = ReadDrops(ios);
+        return packet;
+    }
+
+    public IPacket C2S_EnterPVE(BattleType battleType, int enemyIdx, PVESceneType sceneType, int sceneParam)
+    {
+        var packet = new PacketWriter(NetCode_C.EnterPVE);
+        packet.Writer.Write((byte)battleType);
+        packet.Writer.Write(enemyIdx);
+        packet.Writer.Write((byte)sceneType);
+        packet.Writer.Write(sceneParam);
+        return packet;
+    }
+
+    public IPacket C2S_ExchangeGold()
+    {
+        return new PacketWriter(NetCode_C.ExchangeGold);
+    }
+
+    public S2C_ExchangeGold S2C_ExchangeGold(BinaryReader ios)
+    {
+        var packet = new S2C_ExchangeGold();
+        packet.GetGold = ios.ReadInt32();
+        return packet;
+    }
+
+    public IPacket C2S_FinishChildTravel()
+    {
+        return new PacketWriter(NetCode_C.FinishChildTravel);
+    }
+
+    public S2C_FinishChildTravel S2C_FinishChildTravel(BinaryReader ios)
+    {
+        var packet = new S2C_FinishChildTravel();
+        packet.Exp = ios.ReadInt64();
+        packet.Potential = ios.ReadInt32();
+        return packet;
+    }
+
+    public IPacket C2S_GetBindPhoneReward()
+    {
+        return new PacketWriter(NetCode_C.GetBindPhoneReward);
+    }
+
+    public S2C_GetBindPhoneReward S2C_GetBindPhoneReward(BinaryReader ios)
+    {
+        var packet = new S2C_GetBindPhoneReward();
+        packet.Diamond = ios.ReadInt32();
+        return packet;
+    }
+
+    public IPacket C2S_GetDailyCompensateIncome(bool getDiamond)
+    {
+        var packet = new PacketWriter(NetCode_C.GetDailyCompensateIncome);
+        packet.Writer.Write(getDiamond);
+        return packet;
+    }
+
+    public S2C_GetDailyCompensateIncome S2C_GetDailyCompensateIncome(BinaryReader ios)
+    {
+        var packet = new S2C_GetDailyCompensateIncome();
+        packet.Drop = ReadDrop(ios);
+        return packet;
+    }
+
+    public IPacket C2S_GetSmsCode(SmsType smsType, string account, string phone)
+    {
+        var packet = new PacketWriter(NetCode_C.GetSmsCode);
+        packet.Writer.Write((byte)smsType);
+        NetUtils.WriteUTF(packet.Writer, account);
+        NetUtils.WriteUTF(packet.Writer, phone);
+        return packet;
+    }
+
+    public S2C_GetSmsCode S2C_GetSmsCode(BinaryReader ios)
+    {
+        var packet = new S2C_GetSmsCode();
+        packet.SmsOrder = ios.ReadInt32();
+        return packet;
+    }
+
+    public IPacket C2S_HeroRebirth()
+    {
+        return new PacketWriter(NetCode_C.HeroRebirth);
+    }
+
+    public S2C_HeroRebirth S2C_HeroRebirth(BinaryReader ios)
+    {
+        var packet = new S2C_HeroRebirth();
+        packet.PayDiamond = ios.ReadInt32();
+        return packet;
+    }
+
+    public IPacket C2S_KingRaceEntryChallenge()
+    {
+        return new PacketWriter(NetCode_C.KingRaceEntryChallenge);
+    }
+
+    public S2C_KingRaceEntryChallenge S2C_KingRaceEntryChallenge(BinaryReader ios)
+    {
+        var packet = new S2C_KingRaceEntryChallenge();
+        packet.SimpleBattleData = new SimpleBattleData();
+        packet.SimpleBattleData.ReadFrom(ios);
+        return packet;
+    }
+
+    public IPacket C2S_KingRaceGradeChallenge()
+    {
+        return new PacketWriter(NetCode_C.KingRaceGradeChallenge);
+    }
+
+    public S2C_KingRaceGradeChallenge S2C_KingRaceGradeChallenge(BinaryReader ios)
+    {
+        var packet = new S2C_KingRaceGradeChallenge();
+        packet.SimpleBattleData = new SimpleBattleData();
+        packet.SimpleBattleData.ReadFrom(ios);
+        return packet;
+    }
+
+    public IPacket C2S_KingRaceSetProperty(int[] spellPos)
+    {
+        var packet = new PacketWriter(NetCode_C.KingRaceSetProperty);
+        WriteInts(packet.Writer, spellPos);
+        return packet;
+    }
+
+    public IPacket C2S_PullCompanionRank()
+    {
+        return new PacketWriter(NetCode_C.PullCompanionRank);
+    }
+
+    public S2C_PullCompanionRank S2C_PullCompanionRank(BinaryReader ios)
+    {
+        var packet = new S2C_PullCompanionRank();
+        packet.RankItems = new List<WorldCreatorRankItem>();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            var item = new WorldCreatorRankItem();
+            item.ReadFromCompanion(ios);
+            packet.RankItems.Add(item);
+        }
+        return packet;
+    }
+
+    public IPacket C2S_PullCrossBossInfo(bool isAtkBoss)
+    {
+        var packet = new PacketWriter(NetCode_C.PullCrossBossInfo);
+        packet.Writer.Write(isAtkBoss);
+        return packet;
+    }
+
+    public IPacket C2S_PullCrossBossRank(bool isAtkBoss)
+    {
+        var packet = new PacketWriter(NetCode_C.PullCrossBossRank);
+        packet.Writer.Write(isAtkBoss);
+        return packet;
+    }
+
+    public IPacket C2S_PullCrossChampionBattles(int round)
+    {
+        var packet = new PacketWriter(NetCode_C.PullCrossChampionBattles);
+        packet.Writer.Write(round);
+        return packet;
+    }
+
+    public IPacket C2S_PullCrossChampionInfo()
+    {
+        return new PacketWriter(NetCode_C.PullCrossChampionInfo);
+    }
+
+    public IPacket C2S_PullCrossChild()
+    {
+        return new PacketWriter(NetCode_C.PullCrossChild);
+    }
+
+    public IPacket C2S_PullCrossCityBattle(int cityIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.PullCrossCityBattle);
+        packet.Writer.Write(cityIdx);
+        return packet;
+    }
+
+    public IPacket C2S_PullCrossCityTeamers(int cityIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.PullCrossCityTeamers);
+        packet.Writer.Write(cityIdx);
+        return packet;
+    }
+
+    public IPacket C2S_PullCrossInfo(bool isFull)
+    {
+        var packet = new PacketWriter(NetCode_C.PullCrossInfo);
+        packet.Writer.Write(isFull);
+        return packet;
+    }
+
+    public S2C_PullCrossInfo S2C_PullCrossInfo(BinaryReader ios)
+    {
+        var packet = new S2C_PullCrossInfo();
+        packet.IsSetCrossAssem = ios.ReadBoolean();
+        return packet;
+    }
+
+    public IPacket C2S_PullCrossSageInfo()
+    {
+        return new PacketWriter(NetCode_C.PullCrossSageInfo);
+    }
+
+    public IPacket C2S_PullCrossStatis()
+    {
+        return new PacketWriter(NetCode_C.PullCrossStatis);
+    }
+
+    public IPacket C2S_PullEndlessInfo()
+    {
+        return new PacketWriter(NetCode_C.PullEndlessInfo);
+    }
+
+    public IPacket C2S_PullEndlessRank(int roadIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.PullEndlessRank);
+        packet.Writer.Write(roadIdx);
+        return packet;
+    }
+
+    public IPacket C2S_PullGodhoodInfo(int godhood)
+    {
+        var packet = new PacketWriter(NetCode_C.PullGodhoodInfo);
+        packet.Writer.Write(godhood);
+        return packet;
+    }
+
+    public IPacket C2S_PullInfo(PullInfoType type, int param)
+    {
+        var packet = new PacketWriter(NetCode_C.PullInfo);
+        packet.Writer.Write((byte)type);
+        packet.Writer.Write(param);
+        return packet;
+    }
+
+    public S2C_PullInfo S2C_PullInfo(BinaryReader ios)
+    {
+        var packet = new S2C_PullInfo();
+        packet.Type = (PullInfoType)ios.ReadByte();
+        return packet;
+    }
+
+    public IPacket C2S_PullKingRaceDoubleChampion(int skip, int count, bool needTotal)
+    {
+        var packet = new PacketWriter(NetCode_C.PullKingRaceDoubleChampion);
+        packet.Writer.Write(skip);
+        packet.Writer.Write(count);
+        packet.Writer.Write(needTotal);
+        return packet;
+    }
+
+    public IPacket C2S_PullKingRaceDoubleGroup(int teamIndex)
+    {
+        var packet = new PacketWriter(NetCode_C.PullKingRaceDoubleGroup);
+        packet.Writer.Write(teamIndex);
+        return packet;
+    }
+
+    public IPacket C2S_PullKingRaceDoubleGroupBattle(int teamIndex)
+    {
+        var packet = new PacketWriter(NetCode_C.PullKingRaceDoubleGroupBattle);
+        packet.Writer.Write(teamIndex);
+        return packet;
+    }
+
+    public IPacket C2S_PullKingRaceDoubleKnockoutBattle(int round)
+    {
+        var packet = new PacketWriter(NetCode_C.PullKingRaceDoubleKnockoutBattle);
+        packet.Writer.Write(round);
+        return packet;
+    }
+
+    public IPacket C2S_PullKingRaceDoubleKnockoutRound(List<int> rounds)
+    {
+        var packet = new PacketWriter(NetCode_C.PullKingRaceDoubleKnockoutRound);
+        WriteInts(packet.Writer, rounds);
+        return packet;
+    }
+
+    public IPacket C2S_PullKingRaceGradeGroup(int teamIndex)
+    {
+        var packet = new PacketWriter(NetCode_C.PullKingRaceGradeGroup);
+        packet.Writer.Write(teamIndex);
+        return packet;
+    }
+
+    public IPacket C2S_PullKingRaceInfo(KingRaceStage stage)
+    {
+        var packet = new PacketWriter(NetCode_C.PullKingRaceInfo);
+        packet.Writer.Write((byte)stage);
+        return packet;
+    }
+
+    public IPacket C2S_PullRaceInfo(RaceInfoType type, bool needSelfInfo)
+    {
+        var packet = new PacketWriter(NetCode_C.PullRaceInfo);
+        packet.Writer.Write((byte)type);
+        packet.Writer.Write(needSelfInfo);
+        return packet;
+    }
+
+    public S2C_PullRaceInfo S2C_PullRaceInfo(BinaryReader ios)
+    {
+        var packet = new S2C_PullRaceInfo();
+        packet.Type = (RaceInfoType)ios.ReadByte();
+        return packet;
+    }
+
+    public IPacket C2S_PullReinInfo()
+    {
+        return new PacketWriter(NetCode_C.PullReinInfo);
+    }
+
+    public IPacket C2S_PullReinRank()
+    {
+        return new PacketWriter(NetCode_C.PullReinRank);
+    }
+
+    public IPacket C2S_PullSagePointRank()
+    {
+        return new PacketWriter(NetCode_C.PullSagePointRank);
+    }
+
+    public S2C_PullSagePointRank S2C_PullSagePointRank(BinaryReader ios)
+    {
+        var packet = new S2C_PullSagePointRank();
+        packet.SelfRank = ios.ReadInt32();
+        packet.RankItems = new List<WorldCreatorRankItem>();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            var item = new WorldCreatorRankItem();
+            item.ReadFromSagePoint(ios);
+            packet.RankItems.Add(item);
+        }
+        return packet;
+    }
+
+    public IPacket C2S_PullWorldCreator(bool isEnter)
+    {
+        var packet = new PacketWriter(NetCode_C.PullWorldCreator);
+        packet.Writer.Write(isEnter);
+        return packet;
+    }
+
+    public S2C_PullWorldCreator S2C_PullWorldCreator(BinaryReader ios)
+    {
+        var packet = new S2C_PullWorldCreator();
+        packet.IsFirstOpen = ios.ReadBoolean();
+        return packet;
+    }
+
+    public IPacket C2S_ReinGiveDiamond(int diamond)
+    {
+        var packet = new PacketWriter(NetCode_C.ReinGiveDiamond);
+        packet.Writer.Write(diamond);
+        return packet;
+    }
+
+    public IPacket C2S_ReinTalentLevelUp(int talentIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.ReinTalentLevelUp);
+        packet.Writer.Write(talentIdx);
+        return packet;
+    }
+
+    public S2C_ReinTalentLevelUp S2C_ReinTalentLevelUp(BinaryReader ios)
+    {
+        return new S2C_ReinTalentLevelUp();
+    }
+
+    public IPacket C2S_ReinTalentReset()
+    {
+        return new PacketWriter(NetCode_C.ReinTalentReset);
+    }
+
+    public S2C_ReinTalentReset S2C_ReinTalentReset(BinaryReader ios)
+    {
+        return new S2C_ReinTalentReset();
+    }
+
+    public IPacket C2S_SaveCrossPlayer(int promIdx, int[] spellPos)
+    {
+        var packet = new PacketWriter(NetCode_C.SaveCrossPlayer);
+        packet.Writer.Write(promIdx);
+        WriteInts(packet.Writer, spellPos);
+        return packet;
+    }
+
+    public IPacket C2S_SendPublicChat(string content, ChannelType channel, bool isNormal)
+    {
+        var packet = new PacketWriter(NetCode_C.SendPublicChat);
+        NetUtils.WriteUTF(packet.Writer, content);
+        packet.Writer.Write((byte)channel);
+        packet.Writer.Write(isNormal);
+        return packet;
+    }
+
+    public IPacket C2S_SetCrossAssem()
+    {
+        return new PacketWriter(NetCode_C.SetCrossAssem);
+    }
+
+    public IPacket C2S_SetCrossProm(int promIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.SetCrossProm);
+        packet.Writer.Write(promIdx);
+        return packet;
+    }
+
+    public IPacket C2S_SetCrossSpell(int[] spellIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.SetCrossSpell);
+        WriteInts(packet.Writer, spellIdx);
+        return packet;
+    }
+
+    public IPacket C2S_SetIcon(int iconIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.SetIcon);
+        packet.Writer.Write(iconIdx);
+        return packet;
+    }
+
+    public S2C_SetIcon S2C_SetIcon(BinaryReader ios)
+    {
+        return new S2C_SetIcon();
+    }
+
+    public IPacket C2S_SetRaceChampionMsg(string msg)
+    {
+        var packet = new PacketWriter(NetCode_C.SetRaceChampionMsg);
+        NetUtils.WriteUTF(packet.Writer, msg);
+        return packet;
+    }
+
+    public IPacket C2S_StartChildTravel(bool useDiamond)
+    {
+        var packet = new PacketWriter(NetCode_C.StartChildTravel);
+        packet.Writer.Write(useDiamond);
+        return packet;
+    }
+
+    public S2C_StartChildTravel S2C_StartChildTravel(BinaryReader ios)
+    {
+        return new S2C_StartChildTravel();
+    }
+
+    public IPacket C2S_StartTravel(int travelIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.StartTravel);
+        packet.Writer.Write(travelIdx);
+        return packet;
+    }
+
+    public IPacket C2S_VerifyPayOrder(PurchaserChannel channel, string productId, string transactionId, string store,
+        string payload)
+    {
+        var packet = new PacketWriter(NetCode_C.VerifyPayOrder);
+        packet.Writer.Write((byte)channel);
+        NetUtils.WriteUTF(packet.Writer, productId);
+        NetUtils.WriteUTF(packet.Writer, transactionId);
+        NetUtils.WriteUTF(packet.Writer, store);
+        NetUtils.WriteUTF(packet.Writer, payload);
+        return packet;
+    }
+
+    public IPacket C2S_WorldCreatorBuildingLevelUp(int pos)
+    {
+        var packet = new PacketWriter(NetCode_C.WorldCreatorBuildingLevelUp);
+        packet.Writer.Write(pos);
+        return packet;
+    }
+
+    public IPacket C2S_WorldCreatorDelete(int pos)
+    {
+        var packet = new PacketWriter(NetCode_C.WorldCreatorDelete);
+        packet.Writer.Write(pos);
+        return packet;
+    }
+
+    public IPacket C2S_WorldCreatorExchange(GamePlayer.WealthType wealthType, CreateResourceEnum resource)
+    {
+        var packet = new PacketWriter(NetCode_C.WorldCreatorExchange);
+        packet.Writer.Write((byte)wealthType);
+        packet.Writer.Write((byte)resource);
+        return packet;
+    }
+
+    public S2C_WorldCreatorExchange S2C_WorldCreatorExchange(BinaryReader ios)
+    {
+        var packet = new S2C_WorldCreatorExchange();
+        packet.CreateResourceEnum = (CreateResourceEnum)ios.ReadByte();
+        packet.Num = ios.ReadInt32();
+        return packet;
+    }
+
+    public IPacket C2S_WorldCreatorNewBuilding(int pos, int buildingIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.WorldCreatorNewBuilding);
+        packet.Writer.Write(pos);
+        packet.Writer.Write(buildingIdx);
+        return packet;
+    }
+
+    public IPacket C2S_WorldCreatorNewLand(int pos, int landIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.WorldCreatorNewLand);
+        packet.Writer.Write(pos);
+        packet.Writer.Write(landIdx);
+        return packet;
+    }
+
+    public IPacket C2S_ZazenFinish()
+    {
+        return new PacketWriter(NetCode_C.ZazenFinish);
+    }
+
+    public IPacket C2S_ZazenStart(int itemIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.ZazenStart);
+        packet.Writer.Write(itemIdx);
+        return packet;
+    }
+
+    public S2C_ZazenStart S2C_ZazenStart(BinaryReader ios)
+    {
+        return new S2C_ZazenStart();
+    }
+
+    private static void WriteInts(BinaryWriter writer, IList<int> values)
+    {
+        writer.Write((byte)values.Count);
+        foreach (int value in values)
+        {
+            writer.Write(value);
+        }
+    }
+
+    private static GoodsDrop[] ReadDrops(BinaryReader ios)
+    {
+        var drops = new GoodsDrop[ios.ReadByte()];
+        for (int i = 0; i < drops.Length; i++)
+        {
+            drops[i] = ReadDrop(ios);
+        }
+        return drops;
+    }
+
+    private static GoodsDrop ReadDrop(BinaryReader ios)
+    {
+        return new GoodsDrop((Loot.LootType)ios.ReadByte(), ios.ReadInt32(), ios.ReadInt32());
     }
 }

@@ -86,4 +86,10 @@ public enum NetCode_S : short
     WorldCreatorNewBuilding = 1080,
     WorldCreatorNewLand = 1081,
     ZazenStart = 1082,
+    BuyProduct = 1083,
+    EnterPVE = 1084,
+    StartTravel = 1085,
+    SendPublicChat = 1086,
+    ZazenFinish = 1087,
+    VerifyPayOrder = 1088,
 }

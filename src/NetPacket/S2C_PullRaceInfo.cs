@@ -1,0 +1,10 @@
+namespace NetPacket
+{
+    /// <summary>
+    /// Reply to C2S_PullRaceInfo: the kind pulled; the rest of the body is that kind's data.
+    /// </summary>
+    public class S2C_PullRaceInfo
+    {
+        public RaceInfoType Type;
+    }
+}

@@ -1,1 +1,0 @@
-namespace NetPacket { public partial class S2C_CompanionAssem{} public partial class S2C_EndlessChallenge{} public partial class S2C_FinishChildTravel{} public partial class S2C_ReinTalentLevelUp{} public partial class S2C_ReinTalentReset{} public partial class S2C_StartChildTravel{} }
