@@ -25,6 +25,12 @@ public class SharedAsset
         return go;
     }
 
+    /// <summary>An asset kept loaded for the game's lifetime, as a blank placeholder of its name.</summary>
+    public T LoadObjNoRelease<T>(string name) where T : Object, new()
+    {
+        return LoadSpritePart<T>(name);
+    }
+
     /// <summary>A single picture by name, as a blank placeholder.</summary>
     public T LoadSpritePart<T>(string name) where T : Object, new()
     {

@@ -16,6 +16,7 @@ public class UIRootMgr : MonoBehaviour
     private Window_Introduce mIntroduce;
     private Window_ReinLoad mReinLoad;
     private Window_UpTips mUpTips;
+    private Window_LoadBar mLoadBar;
     private GameObject mLoading;
 
     public bool IsNight;
@@ -80,6 +81,18 @@ public class UIRootMgr : MonoBehaviour
         }
     }
 
+    public Window_LoadBar Window_LoadBar
+    {
+        get
+        {
+            if (mLoadBar == null)
+            {
+                mLoadBar = CreateView<Window_LoadBar>("Window_LoadBar");
+            }
+            return mLoadBar;
+        }
+    }
+
     public Window_ReinLoad ReinLoad
     {
         get
@@ -106,7 +119,7 @@ public class UIRootMgr : MonoBehaviour
     /// Makes (or reuses) the window named after its entry. CloseAll closes every open window
     /// first; CloseCurrent the last one opened; HideCurrent and None leave them.
     /// </summary>
-    public T OpenWindow<T>(WinName name, CloseUIEvent closeEvent) where T : WindowBase
+    public T OpenWindow<T>(WinName name, CloseUIEvent closeEvent = CloseUIEvent.None) where T : WindowBase
     {
         if (closeEvent == CloseUIEvent.CloseAll)
         {

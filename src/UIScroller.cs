@@ -25,7 +25,8 @@ public class UIScroller : MonoBehaviour
         get { return transform; }
     }
 
-    public void Init(Action<int> freshItem, int count)
+    /// <summary>Builds count rows; resetPosition false keeps the list where it was scrolled.</summary>
+    public void Init(Action<int> freshItem, int count, bool resetPosition = true)
     {
         mFreshItem = freshItem;
         foreach (ItemIndexObj item in _itemList)
@@ -43,6 +44,10 @@ public class UIScroller : MonoBehaviour
             {
                 _itemList[k].View.gameObject.SetActive(true);
             }
+        }
+        if (resetPosition)
+        {
+            ResetPostion();
         }
     }
 

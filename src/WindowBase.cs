@@ -61,9 +61,9 @@ public class WindowBase : MonoBehaviour
     }
 
     /// <summary>A window opened from this one's tabs; it closes with this one.</summary>
-    public T OpenChildTabWindow<T>(WinName name) where T : WindowBase
+    public T OpenChildTabWindow<T>(WinName name, CloseUIEvent closeEvent = CloseUIEvent.None) where T : WindowBase
     {
-        T child = UIRootMgr.Instance.OpenWindow<T>(name, CloseUIEvent.None);
+        T child = UIRootMgr.Instance.OpenWindow<T>(name, closeEvent);
         if (!mChildWindows.Contains(child))
         {
             mChildWindows.Add(child);

@@ -191,7 +191,7 @@ public class Window_CrossAssem : WindowBase
 
     void BtnEvt_ChangeSpell()
     {
-        UIRootMgr.Instance.OpenWindow<Window_CrossPrepareSpell>(WinName.Window_CrossPrepareSpell, CloseUIEvent.None).OpenWindow(Window_CrossPrepareSpell.UIOpenType.CallbyInfo);
+        UIRootMgr.Instance.OpenWindow<Window_CrossPrepareSpell>(WinName.Window_CrossPrepareSpell, CloseUIEvent.None).OpenWindow(0);
 
     }
 

@@ -7,6 +7,6 @@ public class RangeAttribute : System.Attribute { public RangeAttribute(float a, 
 public partial class BaseMeshEffect : UnityEngine.MonoBehaviour { public virtual void ModifyMesh(VertexHelper vh){} }
 public partial class U3DTypeEvent {}
 public partial class MindTreeNode {}
-public partial class Window_DungeonMap { public partial class NodeItemObj {} }
+
 public partial class DungeonMapAccessor { public enum MapSaveType {A} }
 namespace NetPacket { public partial class S2C_SnaphotPVPActivity{} public partial class S2C_SnapshotCareer{} public partial class S2C_SnapShotProduceBotting{} }

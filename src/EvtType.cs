@@ -1,0 +1,8 @@
+/// <summary>
+/// The app events windows listen to.
+/// </summary>
+public enum EvtType
+{
+    LevelUp,
+    ProductFinish,
+}

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The mail tab of the settings window: a row per mail of MailAccessor, badged while unread
+/// (its id in NewMailList).
+/// </summary>
+public class Window_Mail : WindowBase
+{
+    public class MailObj : SmallViewObj
+    {
+        public Text TextTitle;
+
+        public override void Init(UIViewBase view)
+        {
+            if (View != null) return;
+
+            base.Init(view);
+            TextTitle = view.GetCommon<Text>("TextTitle");
+        }
+    }
+
+    private GameObject mPartItemMail;
+    private Transform mRootMail;
+    private Text mTextNull;
+    private List<MailObj> mMailList;
+
+    public void OpenWindow()
+    {
+        if (mPartItemMail == null)
+        {
+            mPartItemMail = mViewBase.GetCommon<GameObject>("Part_ItemMail");
+            mRootMail = mViewBase.GetCommon<Transform>("RootMail");
+            mTextNull = mViewBase.GetCommon<Text>("TextNull");
+        }
+        OpenWin();
+        MailAccessor accessor = PlayerPrefsBridge.Instance.MailAccessor;
+        mTextNull.text = "暂无邮件";
+        mTextNull.gameObject.SetActive(accessor.MailList.Count == 0);
+        mMailList = TAppUtility.Instance.AddViewInstantiate(mMailList, mPartItemMail, mRootMail, accessor.MailList.Count, true);
+        for (int i = 0; i < accessor.MailList.Count; i++)
+        {
+            Mail mail = accessor.MailList[i];
+            mMailList[i].TextTitle.text = mail.Title;
+            BadgeTips.SetBadgeViewFalse(mMailList[i].View.transform);
+            if (accessor.NewMailList.Contains(mail.Idx))
+            {
+                BadgeTips.SetBadgeView(mMailList[i].View.transform);
+            }
+        }
+    }
+}
