@@ -1,2 +1,0 @@
-public partial class MindTreeNode {}
-public partial class Window_DungeonMap { public partial class NodeItemObj {} }
