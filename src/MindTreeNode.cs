@@ -74,3 +74,10 @@ public static class MindTreeNodeTypeExtend
         return MindTreeNodeBaseType.Condition;
     }
 }
+
+/// <summary>
+/// A node of a story tree, the kind of node that GetBaseType sorts.
+/// </summary>
+public class MindTreeNode
+{
+}
