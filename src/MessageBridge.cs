@@ -25,85 +25,103 @@ public class MessageBridge
     /// <summary>Keeps in the player data what a reply carries of it.</summary>
     public void ApplyReply(NetCode_S code, BinaryReader ios)
     {
-        if (code == NetCode_S.EnterGame)
+        switch (code)
         {
-            S2C_EnterGame packet = S2C_EnterGame(ios);
-            GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
-            player.PlayerUid = packet.PlayerUid;
-            player.Name = packet.Name;
-            player.Sex = packet.Sex;
-            player.Level = packet.Level;
-            player.CurLevelExp = packet.CurLevelExp;
-            player.Gold = packet.Gold;
-            player.Diamond = packet.Diamond;
-            player.MySect = packet.MySect;
-            player.CurServerId = packet.CurServerId;
-            player.Hero = new HeroDataMgr(packet.HeroIdx, packet.Level);
-            player.CaveLevel = packet.CaveLevel;
-            player.Potential = packet.Potential;
-            player.Nimbus = packet.Nimbus;
-            player.CrossGold = packet.CrossGold;
-            player.SagePoint = packet.SagePoint;
-            player.VipTime = packet.VipTime;
-            player.BirthTime = packet.BirthTime;
-            player.RebirthFromUid = packet.RebirthFromUid;
-            player.IsBindPhone = packet.IsBindPhone;
-            player.ExchangeGoldNum = packet.ExchangeGoldNum;
-            player.IsGetCompensateIncome = packet.IsGetCompensateIncome;
-            player.NextDailyRefreshTime = packet.NextDailyRefreshTime;
-            player.Godhood = packet.Godhood;
-            player.CurCampPrestigeIdx = packet.CurCampPrestigeIdx;
-            player.CrossTitle = packet.CrossTitle;
-            player.CrossCityEnterTime = packet.CrossCityEnterTime;
-            player.ZazenStartTime = packet.ZazenStartTime;
-            player.RetreatStartTime = packet.RetreatStartTime;
-            player.RetreatEndTime = packet.RetreatEndTime;
-            player.HeadIcon = packet.HeadIcon;
-            player.IconList = new List<int>(packet.Icons.Keys);
-            player.IconEndTimes = packet.Icons;
-            player.TitleList = packet.Titles;
-            player.PrestigeLevels = packet.PrestigeLevels;
-            player.AuxSkillList = new List<AuxSkillLevel>();
-            for (int i = 0; i < packet.AuxSkillLevels.Length; i++)
-            {
-                player.AuxSkillList.Add(AuxSkillLevel.AuxSkillFetcher.GetAuxSkilleByCopy(packet.AuxSkillLevels[i], (AuxSkillLevel.SkillType)(i + 1)));
-            }
-            player.PropLevelList = new List<PropLevelUp>();
-            for (int i = 0; i < packet.PropLevels.Length; i++)
-            {
-                player.PropLevelList.Add(PropLevelUp.propLevelUpFetcher.GetPropLevelUpByCopy(packet.PropLevels[i], (PropLevelUp.PropLevelType)(i + 1)));
-            }
-            player.SpellList = packet.SpellList;
-            player.EquipList = packet.EquipList;
-            player.SpellInventory = new SpellInventoryList();
-            for (int i = 0; i < packet.SpellSlots.Length; i++)
-            {
-                Spell spell = packet.SpellSlots[i] > 0 ? LSpell.SpellFetcher.GetSpellByCopy(packet.SpellSlots[i]) : null;
-                if (spell != null)
-                {
-                    spell.CurLevel = packet.SpellLevels[i];
-                }
-                player.SpellInventory.AddGoodsOnPos(spell, i);
-            }
-            player.EquipInventory = new List<Equip>();
-            foreach (int idx in packet.EquipSlots)
-            {
-                player.EquipInventory.Add(idx > 0 ? Equip.EquipFetcher.GetEquipByCopy(idx) : null);
-            }
-            player.PetInventory = new List<Pet>();
-            foreach (int idx in packet.PetSlots)
-            {
-                player.PetInventory.Add(idx > 0 ? Pet.PetFetcher.GetPetByCopy(idx) : null);
-            }
-            player.ItemList = new List<Item>();
-            foreach (KeyValuePair<int, int> pair in packet.Items)
-            {
-                Item item = Item.ItemFetcher.GetItemByCopy(pair.Key);
-                item.CurNum = pair.Value;
-                player.ItemList.Add(item);
-            }
-            player.RecipeList = new List<int>(packet.Recipes);
+            case NetCode_S.EnterGame:
+                ApplyEnterGame(ios);
+                break;
+            case NetCode_S.PullInfo:
+                ApplyPullInfo((PullInfoType)ios.ReadByte(), ios);
+                break;
         }
+    }
+
+    /// <summary>A pull's data after its type byte, kept in the accessor of that kind.</summary>
+    private void ApplyPullInfo(PullInfoType type, BinaryReader ios)
+    {
+        switch (type)
+        {
+        }
+    }
+
+    private void ApplyEnterGame(BinaryReader ios)
+    {
+        S2C_EnterGame packet = S2C_EnterGame(ios);
+        GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
+        player.PlayerUid = packet.PlayerUid;
+        player.Name = packet.Name;
+        player.Sex = packet.Sex;
+        player.Level = packet.Level;
+        player.CurLevelExp = packet.CurLevelExp;
+        player.Gold = packet.Gold;
+        player.Diamond = packet.Diamond;
+        player.MySect = packet.MySect;
+        player.CurServerId = packet.CurServerId;
+        player.Hero = new HeroDataMgr(packet.HeroIdx, packet.Level);
+        player.CaveLevel = packet.CaveLevel;
+        player.Potential = packet.Potential;
+        player.Nimbus = packet.Nimbus;
+        player.CrossGold = packet.CrossGold;
+        player.SagePoint = packet.SagePoint;
+        player.VipTime = packet.VipTime;
+        player.BirthTime = packet.BirthTime;
+        player.RebirthFromUid = packet.RebirthFromUid;
+        player.IsBindPhone = packet.IsBindPhone;
+        player.ExchangeGoldNum = packet.ExchangeGoldNum;
+        player.IsGetCompensateIncome = packet.IsGetCompensateIncome;
+        player.NextDailyRefreshTime = packet.NextDailyRefreshTime;
+        player.Godhood = packet.Godhood;
+        player.CurCampPrestigeIdx = packet.CurCampPrestigeIdx;
+        player.CrossTitle = packet.CrossTitle;
+        player.CrossCityEnterTime = packet.CrossCityEnterTime;
+        player.ZazenStartTime = packet.ZazenStartTime;
+        player.RetreatStartTime = packet.RetreatStartTime;
+        player.RetreatEndTime = packet.RetreatEndTime;
+        player.HeadIcon = packet.HeadIcon;
+        player.IconList = new List<int>(packet.Icons.Keys);
+        player.IconEndTimes = packet.Icons;
+        player.TitleList = packet.Titles;
+        player.PrestigeLevels = packet.PrestigeLevels;
+        player.AuxSkillList = new List<AuxSkillLevel>();
+        for (int i = 0; i < packet.AuxSkillLevels.Length; i++)
+        {
+            player.AuxSkillList.Add(AuxSkillLevel.AuxSkillFetcher.GetAuxSkilleByCopy(packet.AuxSkillLevels[i], (AuxSkillLevel.SkillType)(i + 1)));
+        }
+        player.PropLevelList = new List<PropLevelUp>();
+        for (int i = 0; i < packet.PropLevels.Length; i++)
+        {
+            player.PropLevelList.Add(PropLevelUp.propLevelUpFetcher.GetPropLevelUpByCopy(packet.PropLevels[i], (PropLevelUp.PropLevelType)(i + 1)));
+        }
+        player.SpellList = packet.SpellList;
+        player.EquipList = packet.EquipList;
+        player.SpellInventory = new SpellInventoryList();
+        for (int i = 0; i < packet.SpellSlots.Length; i++)
+        {
+            Spell spell = packet.SpellSlots[i] > 0 ? LSpell.SpellFetcher.GetSpellByCopy(packet.SpellSlots[i]) : null;
+            if (spell != null)
+            {
+                spell.CurLevel = packet.SpellLevels[i];
+            }
+            player.SpellInventory.AddGoodsOnPos(spell, i);
+        }
+        player.EquipInventory = new List<Equip>();
+        foreach (int idx in packet.EquipSlots)
+        {
+            player.EquipInventory.Add(idx > 0 ? Equip.EquipFetcher.GetEquipByCopy(idx) : null);
+        }
+        player.PetInventory = new List<Pet>();
+        foreach (int idx in packet.PetSlots)
+        {
+            player.PetInventory.Add(idx > 0 ? Pet.PetFetcher.GetPetByCopy(idx) : null);
+        }
+        player.ItemList = new List<Item>();
+        foreach (KeyValuePair<int, int> pair in packet.Items)
+        {
+            Item item = Item.ItemFetcher.GetItemByCopy(pair.Key);
+            item.CurNum = pair.Value;
+            player.ItemList.Add(item);
+        }
+        player.RecipeList = new List<int>(packet.Recipes);
     }
 
     public IPacket C2S_PassportLogin(string account, string password)
