@@ -33,6 +33,9 @@ public class MessageBridge
             case NetCode_S.PullInfo:
                 ApplyPullInfo((PullInfoType)ios.ReadByte(), ios);
                 break;
+            case NetCode_S.PullRaceInfo:
+                ApplyPullRaceInfo(S2C_PullRaceInfo(ios).Type, ios);
+                break;
         }
     }
 
@@ -42,6 +45,52 @@ public class MessageBridge
         switch (type)
         {
         }
+    }
+
+    /// <summary>A race pull's data after its type byte, kept in RaceAccessor.</summary>
+    private void ApplyPullRaceInfo(RaceInfoType type, BinaryReader ios)
+    {
+        RaceAccessor race = PlayerPrefsBridge.Instance.RaceAccessor;
+        switch (type)
+        {
+            case RaceInfoType.RaceSectPos:
+                race.RaceSectPosList = ReadRankItems(ios);
+                break;
+            case RaceInfoType.RaceSectEndRank:
+                race.RaceSectEndList = ReadRankItems(ios);
+                break;
+            case RaceInfoType.RaceBreakoutEndWinner:
+                race.BreakoutEndList = new Dictionary<int, NetRankBotting.RankItem>();
+                int groups = ios.ReadInt16();
+                for (int i = 0; i < groups; i++)
+                {
+                    race.BreakoutEndList[ios.ReadInt32()] = new NetRankBotting.RankItem();
+                }
+                break;
+            case RaceInfoType.EightRaceEndWinner:
+                var players = new List<EightPlayer>();
+                int count = ios.ReadByte();
+                for (int i = 0; i < count; i++)
+                {
+                    var player = new EightPlayer();
+                    player.ReadFrom(ios);
+                    players.Add(player);
+                }
+                race.EightPlayerList = players;
+                break;
+        }
+    }
+
+    /// <summary>A rank list: the number of its entries (an entry carries nothing more that the game reads).</summary>
+    private static List<NetRankBotting.RankItem> ReadRankItems(BinaryReader ios)
+    {
+        var items = new List<NetRankBotting.RankItem>();
+        int count = ios.ReadInt16();
+        for (int i = 0; i < count; i++)
+        {
+            items.Add(new NetRankBotting.RankItem());
+        }
+        return items;
     }
 
     private void ApplyEnterGame(BinaryReader ios)
