@@ -33,6 +33,15 @@ public class MessageBridge
             case NetCode_S.PullInfo:
                 ApplyPullInfo((PullInfoType)ios.ReadByte(), ios);
                 break;
+            case NetCode_S.PullEndlessInfo:
+                ApplyEndlessInfo(ios);
+                break;
+            case NetCode_S.EndlessChallenge:
+                ApplyEndlessChallenge(ios);
+                break;
+            case NetCode_S.PullEndlessRank:
+                ApplyEndlessRank(ios);
+                break;
         }
     }
 
@@ -530,6 +539,62 @@ public class MessageBridge
         packet.HaveMvp = ios.ReadBoolean();
         packet.Drops = ReadDrops(ios);
         return packet;
+    }
+
+    /// <summary>When to pull again, then each road's floor, fail count and opponents.</summary>
+    private void ApplyEndlessInfo(BinaryReader ios)
+    {
+        EndlessAccessor accessor = PlayerPrefsBridge.Instance.EndlessAccessor;
+        accessor.NextFreshTime = ios.ReadInt64();
+        accessor.EndlessDic.Clear();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            ReadEndlessItem(accessor, ios);
+        }
+    }
+
+    /// <summary>The challenged road after the fight; then the fight's end callback runs with its result.</summary>
+    private void ApplyEndlessChallenge(BinaryReader ios)
+    {
+        S2C_EndlessChallenge packet = S2C_EndlessChallenge(ios);
+        ReadEndlessItem(PlayerPrefsBridge.Instance.EndlessAccessor, ios);
+        BattleMgr.Instance.EndPveBattle(packet.IsFail ? 0 : 1);
+    }
+
+    private static void ReadEndlessItem(EndlessAccessor accessor, BinaryReader ios)
+    {
+        int roadIdx = ios.ReadInt32();
+        var item = new EndlessItem();
+        item.ReadFrom(ios);
+        accessor.EndlessDic[roadIdx] = item;
+    }
+
+    /// <summary>A road's ranking and when to pull it again; the player's own rank when ranked.</summary>
+    private void ApplyEndlessRank(BinaryReader ios)
+    {
+        EndlessAccessor accessor = PlayerPrefsBridge.Instance.EndlessAccessor;
+        int roadIdx = ios.ReadInt32();
+        accessor.NextFreshRankDic[roadIdx] = ios.ReadInt64();
+        var list = new List<CrossPlayerItem>();
+        int count = ios.ReadInt16();
+        for (int i = 0; i < count; i++)
+        {
+            var item = new CrossPlayerItem();
+            item.ReadFromEndlessRank(ios);
+            list.Add(item);
+        }
+        accessor.RankListDic[roadIdx] = list;
+        if (ios.ReadBoolean())
+        {
+            var selfRank = new EndlessSelfRank();
+            selfRank.ReadFrom(ios);
+            accessor.MyRankInfoDic[roadIdx] = selfRank;
+        }
+        else
+        {
+            accessor.MyRankInfoDic.Remove(roadIdx);
+        }
     }
 
     public IPacket C2S_EndlessChallenge(int roadIdx)

@@ -46,6 +46,7 @@ public enum WinName
     Window_CrossSoloReward,
     Window_CrossStatis,
     Window_DailyLogin,
+    Window_EndlessChoose,
     Window_EndlessRoad,
     Window_ExchangeCreatorSource,
     Window_Format,

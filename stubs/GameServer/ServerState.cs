@@ -166,6 +166,21 @@ namespace GameServer
             }
         }
 
+        /// <summary>Every role of every account on every game server, with its server id.</summary>
+        public List<KeyValuePair<int, Role>> AllRoles()
+        {
+            lock (mLock)
+            {
+                var all = new List<KeyValuePair<int, Role>>();
+                foreach (KeyValuePair<string, List<Role>> roles in mRoles)
+                {
+                    int serverId = int.Parse(roles.Key.Substring(roles.Key.LastIndexOf('@') + 1));
+                    roles.Value.ForEach(role => all.Add(new KeyValuePair<int, Role>(serverId, role)));
+                }
+                return all;
+            }
+        }
+
         public Role CreateRole(string accountKey, int serverId, byte sex)
         {
             lock (mLock)
