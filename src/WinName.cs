@@ -47,6 +47,7 @@ public enum WinName
     Window_CrossSoloReward,
     Window_CrossStatis,
     Window_DailyLogin,
+    Window_EndlessChoose,
     Window_EndlessRoad,
     Window_ExchangeCreatorSource,
     Window_Format,
