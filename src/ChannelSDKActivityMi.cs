@@ -2,8 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// The Mi channel's SDK glue over the Android activity, as ChannelSDKMyActivity is for the other
-/// channels: permission requests and sign-in go to Java; channelUserId is the channel user's id,
-/// empty until that SDK logs in.
+/// channels: permission requests and sign-in go to Java, and Java answers through SDKJavaCallUnity;
+/// channelUserId is the channel user's id, empty until that SDK logs in.
 /// </summary>
 public class ChannelSDKActivityMi : ChannelSDKBase
 {
@@ -35,6 +35,17 @@ public class ChannelSDKActivityMi : ChannelSDKBase
     public override void Login(string loginType)
     {
         CallActivity("login", loginType);
+    }
+
+    /// <summary>
+    /// An answer from Java, as ChannelSDKMyActivity takes it: a JSON object whose "function" names
+    /// the SDKEventType, which goes to its listener with the whole object as its data.
+    /// </summary>
+    public void SDKJavaCallUnity(string content)
+    {
+        U3DTypeBaseData evtData = new U3DTypeBaseData();
+        evtData.StringToData(content);
+        SendToListener(new U3DTypeEvent((SDKEventType)System.Enum.Parse(typeof(SDKEventType), evtData.GetData("function")), evtData));
     }
 
     private void CallActivity(string method, string arg)

@@ -22,6 +22,7 @@ public class GameLauncher : MonoBehaviour
     {
         new GameObject("UIRoot", typeof(RectTransform)).AddComponent<UIRootMgr>();
         UIRootMgr.Instance.IsLoading = true;
+        GameSDKBridge.Instance.Init();
         // The player has just laid out the tables afresh, which is the reload a mark asks for.
         PlayerPrefs.DeleteKey("ResetGameData");
         AssetsLoader.Instance.LoadConfig();

@@ -1,9 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Between the game and the channel's SDK. This build is the game's own channel (AppSetting), whose
-/// account is the game's own login, so logging out leaves the game server and, when asked, goes
-/// back to the login screen.
+/// Between the game and the channel's SDK. The game's own channel (AppSetting) has no SDK: its
+/// account is the game's own login. Another channel's SDK signs the player in, and its login gets
+/// the player a passport. Logging out leaves the game server and, when asked, goes back to the
+/// login screen.
 /// </summary>
 public class GameSDKBridge
 {
@@ -12,6 +13,40 @@ public class GameSDKBridge
     public static GameSDKBridge Instance
     {
         get { return mInstance; }
+    }
+
+    /// <summary>Starts the channel's SDK, at launch, and listens for its login result.</summary>
+    public void Init()
+    {
+        switch (AppSetting.ChannelGroup)
+        {
+            case ChannelGroupType.Self:
+                return;
+            case ChannelGroupType.Mi:
+                break;
+            case ChannelGroupType.Qos:
+                ChannelSDKActivityQos.Instance.Init();
+                break;
+            default:
+                ChannelSDKMyActivity.Instance.Init();
+                break;
+        }
+        ChannelSDKBase.ListenerDict[SDKEventType.EVENT_LOGIN_RESULT] = OnLoginResult;
+    }
+
+    /// <summary>
+    /// The channel signed the player in: the passport server gets the channel user and the channel's
+    /// token, and answers with the user's passport (Window_PlatformLogin takes the reply).
+    /// </summary>
+    private void OnLoginResult(U3DTypeEvent evt)
+    {
+        ChannelSDKMyActivity.channelUserId = evt.evtData.GetData("channelUserId");
+        ChannelSDKMyActivity.token = evt.evtData.GetData("token");
+        if (AppSetting.ChannelGroup == ChannelGroupType.Mi)
+        {
+            ChannelSDKActivityMi.channelUserId = ChannelSDKMyActivity.channelUserId;
+        }
+        GameClient.Instance.ConnectPassport(MessageBridge.Instance.C2S_PassportLogin(ChannelSDKMyActivity.channelUserId, ChannelSDKMyActivity.token), null);
     }
 
     public void SDKLogout(bool backToLogin)

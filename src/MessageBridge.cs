@@ -33,6 +33,12 @@ public class MessageBridge
             case NetCode_S.PullInfo:
                 ApplyPullInfo((PullInfoType)ios.ReadByte(), ios);
                 break;
+            case NetCode_S.SetIcon:
+                PlayerPrefsBridge.Instance.PlayerData.HeadIcon = S2C_SetIcon(ios).HeadIcon;
+                break;
+            case NetCode_S.GetBindPhoneReward:
+                ApplyGetBindPhoneReward(ios);
+                break;
         }
     }
 
@@ -41,7 +47,42 @@ public class MessageBridge
     {
         switch (type)
         {
+            case PullInfoType.MailList:
+                ApplyMailList(ios);
+                break;
+            case PullInfoType.NextPhoneRewardTime:
+                PlayerPrefsBridge.Instance.PlayerData.NextPhoneRewardTime = ios.ReadInt64();
+                break;
         }
+    }
+
+    /// <summary>The mailbox: an Int16 count, then each mail; the ones not opened are the new ones.</summary>
+    private void ApplyMailList(BinaryReader ios)
+    {
+        MailAccessor accessor = PlayerPrefsBridge.Instance.MailAccessor;
+        accessor.MailAmount = ios.ReadInt16();
+        accessor.MailList = new List<Mail>();
+        accessor.NewMailList = new List<int>();
+        for (int i = 0; i < accessor.MailAmount; i++)
+        {
+            var mail = new Mail();
+            mail.ReadFrom(ios);
+            accessor.MailList.Add(mail);
+            if (!mail.IsOpened)
+            {
+                accessor.NewMailList.Add(mail.MailId);
+            }
+        }
+        accessor.IsHaveNewMail = accessor.NewMailList.Count > 0;
+        accessor.Inited = true;
+    }
+
+    private void ApplyGetBindPhoneReward(BinaryReader ios)
+    {
+        S2C_GetBindPhoneReward packet = S2C_GetBindPhoneReward(ios);
+        GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
+        player.Diamond += packet.Diamond;
+        player.NextPhoneRewardTime = packet.NextPhoneRewardTime;
     }
 
     private void ApplyEnterGame(BinaryReader ios)
@@ -606,6 +647,7 @@ public class MessageBridge
     {
         var packet = new S2C_GetBindPhoneReward();
         packet.Diamond = ios.ReadInt32();
+        packet.NextPhoneRewardTime = ios.ReadInt64();
         return packet;
     }
 
@@ -990,7 +1032,9 @@ public class MessageBridge
 
     public S2C_SetIcon S2C_SetIcon(BinaryReader ios)
     {
-        return new S2C_SetIcon();
+        var packet = new S2C_SetIcon();
+        packet.HeadIcon = ios.ReadInt32();
+        return packet;
     }
 
     public IPacket C2S_SetRaceChampionMsg(string msg)

@@ -16,7 +16,16 @@ public class StartSceneMainUIMgr
         LobbySceneMainUIMgr.Instance.gameObject.SetActive(false);
         Window_Login login = UIRootMgr.Instance.OpenWindow<Window_Login>(WinName.Window_Login, CloseUIEvent.CloseAll);
         login.OpenWindow();
-        login.DifferAccount();
+        // A channel's package signs in with the channel's SDK; the login window waits for it.
+        if (AppSetting.ChannelGroup == ChannelGroupType.Self)
+        {
+            login.DifferAccount();
+        }
+        else
+        {
+            login.WaitSDKLoginResult();
+            UIRootMgr.Instance.OpenWindow<Window_PlatformLogin>(WinName.Window_PlatformLogin).OpenWindow();
+        }
     }
 
     /// <summary>The role has entered the game: the login screens give way to the lobby.</summary>

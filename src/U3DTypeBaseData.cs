@@ -9,6 +9,13 @@ public class U3DTypeBaseData
 {
     private Dictionary<string, string> mData = new Dictionary<string, string>();
 
+    /// <summary>The named value; empty when there is none.</summary>
+    public string GetData(string key)
+    {
+        string value;
+        return mData.TryGetValue(key, out value) ? value : string.Empty;
+    }
+
     public string DataToString()
     {
         return JsonMapper.ToJson(mData);

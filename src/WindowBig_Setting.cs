@@ -162,6 +162,7 @@ public class WindowBig_Setting : WindowBase
     {
         if (this == null || gameObject == null) return;
         UIRootMgr.Instance.IsLoading = false;
+        GameClient.Instance.RegisterNetCodeHandler(NetCode_S.PullInfo, null);
         // If the reply still leaves no reward time, the system page never opens, while the loading
         // flag is cleared.
         if (PlayerPrefsBridge.Instance.PlayerData.IsHavePhoneRewardTime)

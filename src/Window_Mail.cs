@@ -4,7 +4,7 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The mail tab of the settings window: a row per mail of MailAccessor, badged while unread
-/// (its id in NewMailList).
+/// (its id in NewMailList). The mailbox is pulled (PullInfoType.MailList) on the first open.
 /// </summary>
 public class Window_Mail : WindowBase
 {
@@ -36,6 +36,13 @@ public class Window_Mail : WindowBase
         }
         OpenWin();
         MailAccessor accessor = PlayerPrefsBridge.Instance.MailAccessor;
+        if (!accessor.Inited)
+        {
+            UIRootMgr.Instance.IsLoading = true;
+            RegisterNetCodeHandler(NetCode_S.PullInfo, S2C_PullInfo);
+            GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullInfo(PullInfoType.MailList, 0));
+            return;
+        }
         mTextNull.text = "暂无邮件";
         mTextNull.gameObject.SetActive(accessor.MailList.Count == 0);
         mMailList = TAppUtility.Instance.AddViewInstantiate(mMailList, mPartItemMail, mRootMail, accessor.MailList.Count, true);
@@ -49,5 +56,14 @@ public class Window_Mail : WindowBase
                 BadgeTips.SetBadgeView(mMailList[i].View.transform);
             }
         }
+    }
+
+    /// <summary>The mailbox has come: the list is shown, and the badges of the open windows follow it.</summary>
+    private void S2C_PullInfo(System.IO.BinaryReader ios)
+    {
+        UIRootMgr.Instance.IsLoading = false;
+        GameClient.Instance.RegisterNetCodeHandler(NetCode_S.PullInfo, null);
+        OpenWindow();
+        UIRootMgr.Instance.FreshBadgeInOpenWindow();
     }
 }

@@ -6,5 +6,7 @@ namespace NetPacket
     public class S2C_GetBindPhoneReward
     {
         public int Diamond;
+        /// <summary>When the reward can next be taken.</summary>
+        public long NextPhoneRewardTime;
     }
 }

@@ -5,5 +5,6 @@ namespace NetPacket
     /// </summary>
     public class S2C_SetIcon
     {
+        public int HeadIcon;
     }
 }

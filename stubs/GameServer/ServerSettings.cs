@@ -27,6 +27,8 @@ namespace GameServer
             /// <summary>The Hero record of a new role's body, by sex: male, then female.</summary>
             public int[] Heroes = new int[0];
             public int HeadIcon;
+            /// <summary>The other head icons a new role owns, for ever.</summary>
+            public int[] HeadIcons = new int[0];
             /// <summary>Each reputation's starting level, by type.</summary>
             public int[] PrestigeLevels = new int[0];
             /// <summary>Each life skill's starting level, and its tool's.</summary>
@@ -46,6 +48,8 @@ namespace GameServer
         /// <summary>The seed of the server's chances (searches, draws).</summary>
         public int Seed = 1;
         public RoleValues NewRole = new RoleValues { Level = 1 };
+        /// <summary>The diamonds the phone binding reward gives.</summary>
+        public int BindPhoneDiamond;
 
         public static ServerSettings Load(string path)
         {

@@ -25,6 +25,8 @@ namespace GameServer
         public long VipTime;
         public int RebirthFromUid;
         public bool IsBindPhone;
+        /// <summary>Diamonds paid for with money; a rebirth gives them back.</summary>
+        public int PayDiamond;
         public int ExchangeGoldNum;
         public bool IsGetCompensateIncome;
         public long NextDailyRefreshTime;
@@ -130,6 +132,27 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// A fresh token for a channel user whose login the channel vouched for; the user's passport,
+        /// "channel:" and the user id, is made at the first login.
+        /// </summary>
+        public string ChannelLogin(string channelUserId, out int passportId)
+        {
+            lock (mLock)
+            {
+                string account = "channel:" + channelUserId;
+                KeyValuePair<string, int> passport;
+                if (!mPassports.TryGetValue(account, out passport))
+                {
+                    mPassports[account] = passport = new KeyValuePair<string, int>(null, mNextPassportId++);
+                }
+                passportId = passport.Value;
+                string token = Guid.NewGuid().ToString("N");
+                mTokens[token] = account;
+                return token;
+            }
+        }
+
         /// <summary>The passport account a token was given to, or null.</summary>
         public string AccountOfToken(string token)
         {
@@ -180,6 +203,10 @@ namespace GameServer
                 role.HeroIdx = Settings.NewRole.Heroes[sex - 1];
                 role.HeadIcon = Settings.NewRole.HeadIcon;
                 role.Icons[role.HeadIcon] = 0;
+                foreach (int icon in Settings.NewRole.HeadIcons)
+                {
+                    role.Icons[icon] = 0;
+                }
                 role.PrestigeLevels = (int[])Settings.NewRole.PrestigeLevels.Clone();
                 role.AuxSkillLevels = (int[])Settings.NewRole.AuxSkillLevels.Clone();
                 role.PropLevels = (int[])Settings.NewRole.PropLevels.Clone();
@@ -192,6 +219,23 @@ namespace GameServer
                 }
                 mRoles[key].Add(role);
                 return role;
+            }
+        }
+
+        /// <summary>A new role in the old one's place, on its account and server; the old role is gone.</summary>
+        public Role RebirthRole(Role old, byte sex)
+        {
+            lock (mLock)
+            {
+                foreach (KeyValuePair<string, List<Role>> pair in mRoles)
+                {
+                    if (pair.Value.Remove(old))
+                    {
+                        int at = pair.Key.LastIndexOf('@');
+                        return CreateRole(pair.Key.Substring(0, at), int.Parse(pair.Key.Substring(at + 1)), sex);
+                    }
+                }
+                return null;
             }
         }
     }

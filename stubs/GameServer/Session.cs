@@ -92,6 +92,10 @@ namespace GameServer
                         string password = NetUtils.ReadUTF(ios);
                         int passportId;
                         string token = mState.PassportLogin(account, password, out passportId);
+                        if (token == null && ChannelSignIn.Verify(account, password))
+                        {
+                            token = mState.ChannelLogin(account, out passportId);
+                        }
                         if (token == null)
                         {
                             Send(NetCode_S.PassportLogin, StatusCode.WrongPassword, null);

@@ -2,6 +2,7 @@
 // an active flag of its own and one that follows its parents.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -182,6 +183,27 @@ namespace UnityEngine
             for (int i = 0; i < mTransform.childCount; i++)
             {
                 mTransform.GetChild(i).gameObject.CollectComponents(list, includeInactive);
+            }
+        }
+
+        /// <summary>Calls the named method with the value on each script of the object that has one (what UnitySendMessage from Java does).</summary>
+        public void SendMessage(string methodName, object value)
+        {
+            foreach (Component component in mComponents.ToArray())
+            {
+                MethodInfo method = component is MonoBehaviour ? component.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new[] { value.GetType() }, null) : null;
+                if (method == null)
+                {
+                    continue;
+                }
+                try
+                {
+                    method.Invoke(component, new[] { value });
+                }
+                catch (TargetInvocationException e)
+                {
+                    PlayerLoop.ReportException(e.InnerException);
+                }
             }
         }
 

@@ -1,7 +1,7 @@
 // Stand-in for the Unity player: sets up the player's data (the exported tables, the shipped
 // resources, the server list), loads the first scene (a GameObject with GameLauncher), runs frames,
 // and acts as the player's screen and pointer: it lists what the open windows show and clicks and
-// types into them.
+// types into them. The device's Java side has the channel SDK's sign-in (ChannelSignIn).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -29,6 +29,7 @@ public class Host
             Directory.CreateDirectory(Path.GetDirectoryName(target));
             File.Copy(file, target, true);
         }
+        ChannelSignIn.Install();
         new GameObject("GameLauncher").AddComponent<GameLauncher>();
     }
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity player: the console's command loop, which ends on quit or when the game
 // quits (Application.Quit). Options: --data DIR sets the data folder (PlayerPrefs, log, exported
-// tables); UNITY_DATA_PATH does the same.
+// tables); UNITY_DATA_PATH does the same. --channel NAME makes the game a channel's package
+// (ChannelGroupType), --channel-account NAME the account signed in with that channel.
 using System;
 using System.Globalization;
 using UnityEngine;
@@ -14,6 +15,14 @@ public static class Program
             if (args[i] == "--data")
             {
                 Application.persistentDataPath = args[i + 1];
+            }
+            if (args[i] == "--channel")
+            {
+                AppSetting.ChannelGroup = (ChannelGroupType)Enum.Parse(typeof(ChannelGroupType), args[i + 1]);
+            }
+            if (args[i] == "--channel-account")
+            {
+                ChannelSignIn.Account = args[i + 1];
             }
         }
         PlayerLoop.ExceptionThrown += e => Console.WriteLine("error: " + e.Message);
