@@ -33,6 +33,16 @@ public class MessageBridge
             case NetCode_S.PullInfo:
                 ApplyPullInfo((PullInfoType)ios.ReadByte(), ios);
                 break;
+            case NetCode_S.CaveLevelUp:
+                ApplyCaveLevelUp(ios);
+                break;
+            case NetCode_S.ZazenStart:
+                ApplyZazenStart(ios);
+                break;
+            case NetCode_S.PullGodhoodInfo:
+                PlayerPrefsBridge.Instance.GodhoodAccessor.IsGodhoodInit = true;
+                ReadGodhoodNums(ios);
+                break;
         }
     }
 
@@ -41,6 +51,42 @@ public class MessageBridge
     {
         switch (type)
         {
+            case PullInfoType.GodhoodNums:
+                ReadGodhoodNums(ios);
+                break;
+        }
+    }
+
+    private void ApplyCaveLevelUp(BinaryReader ios)
+    {
+        S2C_CaveLevelUp packet = S2C_CaveLevelUp(ios);
+        GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
+        player.CaveLevel = packet.Level;
+        player.Gold = packet.Gold;
+        player.Diamond = packet.Diamond;
+    }
+
+    private void ApplyZazenStart(BinaryReader ios)
+    {
+        S2C_ZazenStart packet = S2C_ZazenStart(ios);
+        PlayerPrefsBridge.Instance.PlayerData.ZazenStartTime = packet.StartTime;
+        Item item = PlayerPrefsBridge.Instance.GetItemByIdx(packet.ItemIdx);
+        if (item != null)
+        {
+            item.CurNum = packet.ItemNum;
+        }
+    }
+
+    /// <summary>The holders of each god position and when they may be pulled again.</summary>
+    private void ReadGodhoodNums(BinaryReader ios)
+    {
+        GodhoodAccessor godhood = PlayerPrefsBridge.Instance.GodhoodAccessor;
+        godhood.NextGetNumsTime = ios.ReadInt64();
+        godhood.GodhoodNums = new Dictionary<int, int>();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            godhood.GodhoodNums[ios.ReadInt32()] = ios.ReadInt32();
         }
     }
 
@@ -372,6 +418,8 @@ public class MessageBridge
     {
         var packet = new S2C_CaveLevelUp();
         packet.Level = ios.ReadInt32();
+        packet.Gold = ios.ReadInt64();
+        packet.Diamond = ios.ReadInt32();
         return packet;
     }
 
@@ -1091,7 +1139,11 @@ public class MessageBridge
 
     public S2C_ZazenStart S2C_ZazenStart(BinaryReader ios)
     {
-        return new S2C_ZazenStart();
+        var packet = new S2C_ZazenStart();
+        packet.StartTime = ios.ReadInt64();
+        packet.ItemIdx = ios.ReadInt32();
+        packet.ItemNum = ios.ReadInt32();
+        return packet;
     }
 
     private static void WriteInts(BinaryWriter writer, IList<int> values)

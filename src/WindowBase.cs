@@ -60,9 +60,16 @@ public class WindowBase : MonoBehaviour
         GameClient.Instance.RegisterNetCodeHandler(code, handler);
     }
 
-    /// <summary>A window opened from this one's tabs; it closes with this one.</summary>
+    /// <summary>A window opened from this one's tabs; it closes with this one, and the other tabs' windows close as it opens.</summary>
     public T OpenChildTabWindow<T>(WinName name, CloseUIEvent closeEvent = CloseUIEvent.None) where T : WindowBase
     {
+        foreach (WindowBase other in mChildWindows)
+        {
+            if (other.WinName != name && other.IsOpen)
+            {
+                other.CloseWindow(CloseActionType.None);
+            }
+        }
         T child = UIRootMgr.Instance.OpenWindow<T>(name, closeEvent);
         if (!mChildWindows.Contains(child))
         {

@@ -266,7 +266,6 @@ public class WindowBig_CaveChoose : WindowBase
         AppEvtMgr.Instance.Register(new EvtItemData(EvtType.LevelUp, string.Empty), EvtListenerType.CanRetreat, freshRetreat, true);
 
         //神位挑战
-        BadgeTips.SetBadgeViewFalse(mViewObj.BtnCaveInfo.transform);
         BadgeTips.SetBadgeViewFalse(mViewObj.BtnGodhood.transform);
         // An open god challenge badges both the cave info tab and the godhood button.
         if (PlayerPrefsBridge.Instance.GodhoodAccessor.IsGodChallenge)

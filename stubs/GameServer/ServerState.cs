@@ -8,6 +8,7 @@ namespace GameServer
     public class Role
     {
         public int Uid;
+        public int ServerId;
         public string Name;
         public byte Sex;
         public int Level;
@@ -166,12 +167,27 @@ namespace GameServer
             }
         }
 
+        /// <summary>Every role on the game server.</summary>
+        public List<Role> ServerRoles(int serverId)
+        {
+            lock (mLock)
+            {
+                var roles = new List<Role>();
+                foreach (List<Role> list in mRoles.Values)
+                {
+                    roles.AddRange(list.FindAll(r => r.ServerId == serverId));
+                }
+                return roles;
+            }
+        }
+
         public Role CreateRole(string accountKey, int serverId, byte sex)
         {
             lock (mLock)
             {
                 var role = new Role();
                 role.Uid = mNextRoleUid++;
+                role.ServerId = serverId;
                 role.Name = (sex == 1 ? "少侠" : "仙子") + role.Uid;
                 role.Sex = sex;
                 role.Level = Settings.NewRole.Level;

@@ -123,10 +123,20 @@ public class Host
         for (int i = 0; i < args.Length; i++)
         {
             Type type = parameters[i].ParameterType;
-            values[i] = type.IsEnum ? Enum.Parse(type, args[i]) : Convert.ChangeType(args[i], type);
+            values[i] = type.IsEnum ? Enum.Parse(type, args[i])
+                : typeof(DescObject).IsAssignableFrom(type) ? Record(type, int.Parse(args[i]))
+                : Convert.ChangeType(args[i], type);
         }
         open.Invoke(window, values);
         return null;
+    }
+
+    /// <summary>A config record argument, given by its id: the record's fetcher's Get{Record}ByCopy(id).</summary>
+    private static object Record(Type type, int id)
+    {
+        PropertyInfo fetcherProperty = type.GetProperties(BindingFlags.Public | BindingFlags.Static).First(p => p.PropertyType.IsInterface);
+        MethodInfo get = fetcherProperty.PropertyType.GetMethod("Get" + type.Name + "ByCopy", new[] { typeof(int) });
+        return get.Invoke(fetcherProperty.GetValue(null), new object[] { id });
     }
 
     /// <summary>

@@ -109,14 +109,16 @@ public sealed class GameSession : IDisposable
     /// </summary>
     public Role EnterLobby(Action<Role> setup = null)
     {
-        Server.State.RegisterPassport("tester", "secret1");
-        Role role = Server.State.CreateRole("passport:tester", 1, 1);
+        // A fresh account each time: the identity stand-in remembers a checked account for the whole run.
+        string account = "tester" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        Server.State.RegisterPassport(account, "secret1");
+        Role role = Server.State.CreateRole("passport:" + account, 1, 1);
         if (setup != null)
         {
             setup(role);
         }
         CloseNotice();
-        PassportLogin("tester", "secret1");
+        PassportLogin(account, "secret1");
         PassIdentityCheck();
         AgreeAndChoose("Part_ItemServer#1");
         WaitFor("Window_ChooseRole");

@@ -1,0 +1,114 @@
+// Stand-in for the game server: the cave's requests — the cave upgrade at the Cave table's cost,
+// the start of a meditation with or without a pill, and the holders of the god positions.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace GameServer
+{
+    public class CaveRequests : IRequestGroup
+    {
+        /// <summary>How long the stand-in lets the client keep its god position counts before it pulls them again.</summary>
+        private const long GodhoodNumsInterval = 60000;
+
+        /// <summary>The pill the running meditation was started with (0 for none), for its finish.</summary>
+        public class ZazenPart
+        {
+            public int PillIdx;
+        }
+
+        public void Register(Dictionary<NetCode_C, Action<Session, BinaryReader>> requests)
+        {
+            requests[NetCode_C.CaveLevelUp] = CaveLevelUp;
+            requests[NetCode_C.ZazenStart] = ZazenStart;
+            requests[NetCode_C.PullGodhoodInfo] = (session, ios) =>
+            {
+                ios.ReadInt32();
+                session.Send(NetCode_S.PullGodhoodInfo, StatusCode.Ok, w => WriteGodhoodNums(session, w));
+            };
+            PullInfoRequests.Kinds[PullInfoType.GodhoodNums] = (session, w, param) => WriteGodhoodNums(session, w);
+        }
+
+        /// <summary>A cave below level 1 is at level 1; the upgrade takes that level's cost.</summary>
+        private static void CaveLevelUp(Session session, BinaryReader ios)
+        {
+            bool useDiamond = ios.ReadBoolean();
+            Role role = session.Role;
+            int level = Math.Max(1, role.CaveLevel);
+            Cave cave = Cave.CaveFetcher.GetCaveByCopy(level);
+            if (level >= Cave.MaxCaveLevel || role.Level < cave.Limit)
+            {
+                session.Send(NetCode_S.CaveLevelUp, StatusCode.NotOpen, null);
+                return;
+            }
+            if (useDiamond ? role.Diamond < cave.CostDiamond : role.Gold < cave.CostGold)
+            {
+                session.Send(NetCode_S.CaveLevelUp, useDiamond ? StatusCode.DiamondNotEnough : StatusCode.GoldNotEnough, null);
+                return;
+            }
+            if (useDiamond)
+            {
+                role.Diamond -= cave.CostDiamond;
+            }
+            else
+            {
+                role.Gold -= cave.CostGold;
+            }
+            role.CaveLevel = level + 1;
+            session.Send(NetCode_S.CaveLevelUp, StatusCode.Ok, w =>
+            {
+                w.Write(role.CaveLevel);
+                w.Write(role.Gold);
+                w.Write(role.Diamond);
+            });
+        }
+
+        /// <summary>Item 0 starts without a pill; a pill is taken from the role's items.</summary>
+        private static void ZazenStart(Session session, BinaryReader ios)
+        {
+            int itemIdx = ios.ReadInt32();
+            Role role = session.Role;
+            int held;
+            role.Items.TryGetValue(itemIdx, out held);
+            if (itemIdx > 0 && held < 1)
+            {
+                session.Send(NetCode_S.ZazenStart, StatusCode.NotOpen, null);
+                return;
+            }
+            if (itemIdx > 0)
+            {
+                role.Items[itemIdx] = --held;
+            }
+            role.Part<ZazenPart>().PillIdx = itemIdx;
+            role.ZazenStartTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            session.Send(NetCode_S.ZazenStart, StatusCode.Ok, w =>
+            {
+                w.Write(role.ZazenStartTime);
+                w.Write(itemIdx);
+                w.Write(held);
+            });
+        }
+
+        /// <summary>When to pull again, then each god position held on the role's server and its holders.</summary>
+        private static void WriteGodhoodNums(Session session, BinaryWriter w)
+        {
+            var nums = new Dictionary<int, int>();
+            foreach (Role role in session.State.ServerRoles(session.Role.ServerId))
+            {
+                if (role.Godhood > 0)
+                {
+                    int num;
+                    nums.TryGetValue(role.Godhood, out num);
+                    nums[role.Godhood] = num + 1;
+                }
+            }
+            w.Write(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + GodhoodNumsInterval);
+            w.Write((byte)nums.Count);
+            foreach (KeyValuePair<int, int> pair in nums)
+            {
+                w.Write(pair.Key);
+                w.Write(pair.Value);
+            }
+        }
+    }
+}

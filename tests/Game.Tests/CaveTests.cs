@@ -1,0 +1,324 @@
+using System;
+using GameServer;
+using Xunit;
+
+/// <summary>
+/// The cave hub and the screens around it: cave upgrade, meditation, the breakthrough result,
+/// the journey story, the beasts, the god positions and the pet level-up.
+/// </summary>
+public class CaveTests
+{
+    private static void OpenCave(GameSession game, string tab = "CaveInfo")
+    {
+        game.Host.Open("WindowBig_CaveChoose", new[] { tab, "false" });
+        game.WaitFor("WindowBig_CaveChoose/TextCaveLv");
+    }
+
+    [Fact]
+    public void TheHubShowsOneTabAtATimeAndItsButtonsOpenTheirWindows()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(role => role.Level = 16);
+            OpenCave(game);
+            Assert.Contains("WindowBig_CaveChoose/TextCaveLv: 茅庐", game.Host.Show());
+            game.Click("BtnZazen");
+            string screen = game.WaitFor("Window_Zazen/TextTips");
+            Assert.DoesNotContain("Window_CaveInfo", screen);
+            game.Click("BtnRetreat");
+            Assert.Contains("Window_Retreat/TextTitle: 闭关", game.Host.Show());
+            game.Click("BtnLifeSkill");
+            screen = game.WaitFor("Window_Recipe/TextTitle: 炼制");
+            Assert.DoesNotContain("Window_Retreat/", screen);
+            game.Click("BtnCamp");
+            game.WaitFor("Window_CampPrestige/TextTitle: 阵营声望");
+            OpenCave(game);
+            game.Click("BtnEnterNimbus");
+            game.WaitFor("Window_Nimbus/Panel_ChallengeWorm/TextWormName: 三尸虫");
+        }
+    }
+
+    [Fact]
+    public void BelowTheirLevelsGodhoodAndCampSayWhenTheyOpen()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby();
+            OpenCave(game);
+            game.Click("BtnGodhood");
+            game.WaitFor("Window_MessageBox/TextMsg: 神位挑战元婴初期开放");
+            game.Click("Window_MessageBox/BtnOk");
+            game.Click("BtnCamp");
+            string screen = game.WaitFor("Window_MessageBox/TextMsg: 阵营声望金丹后期开放");
+            Assert.DoesNotContain("Window_CampPrestige", screen);
+        }
+    }
+
+    [Fact]
+    public void ARunningMeditationOrRetreatOpensItsDetailTab()
+    {
+        using (var game = new GameSession())
+        {
+            long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            game.EnterLobby(role =>
+            {
+                role.ZazenStartTime = now;
+                role.RetreatStartTime = now;
+                role.RetreatEndTime = now + 3600000;
+            });
+            OpenCave(game, "Zazen");
+            Assert.Contains("Window_ZazenDetial/TextState: 打坐中，结束于" + TUtility.ConvertToDateTime(now + GameConstUtils.max_zazen_time), game.Host.Show());
+            game.Click("BtnRetreat");
+            game.WaitFor("Window_RetreatDetial/TextState: 闭关中");
+        }
+    }
+
+    [Fact]
+    public void TheCaveUpgradeTakesGoldAndTheLobbyNamesTheNewCave()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r =>
+            {
+                r.Level = 3;
+                r.Gold = 8000;
+            });
+            OpenCave(game);
+            Assert.Contains("WindowBig_CaveChoose/BtnCaveInfo/Badge: ●", game.Host.Show());
+            game.Click("BtnLvUpOpen");
+            Assert.Contains("Window_CaveLevelUp/TextNumCostUpCave0: 5000", game.WaitFor("Window_CaveLevelUp"));
+            game.Click("BtnUpCave0");
+            game.WaitFor("是否花费5000灵石升级洞府?");
+            game.Click("Window_MessageBox/BtnOk");
+
+            string screen = game.WaitFor("Lobby/TextSystemMsg: 你的洞府升级成为石室");
+            Assert.Contains("WindowBig_CaveChoose/TextCaveLv: 石室", screen);
+            Assert.Contains("Window_CaveInfo/TextCaveProfitBaseExp: 打坐基础经验+25", screen);
+            Assert.Equal(2, role.CaveLevel);
+            Assert.Equal(3000, role.Gold);
+            Assert.Equal(3000, PlayerPrefsBridge.Instance.PlayerData.Gold);
+            Assert.Equal(2, PlayerPrefsBridge.Instance.PlayerData.CaveLevel);
+        }
+    }
+
+    [Fact]
+    public void TheDiamondUpgradeTakesDiamondsAndTheServerRefusesWhatTheRoleLacks()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r =>
+            {
+                r.Level = 16;
+                r.CaveLevel = 2;
+                r.Diamond = 200;
+            });
+            OpenCave(game);
+            game.Click("BtnLvUpOpen");
+            game.Click("BtnUpCave1");
+            game.Click("Window_MessageBox/BtnOk");
+            game.WaitFor("你的洞府升级成为灵泉小筑");
+            Assert.Equal(80, role.Diamond);
+            Assert.Equal(80, PlayerPrefsBridge.Instance.PlayerData.Diamond);
+
+            game.Click("BtnLvUpOpen");
+            game.Click("BtnUpCave1");
+            Assert.Contains("Window_MessageBox/TextMsg: 钻石不足", game.WaitFor("钻石不足"));
+            game.Click("Window_MessageBox/BtnOk");
+
+            role.Gold = 0;
+            PlayerPrefsBridge.Instance.PlayerData.Gold = 100000;
+            game.Click("BtnLvUpOpen");
+            game.Click("BtnUpCave0");
+            game.Click("Window_MessageBox/BtnOk");
+            game.WaitFor("Window_MessageBox/TextMsg: 金币不足");
+            Assert.Equal(3, role.CaveLevel);
+        }
+    }
+
+    [Fact]
+    public void TheUpgradeWaitsForTheRolesLevelAndStopsAtTheLastCave()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r => r.Level = 2);
+            OpenCave(game);
+            string screen = game.Host.Show();
+            Assert.Contains("Window_CaveInfo/TextNeedLevel: <color=#F81414FF>人物等级需求：3级</color>", screen);
+            Assert.Contains("[Window_CaveInfo/BtnLvUpOpen] (disabled)", screen);
+            Assert.DoesNotContain("BtnCaveInfo/Badge", screen);
+        }
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r => r.CaveLevel = 6);
+            OpenCave(game);
+            string screen = game.Host.Show();
+            Assert.Contains("Window_CaveInfo/TextNeedLevel: 洞府已达到最高等级", screen);
+            Assert.Contains("[Window_CaveInfo/BtnLvUpOpen] (disabled)", screen);
+        }
+    }
+
+    [Fact]
+    public void AMeditationWithAPillTakesItAndReopensTheHubOnTheMeditationTab()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r => r.Items[10002] = 2);
+            OpenCave(game, "Zazen");
+            string screen = game.Host.Show();
+            Assert.Contains("Window_Zazen/TextBaseIncomeExp: 经验: 15/分钟", screen);
+            Assert.Contains("Window_Zazen/TextSitIncomeExp: 经验加成: 5%", screen);
+            game.Click("Window_Zazen/BtnZazen");
+            screen = game.WaitFor("Part_ItemMedicine(Clone)/TextItemName: 聚气丹×2");
+            Assert.Contains("Part_ItemMedicine(Clone)/TextEffect: 打坐收益加成：10%", screen);
+            game.Click("Part_ItemMedicine(Clone)/BtnUse");
+
+            screen = game.WaitFor("Window_ZazenDetial/TextState: 打坐中");
+            Assert.DoesNotContain("Window_Zazen/", screen);
+            Assert.Equal(1, role.Items[10002]);
+            Assert.Equal(10002, role.Part<CaveRequests.ZazenPart>().PillIdx);
+            Assert.Equal(role.ZazenStartTime, PlayerPrefsBridge.Instance.GetCurSitStartTime());
+            Assert.Equal(1, PlayerPrefsBridge.Instance.GetItemByIdx(10002).CurNum);
+        }
+    }
+
+    [Fact]
+    public void WithoutPillsTheMeditationStartsWithNone()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby();
+            OpenCave(game, "Zazen");
+            game.Click("Window_Zazen/BtnZazen");
+            Assert.Contains("Window_MedicineUse/TextNull: 暂无可用丹药", game.WaitFor("Window_MedicineUse"));
+            game.Click("BtnNoUse");
+            game.WaitFor("Window_ZazenDetial/TextState: 打坐中");
+            Assert.True(role.ZazenStartTime > 0);
+            Assert.Equal(0, role.Part<CaveRequests.ZazenPart>().PillIdx);
+        }
+    }
+
+    [Fact]
+    public void TheBreakthroughResultShowsTheNewStateOrTheFailure()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r => r.Level = 5);
+            game.Host.Open("Window_RetreatResult", new[] { "true", "true" });
+            string screen = game.WaitFor("Window_RetreatResult/TextReslt: 提升至练气五层");
+            Assert.Contains("Window_RetreatResult/TextAtk: 攻击: +12", screen);
+            Assert.Contains("Window_RetreatResult/TextFunc0: 炼丹", screen);
+            Assert.Contains("Window_RetreatResult/TextFunc1: 炼器", screen);
+            game.Click("Window_RetreatResult/BtnOk");
+            Assert.DoesNotContain("Window_RetreatResult", game.Host.Show());
+
+            game.Host.Open("Window_RetreatResult", new[] { "false", "true" });
+            game.WaitFor("Window_RetreatResult/TextFailMsg: 境界提升失败");
+            game.Click("BtnFailOk");
+            Assert.DoesNotContain("Window_RetreatResult", game.Host.Show());
+        }
+    }
+
+    /// <summary>The first close finishes guide step 19; once it is finished, a breakthrough to the fairy map's level tells of it.</summary>
+    [Fact]
+    public void ABreakthroughToTheFairyMapsLevelOpensItsStoryOnceTheGuideStepIsDone()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r => r.Level = 10);
+            game.Host.Open("Window_RetreatResult", new[] { "true", "false" });
+            game.WaitFor("提升至筑基初期");
+            game.Click("Window_RetreatResult/BtnOk");
+            Assert.True(Window_Guide.IsStepFinished((int)GuideStepNum._19));
+            Assert.DoesNotContain("Window_FullScreenDialog", game.Host.Show());
+
+            game.Host.Open("Window_RetreatResult", new[] { "true", "false" });
+            game.Click("Window_RetreatResult/BtnOk");
+            game.WaitFor("Window_FullScreenDialog/TextDialog: 你的修为已足以踏入仙府秘境");
+        }
+    }
+
+    [Fact]
+    public void TheJourneyStoryShowsItsLinesAndExitsToThePlotTab()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby();
+            game.Host.Open("Window_HangUpPlot", new[] { "1001000200", "2" });
+            string screen = game.WaitFor("Window_HangUpPlot/TextName: 云梦泽寻药");
+            Assert.Contains("TextLine#2: 云梦泽雾气氤氲", screen);
+            Assert.Contains("TextLine#3: 你循着药香深入泽地。\n    忽有水蛟破浪而出", screen);
+            game.Click("ButtonExit");
+            screen = game.WaitFor("Window_SiteHang/TextPlot: 第3篇");
+            Assert.Contains("WindowBig_WorldChoose/TextTitle: 游历", screen);
+            Assert.DoesNotContain("Window_HangUpPlot", screen);
+        }
+    }
+
+    [Fact]
+    public void TheBeastPanelListsEachStageAndReturnsToTheHub()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby();
+            OpenCave(game);
+            game.Click("BtnEnterNimbus");
+            string screen = game.WaitFor("Window_Nimbus/Panel_ChallengeWorm/TextProgress: 已斩0/3");
+            Assert.Contains("Panel_ChallengeWorm/TextNext: 斩上尸·彭踞", screen);
+            game.Click("BtnDetail");
+            screen = game.WaitFor("Part_ItemBugProm#3/NameText: 斩下尸·彭蹻");
+            Assert.Contains("Part_ItemBugProm#2/PromText: 物防:+40、法防:+40", screen);
+            Assert.Contains("Part_ItemBugProm#1/ConditionText: 未斩除", screen);
+            game.Click("Window_Nimbus/BtnExit");
+            game.WaitFor("Window_CaveInfo/TextCaveProfitBaseExp");
+        }
+    }
+
+    /// <summary>The counts are pulled in full on the first visit, kept until their time, then pulled again.</summary>
+    [Fact]
+    public void GodhoodShowsTheHoldersOfEachPositionAndPullsThemAgainOnlyWhenStale()
+    {
+        using (var game = new GameSession())
+        {
+            game.Server.State.CreateRole("passport:other", 1, 2).Godhood = 1;
+            Role role = game.EnterLobby(r =>
+            {
+                r.Level = 16;
+                r.Godhood = 1;
+            });
+            OpenCave(game);
+            game.Click("BtnGodhood");
+            string screen = game.WaitFor("Window_Godhood/TextGodNums: 土地神(下位神) 2/8");
+            Assert.Contains("Window_Godhood/TextGodhood: 当前神位:土地神", screen);
+            Assert.True(PlayerPrefsBridge.Instance.GodhoodAccessor.IsGodhoodInit);
+
+            role.Godhood = 2;
+            game.Click("Window_Godhood/BtnClose");
+            OpenCave(game);
+            game.Click("BtnGodhood");
+            Assert.Contains("土地神(下位神) 2/8", game.WaitFor("Window_Godhood/TextGodNums"));
+
+            PlayerPrefsBridge.Instance.GodhoodAccessor.NextGetNumsTime = 0;
+            game.Click("Window_Godhood/BtnClose");
+            OpenCave(game);
+            game.Click("BtnGodhood");
+            screen = game.WaitFor("山神(中位神) 1/4");
+            Assert.Contains("土地神(下位神) 1/8", screen);
+        }
+    }
+
+    [Fact]
+    public void ThePetLevelUpNamesBothStatesAndTheNewSkills()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby();
+            game.Host.Open("Window_PetLevelUp", new[] { "3004", "3005" });
+            string screen = game.WaitFor("Window_PetLevelUp/TextNameNew: 铜尸傀儡");
+            Assert.Contains("Window_PetLevelUp/TextNameOld: 木甲傀儡", screen);
+            Assert.DoesNotContain("金刚护体", screen);
+            Assert.Contains("Window_PetLevelUp/TextSpellDesc: " + LSpell.SpellFetcher.GetSpellByCopy(10400).Name, screen);
+            game.Click("Window_PetLevelUp/BtnOk");
+            Assert.DoesNotContain("Window_PetLevelUp", game.Host.Show());
+        }
+    }
+}
