@@ -33,6 +33,21 @@ public class MessageBridge
             case NetCode_S.PullInfo:
                 ApplyPullInfo((PullInfoType)ios.ReadByte(), ios);
                 break;
+            case NetCode_S.PullReinInfo:
+                ApplyPullReinInfo(S2C_PullReinInfo(ios));
+                break;
+            case NetCode_S.PullReinRank:
+                ApplyPullReinRank(S2C_PullReinRank(ios));
+                break;
+            case NetCode_S.ReinGiveDiamond:
+                PlayerPrefsBridge.Instance.ReinAccessor.ReinDiamond = S2C_ReinGiveDiamond(ios).ReinDiamond;
+                break;
+            case NetCode_S.ReinTalentLevelUp:
+                ApplyReinTalentLevelUp(S2C_ReinTalentLevelUp(ios));
+                break;
+            case NetCode_S.ReinTalentReset:
+                ApplyReinTalentReset(S2C_ReinTalentReset(ios));
+                break;
         }
     }
 
@@ -42,6 +57,48 @@ public class MessageBridge
         switch (type)
         {
         }
+    }
+
+    private void ApplyPullReinInfo(S2C_PullReinInfo packet)
+    {
+        ReinAccessor rein = PlayerPrefsBridge.Instance.ReinAccessor;
+        rein.ReinSect = packet.ReinSect;
+        rein.ReinLevel = packet.ReinLevel;
+        rein.ReinDiamond = packet.ReinDiamond;
+        rein.ReinPoint = packet.ReinPoint;
+        rein.ReinConsume = packet.ReinConsume;
+        rein.ReinTime = packet.ReinTime;
+        rein.ReinUid = packet.ReinUid;
+        rein.ReinRank = packet.ReinRank;
+        rein.ReinProgressDic = packet.ReinProgressDic;
+        rein.ReinTalentDic = packet.ReinTalentDic;
+        rein.IsInit = true;
+    }
+
+    private void ApplyPullReinRank(S2C_PullReinRank packet)
+    {
+        ReinAccessor rein = PlayerPrefsBridge.Instance.ReinAccessor;
+        rein.ReinRank = packet.ReinRank;
+        rein.NextPullRankTime = packet.NextPullRankTime;
+        rein.ReginRankItems = packet.RankItems;
+    }
+
+    private void ApplyReinTalentLevelUp(S2C_ReinTalentLevelUp packet)
+    {
+        ReinAccessor rein = PlayerPrefsBridge.Instance.ReinAccessor;
+        rein.ReinTalentDic[packet.TalentIdx] = packet.Level;
+        rein.ReinPoint = packet.ReinPoint;
+        rein.ReinConsume = packet.ReinConsume;
+        PlayerPrefsBridge.Instance.PlayerData.Potential = packet.Potential;
+    }
+
+    private void ApplyReinTalentReset(S2C_ReinTalentReset packet)
+    {
+        ReinAccessor rein = PlayerPrefsBridge.Instance.ReinAccessor;
+        rein.ReinTalentDic.Clear();
+        rein.ReinPoint = packet.ReinPoint;
+        rein.ReinConsume = packet.ReinConsume;
+        PlayerPrefsBridge.Instance.PlayerData.Diamond = packet.Diamond;
     }
 
     private void ApplyEnterGame(BinaryReader ios)
@@ -877,9 +934,51 @@ public class MessageBridge
         return new PacketWriter(NetCode_C.PullReinInfo);
     }
 
+    public S2C_PullReinInfo S2C_PullReinInfo(BinaryReader ios)
+    {
+        var packet = new S2C_PullReinInfo();
+        packet.ReinSect = (Sect.SectType)ios.ReadByte();
+        packet.ReinLevel = ios.ReadInt32();
+        packet.ReinDiamond = ios.ReadInt32();
+        packet.ReinPoint = ios.ReadInt32();
+        packet.ReinConsume = ios.ReadInt32();
+        packet.ReinTime = ios.ReadInt32();
+        packet.ReinUid = ios.ReadInt32();
+        packet.ReinRank = ios.ReadInt32();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            var item = new ReinProgressItem();
+            item.SectType = (Sect.SectType)ios.ReadByte();
+            item.ReadFrom(ios);
+            packet.ReinProgressDic[item.SectType] = item;
+        }
+        count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            packet.ReinTalentDic[ios.ReadInt32()] = ios.ReadInt32();
+        }
+        return packet;
+    }
+
     public IPacket C2S_PullReinRank()
     {
         return new PacketWriter(NetCode_C.PullReinRank);
+    }
+
+    public S2C_PullReinRank S2C_PullReinRank(BinaryReader ios)
+    {
+        var packet = new S2C_PullReinRank();
+        packet.ReinRank = ios.ReadInt32();
+        packet.NextPullRankTime = ios.ReadInt64();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            var item = new ReinRankItem();
+            item.ReadFrom(ios);
+            packet.RankItems.Add(item);
+        }
+        return packet;
     }
 
     public IPacket C2S_PullSagePointRank()
@@ -923,6 +1022,13 @@ public class MessageBridge
         return packet;
     }
 
+    public S2C_ReinGiveDiamond S2C_ReinGiveDiamond(BinaryReader ios)
+    {
+        var packet = new S2C_ReinGiveDiamond();
+        packet.ReinDiamond = ios.ReadInt32();
+        return packet;
+    }
+
     public IPacket C2S_ReinTalentLevelUp(int talentIdx)
     {
         var packet = new PacketWriter(NetCode_C.ReinTalentLevelUp);
@@ -932,7 +1038,13 @@ public class MessageBridge
 
     public S2C_ReinTalentLevelUp S2C_ReinTalentLevelUp(BinaryReader ios)
     {
-        return new S2C_ReinTalentLevelUp();
+        var packet = new S2C_ReinTalentLevelUp();
+        packet.TalentIdx = ios.ReadInt32();
+        packet.Level = ios.ReadInt32();
+        packet.ReinPoint = ios.ReadInt32();
+        packet.ReinConsume = ios.ReadInt32();
+        packet.Potential = ios.ReadInt64();
+        return packet;
     }
 
     public IPacket C2S_ReinTalentReset()
@@ -942,7 +1054,11 @@ public class MessageBridge
 
     public S2C_ReinTalentReset S2C_ReinTalentReset(BinaryReader ios)
     {
-        return new S2C_ReinTalentReset();
+        var packet = new S2C_ReinTalentReset();
+        packet.ReinPoint = ios.ReadInt32();
+        packet.ReinConsume = ios.ReadInt32();
+        packet.Diamond = ios.ReadInt32();
+        return packet;
     }
 
     public IPacket C2S_SaveCrossPlayer(int promIdx, int[] spellPos)

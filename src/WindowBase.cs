@@ -60,10 +60,17 @@ public class WindowBase : MonoBehaviour
         GameClient.Instance.RegisterNetCodeHandler(code, handler);
     }
 
-    /// <summary>A window opened from this one's tabs; it closes with this one.</summary>
+    /// <summary>A window opened from this one's tabs, in place of the tab open before; it closes with this one.</summary>
     public T OpenChildTabWindow<T>(WinName name, CloseUIEvent closeEvent = CloseUIEvent.None) where T : WindowBase
     {
         T child = UIRootMgr.Instance.OpenWindow<T>(name, closeEvent);
+        foreach (WindowBase other in mChildWindows)
+        {
+            if (other != child && other.IsOpen)
+            {
+                other.CloseWindow(CloseActionType.None);
+            }
+        }
         if (!mChildWindows.Contains(child))
         {
             mChildWindows.Add(child);

@@ -24,6 +24,9 @@ namespace GameServer
             public int Level;
             public long Gold;
             public int Diamond;
+            public long Potential;
+            /// <summary>The sect a new role is in; 0 for none.</summary>
+            public byte Sect;
             /// <summary>The Hero record of a new role's body, by sex: male, then female.</summary>
             public int[] Heroes = new int[0];
             public int HeadIcon;

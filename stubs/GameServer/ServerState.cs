@@ -8,6 +8,9 @@ namespace GameServer
     public class Role
     {
         public int Uid;
+        /// <summary>The account and the server the role belongs to.</summary>
+        public string AccountKey;
+        public int ServerId;
         public string Name;
         public byte Sex;
         public int Level;
@@ -166,17 +169,35 @@ namespace GameServer
             }
         }
 
+        /// <summary>Every role of every account on every server.</summary>
+        public List<Role> AllRoles()
+        {
+            lock (mLock)
+            {
+                var all = new List<Role>();
+                foreach (List<Role> roles in mRoles.Values)
+                {
+                    all.AddRange(roles);
+                }
+                return all;
+            }
+        }
+
         public Role CreateRole(string accountKey, int serverId, byte sex)
         {
             lock (mLock)
             {
                 var role = new Role();
                 role.Uid = mNextRoleUid++;
+                role.AccountKey = accountKey;
+                role.ServerId = serverId;
                 role.Name = (sex == 1 ? "少侠" : "仙子") + role.Uid;
                 role.Sex = sex;
                 role.Level = Settings.NewRole.Level;
                 role.Gold = Settings.NewRole.Gold;
                 role.Diamond = Settings.NewRole.Diamond;
+                role.Potential = Settings.NewRole.Potential;
+                role.Sect = Settings.NewRole.Sect;
                 role.HeroIdx = Settings.NewRole.Heroes[sex - 1];
                 role.HeadIcon = Settings.NewRole.HeadIcon;
                 role.Icons[role.HeadIcon] = 0;

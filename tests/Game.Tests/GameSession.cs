@@ -13,6 +13,8 @@ using Xunit;
 /// </summary>
 public sealed class GameSession : IDisposable
 {
+    private static int sLobbyPlayers;
+
     public readonly Host Host = new Host();
     public GameServerHost Server;
 
@@ -22,6 +24,7 @@ public sealed class GameSession : IDisposable
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Application.dataPath = Path.Combine(Application.persistentDataPath, "Data");
         PlayerPrefs.Reload();
+        PlayerPrefsBridge.CreateInstance();
         Host.StepSeconds = 0.05f;
         Host.Start(AppContext.BaseDirectory);
         var settings = ServerSettings.Load(Path.Combine(AppContext.BaseDirectory, "settings.json"));
@@ -109,14 +112,16 @@ public sealed class GameSession : IDisposable
     /// </summary>
     public Role EnterLobby(Action<Role> setup = null)
     {
-        Server.State.RegisterPassport("tester", "secret1");
-        Role role = Server.State.CreateRole("passport:tester", 1, 1);
+        // A passport new to this test process: the identity stand-in remembers verified accounts.
+        string account = "tester" + ++sLobbyPlayers;
+        Server.State.RegisterPassport(account, "secret1");
+        Role role = Server.State.CreateRole("passport:" + account, 1, 1);
         if (setup != null)
         {
             setup(role);
         }
         CloseNotice();
-        PassportLogin("tester", "secret1");
+        PassportLogin(account, "secret1");
         PassIdentityCheck();
         AgreeAndChoose("Part_ItemServer#1");
         WaitFor("Window_ChooseRole");
