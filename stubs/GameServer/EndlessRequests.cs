@@ -39,13 +39,13 @@ namespace GameServer
             requests[NetCode_C.PullEndlessRank] = (session, ios) =>
             {
                 int roadIdx = ios.ReadInt32();
-                var ranked = new List<(int ServerId, Role Role, int TowerIndex)>();
-                foreach (KeyValuePair<int, Role> role in session.State.AllRoles())
+                var ranked = new List<(Role Role, int TowerIndex)>();
+                foreach (Role role in session.State.AllRoles())
                 {
                     EndlessItem item;
-                    if (Fresh(role.Value).Roads.TryGetValue(roadIdx, out item) && item.TowerIndex > 0)
+                    if (Fresh(role).Roads.TryGetValue(roadIdx, out item) && item.TowerIndex > 0)
                     {
-                        ranked.Add((role.Key, role.Value, item.TowerIndex));
+                        ranked.Add((role, item.TowerIndex));
                     }
                 }
                 ranked.Sort((a, b) => b.TowerIndex.CompareTo(a.TowerIndex));
@@ -62,7 +62,7 @@ namespace GameServer
                         w.Write((short)entry.Role.Level);
                         w.Write(entry.Role.Uid);
                         w.Write(entry.Role.HeadIcon);
-                        w.Write(entry.ServerId);
+                        w.Write(entry.Role.ServerId);
                         w.Write(entry.Role.CurCampPrestigeIdx);
                         w.Write(entry.Role.VipTime);
                         NetUtils.WriteUTF(w, entry.Role.Name);

@@ -8,6 +8,8 @@ namespace GameServer
     public class Role
     {
         public int Uid;
+        /// <summary>The account and the server the role belongs to.</summary>
+        public string AccountKey;
         public int ServerId;
         public string Name;
         public byte Sex;
@@ -190,21 +192,6 @@ namespace GameServer
             }
         }
 
-        /// <summary>Every role of every account on every game server, with its server id.</summary>
-        public List<KeyValuePair<int, Role>> AllRoles()
-        {
-            lock (mLock)
-            {
-                var all = new List<KeyValuePair<int, Role>>();
-                foreach (KeyValuePair<string, List<Role>> roles in mRoles)
-                {
-                    int serverId = int.Parse(roles.Key.Substring(roles.Key.LastIndexOf('@') + 1));
-                    roles.Value.ForEach(role => all.Add(new KeyValuePair<int, Role>(serverId, role)));
-                }
-                return all;
-            }
-        }
-
         /// <summary>Every role on the game server.</summary>
         public List<Role> ServerRoles(int serverId)
         {
@@ -219,18 +206,35 @@ namespace GameServer
             }
         }
 
+        /// <summary>Every role of every account on every server.</summary>
+        public List<Role> AllRoles()
+        {
+            lock (mLock)
+            {
+                var all = new List<Role>();
+                foreach (List<Role> roles in mRoles.Values)
+                {
+                    all.AddRange(roles);
+                }
+                return all;
+            }
+        }
+
         public Role CreateRole(string accountKey, int serverId, byte sex)
         {
             lock (mLock)
             {
                 var role = new Role();
                 role.Uid = mNextRoleUid++;
+                role.AccountKey = accountKey;
                 role.ServerId = serverId;
                 role.Name = (sex == 1 ? "少侠" : "仙子") + role.Uid;
                 role.Sex = sex;
                 role.Level = Settings.NewRole.Level;
                 role.Gold = Settings.NewRole.Gold;
                 role.Diamond = Settings.NewRole.Diamond;
+                role.Potential = Settings.NewRole.Potential;
+                role.Sect = Settings.NewRole.Sect;
                 role.HeroIdx = Settings.NewRole.Heroes[sex - 1];
                 role.HeadIcon = Settings.NewRole.HeadIcon;
                 role.Icons[role.HeadIcon] = 0;

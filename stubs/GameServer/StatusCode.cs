@@ -12,6 +12,7 @@ namespace GameServer
         public const int NotOpen = 30010010;
         public const int WrongSmsCode = 30010801;
         public const int GoldNotEnough = 30020001;
+        public const int PotentialNotEnough = 30020002;
         public const int DiamondNotEnough = 30020003;
     }
 }

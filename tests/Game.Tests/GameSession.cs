@@ -23,6 +23,7 @@ public sealed class GameSession : IDisposable
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Application.dataPath = Path.Combine(Application.persistentDataPath, "Data");
         PlayerPrefs.Reload();
+        PlayerPrefsBridge.CreateInstance();
         Host.StepSeconds = 0.05f;
         Host.Start(AppContext.BaseDirectory);
         var settings = ServerSettings.Load(Path.Combine(AppContext.BaseDirectory, "settings.json"));
