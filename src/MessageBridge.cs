@@ -33,6 +33,24 @@ public class MessageBridge
             case NetCode_S.PullInfo:
                 ApplyPullInfo((PullInfoType)ios.ReadByte(), ios);
                 break;
+            case NetCode_S.PullCrossInfo:
+                ApplyPullCrossInfo(ios);
+                break;
+            case NetCode_S.PullCrossStatis:
+                ApplyPullCrossStatis(ios);
+                break;
+            case NetCode_S.SetCrossProm:
+                PlayerPrefsBridge.Instance.PlayerData.Diamond = ios.ReadInt32();
+                ApplyCrossRoleInfo(ios);
+                PlayerPrefsBridge.Instance.RaiseSnapShot(PrefsSnapShotEventType.SnapshotCrossProm);
+                break;
+            case NetCode_S.SetCrossAssem:
+                ApplyCrossRoleInfo(ios);
+                break;
+            case NetCode_S.SetCrossSpell:
+                PlayerPrefsBridge.Instance.CrossAccessor.CrossRoleInfo.SpellList = new List<int>(ReadBinaryTool.ReadArrayInt(ios));
+                PlayerPrefsBridge.Instance.RaiseSnapShot(PrefsSnapShotEventType.SnapshotCrossSpell);
+                break;
         }
     }
 
@@ -41,7 +59,60 @@ public class MessageBridge
     {
         switch (type)
         {
+            case PullInfoType.CrossRoleInfo:
+                ApplyCrossRoleInfo(ios);
+                break;
+            case PullInfoType.ShopBuyInfo:
+                PlayerPrefsBridge.Instance.ShopAccessor.ReadFrom(ios);
+                break;
         }
+    }
+
+    /// <summary>
+    /// The war's state: whether the role has set up its war player, the stage and its times, this
+    /// server's standing, the group's servers, then the role's war merit and title.
+    /// </summary>
+    private void ApplyPullCrossInfo(BinaryReader ios)
+    {
+        CrossAccessor cross = PlayerPrefsBridge.Instance.CrossAccessor;
+        S2C_PullCrossInfo(ios);
+        cross.CurStep = (CrossAccessor.RaceStageStep)ios.ReadByte();
+        cross.CompeteEndTime = ios.ReadInt64();
+        cross.EndTime = ios.ReadInt64();
+        cross.MyServerInfo.ReadFrom(ios);
+        cross.ServerList = new List<int>(ReadBinaryTool.ReadArrayInt(ios));
+        cross.IsInit = true;
+        GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
+        player.CrossGold = ios.ReadInt64();
+        player.CrossTitle = ios.ReadInt32();
+        PlayerPrefsBridge.Instance.RaiseSnapShot(PrefsSnapShotEventType.SnapshotCrossGold);
+    }
+
+    /// <summary>When to pull again, then each activity's score of each server.</summary>
+    private void ApplyPullCrossStatis(BinaryReader ios)
+    {
+        CrossAccessor cross = PlayerPrefsBridge.Instance.CrossAccessor;
+        cross.NextPullCrossStatisTime = ios.ReadInt64();
+        cross.ServerScoreDic = new Dictionary<CrossActivityType, Dictionary<int, int>>();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            var scores = new Dictionary<int, int>();
+            cross.ServerScoreDic[(CrossActivityType)ios.ReadByte()] = scores;
+            int serverCount = ios.ReadByte();
+            for (int j = 0; j < serverCount; j++)
+            {
+                scores[ios.ReadInt32()] = ios.ReadInt32();
+            }
+        }
+        cross.IsStatisInit = true;
+    }
+
+    private void ApplyCrossRoleInfo(BinaryReader ios)
+    {
+        CrossAccessor cross = PlayerPrefsBridge.Instance.CrossAccessor;
+        cross.CrossRoleInfo.ReadFrom(ios);
+        cross.IsRoleInfoInit = true;
     }
 
     private void ApplyEnterGame(BinaryReader ios)

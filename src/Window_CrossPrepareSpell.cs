@@ -94,6 +94,7 @@ public class Window_CrossPrepareSpell : WindowBase
     private void Init(int crossPromIdx)
     {
         mCrossPromIdx = crossPromIdx;
+        IsOnlySetSpellPos = false;
         // 如果是0 的话，则是重选技能
         if (crossPromIdx == 00)
         { 

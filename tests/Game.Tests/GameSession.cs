@@ -19,6 +19,7 @@ public sealed class GameSession : IDisposable
     public GameSession(Action<ServerSettings> configure = null)
     {
         PlayerLoop.Reset();
+        PlayerPrefsBridge.CreateInstance();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Application.dataPath = Path.Combine(Application.persistentDataPath, "Data");
         PlayerPrefs.Reload();
@@ -103,20 +104,24 @@ public sealed class GameSession : IDisposable
         Click(serverRow + "/BtnChoose");
     }
 
+    /// <summary>The identity service outside the game remembers a checked account for the whole run: a new account each session.</summary>
+    private static int sPlayers;
+
     /// <summary>
     /// A player whose role waits on server 1 logs in and enters the lobby; setup may change the
     /// role's values on the server first.
     /// </summary>
     public Role EnterLobby(Action<Role> setup = null)
     {
-        Server.State.RegisterPassport("tester", "secret1");
-        Role role = Server.State.CreateRole("passport:tester", 1, 1);
+        string account = "tester" + ++sPlayers;
+        Server.State.RegisterPassport(account, "secret1");
+        Role role = Server.State.CreateRole("passport:" + account, 1, 1);
         if (setup != null)
         {
             setup(role);
         }
         CloseNotice();
-        PassportLogin("tester", "secret1");
+        PassportLogin(account, "secret1");
         PassIdentityCheck();
         AgreeAndChoose("Part_ItemServer#1");
         WaitFor("Window_ChooseRole");
