@@ -220,7 +220,7 @@ namespace GameServer
             }
             if (role.Diamond < GameConstUtils.num_diamond_change_cross_player)
             {
-                session.Send(NetCode_S.SetCrossProm, StatusCode.NoDiamond, null);
+                session.Send(NetCode_S.SetCrossProm, StatusCode.DiamondNotEnough, null);
                 return;
             }
             role.Diamond -= GameConstUtils.num_diamond_change_cross_player;

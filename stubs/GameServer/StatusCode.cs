@@ -10,6 +10,9 @@ namespace GameServer
         public const int NoAccount = 30010006;
         public const int NoRole = 30010009;
         public const int NotOpen = 30010010;
-        public const int NoDiamond = 30020003;
+        public const int WrongSmsCode = 30010801;
+        public const int GoldNotEnough = 30020001;
+        public const int PotentialNotEnough = 30020002;
+        public const int DiamondNotEnough = 30020003;
     }
 }
