@@ -33,6 +33,18 @@ public class MessageBridge
             case NetCode_S.PullInfo:
                 ApplyPullInfo((PullInfoType)ios.ReadByte(), ios);
                 break;
+            case NetCode_S.ExchangeGold:
+                ApplyExchangeGold(ios);
+                break;
+            case NetCode_S.GetDailyCompensateIncome:
+                ApplyDailyCompensateIncome(ios);
+                break;
+            case NetCode_S.BuyExp:
+                ApplyBuyExp(ios);
+                break;
+            case NetCode_S.SetRaceChampionMsg:
+                PlayerPrefsBridge.Instance.CompensateAccessor.RaceChampionMsg = NetUtils.ReadUTF(ios);
+                break;
         }
     }
 
@@ -41,7 +53,79 @@ public class MessageBridge
     {
         switch (type)
         {
+            case PullInfoType.DailyRefreshNum:
+                {
+                    GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
+                    player.ExchangeGoldNum = ios.ReadInt32();
+                    player.IsGetCompensateIncome = ios.ReadBoolean();
+                    player.NextDailyRefreshTime = ios.ReadInt64();
+                    break;
+                }
+            case PullInfoType.RaceChampionMsg:
+                ApplyRaceChampionMsg(ios);
+                break;
+            case PullInfoType.DistributeDiamond:
+                PlayerPrefsBridge.Instance.CompensateAccessor.NextFreshTime = ios.ReadInt64();
+                PlayerPrefsBridge.Instance.CompensateAccessor.IsDistributeInit = true;
+                break;
+            case PullInfoType.LevelLimitInfo:
+                PlayerPrefsBridge.Instance.LevelLimitAccessor.ReadFrom(ios);
+                break;
         }
+    }
+
+    /// <summary>The champion (a blank one, sect None, when there is none), his notice and whether his insight was bought today.</summary>
+    private void ApplyRaceChampionMsg(BinaryReader ios)
+    {
+        CompensateAccessor accessor = PlayerPrefsBridge.Instance.CompensateAccessor;
+        var champion = new NetRankBotting.OtherRoleInfo();
+        champion.Name = NetUtils.ReadUTF(ios);
+        champion.Sect = (Sect.SectType)ios.ReadByte();
+        champion.IconHead = ios.ReadInt32();
+        champion.Sex = (Hero.Sex)ios.ReadByte();
+        champion.Age = ios.ReadInt32();
+        champion.Level = ios.ReadInt16();
+        champion.Godhood = ios.ReadInt32();
+        accessor.ChampionPlayer = champion;
+        accessor.RaceChampionMsg = NetUtils.ReadUTF(ios);
+        accessor.IsBuyExp = ios.ReadBoolean();
+        accessor.IsInit = true;
+        accessor.ResetNextRefreshTime();
+    }
+
+    /// <summary>The gold got for today's next price of array_exchange_gold in diamonds.</summary>
+    private void ApplyExchangeGold(BinaryReader ios)
+    {
+        GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
+        player.Gold += S2C_ExchangeGold(ios).GetGold;
+        player.Diamond -= GameConstUtils.array_exchange_gold[player.ExchangeGoldNum];
+        player.ExchangeGoldNum++;
+    }
+
+    /// <summary>Today's champion income: diamonds for the title holder, else experience.</summary>
+    private void ApplyDailyCompensateIncome(BinaryReader ios)
+    {
+        GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
+        GoodsDrop drop = S2C_GetDailyCompensateIncome(ios).Drop;
+        if ((GamePlayer.WealthType)drop.GoodsIdx == GamePlayer.WealthType.Diamond)
+        {
+            player.Diamond += drop.Amount;
+        }
+        else
+        {
+            player.CurLevelExp += drop.Amount;
+        }
+        player.IsGetCompensateIncome = true;
+    }
+
+    /// <summary>The champion's insight bought for getBuyExpCostDiamond of the level gap.</summary>
+    private void ApplyBuyExp(BinaryReader ios)
+    {
+        GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
+        CompensateAccessor accessor = PlayerPrefsBridge.Instance.CompensateAccessor;
+        player.Diamond -= GameUtils.getBuyExpCostDiamond(player.Level - accessor.ChampionPlayer.Level);
+        player.CurLevelExp += S2C_BuyExp(ios).Exp;
+        accessor.IsBuyExp = true;
     }
 
     private void ApplyEnterGame(BinaryReader ios)

@@ -244,9 +244,8 @@ public class Window_Compensate : WindowBase
     {
         UIRootMgr.Instance.IsLoading = false;
         NetPacket.S2C_GetDailyCompensateIncome msg = MessageBridge.Instance.S2C_GetDailyCompensateIncome(ios);
-        // A diamond drop marks the listening path; any other drop is worded as the champion
-        // reward.
-        LobbySceneMainUIMgr.Instance.ShowDropInfo(new GoodsDrop[] { msg.Drop }, msg.Drop.GoodsIdx == (int)GamePlayer.WealthType.Diamond ? "聆听了至尊心得" : "领取了至尊奖励");
+        // A diamond drop marks the champion reward; any other drop is worded as the listening path.
+        LobbySceneMainUIMgr.Instance.ShowDropInfo(new GoodsDrop[] { msg.Drop }, msg.Drop.GoodsIdx == (int)GamePlayer.WealthType.Diamond ? "领取了至尊奖励" : "聆听了至尊心得");
         GamePlayer.WealthType eWealthType = (GamePlayer.WealthType)msg.Drop.GoodsIdx;
         if (eWealthType == GamePlayer.WealthType.Exp && PlayerPrefsBridge.Instance.PlayerData.CurLevelExp >= HeroLevelUp.GetCurLevelExp((int)PlayerPrefsBridge.Instance.PlayerData.Level) * 2)
         {

@@ -36,6 +36,21 @@ namespace GameServer
             public int[] EquipList = new int[0];
         }
 
+        /// <summary>
+        /// A role already on a game server when the stand-in starts, such as the last race's
+        /// champion, with the passport it is played from.
+        /// </summary>
+        public class ExistingRole
+        {
+            public string Account;
+            public string Password;
+            public int ServerId;
+            public string Name;
+            public int Level;
+            public int Sect;
+            public int[] Titles = new int[0];
+        }
+
         public string Ip = "127.0.0.1";
         /// <summary>0 takes a free port, as tests do.</summary>
         public int PassportPort;
@@ -46,6 +61,7 @@ namespace GameServer
         /// <summary>The seed of the server's chances (searches, draws).</summary>
         public int Seed = 1;
         public RoleValues NewRole = new RoleValues { Level = 1 };
+        public List<ExistingRole> Roles = new List<ExistingRole>();
 
         public static ServerSettings Load(string path)
         {

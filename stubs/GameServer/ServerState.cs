@@ -81,6 +81,7 @@ namespace GameServer
         private readonly Dictionary<string, List<Role>> mRoles = new Dictionary<string, List<Role>>();
         private int mNextPassportId = 1;
         private int mNextRoleUid = 10001;
+        private readonly Dictionary<Type, object> mParts = new Dictionary<Type, object>();
 
         public ServerState(ServerSettings settings)
         {
@@ -89,6 +90,15 @@ namespace GameServer
             foreach (ServerSettings.OldAccount account in settings.OldAccounts)
             {
                 mOldAccounts[account.Account] = account.Password;
+            }
+            foreach (ServerSettings.ExistingRole existing in settings.Roles)
+            {
+                RegisterPassport(existing.Account, existing.Password);
+                Role role = CreateRole("passport:" + existing.Account, existing.ServerId, 1);
+                role.Name = existing.Name;
+                role.Level = existing.Level;
+                role.Sect = (byte)existing.Sect;
+                role.Titles.AddRange(existing.Titles);
             }
         }
 
@@ -163,6 +173,37 @@ namespace GameServer
             {
                 List<Role> roles;
                 return mRoles.TryGetValue(accountKey + "@" + serverId, out roles) ? new List<Role>(roles) : new List<Role>();
+            }
+        }
+
+        /// <summary>Every role on one game server.</summary>
+        public List<Role> RolesOn(int serverId)
+        {
+            lock (mLock)
+            {
+                var roles = new List<Role>();
+                foreach (KeyValuePair<string, List<Role>> pair in mRoles)
+                {
+                    if (pair.Key.EndsWith("@" + serverId, StringComparison.Ordinal))
+                    {
+                        roles.AddRange(pair.Value);
+                    }
+                }
+                return roles;
+            }
+        }
+
+        /// <summary>What one group of requests keeps for the servers as a whole, made on first use.</summary>
+        public T Part<T>() where T : new()
+        {
+            lock (mLock)
+            {
+                object part;
+                if (!mParts.TryGetValue(typeof(T), out part))
+                {
+                    mParts[typeof(T)] = part = new T();
+                }
+                return (T)part;
             }
         }
 

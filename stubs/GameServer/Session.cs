@@ -34,6 +34,12 @@ namespace GameServer
             get { return mState; }
         }
 
+        /// <summary>The game server the client is on (0 for the passport server).</summary>
+        public int ServerId
+        {
+            get { return mServerId; }
+        }
+
         /// <summary>The role the client entered the game with.</summary>
         public Role Role { get; private set; }
 

@@ -206,6 +206,8 @@ namespace UnityEngine.UI
         }
     }
 
+    /// <summary>Comes with its background Image, as an input field of a prefab does.</summary>
+    [RequireComponent(typeof(Image))]
     public class InputField : Selectable
     {
         public class SubmitEvent : UnityEvent<string>

@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Linq.Expressions;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -16,6 +17,9 @@ public class Host
 {
     /// <summary>Real time a command lets the game run before the screen is shown.</summary>
     public float StepSeconds = 0.5f;
+
+    /// <summary>The last call of a callback that `open` handed a window.</summary>
+    private string mCallback;
 
     /// <summary>Exports the tables, copies the resources and the server list, and starts the game.</summary>
     public void Start(string contentDir)
@@ -65,6 +69,10 @@ public class Host
             {
                 sb.AppendFormat("[{0}]{1}\n", item.Key, button.enabled && button.IsInteractable() ? string.Empty : " (disabled)");
             }
+        }
+        if (mCallback != null)
+        {
+            sb.AppendLine(mCallback);
         }
         return sb.ToString();
     }
@@ -123,10 +131,25 @@ public class Host
         for (int i = 0; i < args.Length; i++)
         {
             Type type = parameters[i].ParameterType;
-            values[i] = type.IsEnum ? Enum.Parse(type, args[i]) : Convert.ChangeType(args[i], type);
+            values[i] = type.IsEnum ? Enum.Parse(type, args[i]) : typeof(Delegate).IsAssignableFrom(type) ? Recorder(type) : Convert.ChangeType(args[i], type);
         }
+        mCallback = null;
         open.Invoke(window, values);
         return null;
+    }
+
+    /// <summary>A callback argument (any word): when the window calls it, the screen shows "callback(args)".</summary>
+    private Delegate Recorder(Type type)
+    {
+        ParameterExpression[] parameters = type.GetMethod("Invoke").GetParameters().Select(p => Expression.Parameter(p.ParameterType)).ToArray();
+        Expression args = Expression.NewArrayInit(typeof(object), parameters.Select(p => Expression.Convert(p, typeof(object))));
+        MethodInfo called = typeof(Host).GetMethod("Called", BindingFlags.NonPublic | BindingFlags.Instance);
+        return Expression.Lambda(type, Expression.Call(Expression.Constant(this), called, args), parameters).Compile();
+    }
+
+    private void Called(object[] args)
+    {
+        mCallback = "callback(" + string.Join(", ", args) + ")";
     }
 
     /// <summary>
