@@ -41,6 +41,21 @@ namespace GameServer
             public int[] EquipList = new int[0];
         }
 
+        /// <summary>
+        /// A role already on a game server when the stand-in starts, such as the last race's
+        /// champion, with the passport it is played from.
+        /// </summary>
+        public class ExistingRole
+        {
+            public string Account;
+            public string Password;
+            public int ServerId;
+            public string Name;
+            public int Level;
+            public int Sect;
+            public int[] Titles = new int[0];
+        }
+
         public string Ip = "127.0.0.1";
         /// <summary>0 takes a free port, as tests do.</summary>
         public int PassportPort;
@@ -53,6 +68,7 @@ namespace GameServer
         public RoleValues NewRole = new RoleValues { Level = 1 };
         /// <summary>The diamonds the phone binding reward gives.</summary>
         public int BindPhoneDiamond;
+        public List<ExistingRole> Roles = new List<ExistingRole>();
 
         public static ServerSettings Load(string path)
         {

@@ -86,6 +86,7 @@ namespace GameServer
         private readonly Dictionary<string, List<Role>> mRoles = new Dictionary<string, List<Role>>();
         private int mNextPassportId = 1;
         private int mNextRoleUid = 10001;
+        private readonly Dictionary<Type, object> mParts = new Dictionary<Type, object>();
 
         public ServerState(ServerSettings settings)
         {
@@ -94,6 +95,15 @@ namespace GameServer
             foreach (ServerSettings.OldAccount account in settings.OldAccounts)
             {
                 mOldAccounts[account.Account] = account.Password;
+            }
+            foreach (ServerSettings.ExistingRole existing in settings.Roles)
+            {
+                RegisterPassport(existing.Account, existing.Password);
+                Role role = CreateRole("passport:" + existing.Account, existing.ServerId, 1);
+                role.Name = existing.Name;
+                role.Level = existing.Level;
+                role.Sect = (byte)existing.Sect;
+                role.Titles.AddRange(existing.Titles);
             }
         }
 
@@ -217,6 +227,20 @@ namespace GameServer
                     all.AddRange(roles);
                 }
                 return all;
+            }
+        }
+
+        /// <summary>What one group of requests keeps for the servers as a whole, made on first use.</summary>
+        public T Part<T>() where T : new()
+        {
+            lock (mLock)
+            {
+                object part;
+                if (!mParts.TryGetValue(typeof(T), out part))
+                {
+                    mParts[typeof(T)] = part = new T();
+                }
+                return (T)part;
             }
         }
 
