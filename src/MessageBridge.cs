@@ -33,6 +33,49 @@ public class MessageBridge
             case NetCode_S.PullInfo:
                 ApplyPullInfo((PullInfoType)ios.ReadByte(), ios);
                 break;
+            case NetCode_S.PullKingRaceInfo:
+                ApplyKingRaceInfo(ios);
+                break;
+            case NetCode_S.KingRaceEntryChallenge:
+                S2C_KingRaceEntryChallenge(ios);
+                ApplyKingRaceEntry(ios);
+                break;
+            case NetCode_S.PullKingRaceGradeGroup:
+                ApplyKingRaceGradeTeam(ios);
+                break;
+            case NetCode_S.KingRaceGradeChallenge:
+                S2C_KingRaceGradeChallenge(ios);
+                ApplyKingRaceGrade(ios);
+                break;
+            case NetCode_S.KingRaceSetProperty:
+                PlayerPrefsBridge.Instance.KingRaceAccessor.PropertySession = ios.ReadInt32();
+                break;
+            case NetCode_S.PullKingRaceDoubleGroup:
+                PlayerPrefsBridge.Instance.KingRaceAccessor.ReadFrom(ios);
+                ApplyKingRaceGroupTeam(ios);
+                break;
+            case NetCode_S.PullKingRaceDoubleGroupBattle:
+                {
+                    int team = ios.ReadByte();
+                    Dictionary<int, KingRaceResultInfo> battles = ReadKingRaceBattles(ios);
+                    if (battles.Count > 0)
+                    {
+                        PlayerPrefsBridge.Instance.KingRaceAccessor.GroupRaceBattleDic[team] = battles;
+                    }
+                    break;
+                }
+            case NetCode_S.PullKingRaceDoubleKnockoutRound:
+                ApplyKingRaceKnockoutRounds(ios);
+                break;
+            case NetCode_S.PullKingRaceDoubleKnockoutBattle:
+                {
+                    int round = ios.ReadByte();
+                    PlayerPrefsBridge.Instance.KingRaceAccessor.KnockoutBattleDic[round] = ReadKingRaceBattles(ios);
+                    break;
+                }
+            case NetCode_S.PullKingRaceDoubleChampion:
+                ApplyKingRaceChampions(ios);
+                break;
         }
     }
 
@@ -855,6 +898,169 @@ public class MessageBridge
         var packet = new PacketWriter(NetCode_C.PullKingRaceInfo);
         packet.Writer.Write((byte)stage);
         return packet;
+    }
+
+    /// <summary>The race's stage and times, the stage asked for, then that stage's data.</summary>
+    private void ApplyKingRaceInfo(BinaryReader ios)
+    {
+        KingRaceAccessor accessor = PlayerPrefsBridge.Instance.KingRaceAccessor;
+        accessor.ReadFrom(ios);
+        accessor.IsInit = true;
+        switch ((KingRaceStage)ios.ReadByte())
+        {
+            case KingRaceStage.Entry:
+                ApplyKingRaceEntry(ios);
+                accessor.IsEntryInit = true;
+                break;
+            case KingRaceStage.Grade:
+                ApplyKingRaceGrade(ios);
+                accessor.IsGradeInit = true;
+                break;
+            case KingRaceStage.Group:
+                accessor.GroupRaceMyTeam = ios.ReadByte();
+                ApplyKingRaceGroupTeam(ios);
+                accessor.IsGroupInit = true;
+                break;
+        }
+    }
+
+    /// <summary>The player's entry, then the entry rank.</summary>
+    private void ApplyKingRaceEntry(BinaryReader ios)
+    {
+        KingRaceAccessor accessor = PlayerPrefsBridge.Instance.KingRaceAccessor;
+        accessor.EntryRaceInfo.ReadFromEntry(ios);
+        accessor.KingRacePlayers = ReadKingRacePlayers(ios);
+    }
+
+    /// <summary>Whether the player is in the grade stage, its grade, then its group's rank.</summary>
+    private void ApplyKingRaceGrade(BinaryReader ios)
+    {
+        KingRaceAccessor accessor = PlayerPrefsBridge.Instance.KingRaceAccessor;
+        accessor.IsInGrade = ios.ReadBoolean();
+        if (accessor.IsInGrade)
+        {
+            accessor.GradeRaceInfo.ReadFromGrade(ios);
+        }
+        ApplyKingRaceGradeTeam(ios);
+    }
+
+    private void ApplyKingRaceGradeTeam(BinaryReader ios)
+    {
+        int team = ios.ReadByte();
+        var rank = new Dictionary<string, KingRacePlayer>();
+        foreach (KingRacePlayer player in ReadKingRacePlayers(ios))
+        {
+            rank[KingRaceAccessor.GetKingRacePlayerKey(player.Uid, player.ServerIdx)] = player;
+        }
+        PlayerPrefsBridge.Instance.KingRaceAccessor.GradePointRankDic[team] = rank;
+    }
+
+    /// <summary>A group-stage team: its players in seat order, then its pairings' results.</summary>
+    private void ApplyKingRaceGroupTeam(BinaryReader ios)
+    {
+        KingRaceAccessor accessor = PlayerPrefsBridge.Instance.KingRaceAccessor;
+        int team = ios.ReadByte();
+        var players = new List<KingRacePlayer>();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            var player = new KingRacePlayer();
+            player.Uid = ios.ReadInt32();
+            player.ServerIdx = ios.ReadInt32();
+            player.ReadFromGroup(ios);
+            players.Add(player);
+        }
+        accessor.GroupRacePlayerDic[team] = players;
+        var winLose = new Dictionary<int, int>();
+        count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            winLose[ios.ReadInt32()] = ios.ReadByte();
+        }
+        accessor.MatchWinLose[team] = winLose;
+    }
+
+    /// <summary>The knockout's players with their details, then the rounds fought.</summary>
+    private void ApplyKingRaceKnockoutRounds(BinaryReader ios)
+    {
+        KingRaceAccessor accessor = PlayerPrefsBridge.Instance.KingRaceAccessor;
+        accessor.ReadFrom(ios);
+        accessor.KnockoutPlayerList = new List<KingRacePlayer>();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            var player = new KingRacePlayer();
+            player.ReadFromEntry(ios);
+            accessor.KnockoutPlayerList.Add(player);
+            var finalPlayer = new KingRaceFinalPlayer();
+            finalPlayer.Uid = player.Uid;
+            finalPlayer.ServerIdx = player.ServerIdx;
+            finalPlayer.Name = player.Name;
+            finalPlayer.SectType = player.SectType;
+            finalPlayer.Sex = player.Sex;
+            finalPlayer.HeadIconIdx = ios.ReadInt32();
+            finalPlayer.Level = ios.ReadInt16();
+            finalPlayer.CampIdx = ios.ReadInt32();
+            accessor.KnockoutFinalPlayers[KingRaceAccessor.GetKingRacePlayerKey(player.Uid, player.ServerIdx)] = finalPlayer;
+        }
+        var rounds = new Dictionary<int, KingKnockoutRound>();
+        count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            int round = ios.ReadByte();
+            rounds[round] = new KingKnockoutRound();
+            rounds[round].ReadFrom(ios);
+        }
+        accessor.SetKnockoutPlayerInfo(rounds);
+    }
+
+    /// <summary>The champions' count, then a page of them.</summary>
+    private void ApplyKingRaceChampions(BinaryReader ios)
+    {
+        int total = ios.ReadInt32();
+        var champions = new List<KingRaceChampionPlayer>();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            var champion = new KingRaceChampionPlayer();
+            champion.ReadFrom(ios);
+            champions.Add(champion);
+        }
+        PlayerPrefsBridge.Instance.KingRaceAccessor.AddRaceChampionList(champions, total);
+    }
+
+    private static List<KingRacePlayer> ReadKingRacePlayers(BinaryReader ios)
+    {
+        var players = new List<KingRacePlayer>();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            var player = new KingRacePlayer();
+            player.ReadFromEntry(ios);
+            players.Add(player);
+        }
+        return players;
+    }
+
+    /// <summary>Fights by key; each is handed to BattleMgr with both sides' names for its replay.</summary>
+    private static Dictionary<int, KingRaceResultInfo> ReadKingRaceBattles(BinaryReader ios)
+    {
+        var battles = new Dictionary<int, KingRaceResultInfo>();
+        int count = ios.ReadInt16();
+        for (int i = 0; i < count; i++)
+        {
+            int key = ios.ReadInt32();
+            var result = new KingRaceResultInfo();
+            result.ReadFrom(ios);
+            battles[key] = result;
+            var battle = new BattleSaveItem();
+            battle.BattleIdx = result.BattleIdx;
+            battle.ChallengerName = NetUtils.ReadUTF(ios);
+            battle.DefierName = NetUtils.ReadUTF(ios);
+            battle.IsChallengerWin = result.Result;
+            BattleMgr.Instance.AddPulledBattle(battle);
+        }
+        return battles;
     }
 
     public IPacket C2S_PullRaceInfo(RaceInfoType type, bool needSelfInfo)

@@ -186,7 +186,7 @@ public class Panel_KingRaceChampion : UnityEngine.MonoBehaviour
         {
             // The millisecond gap is converted to whole seconds for display, e.g. 90500 ms becomes
             // 90 s.
-            mViewObj.TextTime.text = TUtility.TimeSecondsToDayStr_LCD((int)dTime / 1000);
+            mViewObj.TextTime.text = TUtility.TimeSecondsToDayStr_LCD((int)(dTime / 1000));
         }
         else
         {

@@ -102,7 +102,7 @@ public class Panel_KingRaceKnockoutInfo : SmallViewObj
 
         if (dTime > 0)
         {
-            TextTime.text = TUtility.TimeSecondsToDayStr_LCD((int)dTime / 1000);
+            TextTime.text = TUtility.TimeSecondsToDayStr_LCD((int)(dTime / 1000));
         }
         else
         {

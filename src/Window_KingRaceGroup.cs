@@ -211,7 +211,7 @@ public class Window_KingRaceGroup : WindowBase
         {
             // The value is in milliseconds; the display takes whole seconds, so 90500 ms shows as
             // 90 s.
-            mViewObj.TextTime.text = TUtility.TimeSecondsToDayStr_LCD((int)lastSecond / 1000);
+            mViewObj.TextTime.text = TUtility.TimeSecondsToDayStr_LCD((int)(lastSecond / 1000));
         }
         else
         {

@@ -66,7 +66,10 @@ public class Window_KingRaceGroupBattlePlay : WindowBase
             // winner and replays that instance's BattleIdx.
             KingRaceResultInfo bettleResult = new KingRaceResultInfo();
             int battleKey = KingRaceAccessor.GetGroupBattleKey(round, i / 4, i % 4);
-            resultList.TryGetValue(battleKey, out bettleResult);
+            if (!resultList.TryGetValue(battleKey, out bettleResult))
+            {
+                bettleResult = new KingRaceResultInfo();
+            }
             if (bettleResult.Result)
             {
                 playObj.TextResultL.text = LangMgr.GetText("胜");

@@ -34,13 +34,13 @@ public class Window_KingRaceKnockout : WindowBase
         mViewObj.TextTitleName.text = accessor.GetKingRaceTitle();
         mViewObj.BtnChampionList.SetOnAduioClick(BtnEvt_OpenChampionList);
         int round = accessor.KnockoutRound;
-        // Rounds remaining from the current one, capped at three and never below one.
-        int battleRoundCount = Mathf.Min(3, GameConstUtils.time_double_race_knockout_battle.Length - round);         // 要显示的数量
-        battleRoundCount = Mathf.Max(1, battleRoundCount);
         // Starts one round back so the just-finished round stays visible, but never starts later
         // than the second-to-last round, so the final stays in the window.
         int battleRound = Mathf.Max(0, round - 1);              // 设定显示的起始场次
         battleRound = Mathf.Min(battleRound, GameConstUtils.time_double_race_knockout_battle.Length - 2);         // 最多显示到决赛
+        // Rounds remaining from the first one shown, capped at three and never below one.
+        int battleRoundCount = Mathf.Min(3, GameConstUtils.time_double_race_knockout_battle.Length - battleRound);         // 要显示的数量
+        battleRoundCount = Mathf.Max(1, battleRoundCount);
         if (mKnockoutInfos == null)
         {
             mKnockoutInfos = new List<Panel_KingRaceKnockoutInfo>();

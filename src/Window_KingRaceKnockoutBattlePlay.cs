@@ -57,7 +57,7 @@ public class Window_KingRaceKnockoutBattlePlay : WindowBase
             // theirs.
             if (!isWinGroup && (KingRaceAccessor.GetKingRaceKnockoutVsInfo(true, round).Length > 0))
             {
-                naturalIndex = playerList.Count / 2;
+                naturalIndex = KingRaceAccessor.GetKingRaceKnockoutVsInfo(true, round).Length / 2;
             }
 
             // Steps by two and takes a range of two, so an odd player count would make GetRange

@@ -18,6 +18,7 @@ namespace GameServer
                 string table = Path.GetFileNameWithoutExtension(tsv);
                 ConfigHelper.Instance.Init(TUtils.MDEncode(table), new BinaryReader(new MemoryStream(ConfigExporter.Export(tsv))));
             }
+            GameConstUtils.Init();
         }
     }
 }

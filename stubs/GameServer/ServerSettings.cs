@@ -46,6 +46,8 @@ namespace GameServer
         /// <summary>The seed of the server's chances (searches, draws).</summary>
         public int Seed = 1;
         public RoleValues NewRole = new RoleValues { Level = 1 };
+        /// <summary>The king race's schedule (KingRaceRequests.cs).</summary>
+        public KingRaceSettings KingRace = new KingRaceSettings();
 
         public static ServerSettings Load(string path)
         {

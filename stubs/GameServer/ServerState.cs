@@ -166,6 +166,21 @@ namespace GameServer
             }
         }
 
+        /// <summary>Every role on every server, with its server id.</summary>
+        public List<KeyValuePair<int, Role>> AllRoles()
+        {
+            lock (mLock)
+            {
+                var all = new List<KeyValuePair<int, Role>>();
+                foreach (KeyValuePair<string, List<Role>> pair in mRoles)
+                {
+                    int serverId = int.Parse(pair.Key.Substring(pair.Key.LastIndexOf('@') + 1));
+                    pair.Value.ForEach(role => all.Add(new KeyValuePair<int, Role>(serverId, role)));
+                }
+                return all;
+            }
+        }
+
         public Role CreateRole(string accountKey, int serverId, byte sex)
         {
             lock (mLock)

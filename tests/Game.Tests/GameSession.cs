@@ -15,10 +15,12 @@ public sealed class GameSession : IDisposable
 {
     public readonly Host Host = new Host();
     public GameServerHost Server;
+    private static int sLobbyAccounts;
 
     public GameSession(Action<ServerSettings> configure = null)
     {
         PlayerLoop.Reset();
+        PlayerPrefsBridge.CreateInstance();
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Application.dataPath = Path.Combine(Application.persistentDataPath, "Data");
         PlayerPrefs.Reload();
@@ -109,14 +111,16 @@ public sealed class GameSession : IDisposable
     /// </summary>
     public Role EnterLobby(Action<Role> setup = null)
     {
-        Server.State.RegisterPassport("tester", "secret1");
-        Role role = Server.State.CreateRole("passport:tester", 1, 1);
+        // A fresh account each time: the identity stand-in keeps the accounts checked in this process.
+        string account = "tester" + (++sLobbyAccounts);
+        Server.State.RegisterPassport(account, "secret1");
+        Role role = Server.State.CreateRole("passport:" + account, 1, 1);
         if (setup != null)
         {
             setup(role);
         }
         CloseNotice();
-        PassportLogin("tester", "secret1");
+        PassportLogin(account, "secret1");
         PassIdentityCheck();
         AgreeAndChoose("Part_ItemServer#1");
         WaitFor("Window_ChooseRole");
