@@ -10,6 +10,7 @@ public enum WinName
     WindowBig_CrossRace,
     WindowBig_CrossStore,
     WindowBig_Race,
+    WindowBig_KingRace,
     WindowBig_Rein,
     WindowBig_Sect,
     WindowBig_Setting,

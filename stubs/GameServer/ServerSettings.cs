@@ -69,6 +69,8 @@ namespace GameServer
         /// <summary>The diamonds the phone binding reward gives.</summary>
         public int BindPhoneDiamond;
         public List<ExistingRole> Roles = new List<ExistingRole>();
+        /// <summary>The king race's schedule (KingRaceRequests.cs).</summary>
+        public KingRaceSettings KingRace = new KingRaceSettings();
 
         public static ServerSettings Load(string path)
         {

@@ -15,7 +15,6 @@ public sealed class GameSession : IDisposable
 {
     public readonly Host Host = new Host();
     public GameServerHost Server;
-
     public GameSession(Action<ServerSettings> configure = null)
     {
         PlayerLoop.Reset();
