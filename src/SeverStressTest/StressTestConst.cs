@@ -31,7 +31,7 @@ namespace SeverStressTest
 		/// <summary>Every robot's passport password (its account is its name).</summary>
 		public const string Password = "robot123";
 
-		/// <summary>The shop the robots buy from (Shop table).</summary>
+		/// <summary>The commodity the robots buy (Commodity table).</summary>
 		public const int BuyItemId = 1;
 	}
 }

@@ -146,7 +146,7 @@ namespace GameServer
         }
 
         /// <summary>A hero's power at a level: its hp, mp, attack and both defences with the level's bonus.</summary>
-        private static int Power(int heroIdx, int level)
+        public static int Power(int heroIdx, int level)
         {
             var hero = new HeroDataMgr(heroIdx, level);
             return hero.GetHp() + hero.GetMp() + hero.GetAttack() + hero.GetDefPhysical() + hero.GetDefMagic();

@@ -1,0 +1,133 @@
+// Stand-in for the game server: the requests of the stress-test robots that no screen's group
+// answers — a purchase at the Commodity table's price, a PVE fight against an NPC (the Hero table's
+// row; the higher power wins), the start of a journey, a public chat, the end of a meditation with
+// its income, and the server-test pull, which echoes its parameter.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace GameServer
+{
+    public class StressTestRequests : IRequestGroup
+    {
+        /// <summary>The journey the role set out on and when.</summary>
+        public class TravelPart
+        {
+            public int TravelIdx;
+            public long StartTime;
+        }
+
+        public void Register(Dictionary<NetCode_C, Action<Session, BinaryReader>> requests)
+        {
+            requests[NetCode_C.BuyProduct] = BuyProduct;
+            requests[NetCode_C.EnterPVE] = EnterPVE;
+            requests[NetCode_C.StartTravel] = (session, ios) =>
+            {
+                Travel travel = Travel.TravelFetcher.GetTravelByCopy(ios.ReadInt32());
+                if (travel == null)
+                {
+                    session.Send(NetCode_S.StartTravel, StatusCode.NotOpen, null);
+                    return;
+                }
+                TravelPart part = session.Role.Part<TravelPart>();
+                part.TravelIdx = travel.Idx;
+                part.StartTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                session.Send(NetCode_S.StartTravel, StatusCode.Ok, null);
+            };
+            // No client in the slice reads a channel, so a chat is only answered.
+            requests[NetCode_C.SendPublicChat] = (session, ios) => session.Send(NetCode_S.SendPublicChat, StatusCode.Ok, null);
+            requests[NetCode_C.ZazenFinish] = ZazenFinish;
+            PullInfoRequests.Kinds[PullInfoType.ServerTest] = (session, w, param) => w.Write(param);
+        }
+
+        /// <summary>The commodity's price in its first cost's wealth, times the amount.</summary>
+        private static void BuyProduct(Session session, BinaryReader ios)
+        {
+            Commodity commodity = Commodity.CommodityFetcher.GetCommodityByCopy(ios.ReadInt32());
+            ios.ReadInt32();
+            int amount = ios.ReadInt32();
+            if (commodity == null || amount < 1)
+            {
+                session.Send(NetCode_S.BuyProduct, StatusCode.NotOpen, null);
+                return;
+            }
+            Role role = session.Role;
+            int cost = commodity.GetCostNum(0) * amount;
+            switch (commodity.GetCostType(0))
+            {
+                case GamePlayer.WealthType.Gold:
+                    if (role.Gold < cost)
+                    {
+                        session.Send(NetCode_S.BuyProduct, StatusCode.GoldNotEnough, null);
+                        return;
+                    }
+                    role.Gold -= cost;
+                    break;
+                case GamePlayer.WealthType.Diamond:
+                    if (role.Diamond < cost)
+                    {
+                        session.Send(NetCode_S.BuyProduct, StatusCode.DiamondNotEnough, null);
+                        return;
+                    }
+                    role.Diamond -= cost;
+                    break;
+                default:
+                    session.Send(NetCode_S.BuyProduct, StatusCode.NotOpen, null);
+                    return;
+            }
+            session.Send(NetCode_S.BuyProduct, StatusCode.Ok, null);
+        }
+
+        /// <summary>The role's hero at its level against the NPC at its own; the reply says whether the role won.</summary>
+        private static void EnterPVE(Session session, BinaryReader ios)
+        {
+            ios.ReadByte();
+            Hero npc = Hero.HeroFetcher.GetHeroByCopy(ios.ReadInt32());
+            if (npc == null)
+            {
+                session.Send(NetCode_S.EnterPVE, StatusCode.NotOpen, null);
+                return;
+            }
+            Role role = session.Role;
+            bool isWin = EndlessRequests.Power(role.HeroIdx, role.Level) > EndlessRequests.Power(npc.Idx, npc.Level);
+            session.Send(NetCode_S.EnterPVE, StatusCode.Ok, w => w.Write(isWin));
+        }
+
+        /// <summary>
+        /// The whole minutes sat, at most max_zazen_time, each giving the level's and the cave's
+        /// income per minute, raised by the cave's, the luck's, the pill's and VIP's bonus.
+        /// </summary>
+        private static void ZazenFinish(Session session, BinaryReader ios)
+        {
+            Role role = session.Role;
+            if (role.ZazenStartTime == 0)
+            {
+                session.Send(NetCode_S.ZazenFinish, StatusCode.NotOpen, null);
+                return;
+            }
+            long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            long minutes = Math.Min(now - role.ZazenStartTime, GameConstUtils.max_zazen_time) / 60000;
+            HeroLevelUp level = HeroLevelUp.LevelUpFetcher.GetLevelUpByCopy(role.Level);
+            Cave cave = Cave.CaveFetcher.GetCaveByCopy(Math.Max(1, role.CaveLevel));
+            CaveRequests.ZazenPart zazen = role.Part<CaveRequests.ZazenPart>();
+            int pillPercent = zazen.PillIdx > 0 ? Item.ItemFetcher.GetItemByCopy(zazen.PillIdx).EffectMisc[0] : 0;
+            var spells = new List<Spell>();
+            for (int i = 0; i < role.SpellSlots.Count; i++)
+            {
+                Spell spell = role.SpellSlots[i] > 0 ? LSpell.SpellFetcher.GetSpellByCopy(role.SpellSlots[i]) : null;
+                if (spell != null)
+                {
+                    spell.CurLevel = role.SpellLevels[i];
+                    spells.Add(spell);
+                }
+            }
+            int luck = LSpell.GetBookSpellLuk(spells);
+            bool isVip = now < role.VipTime;
+            role.Exp += minutes * (level.AutoExp + cave.BaseExp) * (10000 + GameUtils.GetPercentZazenAddition(cave.PercentExp, luck, pillPercent, isVip)) / 10000;
+            role.Potential += minutes * (level.AutoPotential + cave.BasePotential) * (10000 + GameUtils.GetPercentZazenAddition(cave.PercentPotential, luck, pillPercent, isVip)) / 10000;
+            role.ZazenStartTime = 0;
+            zazen.PillIdx = 0;
+            session.Send(NetCode_S.ZazenFinish, StatusCode.Ok, null);
+        }
+    }
+}
