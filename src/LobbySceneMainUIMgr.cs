@@ -66,6 +66,11 @@ public class LobbySceneMainUIMgr : MonoBehaviour
         {
             texts.Add(string.Format("{0}×{1}", Loot.GetGoodsName(drop.Type, drop.GoodsIdx), drop.Amount));
         }
+        if (texts.Count == 0)
+        {
+            mTextDrop.text = string.Empty;
+            return;
+        }
         mTextDrop.text = string.Format("{0}: {1}", string.IsNullOrEmpty(title) ? "获得" : title, string.Join(", ", texts));
     }
 

@@ -51,6 +51,9 @@ public class MessageBridge
             case NetCode_S.GetBindPhoneReward:
                 ApplyGetBindPhoneReward(ios);
                 break;
+            case NetCode_S.ChallengeSelf:
+                ApplyChallengeSelf(ios);
+                break;
         }
     }
 
@@ -64,6 +67,12 @@ public class MessageBridge
                 break;
             case PullInfoType.NextPhoneRewardTime:
                 PlayerPrefsBridge.Instance.PlayerData.NextPhoneRewardTime = ios.ReadInt64();
+                break;
+            case PullInfoType.Festivity:
+                ApplyFestivity(ios);
+                break;
+            case PullInfoType.FestivityWorldBoss:
+                ApplyFestivityWorldBoss(ios);
                 break;
         }
     }
@@ -472,6 +481,45 @@ public class MessageBridge
         var packet = new S2C_CaveLevelUp();
         packet.Level = ios.ReadInt32();
         return packet;
+    }
+
+    /// <summary>The server's festival, when to pull it again, and the role's state in its sub-events.</summary>
+    private void ApplyFestivity(BinaryReader ios)
+    {
+        FestivityAccessor accessor = PlayerPrefsBridge.Instance.FestivityAccessor;
+        accessor.FestivityId = ios.ReadInt32();
+        accessor.NextRefreshTime = ios.ReadInt64();
+        accessor.DailyLoginRewardNum = ios.ReadInt32();
+        accessor.IsDailyLoginGetReward = ios.ReadBoolean();
+        accessor.SearchMapNum = ios.ReadInt32();
+        ReadChallengeSelf(accessor, ios);
+        accessor.IsInit = true;
+    }
+
+    /// <summary>The role's damage to the festival's world boss and the boss's damage from all; pulled again after the refresh CD.</summary>
+    private void ApplyFestivityWorldBoss(BinaryReader ios)
+    {
+        FestivityAccessor accessor = PlayerPrefsBridge.Instance.FestivityAccessor;
+        accessor.ChildWorldBossDamageAll = ios.ReadInt64();
+        accessor.CurBossSufferDamage = ios.ReadInt64();
+        accessor.IsWorldBossInit = true;
+        accessor.NextWorldBossFreshTime = AppTimer.CurTimeStampMsSecond + FestivityAccessor.WorldBossFreshCD;
+    }
+
+    /// <summary>The challenge's floor, enemy and fail count after the fight; then the fight's end callback runs with its result.</summary>
+    private void ApplyChallengeSelf(BinaryReader ios)
+    {
+        S2C_ChallengeSelf(ios);
+        bool isWin = ios.ReadBoolean();
+        ReadChallengeSelf(PlayerPrefsBridge.Instance.FestivityAccessor, ios);
+        BattleMgr.Instance.EndPveBattle(isWin ? 1 : 0);
+    }
+
+    private static void ReadChallengeSelf(FestivityAccessor accessor, BinaryReader ios)
+    {
+        accessor.ChallengeSelfIndex = ios.ReadInt16();
+        accessor.ChallengeSelfEnemyIndex = ios.ReadInt16();
+        accessor.ChallengeSelfFailNum = ios.ReadByte();
     }
 
     public IPacket C2S_ChallengeSelf()

@@ -35,5 +35,7 @@ public class StartSceneMainUIMgr
         LobbySceneMainUIMgr lobby = MainUIMgrContainer.LobbyUI;
         lobby.Init();
         lobby.ShowSystemMsg(string.Format("{0}踏入了修仙之路", PlayerPrefsBridge.Instance.PlayerData.Name));
+        // The lobby's festival button opens the server's festival, which is pulled on entering.
+        GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullInfo(PullInfoType.Festivity, 0));
     }
 }

@@ -9,6 +9,7 @@ public enum WinName
     WindowBig_CrossCity,
     WindowBig_CrossRace,
     WindowBig_CrossStore,
+    WindowBig_Festivity,
     WindowBig_Race,
     WindowBig_Rein,
     WindowBig_Sect,

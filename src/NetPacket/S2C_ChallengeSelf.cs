@@ -1,7 +1,8 @@
 namespace NetPacket
 {
     /// <summary>
-    /// Reply to C2S_ChallengeSelf: 0 when the stage was passed, and what it gave.
+    /// Reply to C2S_ChallengeSelf: Status 0 when the fight passed the last floor (the whole trial),
+    /// 1 otherwise; and what it gave.
     /// </summary>
     public class S2C_ChallengeSelf
     {

@@ -152,7 +152,7 @@ namespace GameServer
             return hero.GetHp() + hero.GetMp() + hero.GetAttack() + hero.GetDefPhysical() + hero.GetDefMagic();
         }
 
-        private static void Give(Role role, GoodsDrop drop)
+        public static void Give(Role role, GoodsDrop drop)
         {
             switch (drop.Type)
             {

@@ -127,6 +127,13 @@ public sealed class GameSession : IDisposable
         WaitFor("Window_ChooseRole");
         Click("Part_ItemRole/BtnChoose");
         WaitFor("Lobby/TextRole");
+        // The lobby pulls the server's festival on entering: its reply is in before a window pulls.
+        var clock = Stopwatch.StartNew();
+        while (!PlayerPrefsBridge.Instance.FestivityAccessor.IsInit)
+        {
+            Assert.True(clock.Elapsed.TotalSeconds < 15, "no festival pulled");
+            Host.Wait(0.05f);
+        }
         return role;
     }
 
