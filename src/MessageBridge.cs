@@ -1353,6 +1353,13 @@ public class MessageBridge
         return packet;
     }
 
+    public S2C_VerifyPayOrder S2C_VerifyPayOrder(BinaryReader ios)
+    {
+        var packet = new S2C_VerifyPayOrder();
+        packet.ProductId = NetUtils.ReadUTF(ios);
+        return packet;
+    }
+
     public IPacket C2S_WorldCreatorBuildingLevelUp(int pos)
     {
         var packet = new PacketWriter(NetCode_C.WorldCreatorBuildingLevelUp);

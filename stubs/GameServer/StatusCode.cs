@@ -14,5 +14,6 @@ namespace GameServer
         public const int GoldNotEnough = 30020001;
         public const int PotentialNotEnough = 30020002;
         public const int DiamondNotEnough = 30020003;
+        public const int PayOrderInvalid = 30108801;
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the Unity player: sets up the player's data (the exported tables, the shipped
 // resources, the server list), loads the first scene (a GameObject with GameLauncher), runs frames,
 // and acts as the player's screen and pointer: it lists what the open windows show and clicks and
-// types into them. The device's Java side has the channel SDK's sign-in (ChannelSignIn).
+// types into them. The device's Java side has the channel SDK's sign-in (ChannelSignIn); the app's
+// natives have the GDT ads' (GDTAds). The package's AppSetting.cfg (streaming assets) names its channel.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -30,6 +31,9 @@ public class Host
             File.Copy(file, target, true);
         }
         ChannelSignIn.Install();
+        GDTAds.Install();
+        Directory.CreateDirectory(Application.streamingAssetsPath);
+        File.WriteAllText(Path.Combine(Application.streamingAssetsPath, "AppSetting.cfg"), "{\"Channel\":\"" + AppSetting.ChannelGroup + "\"}");
         new GameObject("GameLauncher").AddComponent<GameLauncher>();
     }
 
