@@ -15,5 +15,6 @@ namespace GameServer
         public const int PotentialNotEnough = 30020002;
         public const int DiamondNotEnough = 30020003;
         public const int ExchangeGoldUsedUp = 930050019;
+        public const int PayOrderInvalid = 30108801;
     }
 }
