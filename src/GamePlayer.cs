@@ -10,13 +10,13 @@ public class GamePlayer
     public enum WealthType
     {
         None = 0,
-        Gold = 1,
-        Diamond = 2,
-        Exp = 3,
-        Potentail = 4,
-        Nimbus = 5,
-        CrossGold = 6,
-        SagePoint = 7,
+        [EnumDesc("灵石")] Gold = 1,
+        [EnumDesc("仙玉")] Diamond = 2,
+        [EnumDesc("经验")] Exp = 3,
+        [EnumDesc("潜能")] Potentail = 4,
+        [EnumDesc("灵气")] Nimbus = 5,
+        [EnumDesc("战功")] CrossGold = 6,
+        [EnumDesc("圣人点")] SagePoint = 7,
     }
 
     public long PlayerUid;

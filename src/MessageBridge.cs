@@ -36,6 +36,123 @@ public class MessageBridge
             case NetCode_S.PullRaceInfo:
                 ApplyPullRaceInfo(S2C_PullRaceInfo(ios).Type, ios);
                 break;
+            case NetCode_S.PullWorldCreator:
+                S2C_PullWorldCreator(ios);
+                PlayerPrefsBridge.Instance.WorldCreatorAccessor.ReadFrom(ios);
+                break;
+            case NetCode_S.WorldCreatorNewLand:
+            case NetCode_S.WorldCreatorNewBuilding:
+            case NetCode_S.WorldCreatorBuildingLevelUp:
+            case NetCode_S.WorldCreatorDelete:
+                PlayerPrefsBridge.Instance.WorldCreatorAccessor.ReadFrom(ios);
+                break;
+            case NetCode_S.WorldCreatorExchange:
+                S2C_WorldCreatorExchange(ios);
+                PlayerPrefsBridge.Instance.WorldCreatorAccessor.ReadFrom(ios);
+                ReadWealth(ios);
+                break;
+            case NetCode_S.CreatorSageReward:
+                S2C_CreatorSageReward(ios);
+                PlayerPrefsBridge.Instance.WorldCreatorAccessor.ReadFrom(ios);
+                ReadWealth(ios);
+                break;
+            case NetCode_S.CreatorSageLevelReward:
+                ApplyDrops(S2C_CreatorSageLevelReward(ios).Drops);
+                PlayerPrefsBridge.Instance.WorldCreatorAccessor.ReadFrom(ios);
+                ReadWealth(ios);
+                break;
+            case NetCode_S.PullSagePointRank:
+                PlayerPrefsBridge.Instance.WorldCreatorAccessor.SagePointRank = S2C_PullSagePointRank(ios).SelfRank;
+                PlayerPrefsBridge.Instance.WorldCreatorAccessor.IsPullSagePointRank = true;
+                break;
+            case NetCode_S.PullCrossSageInfo:
+                PlayerPrefsBridge.Instance.SageBossAccessor.ReadFrom(ios);
+                PlayerPrefsBridge.Instance.SageBossAccessor.IsInit = true;
+                break;
+            case NetCode_S.EnterCrossSagePVE:
+                ApplyDrops(S2C_EnterCrossSagePVE(ios).Drops);
+                PlayerPrefsBridge.Instance.SageBossAccessor.ReadFrom(ios);
+                break;
+            case NetCode_S.CrossSageBuyChallenge:
+                PlayerPrefsBridge.Instance.SageBossAccessor.ReadFrom(ios);
+                ReadWealth(ios);
+                break;
+            case NetCode_S.CrossSageReward:
+                ApplyDrops(S2C_CrossSageReward(ios).Drops);
+                PlayerPrefsBridge.Instance.SageBossAccessor.ReadFrom(ios);
+                ReadWealth(ios);
+                break;
+        }
+    }
+
+    /// <summary>The role's wealth after a request: each kind's total.</summary>
+    private static void ReadWealth(BinaryReader ios)
+    {
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            SetWealth((GamePlayer.WealthType)ios.ReadByte(), ios.ReadInt64());
+        }
+    }
+
+    /// <summary>Sets the kind of wealth to the value, or adds the value to it.</summary>
+    private static void SetWealth(GamePlayer.WealthType type, long value, bool add = false)
+    {
+        GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
+        switch (type)
+        {
+            case GamePlayer.WealthType.Gold: player.Gold = (add ? player.Gold : 0) + value; break;
+            case GamePlayer.WealthType.Diamond: player.Diamond = (int)((add ? player.Diamond : 0) + value); break;
+            case GamePlayer.WealthType.Exp: player.CurLevelExp = (add ? player.CurLevelExp : 0) + value; break;
+            case GamePlayer.WealthType.Potentail: player.Potential = (add ? player.Potential : 0) + value; break;
+            case GamePlayer.WealthType.Nimbus: player.Nimbus = (add ? player.Nimbus : 0) + value; break;
+            case GamePlayer.WealthType.CrossGold: player.CrossGold = (add ? player.CrossGold : 0) + value; break;
+            case GamePlayer.WealthType.SagePoint: player.SagePoint = (int)((add ? player.SagePoint : 0) + value); break;
+        }
+    }
+
+    /// <summary>What the player got: wealth added to its values, goods to the inventories.</summary>
+    private static void ApplyDrops(GoodsDrop[] drops)
+    {
+        GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
+        foreach (GoodsDrop drop in drops)
+        {
+            switch (drop.Type)
+            {
+                case Loot.LootType.Wealth:
+                    SetWealth((GamePlayer.WealthType)drop.GoodsIdx, drop.Amount, true);
+                    break;
+                case Loot.LootType.Item:
+                    Item item = PlayerPrefsBridge.Instance.GetItemByIdx(drop.GoodsIdx);
+                    if (item == null)
+                    {
+                        item = Item.ItemFetcher.GetItemByCopy(drop.GoodsIdx);
+                        item.CurNum = 0;
+                        player.ItemList.Add(item);
+                    }
+                    item.CurNum += drop.Amount;
+                    break;
+                case Loot.LootType.Spell:
+                    for (int i = 0; i < drop.Amount; i++)
+                    {
+                        Spell spell = LSpell.SpellFetcher.GetSpellByCopy(drop.GoodsIdx);
+                        spell.CurLevel = 1;
+                        player.SpellInventory.AddGoods(spell);
+                    }
+                    break;
+                case Loot.LootType.Equip:
+                    for (int i = 0; i < drop.Amount; i++)
+                    {
+                        player.EquipInventory.Add(Equip.EquipFetcher.GetEquipByCopy(drop.GoodsIdx));
+                    }
+                    break;
+                case Loot.LootType.Pet:
+                    for (int i = 0; i < drop.Amount; i++)
+                    {
+                        player.PetInventory.Add(Pet.PetFetcher.GetPetByCopy(drop.GoodsIdx));
+                    }
+                    break;
+            }
         }
     }
 

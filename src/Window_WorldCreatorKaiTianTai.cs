@@ -123,8 +123,8 @@ public class Window_WorldCreatorKaiTianTai : WindowBase
                     || building.Type == CreateBuilding.FuncEnum.JingYanShouHuo)
                 {
                     // Only the two experience-type buildings add to the hourly total, using their
-                    // value at the current level index. The level must be a valid index into Prom.
-                    sageExpPerHour += building.Prom[data.BuildingLevel];
+                    // value at the current level index, clamped to the last entry of Prom.
+                    sageExpPerHour += building.Prom[Mathf.Min(building.Prom.Length - 1, data.BuildingLevel)];
                 }
             }
         }

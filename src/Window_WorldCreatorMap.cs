@@ -112,8 +112,8 @@ public class Window_WorldCreatorMap : WindowBase
 
         UIExtend.SetOnAduioClick(mViewObj.BtnQA, () => { UIRootMgr.Instance.Introduce.ShowIntroduce("desc_world_creator"); });
 
-        // Plots are keyed by position 0..24. A position missing from the dictionary is passed on
-        // as null.
+        // Plots are keyed by position 0..24. A position missing from the dictionary lies outside the
+        // map's grid and is passed on as a locked empty plot.
         mMapItems = PlayerPrefsBridge.Instance.WorldCreatorAccessor.GetMapItems();
 
         if (mMapItemObjs == null)
@@ -133,7 +133,7 @@ public class Window_WorldCreatorMap : WindowBase
             }
             else
             {
-                InitMapItemObj(mMapItemObjs[i], null, i);
+                InitMapItemObj(mMapItemObjs[i], new CreatorSiteData { IsLock = true }, i);
             }
         }
 

@@ -243,9 +243,8 @@ public class Window_WorldCreatorRank : WindowBase
             rankItems = mCompanionRankItems;
         }
 
-        // Drops just one trailing entry from the cached list, so 11 items become 10, but 12 would
-        // show 11. Each redisplay of the same tab removes one more while it has over 10.
-        if(rankItems.Count > 10)
+        // Trailing entries are dropped from the cached list until at most 10 are left.
+        while(rankItems.Count > 10)
         {
             rankItems.RemoveAt(rankItems.Count-1);
         }

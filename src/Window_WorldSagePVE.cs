@@ -90,6 +90,8 @@ public class Window_WorldSagePVE : WindowBase
         // boss may appear.
         bool enough = true;
         SageBoss finalBoss = null;
+        // The rows go to the regular bosses in list order, wherever the final boss sits.
+        int row = 0;
         for (int i = 0; i < boss.Count; i++)
         {
             if (boss[i].IsBoss)
@@ -103,26 +105,27 @@ public class Window_WorldSagePVE : WindowBase
             if (hp > 0)
             {
                 enough = false;
-                mBossObjs[i].BtnChallenge.enabled = true;
-                mBossObjs[i].BtnChallenge.TextBtn.color = Color.white;
-                mBossObjs[i].BtnChallenge.TextBtn.text = "挑战";
+                mBossObjs[row].BtnChallenge.enabled = true;
+                mBossObjs[row].BtnChallenge.TextBtn.color = Color.white;
+                mBossObjs[row].BtnChallenge.TextBtn.text = "挑战";
                 // The index is copied into a local so each row's closure keeps its own boss
                 // instead of sharing the loop variable.
                 int idx = boss[i].Idx;
-                mBossObjs[i].BtnChallenge.SetOnAduioClick(() => BtnEvt_ChallengeBoss(idx));
+                mBossObjs[row].BtnChallenge.SetOnAduioClick(() => BtnEvt_ChallengeBoss(idx));
             }
             else
             {
-                mBossObjs[i].BtnChallenge.enabled = false;
-                mBossObjs[i].BtnChallenge.TextBtn.color = Color.gray;
-                mBossObjs[i].BtnChallenge.TextBtn.text = "已击败";
+                mBossObjs[row].BtnChallenge.enabled = false;
+                mBossObjs[row].BtnChallenge.TextBtn.color = Color.gray;
+                mBossObjs[row].BtnChallenge.TextBtn.text = "已击败";
             }
-            mBossObjs[i].TextName.text = boss[i].Name;
+            mBossObjs[row].TextName.text = boss[i].Name;
             // The shown level is capped at the number of hp entries. With BossIndex 7 and
             // MaxHp.Length 5, it shows 5.
-            mBossObjs[i].TextLevel.text = Mathf.Min(boss[i].MaxHp.Length, sageBossAccessor.BossIndex + 1).ToString();
-            mBossObjs[i].TextHp.text = string.Format("{0}%", hp);
-            mBossObjs[i].TextFirstName.text = sageBossAccessor.GetMVPStr(boss[i].Idx);
+            mBossObjs[row].TextLevel.text = Mathf.Min(boss[i].MaxHp.Length, sageBossAccessor.BossIndex + 1).ToString();
+            mBossObjs[row].TextHp.text = string.Format("{0}%", hp);
+            mBossObjs[row].TextFirstName.text = sageBossAccessor.GetMVPStr(boss[i].Idx);
+            row++;
         }
 
         // The panel is hidden by default. It shows only when all regular bosses are beaten and the

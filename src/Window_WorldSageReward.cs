@@ -43,8 +43,8 @@ public class Window_WorldSageReward : WindowBase
         SageLevel sageLevel = SageLevel.SageLevelFetcher.GetSageLevelByCopy(sageExp);
         mViewObj.TextHp.text = string.Format("生命：{0}", sageLevel.Hp);
         mViewObj.TextAttack.text = string.Format("攻击：{0}", sageLevel.Attack);
-        mViewObj.TextPhyDef.text = string.Format("法防：{0}", sageLevel.DefPhysical);
-        mViewObj.TextMagicDef.text = string.Format("物防：{0}", sageLevel.DefMagic);
+        mViewObj.TextPhyDef.text = string.Format("物防：{0}", sageLevel.DefPhysical);
+        mViewObj.TextMagicDef.text = string.Format("法防：{0}", sageLevel.DefMagic);
         mViewObj.BtnQA.SetOnAduioClick(() =>
         {
             UIRootMgr.Instance.Introduce.ShowIntroduce("desc_sage_level");

@@ -1,6 +1,6 @@
 // Stand-in for the game server: the config tables it shares with the game (src/Config), exported
-// and loaded through the game's own loader, unless this process has loaded them already (a test
-// runs the game and the server in one process).
+// and loaded through the game's own loader, with GameConstUtils filled from them, unless this
+// process has loaded them already (a test runs the game and the server in one process).
 using System.IO;
 
 namespace GameServer
@@ -18,6 +18,7 @@ namespace GameServer
                 string table = Path.GetFileNameWithoutExtension(tsv);
                 ConfigHelper.Instance.Init(TUtils.MDEncode(table), new BinaryReader(new MemoryStream(ConfigExporter.Export(tsv))));
             }
+            GameConstUtils.Init();
         }
     }
 }

@@ -8,6 +8,8 @@ namespace GameServer
     public class Role
     {
         public int Uid;
+        /// <summary>The game server the role lives on.</summary>
+        public int ServerId;
         public string Name;
         public byte Sex;
         public int Level;
@@ -166,12 +168,27 @@ namespace GameServer
             }
         }
 
+        /// <summary>Every role on every server, for the rankings across servers.</summary>
+        public List<Role> AllRoles()
+        {
+            lock (mLock)
+            {
+                var all = new List<Role>();
+                foreach (List<Role> roles in mRoles.Values)
+                {
+                    all.AddRange(roles);
+                }
+                return all;
+            }
+        }
+
         public Role CreateRole(string accountKey, int serverId, byte sex)
         {
             lock (mLock)
             {
                 var role = new Role();
                 role.Uid = mNextRoleUid++;
+                role.ServerId = serverId;
                 role.Name = (sex == 1 ? "少侠" : "仙子") + role.Uid;
                 role.Sex = sex;
                 role.Level = Settings.NewRole.Level;

@@ -10,5 +10,14 @@ namespace GameServer
         public const int NoAccount = 30010006;
         public const int NoRole = 30010009;
         public const int NotOpen = 30010010;
+        public const int GoldShort = 30020001;
+        public const int PotentialShort = 30020002;
+        public const int DiamondShort = 30020003;
+        public const int CreatorResourceShort = 30170001;
+        public const int CreatorTileLocked = 30170002;
+        public const int CountUsedUp = 30170003;
+        public const int NoChallenge = 30170004;
+        public const int NoReward = 30170005;
+        public const int CrossGoldShort = 30170006;
     }
 }
