@@ -94,6 +94,36 @@ public class MessageBridge
                 PlayerPrefsBridge.Instance.CrossAccessor.CrossRoleInfo.SpellList = new List<int>(ReadBinaryTool.ReadArrayInt(ios));
                 PlayerPrefsBridge.Instance.RaiseSnapShot(PrefsSnapShotEventType.SnapshotCrossSpell);
                 break;
+            case NetCode_S.PullCrossCityTeamers:
+                ApplyCrossCityTeams(ios);
+                break;
+            case NetCode_S.CrossCityJoinTeam:
+                ApplyCrossCityTeams(ios);
+                PlayerPrefsBridge.Instance.RaiseSnapShot(PrefsSnapShotEventType.SnapshotCrossCityTeam);
+                break;
+            case NetCode_S.PullCrossCityBattle:
+                ApplyCrossCityBattle(ios);
+                break;
+            case NetCode_S.PullCrossBossInfo:
+                ApplyCrossBossInfo(ios);
+                break;
+            case NetCode_S.PullCrossBossRank:
+                ApplyCrossBossRank(ios);
+                break;
+            case NetCode_S.PullCrossChampionInfo:
+                ApplyCrossChampionInfo(ios);
+                break;
+            case NetCode_S.PullCrossChampionBattles:
+                ApplyCrossChampionBattles(ios);
+                break;
+            case NetCode_S.PullCrossChild:
+                ApplyCrossChild(ios);
+                break;
+            case NetCode_S.CrossChildChange:
+                S2C_CrossChildChange(ios);
+                ReadCrossChildTeam(ios);
+                PlayerPrefsBridge.Instance.RaiseSnapShot(PrefsSnapShotEventType.SnapshotCrossChildExpedition);
+                break;
             case NetCode_S.ExchangeGold:
                 ApplyExchangeGold(ios);
                 break;
@@ -289,6 +319,12 @@ public class MessageBridge
             case PullInfoType.CrossRoleInfo:
                 ApplyCrossRoleInfo(ios);
                 break;
+            case PullInfoType.CrossSoloInfo:
+                ApplyCrossSoloInfo(ios);
+                break;
+            case PullInfoType.CrossSoloPosList:
+                PlayerPrefsBridge.Instance.CrossAccessor.CrossSoloInfo.SoloPosPlayer = ReadCrossPlayers(ios, ios.ReadInt16(), item => item.ReadFromPos(ios));
+                break;
             case PullInfoType.ShopBuyInfo:
                 PlayerPrefsBridge.Instance.ShopAccessor.ReadFrom(ios);
                 break;
@@ -471,7 +507,8 @@ public class MessageBridge
 
     /// <summary>
     /// The war's state: whether the role has set up its war player, the stage and its times, this
-    /// server's standing, the group's servers, then the role's war merit and title.
+    /// server's standing, the group's servers, then the role's war merit and title; the full info
+    /// adds the map's cities.
     /// </summary>
     private void ApplyPullCrossInfo(BinaryReader ios)
     {
@@ -486,6 +523,10 @@ public class MessageBridge
         GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
         player.CrossGold = ios.ReadInt64();
         player.CrossTitle = ios.ReadInt32();
+        if (ios.ReadBoolean())
+        {
+            ApplyCrossCities(ios);
+        }
         PlayerPrefsBridge.Instance.RaiseSnapShot(PrefsSnapShotEventType.SnapshotCrossGold);
     }
 
@@ -514,6 +555,280 @@ public class MessageBridge
         CrossAccessor cross = PlayerPrefsBridge.Instance.CrossAccessor;
         cross.CrossRoleInfo.ReadFrom(ios);
         cross.IsRoleInfoInit = true;
+    }
+
+    /// <summary>
+    /// The city battles' version, next time and rounds over, each city by index, then the
+    /// player's team. A new version (a round fought) drops the teams and reports of the last.
+    /// </summary>
+    private void ApplyCrossCities(BinaryReader ios)
+    {
+        CrossAccessor cross = PlayerPrefsBridge.Instance.CrossAccessor;
+        int version = ios.ReadInt32();
+        if (version != cross.CityBattleVersion)
+        {
+            cross.TeamPlayerDic.Clear();
+            cross.HistroyMatchList.Clear();
+        }
+        cross.CityBattleVersion = version;
+        cross.NextCrossCityBattleTime = ios.ReadInt64();
+        cross.CityBattleRoundOverNum = ios.ReadByte();
+        cross.CityMap.Clear();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            int city = ios.ReadByte();
+            var item = new CrossCityItem();
+            item.ReadFrom(ios);
+            cross.CityMap[city] = item;
+        }
+        ReadCrossJoinTeam(ios);
+    }
+
+    private static void ReadCrossJoinTeam(BinaryReader ios)
+    {
+        var info = new CrossMyJoinTeamInfo();
+        info.ReadFrom(ios);
+        PlayerPrefsBridge.Instance.CrossAccessor.MyJoinTeamInfo = info;
+    }
+
+    /// <summary>A city's teams of the player's side, their members by seat, then the player's team.</summary>
+    private void ApplyCrossCityTeams(BinaryReader ios)
+    {
+        CrossAccessor cross = PlayerPrefsBridge.Instance.CrossAccessor;
+        int city = ios.ReadInt16();
+        int teams = ios.ReadByte();
+        for (int t = 0; t < teams; t++)
+        {
+            var players = new Dictionary<int, CrossCityPlayer>();
+            int count = ios.ReadByte();
+            for (int i = 0; i < count; i++)
+            {
+                int seat = ios.ReadByte();
+                var player = new CrossCityPlayer();
+                player.ReadFrom(ios);
+                players[seat] = player;
+            }
+            cross.TeamPlayerDic[CrossAccessor.GetTeamDicKey(city, t)] = players;
+        }
+        ReadCrossJoinTeam(ios);
+    }
+
+    /// <summary>A city's matches, each followed by its fights' replays.</summary>
+    private void ApplyCrossCityBattle(BinaryReader ios)
+    {
+        int city = ios.ReadInt16();
+        var matches = new List<CrossCityMatchItem>();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            var match = new CrossCityMatchItem();
+            match.ReadFrom(ios);
+            AddPulledBattles(match.BattleItemList.ConvertAll(battle => battle.BattleIdx), ios);
+            matches.Add(match);
+        }
+        PlayerPrefsBridge.Instance.CrossAccessor.HistroyMatchList[city] = matches;
+    }
+
+    /// <summary>Each fight handed to BattleMgr for its replay: whether the left side won, both sides' names.</summary>
+    private static void AddPulledBattles(List<int> battleIdxs, BinaryReader ios)
+    {
+        foreach (int battleIdx in battleIdxs)
+        {
+            var battle = new BattleSaveItem();
+            battle.BattleIdx = battleIdx;
+            battle.IsChallengerWin = ios.ReadBoolean();
+            battle.ChallengerName = NetUtils.ReadUTF(ios);
+            battle.DefierName = NetUtils.ReadUTF(ios);
+            BattleMgr.Instance.AddPulledBattle(battle);
+        }
+    }
+
+    private static List<CrossPlayerItem> ReadCrossPlayers(BinaryReader ios, int count, System.Action<CrossPlayerItem> read)
+    {
+        var list = new List<CrossPlayerItem>();
+        for (int i = 0; i < count; i++)
+        {
+            var item = new CrossPlayerItem();
+            read(item);
+            list.Add(item);
+        }
+        return list;
+    }
+
+    /// <summary>One boss's times (its next change, out, gone, the end of both), the player's fights and damage or rounds held.</summary>
+    private void ApplyCrossBossInfo(BinaryReader ios)
+    {
+        CrossAccessor cross = PlayerPrefsBridge.Instance.CrossAccessor;
+        CrossBossInfo boss = cross.CrossBossInfo;
+        bool isAtkBoss = ios.ReadBoolean();
+        long freshTime = ios.ReadInt64();
+        long startTime = ios.ReadInt64();
+        long endTime = ios.ReadInt64();
+        boss.CrossBossBattleEndTime = ios.ReadInt64();
+        int battleNum = ios.ReadInt32();
+        int value = ios.ReadInt32();
+        if (isAtkBoss)
+        {
+            boss.NextAtkBossFreshTime = freshTime;
+            boss.AtkBossStartTime = startTime;
+            boss.AtkBossEndTime = endTime;
+            boss.AtkBossBattleNum = battleNum;
+            boss.AtkBossDamage = value;
+            cross.IsCrossAtkBossInit = true;
+        }
+        else
+        {
+            boss.NextDefBossFreshTime = freshTime;
+            boss.DefBossStartTime = startTime;
+            boss.DefBossEndTime = endTime;
+            boss.DefBossBattleNum = battleNum;
+            boss.DefBossRound = value;
+            cross.IsCrossDefBossInit = true;
+        }
+    }
+
+    /// <summary>One boss's ranking: when to pull it again, each server's score, the players and the player's place.</summary>
+    private void ApplyCrossBossRank(BinaryReader ios)
+    {
+        CrossBossInfo boss = PlayerPrefsBridge.Instance.CrossAccessor.CrossBossInfo;
+        bool isAtkBoss = ios.ReadBoolean();
+        long next = ios.ReadInt64();
+        var scores = new Dictionary<int, int>();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            scores[ios.ReadInt32()] = ios.ReadInt32();
+        }
+        List<CrossPlayerItem> players = ReadCrossPlayers(ios, ios.ReadInt16(), item => item.ReadFromRank(ios));
+        int rank = ios.ReadInt32();
+        if (isAtkBoss)
+        {
+            boss.NextPullAtkBossRank = next;
+            boss.AtkServerScoreDic = scores;
+            boss.AtkBossPlayerRank = players;
+            boss.DamageRank = rank;
+        }
+        else
+        {
+            boss.NextPullDefBossRank = next;
+            boss.DefServerScoreDic = scores;
+            boss.DefBossPlayerRank = players;
+            boss.DefendRank = rank;
+        }
+    }
+
+    /// <summary>The rounds fought, the next round's times, the latest round, each server's champion by server.</summary>
+    private void ApplyCrossChampionInfo(BinaryReader ios)
+    {
+        CrossAccessor cross = PlayerPrefsBridge.Instance.CrossAccessor;
+        CrossChampionInfo info = cross.CrossChampionInfo;
+        info.BattleOverDayNum = ios.ReadByte();
+        info.NextBattleTime = ios.ReadInt64();
+        info.TodayBattleRound = ios.ReadByte();
+        info.NextBattleStartTime = ios.ReadInt64();
+        info.NextBattleEndTime = ios.ReadInt64();
+        info.PlayerDic.Clear();
+        foreach (CrossPlayerItem champion in ReadCrossPlayers(ios, ios.ReadByte(), item => item.ReadFromAreaChampoin(ios)))
+        {
+            info.PlayerDic[champion.ServerIdx] = champion;
+        }
+        cross.IsCrossChampionInit = true;
+    }
+
+    /// <summary>A round's bouts by match and bout, then their replays.</summary>
+    private void ApplyCrossChampionBattles(BinaryReader ios)
+    {
+        CrossChampionInfo info = PlayerPrefsBridge.Instance.CrossAccessor.CrossChampionInfo;
+        int round = ios.ReadByte();
+        var battleIdxs = new List<int>();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            int key = CrossChampionInfo.GetBattleKey(round, ios.ReadByte(), ios.ReadByte());
+            var battle = new CrossChampionBattleItem();
+            battle.ReadFrom(ios);
+            info.BattleHistoryDic[key] = battle;
+            battleIdxs.Add(battle.BattleIdx);
+        }
+        AddPulledBattles(battleIdxs, ios);
+    }
+
+    /// <summary>
+    /// The stage and its ends, the expedition (slots, floor, revives, status, place), the floor
+    /// ranking, then the knockout: grade, fights, score, group, next battle, and the group's
+    /// seats and fights when the player has one.
+    /// </summary>
+    private void ApplyCrossChild(BinaryReader ios)
+    {
+        CrossChildAccessor child = PlayerPrefsBridge.Instance.CrossChildAccessor;
+        child.CurStage = (CrossChildAccessor.CrossChildStage)ios.ReadByte();
+        child.ExpeditionEndTime = ios.ReadInt64();
+        child.KnockoutEndTime = ios.ReadInt64();
+        ReadCrossChildTeam(ios);
+        child.ChildExpeditionTower = ios.ReadInt16();
+        child.ChildReviveNum = ios.ReadByte();
+        child.ChildStatus = (CrossChildAccessor.CrossChildStatus)ios.ReadByte();
+        child.SelfRank = ios.ReadInt32();
+        child.CrossChildRankList = ReadCrossPlayers(ios, ios.ReadInt16(), item => item.ReadFromRank(ios));
+        child.KnockoutGradeIndex = ios.ReadInt32();
+        child.KnockoutBattleNum = ios.ReadInt32();
+        child.MyKnockoutScore = ios.ReadInt32();
+        child.MyKnockoutTeam = ios.ReadInt32();
+        child.KnockoutNextBattleTime = ios.ReadInt64();
+        child.ResetBreakoutPlayers();
+        if (ios.ReadBoolean())
+        {
+            int key = CrossChildAccessor.GetGroupKey(child.KnockoutGradeIndex, child.MyKnockoutTeam);
+            var group = new CrossChildGroup();
+            group.ReadFrom(ios);
+            child.BreakoutPlayerDic[key] = group;
+            var reports = new List<CrossChildBattleItem>();
+            int count = ios.ReadByte();
+            for (int i = 0; i < count; i++)
+            {
+                var report = new CrossChildBattleItem();
+                report.ReadFrom(ios);
+                reports.Add(report);
+            }
+            AddPulledBattles(reports.ConvertAll(report => report.BattleIdx), ios);
+            child.BattleReportDic[key] = reports;
+        }
+        child.IsInit = true;
+    }
+
+    /// <summary>The expedition's children by slot.</summary>
+    private static void ReadCrossChildTeam(BinaryReader ios)
+    {
+        var team = new Dictionary<int, ChildTowerData>();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            int slot = ios.ReadByte();
+            var data = new ChildTowerData();
+            data.ReadFrom(ios);
+            team[slot] = data;
+        }
+        PlayerPrefsBridge.Instance.CrossChildAccessor.ChildTeamDic = team;
+    }
+
+    /// <summary>The solo stage and its times, the player's challenges, points and place, the ranking and each area's best.</summary>
+    private void ApplyCrossSoloInfo(BinaryReader ios)
+    {
+        CrossAccessor cross = PlayerPrefsBridge.Instance.CrossAccessor;
+        CrossSoloInfo solo = cross.CrossSoloInfo;
+        solo.CurSoloStage = (CrossSoloInfo.CrossSoloStage)ios.ReadByte();
+        solo.CrossSoloBattleStartTime = ios.ReadInt64();
+        solo.CrossSoloBattleEndTime = ios.ReadInt64();
+        solo.CrossSoloRewardStartTime = ios.ReadInt64();
+        solo.CrossSoloRewardEndTime = ios.ReadInt64();
+        solo.SoloChallengeNum = ios.ReadInt32();
+        solo.CurPoint = ios.ReadInt32();
+        solo.CurPointRank = ios.ReadInt64();
+        solo.CrossSoloPoint = ios.ReadInt32();
+        solo.SoloRankList = ReadCrossPlayers(ios, ios.ReadInt16(), item => item.ReadFromRank(ios));
+        solo.SoloAreaChampoin = ReadCrossPlayers(ios, ios.ReadByte(), item => item.ReadFromAreaChampoin(ios));
+        cross.IsSoloInfoInit = true;
     }
 
     /// <summary>The champion (a blank one, sect None, when there is none), his notice and whether his insight was bought today.</summary>

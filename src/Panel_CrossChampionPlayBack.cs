@@ -179,12 +179,13 @@ public class Panel_CrossChampionPlayBack : MonoBehaviour
             npcName = npc.Name;
         }
 
-        int index = 0;
         // Rows walk match by match, three battles each. count cycles 0,1,2 and match advances
         // after the third.
         for (int i = 0; i < maxNum; i++)
         {
             PlayBackItem obj = PlayBackList[i];
+            // All three battles of a match read the match's pair, from its own place in ranks.
+            int index = match * 2;
 
             int key = CrossChampionInfo.GetBattleKey(round, match, count);
             if (dic.ContainsKey(key))
@@ -236,16 +237,10 @@ public class Panel_CrossChampionPlayBack : MonoBehaviour
             }
 
             count++;
-            // After battles 0 and 1, index steps back two so all three battles of a match reuse
-            // the same pair; after battle 2 it moves on.
             if (count > 2)
             {
                 count = 0;
                 match++;
-            }
-            else
-            {
-                index -= 2;
             }
         }
     }

@@ -134,7 +134,7 @@ public class WindowBig_CrossCity : WindowBase
             if (num < 0L)
                 num = 0L;
             // At 0 the battle is being resolved, so a status text replaces the countdown.
-            this.mViewObj.TextTime.text = num > 0L ? TUtility.TimeSecondsToDayStr_LCD((int)num / 1000) : "演算中";
+            this.mViewObj.TextTime.text = num > 0L ? TUtility.TimeSecondsToDayStr_LCD((int)(num / 1000)) : "演算中";
         }
     }
 

@@ -302,6 +302,7 @@ public class Window_CrossMap : WindowBase
             RegisterNetCodeHandler(NetCode_S.PullCrossChild, delegate (BinaryReader ios)
             {
                 UIRootMgr.Instance.IsLoading = false;
+                RegisterNetCodeHandler(NetCode_S.PullCrossChild, null);
                 OpenCorssChildWindow();
             });
             GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullCrossChild());

@@ -165,6 +165,9 @@ namespace GameServer
             }
             Role role = session.Role;
             int server = session.ServerId;
+            // The full info adds the map's cities (CrossMapRequests).
+            bool isFull = ios.ReadBoolean();
+            CrossMapWar map = CrossMapWar.Of(session.State, server);
             session.Send(NetCode_S.PullCrossInfo, StatusCode.Ok, w =>
             {
                 w.Write(role.Part<CrossPlayer>().IsSaved);
@@ -179,6 +182,11 @@ namespace GameServer
                 WriteInts(w, war.Group.ServerList);
                 w.Write(role.CrossGold);
                 w.Write(role.CrossTitle);
+                w.Write(isFull);
+                if (isFull)
+                {
+                    CrossMapRequests.WriteCities(w, map, role);
+                }
             });
         }
 

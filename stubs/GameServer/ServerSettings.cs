@@ -71,6 +71,8 @@ namespace GameServer
         public List<ExistingRole> Roles = new List<ExistingRole>();
         /// <summary>The king race's schedule (KingRaceRequests.cs).</summary>
         public KingRaceSettings KingRace = new KingRaceSettings();
+        /// <summary>When the cross war map's schedule began, in minutes from its first use (negative: before it; CrossMapRequests.cs).</summary>
+        public int CrossMapStartMinutes;
 
         public static ServerSettings Load(string path)
         {
