@@ -118,7 +118,6 @@ namespace GameServer
         public List<KingRaceEntrant> Seeds;
         public readonly List<KingRaceKnockoutRound> KnockoutRounds = new List<KingRaceKnockoutRound>();
         public KingRaceEntrant Champion;
-        private int mNextBattleIdx = 1;
 
         private KingRace(ServerState state)
         {
@@ -327,7 +326,7 @@ namespace GameServer
 
         public KingRaceBattle Battle(int key, KingRaceEntrant left, KingRaceEntrant right)
         {
-            return new KingRaceBattle { Key = key, Idx = mNextBattleIdx++, LeftName = left.Name, RightName = right.Name, LeftWin = Fight(left, right) };
+            return new KingRaceBattle { Key = key, Idx = State.NewBattleIdx(), LeftName = left.Name, RightName = right.Name, LeftWin = Fight(left, right) };
         }
 
         /// <summary>

@@ -112,6 +112,17 @@ namespace GameServer
         /// <summary>Decides what the real server decides by chance; request handlers run under the state's lock.</summary>
         public Random Random { get; private set; }
 
+        private int mNextBattleIdx = 1;
+
+        /// <summary>A new battle's id, unique on the server, so a replay finds its own battle whichever report it came in.</summary>
+        public int NewBattleIdx()
+        {
+            lock (mLock)
+            {
+                return mNextBattleIdx++;
+            }
+        }
+
         /// <summary>A new passport's id, or 0 when the account is taken.</summary>
         public int RegisterPassport(string account, string password)
         {
