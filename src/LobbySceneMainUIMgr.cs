@@ -53,9 +53,10 @@ public class LobbySceneMainUIMgr : MonoBehaviour
         mTextSystemMsg.text = msg;
     }
 
+    /// <summary>A tip goes below the ones shown before.</summary>
     public void AppendLobbyTips(string tips)
     {
-        mTextTips.text = tips;
+        mTextTips.text = string.IsNullOrEmpty(mTextTips.text) ? tips : mTextTips.text + "\n" + tips;
     }
 
     /// <summary>What the player got, as "title: name×amount, …".</summary>

@@ -45,6 +45,24 @@ public class MessageBridge
             case NetCode_S.PullEndlessRank:
                 ApplyEndlessRank(ios);
                 break;
+            case NetCode_S.StartChildTravel:
+                ReadChildTravel(ios);
+                PlayerPrefsBridge.Instance.PlayerData.Diamond = ios.ReadInt32();
+                break;
+            case NetCode_S.FinishChildTravel:
+                ApplyFinishChildTravel(ios);
+                break;
+            case NetCode_S.AvatarDeveLopEndChoose:
+                PlayerPrefsBridge.Instance.AvatarAccessor.ReadAvatarData(ios);
+                PlayerPrefsBridge.Instance.AvatarDevelopAccessor.DevelopAvatarData = null;
+                break;
+            case NetCode_S.EnterResMap:
+                ReadResMap(ios);
+                break;
+            case NetCode_S.ResMapDice:
+                S2C_ResMapDice(ios);
+                ReadResMap(ios);
+                break;
         }
     }
 
@@ -53,7 +71,82 @@ public class MessageBridge
     {
         switch (type)
         {
+            case PullInfoType.ChildDevelopInfo:
+                PlayerPrefsBridge.Instance.ChildDevelopAccessor.ReadForm(ios);
+                if (ios.ReadBoolean())
+                {
+                    ReadPartnerInfo(ios);
+                }
+                break;
+            case PullInfoType.ChildTravelInfo:
+                ReadChildTravel(ios);
+                ReadChildren(ios);
+                PlayerPrefsBridge.Instance.ChildAccessor.IsTravelInfoInit = true;
+                break;
+            case PullInfoType.AvatarData:
+                PlayerPrefsBridge.Instance.AvatarAccessor.ReadAvatarData(ios);
+                PlayerPrefsBridge.Instance.AvatarAccessor.IsAvatarInit = true;
+                if (ios.ReadBoolean())
+                {
+                    PlayerPrefsBridge.Instance.AvatarDevelopAccessor.ReadForm(ios);
+                }
+                else
+                {
+                    PlayerPrefsBridge.Instance.AvatarDevelopAccessor.DevelopAvatarData = null;
+                }
+                break;
         }
+    }
+
+    /// <summary>The partners and the visits (PartnerAccessor), then the disciples they brought.</summary>
+    private void ReadPartnerInfo(BinaryReader ios)
+    {
+        PlayerPrefsBridge.Instance.PartnerAccessor.Read(ios);
+        PlayerPrefsBridge.Instance.PartnerAccessor.IsInit = true;
+        ReadChildren(ios);
+    }
+
+    /// <summary>The developed disciples, by their Child record.</summary>
+    private static void ReadChildren(BinaryReader ios)
+    {
+        var children = new Dictionary<int, ChildData>();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            var child = new ChildData(Child.ChildFetcher.GetChildByCopy(ios.ReadInt32()));
+            child.ReadFrom(ios);
+            children[child.Idx] = child;
+        }
+        PlayerPrefsBridge.Instance.ChildAccessor.ChildDic = children;
+    }
+
+    /// <summary>The ally expedition: when it can be finished (0 for none), whether it was paid, and its income a minute.</summary>
+    private static void ReadChildTravel(BinaryReader ios)
+    {
+        ChildAccessor child = PlayerPrefsBridge.Instance.ChildAccessor;
+        child.TravelStartTime = ios.ReadInt64();
+        child.TravelCostDiamond = ios.ReadBoolean();
+        child.TravelIncomeExp = ios.ReadInt32();
+        child.TravelIncomPotential = ios.ReadInt32();
+    }
+
+    /// <summary>The expedition is over: what it gave is added and none runs.</summary>
+    private void ApplyFinishChildTravel(BinaryReader ios)
+    {
+        S2C_FinishChildTravel packet = S2C_FinishChildTravel(ios);
+        GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
+        player.CurLevelExp += packet.Exp;
+        player.Potential += packet.Potential;
+        PlayerPrefsBridge.Instance.ChildAccessor.TravelStartTime = 0L;
+    }
+
+    /// <summary>The resource map: today's entries, the place reached and the event met there.</summary>
+    private static void ReadResMap(BinaryReader ios)
+    {
+        ActivityAccessor activity = PlayerPrefsBridge.Instance.ActivityData;
+        activity.resMapNum = ios.ReadInt32();
+        activity.resMapMoveIndex = ios.ReadInt32();
+        activity.resMapEvent = ios.ReadInt32();
     }
 
     /// <summary>A race pull's data after its type byte, kept in RaceAccessor.</summary>
@@ -683,6 +776,25 @@ public class MessageBridge
         packet.Writer.Write(enemyIdx);
         packet.Writer.Write((byte)sceneType);
         packet.Writer.Write(sceneParam);
+        return packet;
+    }
+
+    public IPacket C2S_EnterResMap(int mapIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.EnterResMap);
+        packet.Writer.Write(mapIdx);
+        return packet;
+    }
+
+    public IPacket C2S_ResMapDice()
+    {
+        return new PacketWriter(NetCode_C.ResMapDice);
+    }
+
+    public S2C_ResMapDice S2C_ResMapDice(BinaryReader ios)
+    {
+        var packet = new S2C_ResMapDice();
+        packet.DiceNum = ios.ReadByte();
         return packet;
     }
 

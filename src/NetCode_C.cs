@@ -91,4 +91,6 @@ public enum NetCode_C : short
     WorldCreatorNewLand = NetCode_S.WorldCreatorNewLand,
     ZazenFinish = NetCode_S.ZazenFinish,
     ZazenStart = NetCode_S.ZazenStart,
+    EnterResMap = NetCode_S.EnterResMap,
+    ResMapDice = NetCode_S.ResMapDice,
 }

@@ -92,4 +92,6 @@ public enum NetCode_S : short
     SendPublicChat = 1086,
     ZazenFinish = 1087,
     VerifyPayOrder = 1088,
+    EnterResMap = 1190,
+    ResMapDice = 1191,
 }

@@ -60,6 +60,7 @@ public class Panel_Replace : MonoBehaviour
         {
             if (View != null) { return; }
 
+            base.Init(view);
             IconItem        = view.GetCommon<Image>("IconItem");
             NameText        = view.GetCommon<Text>("NameText");
             BgBtn           = view.GetCommon<Button>("BgBtn");
@@ -146,7 +147,7 @@ public class Panel_Replace : MonoBehaviour
 
         for (int i = 0; i < mOldPetPart_AvatarInfo.Count; i++)
         {
-            Pet pet = Pet.PetFetcher.GetPetByCopy(avatarData.PetList[i % avatarData.SpellList.Count]);
+            Pet pet = Pet.PetFetcher.GetPetByCopy(avatarData.PetList[i]);
             
             mOldPetPart_AvatarInfo[i].IconItem.gameObject.SetActive(true);
             mOldPetPart_AvatarInfo[i].IconItem.sprite = mIconAtlas.GetSprite(TUtility.TryGetPetIcon(pet.Type));
@@ -197,7 +198,7 @@ public class Panel_Replace : MonoBehaviour
 
         for (int i = 0; i < mNewPetPart_AvatarInfo.Count; i++)
         {
-            Pet pet = Pet.PetFetcher.GetPetByCopy(developAvatarData.PetList[i % developAvatarData.SpellList.Count]);
+            Pet pet = Pet.PetFetcher.GetPetByCopy(developAvatarData.PetList[i]);
             
             mNewPetPart_AvatarInfo[i].IconItem.gameObject.SetActive(true);
             mNewPetPart_AvatarInfo[i].IconItem.sprite = mIconAtlas.GetSprite(TUtility.TryGetPetIcon(pet.Type));

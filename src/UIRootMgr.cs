@@ -130,6 +130,11 @@ public class UIRootMgr : MonoBehaviour
             mOpenWindows[mOpenWindows.Count - 1].CloseWindow(CloseActionType.None);
         }
         Transform found = transform.Find(name.ToString());
+        // A window that raised itself to the top layer is reused there.
+        if (found == null && mTopLobby != null)
+        {
+            found = mTopLobby.Find(name.ToString());
+        }
         T window = found != null ? found.GetComponent<T>() : null;
         if (window == null)
         {

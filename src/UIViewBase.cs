@@ -29,6 +29,11 @@ public class UIViewBase : MonoBehaviour
         if (component == null && typeof(Component).IsAssignableFrom(typeof(T)))
         {
             component = go.AddComponent(typeof(T)) as T;
+            // A prefab's button carries its picture.
+            if (component is UnityEngine.UI.Button && go.GetComponent<UnityEngine.UI.Image>() == null)
+            {
+                go.AddComponent<UnityEngine.UI.Image>();
+            }
         }
         return component;
     }

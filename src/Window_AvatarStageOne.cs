@@ -3,7 +3,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// The avatar's first stage: while a newly developed avatar waits for the player's choice it shows
-/// Panel_Replace (keep or replace), otherwise the introduction of the avatar the player has.
+/// Panel_Replace (keep or replace), otherwise the introduction of the avatar the player has. The
+/// avatar is pulled on the first opening.
 /// </summary>
 public class Window_AvatarStageOne : WindowBase
 {
@@ -23,6 +24,24 @@ public class Window_AvatarStageOne : WindowBase
         }
         OpenWin();
         UIExtend.SetOnAduioClick(mBtnClose, () => CloseWindow(CloseActionType.None));
+        // The avatar is pulled once; the reply's handler shows it.
+        if (!PlayerPrefsBridge.Instance.AvatarAccessor.IsAvatarInit)
+        {
+            UIRootMgr.Instance.IsLoading = true;
+            RegisterNetCodeHandler(NetCode_S.PullInfo, ios =>
+            {
+                UIRootMgr.Instance.IsLoading = false;
+                GameClient.Instance.RegisterNetCodeHandler(NetCode_S.PullInfo, null);
+                InitPanel();
+            });
+            GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullInfo(PullInfoType.AvatarData, 0));
+            return;
+        }
+        InitPanel();
+    }
+
+    private void InitPanel()
+    {
         if (PlayerPrefsBridge.Instance.AvatarDevelopAccessor.DevelopAvatarData != null)
         {
             mPanelIntroduce.SetActive(false);

@@ -34,6 +34,13 @@ namespace GameServer
             public int[] PropLevels = new int[0];
             /// <summary>The equipment slots, each empty (-1).</summary>
             public int[] EquipList = new int[0];
+            /// <summary>The sect joined, 0 for none.</summary>
+            public byte Sect;
+            /// <summary>The Child records of the disciples a new role has, at the first ChildLevelUp.</summary>
+            public int[] Disciples = new int[0];
+            /// <summary>The spells and pets of a developed avatar waiting to be kept or dropped; none when both are empty.</summary>
+            public int[] DevelopedAvatarSpells = new int[0];
+            public int[] DevelopedAvatarPets = new int[0];
         }
 
         public string Ip = "127.0.0.1";

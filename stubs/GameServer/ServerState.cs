@@ -200,6 +200,8 @@ namespace GameServer
                 role.PropLevels = (int[])Settings.NewRole.PropLevels.Clone();
                 role.EquipList = (int[])Settings.NewRole.EquipList.Clone();
                 role.BirthTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                role.Sect = Settings.NewRole.Sect;
+                SectRequests.NewRole(role, Settings.NewRole);
                 string key = accountKey + "@" + serverId;
                 if (!mRoles.ContainsKey(key))
                 {

@@ -10,5 +10,6 @@ namespace GameServer
         public const int NoAccount = 30010006;
         public const int NoRole = 30010009;
         public const int NotOpen = 30010010;
+        public const int DiamondShort = 30020003;
     }
 }

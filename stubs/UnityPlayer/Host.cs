@@ -17,6 +17,9 @@ public class Host
     /// <summary>Real time a command lets the game run before the screen is shown.</summary>
     public float StepSeconds = 0.5f;
 
+    /// <summary>The windows whose lobby callback (an Action argument of OpenWindow) ran and was not shown yet.</summary>
+    private readonly List<string> mCallbacks = new List<string>();
+
     /// <summary>Exports the tables, copies the resources and the server list, and starts the game.</summary>
     public void Start(string contentDir)
     {
@@ -43,7 +46,10 @@ public class Host
         while (DateTime.UtcNow < end);
     }
 
-    /// <summary>Each active Text as "path: text", each input as "path [input]: text", each button as "[path]".</summary>
+    /// <summary>
+    /// Each active Text as "path: text", each input as "path [input]: text", each button as
+    /// "[path]"; then each lobby callback that ran since the last time.
+    /// </summary>
     public string Show()
     {
         var sb = new StringBuilder();
@@ -66,6 +72,11 @@ public class Host
                 sb.AppendFormat("[{0}]{1}\n", item.Key, button.enabled && button.IsInteractable() ? string.Empty : " (disabled)");
             }
         }
+        foreach (string winName in mCallbacks)
+        {
+            sb.AppendFormat("callback of {0} ran\n", winName);
+        }
+        mCallbacks.Clear();
         return sb.ToString();
     }
 
@@ -101,7 +112,11 @@ public class Host
         return input.Type(value) ? null : "refused: the input field is disabled";
     }
 
-    /// <summary>What a lobby button outside this slice does: UIRootMgr.OpenWindow, then the window's OpenWindow(args).</summary>
+    /// <summary>
+    /// What a lobby button outside this slice does: UIRootMgr.OpenWindow, then the window's
+    /// OpenWindow(args); an Action parameter takes no argument but gets a callback that the
+    /// screen lists once when it has run.
+    /// </summary>
     public string Open(string winName, string[] args)
     {
         Assembly game = typeof(UIRootMgr).Assembly;
@@ -113,17 +128,24 @@ public class Host
         }
         object window = typeof(UIRootMgr).GetMethod("OpenWindow").MakeGenericMethod(windowType)
             .Invoke(UIRootMgr.Instance, new object[] { name, CloseUIEvent.None });
-        MethodInfo open = windowType.GetMethods().FirstOrDefault(m => m.Name == "OpenWindow" && m.GetParameters().Length == args.Length);
+        MethodInfo open = windowType.GetMethods().FirstOrDefault(m => m.Name == "OpenWindow" && m.GetParameters().Count(p => p.ParameterType != typeof(Action)) == args.Length);
         if (open == null)
         {
             return "no OpenWindow with " + args.Length + " arguments";
         }
         ParameterInfo[] parameters = open.GetParameters();
-        var values = new object[args.Length];
-        for (int i = 0; i < args.Length; i++)
+        var values = new object[parameters.Length];
+        for (int i = 0, arg = 0; i < parameters.Length; i++)
         {
             Type type = parameters[i].ParameterType;
-            values[i] = type.IsEnum ? Enum.Parse(type, args[i]) : Convert.ChangeType(args[i], type);
+            if (type == typeof(Action))
+            {
+                // The lobby's callback: the screen lists it once it ran.
+                values[i] = (Action)(() => mCallbacks.Add(winName));
+                continue;
+            }
+            values[i] = type.IsEnum ? Enum.Parse(type, args[arg]) : Convert.ChangeType(args[arg], type);
+            arg++;
         }
         open.Invoke(window, values);
         return null;

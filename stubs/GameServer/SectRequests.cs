@@ -1,0 +1,286 @@
+// Stand-in for the game server: the sect's requests — the disciples' and partners' pulls, the ally
+// expedition, the avatar's keep-or-replace choice, and the resource map's entries and dice. The
+// disciples' development and the partners' visits run outside this slice: the stand-in answers
+// with what it holds for the role (a new role's disciples and developed avatar come from the
+// settings' NewRole).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace GameServer
+{
+    public class SectRequests : IRequestGroup
+    {
+        /// <summary>The role's disciples, partners, expedition, avatar and resource map.</summary>
+        public class SectPart
+        {
+            /// <summary>The developed disciples: Child record and its ChildLevelUp record.</summary>
+            public Dictionary<int, int> Disciples = new Dictionary<int, int>();
+            /// <summary>The partners met, by npc.</summary>
+            public Dictionary<int, PartnerInfo> Partners = new Dictionary<int, PartnerInfo>();
+            /// <summary>When the running expedition started (ms), 0 for none.</summary>
+            public long TravelStartTime;
+            public bool TravelCostDiamond;
+            /// <summary>The expedition's income a minute, fixed at its start.</summary>
+            public int TravelIncomeExp;
+            public int TravelIncomePotential;
+            public AvatarData Avatar = new AvatarData();
+            /// <summary>A developed avatar waiting to be kept or dropped; null for none.</summary>
+            public AvatarData DevelopedAvatar;
+            /// <summary>Resource map entries, the place reached and the event met there.</summary>
+            public int ResMapNum;
+            public int ResMapMoveIndex;
+            public int ResMapEvent;
+        }
+
+        /// <summary>A new role's disciples and developed avatar, from the settings.</summary>
+        public static void NewRole(Role role, ServerSettings.RoleValues values)
+        {
+            SectPart part = role.Part<SectPart>();
+            foreach (int child in values.Disciples)
+            {
+                part.Disciples[child] = 1;
+            }
+            if (values.DevelopedAvatarSpells.Length > 0 || values.DevelopedAvatarPets.Length > 0)
+            {
+                part.DevelopedAvatar = new AvatarData();
+                part.DevelopedAvatar.SpellList.AddRange(values.DevelopedAvatarSpells);
+                part.DevelopedAvatar.PetList.AddRange(values.DevelopedAvatarPets);
+            }
+        }
+
+        public void Register(Dictionary<NetCode_C, Action<Session, BinaryReader>> requests)
+        {
+            // The events a dice may meet: the ResourceMapEvent table's records, or none (0).
+            List<int> events = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Config", "ResourceMapEvent.tsv"))
+                .Skip(2).Select(line => int.Parse(line.Split('\t')[0])).ToList();
+            events.Add(0);
+
+            PullInfoRequests.Kinds[PullInfoType.ChildDevelopInfo] = (session, w, withPartners) =>
+            {
+                SectPart part = session.Role.Part<SectPart>();
+                // No development under way: counts, times and indexes 0, the lists empty.
+                w.Write((short)0);
+                w.Write((short)0);
+                w.Write(0L);
+                w.Write((byte)0);
+                w.Write((byte)0);
+                for (int i = 0; i < 5; i++)
+                {
+                    w.Write(0);
+                }
+                for (int i = 0; i < 4; i++)
+                {
+                    w.Write((byte)0);
+                }
+                w.Write(withPartners == 1);
+                if (withPartners == 1)
+                {
+                    // No visit under way (visits run outside this slice).
+                    w.Write((byte)0);
+                    w.Write(false);
+                    w.Write(0);
+                    w.Write(0);
+                    w.Write(0L);
+                    w.Write((byte)part.Partners.Count);
+                    foreach (PartnerInfo partner in part.Partners.Values)
+                    {
+                        w.Write((byte)partner.Score);
+                        w.Write((byte)partner.MPartnerState);
+                        w.Write(partner.NpcIdx);
+                    }
+                    WriteDisciples(w, part);
+                }
+            };
+            PullInfoRequests.Kinds[PullInfoType.ChildTravelInfo] = (session, w, param) =>
+            {
+                SectPart part = session.Role.Part<SectPart>();
+                WriteTravel(w, part);
+                WriteDisciples(w, part);
+            };
+            PullInfoRequests.Kinds[PullInfoType.AvatarData] = (session, w, param) =>
+            {
+                SectPart part = session.Role.Part<SectPart>();
+                WriteAvatar(w, part.Avatar);
+                w.Write(part.DevelopedAvatar != null);
+                if (part.DevelopedAvatar != null)
+                {
+                    // Step, develop count, refresh time and the two random lists: none kept.
+                    w.Write((byte)0);
+                    w.Write((byte)0);
+                    w.Write(0L);
+                    w.Write((byte)0);
+                    w.Write((byte)0);
+                    WriteAvatar(w, part.DevelopedAvatar);
+                }
+            };
+
+            requests[NetCode_C.StartChildTravel] = (session, ios) =>
+            {
+                bool useDiamond = ios.ReadBoolean();
+                Role role = session.Role;
+                SectPart part = role.Part<SectPart>();
+                int cost = useDiamond ? GameConstUtils.num_diamond_child_travel_cost : 0;
+                if (part.TravelStartTime > 0)
+                {
+                    session.Send(NetCode_S.StartChildTravel, StatusCode.NotOpen, null);
+                    return;
+                }
+                if (role.Diamond < cost)
+                {
+                    session.Send(NetCode_S.StartChildTravel, StatusCode.DiamondShort, null);
+                    return;
+                }
+                role.Diamond -= cost;
+                int baseExp = 0, basePotential = 0;
+                foreach (int levelUp in part.Disciples.Values)
+                {
+                    ChildLevelUp record = ChildLevelUp.ChildLevelUpFetcher.GetChildLevelUpByCopy(levelUp);
+                    baseExp += record.AutoExp;
+                    basePotential += record.AutoPotential;
+                }
+                int luck = Luck(role);
+                bool vip = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() < role.VipTime;
+                part.TravelStartTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                part.TravelCostDiamond = useDiamond;
+                part.TravelIncomeExp = GameUtils.GetChildTravelIncome(baseExp, luck, useDiamond, vip);
+                part.TravelIncomePotential = GameUtils.GetChildTravelIncome(basePotential, luck, useDiamond, vip);
+                session.Send(NetCode_S.StartChildTravel, StatusCode.Ok, w =>
+                {
+                    WriteTravel(w, part);
+                    w.Write(role.Diamond);
+                });
+            };
+            requests[NetCode_C.FinishChildTravel] = (session, ios) =>
+            {
+                Role role = session.Role;
+                SectPart part = role.Part<SectPart>();
+                if (part.TravelStartTime == 0)
+                {
+                    session.Send(NetCode_S.FinishChildTravel, StatusCode.NotOpen, null);
+                    return;
+                }
+                // The income of each whole minute away, up to the expedition's time; experience
+                // up to twice the level's and potential up to max_potential.
+                long away = Math.Min(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - part.TravelStartTime, GameConstUtils.num_time_child_travel_cost);
+                long minutes = away / 60000;
+                long exp = Math.Max(0, Math.Min(part.TravelIncomeExp * minutes, HeroLevelUp.GetCurLevelExp(role.Level) * 2L - role.Exp));
+                int potential = (int)Math.Max(0, Math.Min(part.TravelIncomePotential * minutes, GameConstUtils.max_potential - role.Potential));
+                role.Exp += exp;
+                role.Potential += potential;
+                part.TravelStartTime = 0;
+                session.Send(NetCode_S.FinishChildTravel, StatusCode.Ok, w =>
+                {
+                    w.Write(exp);
+                    w.Write(potential);
+                });
+            };
+            requests[NetCode_C.AvatarDeveLopEndChoose] = (session, ios) =>
+            {
+                bool isReplace = ios.ReadBoolean();
+                SectPart part = session.Role.Part<SectPart>();
+                if (part.DevelopedAvatar == null)
+                {
+                    session.Send(NetCode_S.AvatarDeveLopEndChoose, StatusCode.NotOpen, null);
+                    return;
+                }
+                if (isReplace)
+                {
+                    part.Avatar = part.DevelopedAvatar;
+                }
+                part.DevelopedAvatar = null;
+                session.Send(NetCode_S.AvatarDeveLopEndChoose, StatusCode.Ok, w => WriteAvatar(w, part.Avatar));
+            };
+            requests[NetCode_C.EnterResMap] = (session, ios) =>
+            {
+                ios.ReadInt32();
+                SectPart part = session.Role.Part<SectPart>();
+                part.ResMapNum++;
+                part.ResMapMoveIndex = 0;
+                part.ResMapEvent = 0;
+                session.Send(NetCode_S.EnterResMap, StatusCode.Ok, w => WriteResMap(w, part));
+            };
+            requests[NetCode_C.ResMapDice] = (session, ios) =>
+            {
+                SectPart part = session.Role.Part<SectPart>();
+                // A dice of the four faces the roll shows, and the event met where it lands.
+                int dice = session.State.Random.Next(1, 5);
+                part.ResMapMoveIndex += dice;
+                part.ResMapEvent = events[session.State.Random.Next(events.Count)];
+                session.Send(NetCode_S.ResMapDice, StatusCode.Ok, w =>
+                {
+                    w.Write((byte)dice);
+                    WriteResMap(w, part);
+                });
+            };
+        }
+
+        /// <summary>The luck the role's book spells give, as the game counts it.</summary>
+        private static int Luck(Role role)
+        {
+            var spells = new List<Spell>();
+            for (int i = 0; i < role.SpellSlots.Count; i++)
+            {
+                if (role.SpellSlots[i] > 0)
+                {
+                    Spell spell = LSpell.SpellFetcher.GetSpellByCopy(role.SpellSlots[i]);
+                    spell.CurLevel = role.SpellLevels[i];
+                    spells.Add(spell);
+                }
+            }
+            return LSpell.GetBookSpellLuk(spells);
+        }
+
+        /// <summary>The disciples, each its Child record and then as ChildData reads one.</summary>
+        private static void WriteDisciples(BinaryWriter w, SectPart part)
+        {
+            w.Write((byte)part.Disciples.Count);
+            foreach (KeyValuePair<int, int> disciple in part.Disciples)
+            {
+                w.Write(disciple.Key);
+                w.Write((short)disciple.Value);
+                w.Write(disciple.Key);
+                // Fate, birth, nature and disposition, then the proms, spells and pets: none kept.
+                for (int i = 0; i < 4; i++)
+                {
+                    w.Write(0);
+                }
+                for (int i = 0; i < 3; i++)
+                {
+                    w.Write((byte)0);
+                }
+            }
+        }
+
+        /// <summary>The game keeps the time the expedition can be finished from, start plus time_child_travel_can_finish.</summary>
+        private static void WriteTravel(BinaryWriter w, SectPart part)
+        {
+            w.Write(part.TravelStartTime > 0 ? part.TravelStartTime + GameConstUtils.time_child_travel_can_finish : 0L);
+            w.Write(part.TravelCostDiamond);
+            w.Write(part.TravelIncomeExp);
+            w.Write(part.TravelIncomePotential);
+        }
+
+        private static void WriteAvatar(BinaryWriter w, AvatarData avatar)
+        {
+            w.Write((byte)avatar.PetList.Count);
+            avatar.PetList.ForEach(w.Write);
+            w.Write((byte)avatar.SpellList.Count);
+            avatar.SpellList.ForEach(w.Write);
+            w.Write((byte)avatar.PromDic.Count);
+            foreach (KeyValuePair<PromType, int> prom in avatar.PromDic)
+            {
+                w.Write((byte)prom.Key);
+                w.Write(prom.Value);
+            }
+        }
+
+        private static void WriteResMap(BinaryWriter w, SectPart part)
+        {
+            w.Write(part.ResMapNum);
+            w.Write(part.ResMapMoveIndex);
+            w.Write(part.ResMapEvent);
+        }
+    }
+}

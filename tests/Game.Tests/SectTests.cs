@@ -1,0 +1,522 @@
+using System;
+using GameServer;
+using Xunit;
+
+/// <summary>
+/// The sect: the hub and its alliance tabs, the ally expedition, the sect activity, visiting the
+/// sects, the partner bonds and the visit wheel, the resource maps and their dice, and keeping or
+/// replacing a developed avatar, against the server stand-in.
+/// </summary>
+public class SectTests
+{
+    private static long Now
+    {
+        get { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }
+    }
+
+    private static SectRequests.SectPart Part(Role role)
+    {
+        return role.Part<SectRequests.SectPart>();
+    }
+
+    private static void OpenTravel(GameSession game)
+    {
+        Assert.Null(game.Host.Open("WindowBig_Sect", new string[0]));
+        game.Click("BtnAlly");
+        game.Click("BtnChildTravel");
+        game.WaitFor("Part_ItemChildTravel#2/TextSiteName: 万兽山");
+    }
+
+    private static void EnterFirstMap(GameSession game)
+    {
+        Assert.Null(game.Host.Open("Window_ResMapList", new string[0]));
+        game.Click("Part_ResMapItem#1/BtnEnter");
+        game.WaitFor("TextPos: 当前位置：第0步");
+    }
+
+    [Fact]
+    public void TheSectTabListsTheSectsWithoutASectAndZhongLiShowsItsMap()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby();
+            Assert.Null(game.Host.Open("WindowBig_Sect", new string[0]));
+            string screen = game.WaitFor("Window_SectList/TextSects: 剑宗");
+            Assert.Contains("[WindowBig_Sect/BtnSect] (disabled)", screen);
+            Assert.DoesNotContain("Window_SectMap", screen);
+
+            game.Click("BtnZhongLi");
+            screen = game.WaitFor("Window_SectMap/TextMapName: 中立之地");
+            Assert.Contains("Window_SectMap/TextSectName: 中立之地", screen);
+        }
+    }
+
+    [Fact]
+    public void TheSectTabOfASectMemberShowsItsOwnMap()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r => r.Sect = 1);
+            Assert.Null(game.Host.Open("WindowBig_Sect", new string[0]));
+            string screen = game.WaitFor("Window_SectMap/TextMapName: 剑宗·内门");
+            Assert.DoesNotContain("Window_SectList", screen);
+        }
+    }
+
+    [Fact]
+    public void TheAllyTabOpensTheSoulAndFormationTabsAboveItsLevel()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r => r.Level = 11);
+            Assert.Null(game.Host.Open("WindowBig_Sect", new string[0]));
+            game.Click("BtnAlly");
+            string screen = game.WaitFor("Window_Soul/TextTitle: 器灵");
+            Assert.Contains("[WindowBig_Sect/BtnSoul] (disabled)", screen);
+
+            game.Click("BtnFormation");
+            game.WaitFor("Window_Format/TextTitle: 阵法");
+        }
+    }
+
+    [Fact]
+    public void BelowItsLevelTheAllyTabOnlySaysWhenItOpens()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r => r.Level = 10);
+            Assert.Null(game.Host.Open("WindowBig_Sect", new string[0]));
+            game.Click("BtnAlly");
+            string screen = game.WaitFor("Window_MessageBox/TextMsg: 仙盟筑基中期开放，不限制宗门");
+            Assert.DoesNotContain("Window_Soul", screen);
+        }
+    }
+
+    [Fact]
+    public void BtnChildPullsTheDisciplesWithThePartnersThenOpensThem()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r =>
+            {
+                r.Level = 20;
+                Part(r).Disciples[1] = 1;
+            });
+            Assert.Null(game.Host.Open("WindowBig_Sect", new string[0]));
+            game.Click("BtnAlly");
+            game.Click("BtnChild");
+            game.WaitFor("Window_Child/RootChild/Part_ItemChild/TextName: 林小虎");
+            Assert.True(PlayerPrefsBridge.Instance.PartnerAccessor.IsInit);
+            Assert.True(PlayerPrefsBridge.Instance.ChildDevelopAccessor.IsInit);
+        }
+    }
+
+    [Fact]
+    public void TheExpeditionIsPulledOnlyOnce()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r =>
+            {
+                r.Level = 20;
+                Part(r).Disciples[1] = 2;
+            });
+            OpenTravel(game);
+            Part(role).TravelStartTime = Now;
+            game.Click("BtnSoul");
+            game.Click("BtnChildTravel");
+            game.Host.Wait(0.5f);
+            string screen = game.Host.Show();
+            Assert.Contains("Part_ItemChildTravel#2/TextSiteName: 万兽山", screen);
+            Assert.DoesNotContain("TextFinishTime", screen);
+        }
+    }
+
+    [Fact]
+    public void WithoutDisciplesNoExpeditionCanStart()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r => r.Level = 20);
+            OpenTravel(game);
+            string screen = game.Host.Show();
+            Assert.Contains("Part_ItemChildTravel#1/TextExp: 经验：0/分钟", screen);
+            Assert.Contains("[Window_ChildTravel/Panel_ChildTravel/RootTravelItem/Part_ItemChildTravel#1/BtnStart] (disabled)", screen);
+            Assert.Contains("[Window_ChildTravel/Panel_ChildTravel/RootTravelItem/Part_ItemChildTravel#2/BtnStart] (disabled)", screen);
+        }
+    }
+
+    [Fact]
+    public void AFreeExpeditionStartsAfterItsConfirmAndCountsDown()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r =>
+            {
+                r.Level = 20;
+                Part(r).Disciples[1] = 2;
+            });
+            OpenTravel(game);
+            Assert.Contains("Part_ItemChildTravel#1/TextExp: 经验：10/分钟", game.Host.Show());
+            game.Click("Part_ItemChildTravel#1/BtnStart");
+            game.WaitFor("Window_MessageBox/TextMsg: 开始探险后收益不会变化，是否开始探险?");
+            game.Click("Window_MessageBox/BtnOk");
+
+            string screen = game.WaitFor("Part_ItemChildTravel#1/TextTime: 01:59:5");
+            Assert.Contains("Part_ItemChildTravel#1/TextFinishTime: 00:59:5", screen);
+            Assert.Contains("[Window_ChildTravel/Panel_ChildTravel/RootTravelItem/Part_ItemChildTravel#2/BtnStart] (disabled)", screen);
+            Assert.DoesNotContain("BtnFinish", screen);
+            Assert.InRange(Part(role).TravelStartTime, Now - 10000, Now);
+            Assert.Equal(100, role.Diamond);
+        }
+    }
+
+    [Fact]
+    public void APaidExpeditionTakesItsDiamondsAfterBothConfirms()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r =>
+            {
+                r.Level = 20;
+                Part(r).Disciples[1] = 2;
+            });
+            OpenTravel(game);
+            game.Click("Part_ItemChildTravel#2/BtnStart");
+            game.WaitFor("Window_MessageBox/TextMsg: 是否花费50仙玉开始盟友探险?");
+            game.Click("Window_MessageBox/BtnOk");
+            game.WaitFor("Window_MessageBox/TextMsg: 开始探险后收益不会变化");
+            game.Click("Window_MessageBox/BtnOk");
+
+            string screen = game.WaitFor("Part_ItemChildTravel#2/TextTime: 01:59:5");
+            Assert.Contains("Part_ItemChildTravel#2/TextExp: 经验：15/分钟", screen);
+            Assert.Contains("[Window_ChildTravel/Panel_ChildTravel/RootTravelItem/Part_ItemChildTravel#1/BtnStart] (disabled)", screen);
+            Assert.Equal(50, role.Diamond);
+            Assert.Equal(50, PlayerPrefsBridge.Instance.PlayerData.Diamond);
+            Assert.True(Part(role).TravelCostDiamond);
+        }
+    }
+
+    [Fact]
+    public void APaidExpeditionWithoutTheDiamondsIsRefused()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r =>
+            {
+                r.Level = 20;
+                r.Diamond = 49;
+                Part(r).Disciples[1] = 2;
+            });
+            OpenTravel(game);
+            game.Click("Part_ItemChildTravel#2/BtnStart");
+            game.WaitFor("Window_MessageBox/TextMsg: 仙玉不足");
+            Assert.DoesNotContain("BtnCancel", game.Host.Show());
+            Assert.Equal(0, Part(role).TravelStartTime);
+        }
+    }
+
+    [Fact]
+    public void FinishingAnExpeditionShowsAndAddsTheExpAndPotentialGained()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r =>
+            {
+                r.Level = 20;
+                SectRequests.SectPart part = Part(r);
+                part.Disciples[1] = 2;
+                part.TravelStartTime = Now - 3 * 3600000L;
+                part.TravelIncomeExp = 10;
+                part.TravelIncomePotential = 5;
+            });
+            OpenTravel(game);
+            game.Click("BtnFinish");
+
+            string screen = game.WaitFor("Lobby/TextTips: 获得 经验×1200\n    获得 潜能×600");
+            Assert.Contains("Lobby/TextSystemMsg: 获得 潜能×600", screen);
+            Assert.DoesNotContain("BtnFinish", screen);
+            Assert.DoesNotContain("TextTime: 0", screen);
+            Assert.Equal(1200, PlayerPrefsBridge.Instance.PlayerData.CurLevelExp);
+            Assert.Equal(600, PlayerPrefsBridge.Instance.PlayerData.Potential);
+            Assert.Equal(1200, role.Exp);
+            Assert.Equal(600, role.Potential);
+            Assert.Equal(0, Part(role).TravelStartTime);
+        }
+    }
+
+    [Fact]
+    public void FinishingEarlyAsksFirstAndGivesTheMinutesAway()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r =>
+            {
+                r.Level = 20;
+                SectRequests.SectPart part = Part(r);
+                part.TravelStartTime = Now - 90 * 60000L;
+                part.TravelIncomeExp = 10;
+                part.TravelIncomePotential = 5;
+            });
+            OpenTravel(game);
+            Assert.Contains("Part_ItemChildTravel#1/TextTime: 00:29:5", game.Host.Show());
+            game.Click("BtnFinish");
+            game.WaitFor("Window_MessageBox/TextMsg: 是否提前结束探险？");
+            game.Click("Window_MessageBox/BtnOk");
+
+            game.WaitFor("Lobby/TextTips: 获得 经验×900\n    获得 潜能×450");
+            Assert.Equal(900, role.Exp);
+        }
+    }
+
+    [Fact]
+    public void WithTheExpFullTheFinishWarnsAndGivesNoMoreExp()
+    {
+        using (var game = new GameSession())
+        {
+            long full = HeroLevelUp.GetCurLevelExp(20) * 2L;
+            Role role = game.EnterLobby(r =>
+            {
+                r.Level = 20;
+                r.Exp = full;
+                SectRequests.SectPart part = Part(r);
+                part.TravelStartTime = Now - 3 * 3600000L;
+                part.TravelIncomeExp = 10;
+                part.TravelIncomePotential = 5;
+            });
+            OpenTravel(game);
+            game.Click("BtnFinish");
+            game.WaitFor("Window_MessageBox/TextMsg: 经验已满，是否继续领取？");
+            game.Click("Window_MessageBox/BtnOk");
+
+            game.WaitFor("Lobby/TextTips: 获得 经验×0\n    获得 潜能×600");
+            Assert.Equal(full, role.Exp);
+            Assert.Equal(full, PlayerPrefsBridge.Instance.PlayerData.CurLevelExp);
+        }
+    }
+
+    [Fact]
+    public void TheSectActivityOpensTheNoticeThenTheSectBattleAboveItsLevel()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r => r.Level = 13);
+            Assert.Null(game.Host.Open("WindowBig_SectActivity", new string[0]));
+            string screen = game.WaitFor("Window_SectNotice/TextTitle: 宗门公告");
+            Assert.Contains("[WindowBig_SectActivity/BtnNotice] (disabled)", screen);
+
+            game.Click("BtnSectBattle");
+            screen = game.WaitFor("Window_PVPResMapInfo/TextTitle: 宗门争夺");
+            Assert.Contains("[WindowBig_SectActivity/BtnSectBattle] (disabled)", screen);
+        }
+    }
+
+    [Fact]
+    public void BelowItsLevelTheSectBattleOnlySaysWhenItOpens()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r => r.Level = 12);
+            Assert.Null(game.Host.Open("WindowBig_SectActivity", new string[0]));
+            game.Click("BtnSectBattle");
+            string screen = game.WaitFor("Window_MessageBox/TextMsg: 金丹初期开放");
+            Assert.DoesNotContain("Window_PVPResMapInfo", screen);
+            Assert.Contains("[WindowBig_SectActivity/BtnSectBattle]\n", screen);
+        }
+    }
+
+    [Fact]
+    public void VisitingASectOpensItsFreeMapAndTheOwnSectItsLimitMap()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r => r.Sect = 2);
+            Assert.Null(game.Host.Open("Window_VisitOtherSect", new[] { "3" }));
+            string screen = game.WaitFor("ItemVisitSect5/TextName: 魔宗");
+            Assert.Contains("ItemVisitSect2/TextName: 器宗", screen);
+            Assert.DoesNotContain("符宗", screen);
+            Assert.True(UIRootMgr.Instance.transform.Find("Window_VisitOtherSect/ItemVisitSect1/Mark").gameObject.activeSelf);
+            Assert.False(UIRootMgr.Instance.transform.Find("Window_VisitOtherSect/ItemVisitSect0/Mark").gameObject.activeSelf);
+
+            game.Click("ItemVisitSect0/BtnBg");
+            screen = game.WaitFor("Window_SectMap/TextMapName: 剑宗·外门");
+            Assert.DoesNotContain("Window_VisitOtherSect", screen);
+
+            Assert.Null(game.Host.Open("Window_VisitOtherSect", new[] { "3" }));
+            game.Click("ItemVisitSect1/BtnBg");
+            game.WaitFor("Window_SectMap/TextMapName: 丹宗·内门");
+        }
+    }
+
+    [Fact]
+    public void TheBondsShowThePairingsWhosePartnersAreAllFullAndUnlocked()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r =>
+            {
+                r.Level = 20;
+                SectRequests.SectPart part = Part(r);
+                part.Partners[102] = new PartnerInfo { NpcIdx = 102, Score = 100, MPartnerState = PartnerInfo.PartnerState.Got };
+                part.Partners[103] = new PartnerInfo { NpcIdx = 103, Score = 100, MPartnerState = PartnerInfo.PartnerState.UnGot };
+                part.Partners[104] = new PartnerInfo { NpcIdx = 104, Score = 100, MPartnerState = PartnerInfo.PartnerState.Lock };
+            });
+            // The partners come with the disciples' pull.
+            Assert.Null(game.Host.Open("WindowBig_Sect", new string[0]));
+            game.Click("BtnAlly");
+            game.Click("BtnChild");
+            game.WaitFor("Window_Child");
+
+            Assert.Null(game.Host.Open("Window_Relationship", new[] { "60" }));
+            string screen = game.WaitFor("Window_Relationship/TextResult0: 苏灵儿");
+            Assert.Contains("Window_Relationship/TextName0: 柳如烟\n", screen);
+            Assert.Contains("Window_Relationship/TextName1: 萧长风\n", screen);
+            Assert.Contains("Window_Relationship/TextName2: 苏青禾\n", screen);
+            Assert.DoesNotContain("TextResult1", screen);
+            Assert.True(UIRootMgr.Instance.transform.Find("Window_Relationship/TexNull1").gameObject.activeSelf);
+            Assert.False(UIRootMgr.Instance.transform.Find("Window_Relationship/TexNull0").gameObject.activeSelf);
+        }
+    }
+
+    [Fact]
+    public void TheVisitWheelStopsOnThePartnerThenRunsTheCallback()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby();
+            Assert.Null(game.Host.Open("Window_VisitPartner", new[] { "107", "30" }));
+            string screen = game.WaitFor("Window_VisitPartner/NPCItem0/TextName: 陆离");
+            Assert.DoesNotContain("callback of Window_VisitPartner ran", screen);
+
+            screen = game.WaitFor("callback of Window_VisitPartner ran", 10);
+            Assert.DoesNotContain("Window_VisitPartner/", screen);
+            Assert.Equal("韩寒山", UIRootMgr.Instance.transform.Find("TopLobby/Window_VisitPartner/NPCItemC/TextName").GetComponent<UnityEngine.UI.Text>().text);
+        }
+    }
+
+    [Fact]
+    public void TheMapListShowsTheSectsMapsWithTheirOpenLevel()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r => { r.Sect = 2; r.Level = 5; });
+            Assert.Null(game.Host.Open("Window_ResMapList", new string[0]));
+            string screen = game.WaitFor("Window_ResMapList/TextEnterNum: 今日可进入次数：3");
+            Assert.Contains("Part_ResMapItem#1/TextSiteName: 落霞峰", screen);
+            Assert.Contains("[Window_ResMapList/ItemRoot/Part_ResMapItem#1/BtnEnter]", screen);
+            Assert.Contains("Part_ResMapItem#2/TextOpenDemand: 开放境界：筑基初期", screen);
+            Assert.DoesNotContain("Part_ResMapItem#2/BtnEnter", screen);
+            Assert.DoesNotContain("灵药谷", screen);
+        }
+    }
+
+    [Fact]
+    public void EachEntryCountsAndNoneIsLeftAfterTheDaysEntries()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r => { r.Sect = 1; r.Level = 5; });
+            for (int i = 0; i < 3; i++)
+            {
+                EnterFirstMap(game);
+                string screen = game.Host.Show();
+                Assert.Contains("Window_ResourceMap/TextMapName: 灵药谷", screen);
+                Assert.DoesNotContain("Window_ResMapList", screen);
+            }
+            Assert.Equal(3, Part(role).ResMapNum);
+
+            Assert.Null(game.Host.Open("Window_ResMapList", new string[0]));
+            game.WaitFor("TextEnterNum: 今日可进入次数：0");
+            game.Click("Part_ResMapItem#1/BtnEnter");
+            string last = game.WaitFor("Window_MessageBox/TextMsg: 今日次数不足");
+            Assert.Contains("Window_ResMapList/TextEnterNum", last);
+            Assert.Equal(3, Part(role).ResMapNum);
+        }
+    }
+
+    [Fact]
+    public void TheDiceRollsTheServersThrowAndMovesOnAfterTheRoll()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r => { r.Sect = 1; r.Level = 5; });
+            EnterFirstMap(game);
+            game.Click("BtnDice");
+
+            string screen = game.WaitFor("Panel_ResMapDiceAnimation/TextState: 本次状态:");
+            Assert.Contains("TextPos: 当前位置：第0步", screen);
+            SectRequests.SectPart part = Part(role);
+            Assert.InRange(part.ResMapMoveIndex, 1, 4);
+            string state = part.ResMapEvent > 0 ? ResourceMapEvent.GetDesc(part.ResMapEvent) : "无";
+            Assert.Contains("TextState: 本次状态:" + state, screen);
+
+            screen = game.WaitFor("TextPos: 当前位置：第" + part.ResMapMoveIndex + "步", 5);
+            Assert.DoesNotContain("Panel_ResMapDiceAnimation", screen);
+        }
+    }
+
+    [Fact]
+    public void ReplacingTheAvatarKeepsTheDevelopedOne()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r =>
+            {
+                SectRequests.SectPart part = Part(r);
+                part.Avatar.SpellList.Add(10100);
+                part.Avatar.PetList.AddRange(new[] { 3001, 3002 });
+                part.DevelopedAvatar = new AvatarData();
+                part.DevelopedAvatar.SpellList.AddRange(new[] { 10100, 10000, 10101, 10300, 10400, 10600 });
+                part.DevelopedAvatar.PetList.Add(3003);
+            });
+            Assert.Null(game.Host.Open("Window_AvatarStageOne", new string[0]));
+            string screen = game.WaitFor("NewPetRoot/Part_AvatarInfo/NameText: ");
+            // The old avatar has more pets than spells: each pet row shows its own pet.
+            Assert.Contains("OldPetRoot/Part_AvatarInfo#1/NameText: " + Pet.PetFetcher.GetPetByCopy(3001).ColorName, screen);
+            Assert.Contains("OldPetRoot/Part_AvatarInfo#2/NameText: " + Pet.PetFetcher.GetPetByCopy(3002).ColorName, screen);
+            Assert.Contains("NewPetRoot/Part_AvatarInfo/NameText: " + Pet.PetFetcher.GetPetByCopy(3003).ColorName, screen);
+            Assert.Contains("NewSpellRoot/Part_AvatarInfo#4/NameText: ", screen);
+            Assert.DoesNotContain("TextIntroduce", screen);
+
+            game.Click("BtnReplace");
+            screen = game.WaitFor("Window_AvatarStageOne/TextIntroduce: 化身功法:6  化身灵宠:1");
+            Assert.DoesNotContain("Panel_Replace/", screen);
+            Assert.Null(Part(role).DevelopedAvatar);
+            Assert.Equal(6, Part(role).Avatar.SpellList.Count);
+        }
+    }
+
+    [Fact]
+    public void AbandoningTheDevelopedAvatarKeepsTheOldOne()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r =>
+            {
+                SectRequests.SectPart part = Part(r);
+                part.Avatar.PetList.Add(3001);
+                part.DevelopedAvatar = new AvatarData();
+                part.DevelopedAvatar.PetList.Add(3003);
+            });
+            Assert.Null(game.Host.Open("Window_AvatarStageOne", new string[0]));
+            game.WaitFor("NewPetRoot/Part_AvatarInfo/NameText: ");
+            game.Click("BtnAbandon");
+
+            game.WaitFor("Window_AvatarStageOne/TextIntroduce: 化身功法:0  化身灵宠:1");
+            Assert.Equal(3001, Part(role).Avatar.PetList[0]);
+            Assert.Null(Part(role).DevelopedAvatar);
+        }
+    }
+
+    [Fact]
+    public void WithoutADevelopedAvatarTheStageShowsTheAvatarHeld()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r => Part(r).Avatar.SpellList.Add(10100));
+            Assert.Null(game.Host.Open("Window_AvatarStageOne", new string[0]));
+            string screen = game.WaitFor("Window_AvatarStageOne/TextIntroduce: 化身功法:1  化身灵宠:0");
+            Assert.DoesNotContain("Panel_Replace/", screen);
+        }
+    }
+}
