@@ -282,6 +282,7 @@ namespace GameServer
                 role.PropLevels = (int[])Settings.NewRole.PropLevels.Clone();
                 role.EquipList = (int[])Settings.NewRole.EquipList.Clone();
                 role.BirthTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                SectRequests.NewRole(role, Settings.NewRole);
                 string key = accountKey + "@" + serverId;
                 if (!mRoles.ContainsKey(key))
                 {

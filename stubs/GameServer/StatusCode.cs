@@ -16,9 +16,6 @@ namespace GameServer
         public const int DiamondNotEnough = 30020003;
         public const int ExchangeGoldUsedUp = 930050019;
         public const int PayOrderInvalid = 30108801;
-        public const int GoldShort = 30020001;
-        public const int PotentialShort = 30020002;
-        public const int DiamondShort = 30020003;
         public const int CreatorResourceShort = 30170001;
         public const int CreatorTileLocked = 30170002;
         public const int CountUsedUp = 30170003;

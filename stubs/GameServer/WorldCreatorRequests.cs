@@ -474,7 +474,7 @@ namespace GameServer
                 }
                 if (role.Diamond < costs[fighter.ChallengeBuy])
                 {
-                    session.Send(NetCode_S.CrossSageBuyChallenge, StatusCode.DiamondShort, null);
+                    session.Send(NetCode_S.CrossSageBuyChallenge, StatusCode.DiamondNotEnough, null);
                     return;
                 }
                 role.Diamond -= costs[fighter.ChallengeBuy];
@@ -562,14 +562,14 @@ namespace GameServer
                 case GamePlayer.WealthType.Gold:
                     if (role.Gold < GameConstUtils.world_creator_need_gold)
                     {
-                        return StatusCode.GoldShort;
+                        return StatusCode.GoldNotEnough;
                     }
                     role.Gold -= GameConstUtils.world_creator_need_gold;
                     return StatusCode.Ok;
                 case GamePlayer.WealthType.Potentail:
                     if (role.Potential < GameConstUtils.world_creator_need_potential)
                     {
-                        return StatusCode.PotentialShort;
+                        return StatusCode.PotentialNotEnough;
                     }
                     role.Potential -= GameConstUtils.world_creator_need_potential;
                     return StatusCode.Ok;
@@ -582,7 +582,7 @@ namespace GameServer
                         }
                         if (role.Diamond < cost)
                         {
-                            return StatusCode.DiamondShort;
+                            return StatusCode.DiamondNotEnough;
                         }
                         role.Diamond -= cost;
                         data.ExchangeNumDic[type] = data.GetExchangeNum(type) + 1;

@@ -52,7 +52,10 @@ public class Host
         while (DateTime.UtcNow < end);
     }
 
-    /// <summary>Each active Text as "path: text", each input as "path [input]: text", each button as "[path]".</summary>
+    /// <summary>
+    /// Each active Text as "path: text", each input as "path [input]: text", each button as
+    /// "[path]"; then each lobby callback that ran since the last time.
+    /// </summary>
     public string Show()
     {
         var sb = new StringBuilder();
@@ -114,7 +117,11 @@ public class Host
         return input.Type(value) ? null : "refused: the input field is disabled";
     }
 
-    /// <summary>What a lobby button outside this slice does: UIRootMgr.OpenWindow, then the window's OpenWindow(args).</summary>
+    /// <summary>
+    /// What a lobby button outside this slice does: UIRootMgr.OpenWindow, then the window's
+    /// OpenWindow(args); an Action parameter takes no argument but gets a callback that the
+    /// screen lists once when it has run.
+    /// </summary>
     public string Open(string winName, string[] args)
     {
         Assembly game = typeof(UIRootMgr).Assembly;
