@@ -210,10 +210,11 @@ public class HeroDataMgr
                 originVal += equip.PromValue[equip.Quality];
             }
 
-            // Adds the first Quality sub values, never reading past SubType or SubValue.
+            // Adds those of the first Quality sub values that are of this stat, never reading past
+            // SubType or SubValue.
             for (int j = 0; j < equip.Quality && j < equip.SubType.Length && j < equip.SubValue.Length; ++j)
             {
-                int promValue = equip.SubValue[j];
+                int promValue = equip.SubType[j] == promTy ? equip.SubValue[j] : 0;
 
                 originVal += promValue;
             }

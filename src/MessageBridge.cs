@@ -382,6 +382,21 @@ public class MessageBridge
                 ReadChildren(ios);
                 PlayerPrefsBridge.Instance.ChildAccessor.IsTravelInfoInit = true;
                 break;
+            case PullInfoType.Achievement:
+                PlayerPrefsBridge.Instance.AchievementAccessor.ReadFrom(ios);
+                break;
+            case PullInfoType.CareerInfo:
+                PlayerPrefsBridge.Instance.CareerAccessor.Init(S2C_SnapshotCareer(ios));
+                break;
+            case PullInfoType.PVPActivity:
+                PlayerPrefsBridge.Instance.ActivityData.InitPVPAccessor(S2C_SnaphotPVPActivity(ios));
+                break;
+            case PullInfoType.GetSectNotice:
+                ApplySectNotice(ios);
+                break;
+            case PullInfoType.GodhoodPlayerList:
+                ApplyGodhoodPlayers(ios);
+                break;
             case PullInfoType.AvatarData:
                 PlayerPrefsBridge.Instance.AvatarAccessor.ReadAvatarData(ios);
                 PlayerPrefsBridge.Instance.AvatarAccessor.IsAvatarInit = true;
@@ -428,6 +443,31 @@ public class MessageBridge
         {
             godhood.GodhoodNums[ios.ReadInt32()] = ios.ReadInt32();
         }
+    }
+
+    /// <summary>The notice of the role's sect: who set it, when, and what it says; it may be pulled again after FreshCD.</summary>
+    private static void ApplySectNotice(BinaryReader ios)
+    {
+        SectNoticeAccessor notice = PlayerPrefsBridge.Instance.SectNoticeAccessor;
+        notice.PlayerName = NetUtils.ReadUTF(ios);
+        notice.SetTime = ios.ReadInt64();
+        notice.Content = NetUtils.ReadUTF(ios);
+        notice.NextFreshTime = AppTimer.CurTimeStampMsSecond + SectNoticeAccessor.FreshCD;
+    }
+
+    /// <summary>The seats of one god position (its God record first): a byte count, then each seat's holder.</summary>
+    private static void ApplyGodhoodPlayers(BinaryReader ios)
+    {
+        int godIdx = ios.ReadInt32();
+        var players = new List<GodhoodPlayer>();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            var player = new GodhoodPlayer();
+            player.ReadFrom(ios);
+            players.Add(player);
+        }
+        PlayerPrefsBridge.Instance.GodhoodAccessor.GodhoodInfos[godIdx] = players;
     }
 
     /// <summary>The partners and the visits (PartnerAccessor), then the disciples they brought.</summary>
@@ -1056,6 +1096,8 @@ public class MessageBridge
             player.ItemList.Add(item);
         }
         player.RecipeList = new List<int>(packet.Recipes);
+        PlayerPrefsBridge.Instance.FormatAccessor.ReadForm(ios);
+        PlayerPrefsBridge.Instance.ProduceAccessor = new ProduceAccessor(S2C_SnapShotProduceBotting(ios));
     }
 
     public IPacket C2S_PassportLogin(string account, string password)
@@ -1144,6 +1186,51 @@ public class MessageBridge
     {
         var packet = new S2C_SnapshotLoginWait();
         packet.WaitNum = ios.ReadInt32();
+        return packet;
+    }
+
+    public S2C_SnapshotCareer S2C_SnapshotCareer(BinaryReader ios)
+    {
+        var packet = new S2C_SnapshotCareer();
+        packet.RetreatCount = ios.ReadInt32();
+        packet.RetreatLose = ios.ReadInt32();
+        packet.XinMoLose = ios.ReadInt32();
+        packet.LeiJieLose = ios.ReadInt32();
+        packet.BattleCount = ios.ReadInt32();
+        packet.BattleWinCount = ios.ReadInt32();
+        packet.PlotBattleLose = ios.ReadInt32();
+        packet.TravelBattleLose = ios.ReadInt32();
+        return packet;
+    }
+
+    public S2C_SnapShotProduceBotting S2C_SnapShotProduceBotting(BinaryReader ios)
+    {
+        var packet = new S2C_SnapShotProduceBotting();
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            var item = new ProduceItem();
+            item.ReadFrom(ios);
+            packet.ProduceItemList.Add(item);
+        }
+        return packet;
+    }
+
+    public S2C_SnaphotPVPActivity S2C_SnaphotPVPActivity(BinaryReader ios)
+    {
+        var packet = new S2C_SnaphotPVPActivity();
+        packet.PlayerSex = (Hero.Sex)ios.ReadByte();
+        packet.PlayerSect = (Sect.SectType)ios.ReadByte();
+        packet.PlayerLevel = ios.ReadInt16();
+        packet.IconIdx = ios.ReadInt32();
+        packet.PlayerName = NetUtils.ReadUTF(ios);
+        packet.ChallangeNum = ios.ReadInt32();
+        packet.WinNum = ios.ReadInt32();
+        packet.PlayerId = ios.ReadInt32();
+        packet.WeaponQuality = ios.ReadByte();
+        packet.FreshNum = ios.ReadInt32();
+        packet.IsGotAward = ios.ReadBoolean();
+        packet.NextFreshTime = ios.ReadInt64();
         return packet;
     }
 

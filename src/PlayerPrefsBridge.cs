@@ -51,8 +51,10 @@ public class PlayerPrefsBridge
     public LevelLimitAccessor LevelLimitAccessor = new LevelLimitAccessor();
     public MailAccessor MailAccessor = new MailAccessor();
     public PartnerAccessor PartnerAccessor = new PartnerAccessor();
+    public ProduceAccessor ProduceAccessor = new ProduceAccessor();
     public RaceAccessor RaceAccessor = new RaceAccessor();
     public SageBossAccessor SageBossAccessor = new SageBossAccessor();
+    public SectNoticeAccessor SectNoticeAccessor = new SectNoticeAccessor();
     public ShopAccessor ShopAccessor = new ShopAccessor();
     public WorldCreatorAccessor WorldCreatorAccessor = new WorldCreatorAccessor();
 

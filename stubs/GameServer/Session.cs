@@ -235,6 +235,7 @@ namespace GameServer
                             }
                             w.Write((short)role.Recipes.Count);
                             role.Recipes.ForEach(w.Write);
+                            PlayerDataRequests.WriteEnterGame(role, w);
                         });
                         return;
                     }

@@ -1,14 +1,15 @@
 // Stand-in for the callers outside this slice and for the device's part. Nothing in the game plays
-// an ad, buys a product, exits through the channel SDK or adds the log overlay: the reward and shop
-// screens, the back key and the debug scene that would are not in it. This plays them once each in
-// the started game (the console host, with no server: the store answers unpaid, so no order goes to
-// one) and prints each result. Where Java on the device would answer, it sends the game's object
-// the message that Java's UnitySendMessage would.
+// an ad, buys a product, exits through the channel SDK or adds the log overlay, the test script or a
+// text effect: the reward and shop screens, the back key, the debug scene and the prefabs that
+// would are not in it. This plays them once each in the started game (the console host, with no
+// server: the store answers unpaid, so no order goes to one) and prints each result. Where Java on
+// the device would answer, it sends the game's object the message that Java's UnitySendMessage would.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 
 public static class Program
 {
@@ -31,6 +32,8 @@ public static class Program
         BuyWithAliPay();
         ChannelEvents();
         LogOverlay();
+        TestScript();
+        TextEffects();
     }
 
     /// <summary>A reward screen's button: an ad is played when the SDK has one ready.</summary>
@@ -92,6 +95,37 @@ public static class Program
         sHost.Wait(0.1f);
         string[] lines = GUI.Controls[GUI.Controls.Length - 1].Split('\n');
         Console.WriteLine("javacallunity: the overlay ends: {0}", string.Join(" | ", lines.Skip(lines.Length - 3)));
+    }
+
+    /// <summary>The debug scene's test script: its OnGUI button, pressed, runs DoDicTest (which shows nothing).</summary>
+    private static void TestScript()
+    {
+        new GameObject("test").AddComponent<test>();
+        sHost.Wait(0.1f);
+        string button = GUI.Controls.First(c => c.StartsWith("[1111"));
+        GUI.Click(button.Trim('[', ']'));
+        sHost.Wait(0.1f);
+        Console.WriteLine("test: OnGUI draws {0}; a click on it is taken: {1}", button, GUI.Pressed != null);
+    }
+
+    /// <summary>A prefab's texts with their mesh effects, drawn by the canvas: TextGradient's colours, Textss's spacing.</summary>
+    private static void TextEffects()
+    {
+        Text title = PrefabText("TextTitle", "修仙");
+        title.gameObject.AddComponent<TextGradient>();
+        Text spaced = PrefabText("TextSpaced", "修仙之路");
+        spaced.gameObject.AddComponent<Textss>()._textSpacing = 6;
+        sHost.Wait(0.1f);
+        Func<Color32, string> rgb = c => c.r + "," + c.g + "," + c.b;
+        Console.WriteLine("TextGradient: top {0}, bottom {1}", rgb(title.DrawnVertices[0].color), rgb(title.DrawnVertices[3].color));
+        Console.WriteLine("Textss: the glyphs start at x {0}", string.Join(", ", spaced.DrawnVertices.Where((v, i) => i % 4 == 0).Select(v => v.position.x)));
+    }
+
+    private static Text PrefabText(string name, string text)
+    {
+        Text label = new GameObject(name, typeof(RectTransform)).AddComponent<Text>();
+        label.text = text;
+        return label;
     }
 
     /// <summary>The message box's text, which is then closed.</summary>

@@ -20,8 +20,11 @@ namespace UnityEngine
         /// <summary>What the last OnGUI pass drew: each label's text, each button's as "[text]".</summary>
         public static string[] Controls { get { return sControls; } }
 
+        /// <summary>The text of the button that took the last click; null until one takes it.</summary>
+        public static string Pressed { get; private set; }
+
         /// <summary>A pointer click on the button with this text; a pass without that button drops it.</summary>
-        public static void Click(string text) { sClick = text; }
+        public static void Click(string text) { sClick = text; Pressed = null; }
 
         public static void Label(Rect position, string text) { sDrawing.Add(text); }
 
@@ -33,6 +36,7 @@ namespace UnityEngine
                 return false;
             }
             sClick = null;
+            Pressed = text;
             return true;
         }
 

@@ -1,0 +1,252 @@
+using System;
+using System.Diagnostics;
+using System.Linq;
+using GameServer;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>
+/// The rest of the first commit's classes where the running game reaches them: the test script's
+/// OnGUI button, the text mesh effects, the cave's guide point, the hero's stats, achievement
+/// progress, and the player data pulled by the screens outside this slice or sent on entering.
+/// </summary>
+public class RemainingClassesTests
+{
+    /// <summary>A pull that a screen outside this slice sends; returns once its reply is applied.</summary>
+    private static void Pull(GameSession game, PullInfoType type, int param = 0)
+    {
+        bool answered = false;
+        GameClient.Instance.RegisterNetCodeHandler(NetCode_S.PullInfo, ios => answered = true);
+        GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullInfo(type, param));
+        var clock = Stopwatch.StartNew();
+        while (!answered)
+        {
+            Assert.True(clock.Elapsed.TotalSeconds < 5, "no reply to the " + type + " pull");
+            game.Host.Wait(0.05f);
+        }
+        GameClient.Instance.RegisterNetCodeHandler(NetCode_S.PullInfo, null);
+    }
+
+    private static Text DrawnText(string text)
+    {
+        Text label = new GameObject("TextEffect", typeof(RectTransform)).AddComponent<Text>();
+        label.text = text;
+        return label;
+    }
+
+    [Fact]
+    public void TheTestScriptsButtonIsDrawnAndTakesAClick()
+    {
+        using (var game = new GameSession())
+        {
+            Exception thrown = null;
+            PlayerLoop.ExceptionThrown += e => thrown = e;
+            new GameObject("test").AddComponent<test>();
+            game.Host.Wait(0.05f);
+            Assert.Contains("[1111111111111111111111]", GUI.Controls);
+            GUI.Click("1111111111111111111111");
+            game.Host.Wait(0.05f);
+            Assert.Equal("1111111111111111111111", GUI.Pressed);
+            Assert.Null(thrown);
+        }
+    }
+
+    [Fact]
+    public void TextGradientColoursATextFromBottomToTopThroughTheBlendAtItsCenter()
+    {
+        using (var game = new GameSession())
+        {
+            Text text = DrawnText("修\n仙");
+            TextGradient gradient = text.gameObject.AddComponent<TextGradient>();
+            gradient.topColor = new Color32(255, 0, 0, 255);
+            gradient.bottomColor = new Color32(0, 0, 255, 255);
+            game.Host.Wait(0.05f);
+            UIVertex[] drawn = text.DrawnVertices;
+            Assert.Equal(8, drawn.Length);
+            Assert.Equal(255, drawn[0].color.r);
+            Assert.Equal(255, drawn[6].color.b);
+            // Between the lines the colour runs from red towards blue: the first line's bottom is
+            // above the center, the second line's top below it.
+            Assert.InRange((int)drawn[3].color.r, 128, 254);
+            Assert.InRange((int)drawn[4].color.r, 1, 127);
+
+            gradient.enabled = false;
+            game.Host.Wait(0.05f);
+            Assert.Equal(255, text.DrawnVertices[6].color.r);
+        }
+    }
+
+    [Fact]
+    public void TextssSpacesTheGlyphsOfEachLineFromItsStart()
+    {
+        using (var game = new GameSession())
+        {
+            Text text = DrawnText("修仙之\n路");
+            text.gameObject.AddComponent<Textss>()._textSpacing = 6;
+            game.Host.Wait(0.05f);
+            float[] starts = text.DrawnVertices.Where((v, i) => i % 4 == 0).Select(v => v.position.x).ToArray();
+            Assert.Equal(new float[] { 0, 30, 60, 0 }, starts);
+            Assert.Equal(54, text.DrawnVertices[6].position.x);
+        }
+    }
+
+    [Fact]
+    public void TheLifeSkillGuidePointBadgesItsTabUntilTheTabIsOpened()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby();
+            GuideMgr.Instance.SetUIStatus(GuidePointUI.Cave_AuxSkillTab, BadgeStatus.ShowBadge, () => { });
+            game.Host.Open("WindowBig_CaveChoose", new[] { "CaveInfo", "false" });
+            game.WaitFor("BtnLifeSkill/Badge: ●");
+            game.Click("BtnLifeSkill");
+            string screen = game.WaitFor("Window_Recipe/TextTitle: 炼制");
+            Assert.DoesNotContain("BtnLifeSkill/Badge", screen);
+            Assert.Equal(BadgeStatus.Normal, GuideMgr.Instance.GetUIStatus(GuidePointUI.Cave_AuxSkillTab));
+        }
+    }
+
+    [Fact]
+    public void AnEquipmentsSubValuesAddOnlyToTheirOwnStats()
+    {
+        using (var game = new GameSession())
+        {
+            var hero = new HeroDataMgr(1, 1);
+            Assert.Equal(20 + 32, hero.GetAttack());
+            // 青锋剑, quality 1: attack +40 from its main value, its first sub value hit +15.
+            hero.EquipList.Add(Equip.EquipFetcher.GetEquipByCopy(3001));
+            Assert.Equal(20 + 32 + 40, hero.GetAttack());
+            Assert.Equal(100 + 15, hero.GetHit());
+            Assert.Equal(50, hero.GetDodge());
+            Assert.Equal(50, hero.GetCrit());
+        }
+    }
+
+    [Fact]
+    public void AchievementProgressShowsThePulledTotals()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(role =>
+            {
+                var totals = role.Part<PlayerDataRequests.AchievementPart>();
+                totals.ZazenTime = 9000;
+                totals.ProduceEquip = new[] { 7, 2, 1 };
+            });
+            Pull(game, PullInfoType.Achievement);
+            // 闭关苦修 shows whole hours; 炼器有成 counts the equipment from quality 1 up.
+            Assert.Equal("累计打坐10小时(2/10)", new Achieve(Achievement.AchievementFetcher.GetAchievementByCopy(3), 0, false).Desc);
+            Assert.Equal("炼制法宝5件(3/5)", new Achieve(Achievement.AchievementFetcher.GetAchievementByCopy(7), 0, false).Desc);
+            Assert.Equal("炼制法宝5件", new Achieve(Achievement.AchievementFetcher.GetAchievementByCopy(7), 0, true).Desc);
+        }
+    }
+
+    [Fact]
+    public void TheBattleRecordShowsThePulledCareer()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(role =>
+            {
+                var career = role.Part<PlayerDataRequests.CareerPart>();
+                career.BattleCount = 9;
+                career.BattleWinCount = 7;
+                career.XinMoLose = 2;
+            });
+            Assert.True(PlayerPrefsBridge.Instance.CareerAccessor.needFresh);
+            Pull(game, PullInfoType.CareerInfo);
+            Assert.False(PlayerPrefsBridge.Instance.CareerAccessor.needFresh);
+            game.Host.Open("Window_BattleRecord", new string[0]);
+            string screen = game.WaitFor("Window_BattleRecord/TextBattleCount: 战斗总场次：9场");
+            Assert.Contains("Window_BattleRecord/TextWinRate: 战斗总胜率：78%", screen);
+            Assert.Contains("Window_BattleRecord/TextLoseXinMo: 被心魔击败：2次", screen);
+        }
+    }
+
+    [Fact]
+    public void TheArenaDrawsItsOpponentFromTheServersOtherRolesForTheDay()
+    {
+        using (var game = new GameSession())
+        {
+            Role rival = game.Server.State.CreateRole("passport:rival", 1, 2);
+            rival.Level = 12;
+            game.EnterLobby(role => role.Part<PlayerDataRequests.ArenaPart>().ChallangeNum = 3);
+            Pull(game, PullInfoType.PVPActivity);
+            ActivityAccessor arena = PlayerPrefsBridge.Instance.ActivityData;
+            Assert.True(arena.ArenaIsInit);
+            Assert.Equal(rival.Name, arena.ArenaHeroName);
+            Assert.Equal(rival.Uid, arena.ArenaPlayerId);
+            Assert.Equal(12, arena.ArenaHeroLevel);
+            Assert.Equal(Hero.Sex.Female, arena.ArenaHeroSex);
+            // A new day starts the counts afresh.
+            Assert.Equal(0, arena.ArenaChallangeNum);
+            Assert.True(arena.ArenaNextFreshTime > AppTimer.CurTimeStampMsSecond);
+        }
+    }
+
+    [Fact]
+    public void TheSectNoticeIsPulledWithItsRefreshTime()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r => r.Sect = 2);
+            PlayerDataRequests.SectNotices.Notice notice = game.Server.State.Part<PlayerDataRequests.SectNotices>().Of(1, 2);
+            notice.PlayerName = "掌门";
+            notice.SetTime = 1700000000000;
+            notice.Content = "明日论道";
+            Pull(game, PullInfoType.GetSectNotice);
+            SectNoticeAccessor accessor = PlayerPrefsBridge.Instance.SectNoticeAccessor;
+            Assert.Equal("掌门", accessor.PlayerName);
+            Assert.Equal("明日论道", accessor.Content);
+            Assert.Equal(1700000000000, accessor.SetTime);
+            Assert.InRange(accessor.NextFreshTime - AppTimer.CurTimeStampMsSecond, 9000, SectNoticeAccessor.FreshCD);
+        }
+    }
+
+    [Fact]
+    public void AGodPositionsSeatsAreItsHoldersThenItsNpcs()
+    {
+        using (var game = new GameSession())
+        {
+            Role holder = game.Server.State.CreateRole("passport:holder", 1, 1);
+            holder.Godhood = 1;
+            holder.Level = 5;
+            game.EnterLobby();
+            Pull(game, PullInfoType.GodhoodPlayerList, 1);
+            var seats = PlayerPrefsBridge.Instance.GodhoodAccessor.GetGodChallengePlayers(1);
+            Assert.Equal(8, seats.Count);
+            Assert.Equal(holder.Name, seats[0].name);
+            Assert.Equal(holder.Uid, seats[0].uid);
+            Assert.Equal(HeroLevelUp.LevelUpFetcher.GetLevelUpByNoCopy(5).Name, seats[0].levelName);
+            Assert.Equal("妖兵先锋", seats[1].name);
+            Assert.Equal(-1, seats[7].uid);
+        }
+    }
+
+    [Fact]
+    public void TheFormationAndProductionComeOnEnteringAndTheBeastPanelShowsTheStagesSlain()
+    {
+        using (var game = new GameSession())
+        {
+            long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            game.EnterLobby(role =>
+            {
+                var format = role.Part<PlayerDataRequests.FormatPart>();
+                format.NimbusWormIndex = 1;
+                format.FormatId = 2;
+                format.Souls[Soul.SoulType.JIN] = 3;
+                var produce = role.Part<PlayerDataRequests.ProducePart>().Items;
+                produce.Add(new PlayerDataRequests.ProducePart.Item { RecipeId = 6001, Num = 2, FinishTime = now - 1000 });
+                produce.Add(new PlayerDataRequests.ProducePart.Item { RecipeId = 6002, Num = 1, FinishTime = now + 600000 });
+            });
+            Assert.Equal(2, PlayerPrefsBridge.Instance.FormatAccessor.FormatId);
+            Assert.Equal(3, PlayerPrefsBridge.Instance.FormatAccessor.SoulDic[Soul.SoulType.JIN]);
+            Assert.Equal(new[] { 6001 }, PlayerPrefsBridge.Instance.ProduceAccessor.GetFinishRecipeList());
+            game.Host.Open("WindowBig_CaveChoose", new[] { "CaveInfo", "false" });
+            game.Click("BtnEnterNimbus");
+            string screen = game.WaitFor("Window_Nimbus/Panel_ChallengeWorm/TextProgress: 已斩1/3");
+            Assert.Contains("Panel_ChallengeWorm/TextNext: 斩中尸·彭踬", screen);
+        }
+    }
+}
