@@ -27,6 +27,9 @@ public class MessageBridge
     {
         switch (code)
         {
+            case NetCode_S.SendPublicChat:
+                ApplySendPublicChat(ios);
+                break;
             case NetCode_S.EnterGame:
                 ApplyEnterGame(ios);
                 break;
@@ -317,6 +320,19 @@ public class MessageBridge
                     }
                     break;
             }
+        }
+    }
+
+    /// <summary>The message sent, as the channel shows it: cached, and a world message counted.</summary>
+    private void ApplySendPublicChat(BinaryReader ios)
+    {
+        var msg = new ChatMsg();
+        msg.ReadForm(ios);
+        ChatMsgAccessor chat = PlayerPrefsBridge.Instance.ChatMsgAccessor;
+        chat.CacahMsg(msg);
+        if (msg.ChannelType == ChannelType.World)
+        {
+            chat.WorldChatCount++;
         }
     }
 

@@ -55,6 +55,7 @@ public class PlayerPrefsBridge
     public RaceAccessor RaceAccessor = new RaceAccessor();
     public SageBossAccessor SageBossAccessor = new SageBossAccessor();
     public SectNoticeAccessor SectNoticeAccessor = new SectNoticeAccessor();
+    public ChatMsgAccessor ChatMsgAccessor = new ChatMsgAccessor();
     public ShopAccessor ShopAccessor = new ShopAccessor();
     public WorldCreatorAccessor WorldCreatorAccessor = new WorldCreatorAccessor();
 

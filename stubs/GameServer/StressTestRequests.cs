@@ -35,9 +35,24 @@ namespace GameServer
                 session.Send(NetCode_S.StartTravel, StatusCode.Ok, null);
             };
             // No client in the slice reads a channel, so a chat is only answered.
-            requests[NetCode_C.SendPublicChat] = (session, ios) => session.Send(NetCode_S.SendPublicChat, StatusCode.Ok, null);
+            requests[NetCode_C.SendPublicChat] = SendPublicChat;
             requests[NetCode_C.ZazenFinish] = ZazenFinish;
             PullInfoRequests.Kinds[PullInfoType.ServerTest] = (session, w, param) => w.Write(param);
+        }
+
+        /// <summary>The message as its channel shows it (ChatMsg.ReadForm): sect or world, the sender's sect, no title, name, content.</summary>
+        private static void SendPublicChat(Session session, BinaryReader ios)
+        {
+            string content = NetUtils.ReadUTF(ios);
+            var channel = (ChannelType)ios.ReadByte();
+            session.Send(NetCode_S.SendPublicChat, StatusCode.Ok, w =>
+            {
+                w.Write(channel == ChannelType.Sect);
+                w.Write(session.Role.Sect);
+                w.Write(0);
+                NetUtils.WriteUTF(w, session.Role.Name);
+                NetUtils.WriteUTF(w, content);
+            });
         }
 
         /// <summary>The commodity's price in its first cost's wealth, times the amount.</summary>

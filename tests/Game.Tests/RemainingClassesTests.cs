@@ -165,6 +165,26 @@ public class RemainingClassesTests
     }
 
     [Fact]
+    public void AWorldMessageSentComesBackIntoTheChatCacheAndCountsAgainstTheFreeMessages()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(role => role.Level = 10);
+            ChatMsgAccessor chat = PlayerPrefsBridge.Instance.ChatMsgAccessor;
+            int free = chat.WorldFreeChatCount(10);
+            GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_SendPublicChat("道友请留步", ChannelType.World, true));
+            var clock = Stopwatch.StartNew();
+            while (chat.WorldMsgCached.Count == 0)
+            {
+                Assert.True(clock.Elapsed.TotalSeconds < 5, "no reply to the chat");
+                game.Host.Wait(0.05f);
+            }
+            Assert.Equal("少侠" + PlayerPrefsBridge.Instance.PlayerData.PlayerUid + ":道友请留步", chat.WorldMsgCached[0].PlayerName + ":" + chat.WorldMsgCached[0].Content);
+            Assert.Equal(free - 1, chat.WorldFreeChatCount(10));
+        }
+    }
+
+    [Fact]
     public void TheArenaDrawsItsOpponentFromTheServersOtherRolesForTheDay()
     {
         using (var game = new GameSession())
