@@ -4043,6 +4043,11 @@ public class ConfigHelper :
     #endregion
 
     #region CompanionEvent
+    public List<CompanionEvent> GetCompanionEventAllNoCopy()
+    {
+        return new List<CompanionEvent>(mCompanionEventCached.Values);
+    }
+
     // Despite the name, returns the shared cached CompanionEvent.
     public CompanionEvent GetCompanionEventByCopy(int idx)
     {

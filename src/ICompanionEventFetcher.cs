@@ -1,4 +1,7 @@
+using System.Collections.Generic;
+
 public interface ICompanionEventFetcher
 {
+    List<CompanionEvent> GetCompanionEventAllNoCopy();
     CompanionEvent GetCompanionEventByCopy(int idx);
 }

@@ -155,12 +155,17 @@ public class MessageBridge
             case NetCode_S.PullWorldCreator:
                 S2C_PullWorldCreator(ios);
                 PlayerPrefsBridge.Instance.WorldCreatorAccessor.ReadFrom(ios);
+                ApplyCompanions(ios);
                 break;
             case NetCode_S.WorldCreatorNewLand:
             case NetCode_S.WorldCreatorNewBuilding:
             case NetCode_S.WorldCreatorBuildingLevelUp:
             case NetCode_S.WorldCreatorDelete:
                 PlayerPrefsBridge.Instance.WorldCreatorAccessor.ReadFrom(ios);
+                if (code == NetCode_S.WorldCreatorNewBuilding)
+                {
+                    ApplyCompanions(ios);
+                }
                 break;
             case NetCode_S.WorldCreatorExchange:
                 S2C_WorldCreatorExchange(ios);
@@ -198,6 +203,33 @@ public class MessageBridge
                 PlayerPrefsBridge.Instance.SageBossAccessor.ReadFrom(ios);
                 ReadWealth(ios);
                 break;
+            case NetCode_S.CompanionVisit:
+            case NetCode_S.CompanionVisitSelect:
+                ApplyCompanions(ios);
+                break;
+            case NetCode_S.CompanionSensibility:
+                ApplyCompanions(ios);
+                ReadItemNums(ios);
+                break;
+            case NetCode_S.CompanionAssem:
+                ApplyDrops(S2C_CompanionAssem(ios).Drops);
+                ApplyCompanions(ios);
+                ReadWealth(ios);
+                break;
+            case NetCode_S.CompanionEventSearch:
+                S2C_CompanionEventSearch(ios);
+                ApplyCompanions(ios);
+                break;
+            case NetCode_S.CompanionEventFinish:
+                S2C_CompanionEventFinish(ios);
+                ApplyCompanions(ios);
+                ReadWealth(ios);
+                ReadItemNums(ios);
+                break;
+            case NetCode_S.CompanionResReward:
+                ApplyDrops(S2C_CompanionResReward(ios).Drops);
+                ApplyCompanions(ios);
+                break;
         }
     }
 
@@ -224,6 +256,30 @@ public class MessageBridge
             case GamePlayer.WealthType.Nimbus: player.Nimbus = (add ? player.Nimbus : 0) + value; break;
             case GamePlayer.WealthType.CrossGold: player.CrossGold = (add ? player.CrossGold : 0) + value; break;
             case GamePlayer.WealthType.SagePoint: player.SagePoint = (int)((add ? player.SagePoint : 0) + value); break;
+        }
+    }
+
+    /// <summary>The companions: the visitors, requests and collection times, then the owned ones.</summary>
+    private static void ApplyCompanions(BinaryReader ios)
+    {
+        PlayerPrefsBridge.Instance.CompanionAccessor.ReadFrom(ios);
+        PlayerPrefsBridge.Instance.CompanionAccessor.ReadFromInventory(ios);
+    }
+
+    /// <summary>The count held of each item a request used.</summary>
+    private static void ReadItemNums(BinaryReader ios)
+    {
+        int count = ios.ReadByte();
+        for (int i = 0; i < count; i++)
+        {
+            int idx = ios.ReadInt32();
+            Item item = PlayerPrefsBridge.Instance.GetItemByIdx(idx);
+            if (item == null)
+            {
+                item = Item.ItemFetcher.GetItemByCopy(idx);
+                PlayerPrefsBridge.Instance.PlayerData.ItemList.Add(item);
+            }
+            item.CurNum = ios.ReadInt32();
         }
     }
 

@@ -230,11 +230,11 @@ public class Panel_CompanionRecruit
         // Compares against the server-side RecruitSelectIdx, not the idx argument; idx is only
         // used by BtnOk.
         CompanionData otherCompanion = accesor.GetCompanionData(accesor.RecruitSelectIdx);
-        mViewObj.TextCompanionName.text = otherCompanion.GetCompanionName();
         // Rows are rebuilt only when both companions resolve; otherwise rows from an earlier call
         // keep their old text.
         if (selfCompanion != null && otherCompanion != null)
         {
+            mViewObj.TextCompanionName.text = otherCompanion.GetCompanionName();
             var step = otherCompanion.Companion.Attribute;
             var otherAttrVal = otherCompanion.AttArray;
             var selfAttrVal = selfCompanion.AttArray;

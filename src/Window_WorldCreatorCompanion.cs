@@ -37,6 +37,8 @@ public class Window_WorldCreatorCompanion : WindowBase
         {
             mPanelRecuit = new Panel_CompanionRecruit();
             mPanelRecuit.InitPanel(mViewObj.PanelCompanionRecruit);
+            // Hidden until a visitor comes, as the prefab has it.
+            mViewObj.PanelCompanionRecruit.gameObject.SetActive(false);
         }
         OpenWin();
         mFreshMapDel = del;

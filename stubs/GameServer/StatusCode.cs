@@ -25,5 +25,7 @@ namespace GameServer
         public const int NoChallenge = 30170004;
         public const int NoReward = 30170005;
         public const int CrossGoldShort = 30170006;
+        public const int ExpFull = 30020004;
+        public const int ItemShort = 30020005;
     }
 }

@@ -190,6 +190,7 @@ namespace GameServer
                 {
                     w.Write(isFirstOpen);
                     world.Write(w);
+                    CompanionRequests.Write(w, session.Role);
                 });
             };
             requests[NetCode_C.WorldCreatorNewLand] = (session, ios) =>
@@ -230,7 +231,12 @@ namespace GameServer
                 }
                 site.Building = buildingIdx;
                 site.BuildingLevel = 0;
-                session.Send(NetCode_S.WorldCreatorNewBuilding, StatusCode.Ok, world.Write);
+                CompanionRequests.Built(session.Role, building);
+                session.Send(NetCode_S.WorldCreatorNewBuilding, StatusCode.Ok, w =>
+                {
+                    world.Write(w);
+                    CompanionRequests.Write(w, session.Role);
+                });
             };
             requests[NetCode_C.WorldCreatorBuildingLevelUp] = (session, ios) =>
             {
@@ -677,7 +683,7 @@ namespace GameServer
         }
 
         /// <summary>The role's wealth after the request, each kind's total.</summary>
-        private static void WriteWealth(BinaryWriter w, Role role)
+        internal static void WriteWealth(BinaryWriter w, Role role)
         {
             var totals = new long[] { role.Gold, role.Diamond, role.Exp, role.Potential, role.Nimbus, role.CrossGold, role.SagePoint };
             w.Write((byte)totals.Length);
@@ -688,7 +694,7 @@ namespace GameServer
             }
         }
 
-        private static void WriteDrops(BinaryWriter w, List<GoodsDrop> drops)
+        internal static void WriteDrops(BinaryWriter w, List<GoodsDrop> drops)
         {
             w.Write((byte)drops.Count);
             foreach (GoodsDrop drop in drops)
@@ -700,7 +706,7 @@ namespace GameServer
         }
 
         /// <summary>Gives the role the drops: wealth to its values, goods to its inventories.</summary>
-        private static void Give(Role role, List<GoodsDrop> drops)
+        internal static void Give(Role role, List<GoodsDrop> drops)
         {
             foreach (GoodsDrop drop in drops)
             {
