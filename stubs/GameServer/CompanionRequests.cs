@@ -173,7 +173,7 @@ namespace GameServer
                     }
                 }
                 List<GoodsDrop> drops = Loot.GetGoodsDropList(loot);
-                WorldCreatorRequests.Give(role, drops);
+                role.Give(drops);
                 session.Send(NetCode_S.CompanionAssem, StatusCode.Ok, w =>
                 {
                     WorldCreatorRequests.WriteDrops(w, drops);
@@ -269,7 +269,7 @@ namespace GameServer
                 CreateBuilding building = CreateBuilding.CreateBuildingFetcher.GetCreateBuildingByCopy(buildingIdx, false);
                 long hours = Math.Min(elapsed, GameConstUtils.sage_reward_max_time) / HourMs;
                 var drops = new List<GoodsDrop> { new GoodsDrop(Loot.LootType.Item, building.ItemId, (int)(hours * building.Prom[Math.Min(building.Prom.Length - 1, site.BuildingLevel)])) };
-                WorldCreatorRequests.Give(role, drops);
+                role.Give(drops);
                 data.LastRewardTime[buildingIdx] = Now();
                 session.Send(NetCode_S.CompanionResReward, StatusCode.Ok, w =>
                 {

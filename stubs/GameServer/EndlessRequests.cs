@@ -103,7 +103,7 @@ namespace GameServer
             else
             {
                 drops = Loot.GetGoodsDropList(mod.LootID[item.TowerIndex]);
-                drops.ForEach(drop => Give(role, drop));
+                role.Give(drops);
                 item.TowerIndex++;
             }
             session.Send(NetCode_S.EndlessChallenge, StatusCode.Ok, w =>
@@ -150,40 +150,6 @@ namespace GameServer
         {
             var hero = new HeroDataMgr(heroIdx, level);
             return hero.GetHp() + hero.GetMp() + hero.GetAttack() + hero.GetDefPhysical() + hero.GetDefMagic();
-        }
-
-        public static void Give(Role role, GoodsDrop drop)
-        {
-            switch (drop.Type)
-            {
-                case Loot.LootType.Wealth:
-                    switch ((GamePlayer.WealthType)drop.GoodsIdx)
-                    {
-                        case GamePlayer.WealthType.Gold: role.Gold += drop.Amount; break;
-                        case GamePlayer.WealthType.Diamond: role.Diamond += drop.Amount; break;
-                        case GamePlayer.WealthType.Exp: role.Exp += drop.Amount; break;
-                        case GamePlayer.WealthType.Potentail: role.Potential += drop.Amount; break;
-                        case GamePlayer.WealthType.Nimbus: role.Nimbus += drop.Amount; break;
-                        case GamePlayer.WealthType.CrossGold: role.CrossGold += drop.Amount; break;
-                        case GamePlayer.WealthType.SagePoint: role.SagePoint += drop.Amount; break;
-                    }
-                    break;
-                case Loot.LootType.Item:
-                    int count;
-                    role.Items.TryGetValue(drop.GoodsIdx, out count);
-                    role.Items[drop.GoodsIdx] = count + drop.Amount;
-                    break;
-                case Loot.LootType.Spell:
-                    role.SpellSlots.Add(drop.GoodsIdx);
-                    role.SpellLevels.Add(1);
-                    break;
-                case Loot.LootType.Equip:
-                    role.EquipSlots.Add(drop.GoodsIdx);
-                    break;
-                case Loot.LootType.Pet:
-                    role.PetSlots.Add(drop.GoodsIdx);
-                    break;
-            }
         }
     }
 }

@@ -69,7 +69,7 @@ namespace GameServer
             if (isWin)
             {
                 drops = Loot.GetGoodsDropList(sub.mReward[part.ChallengeSelfIndex]);
-                drops.ForEach(drop => EndlessRequests.Give(session.Role, drop));
+                session.Role.Give(drops);
                 part.ChallengeSelfIndex++;
                 part.ChallengeSelfEnemyIndex++;
             }

@@ -63,6 +63,62 @@ namespace GameServer
         public Dictionary<int, int> Items = new Dictionary<int, int>();
         public List<int> Recipes = new List<int>();
 
+        /// <summary>Gives the role the drops: wealth to its values, goods to its inventories.</summary>
+        public void Give(List<GoodsDrop> drops)
+        {
+            foreach (GoodsDrop drop in drops)
+            {
+                switch (drop.Type)
+                {
+                    case Loot.LootType.Wealth:
+                        switch ((GamePlayer.WealthType)drop.GoodsIdx)
+                        {
+                            case GamePlayer.WealthType.Gold: Gold += drop.Amount; break;
+                            case GamePlayer.WealthType.Diamond: Diamond += drop.Amount; break;
+                            case GamePlayer.WealthType.Exp: Exp += drop.Amount; break;
+                            case GamePlayer.WealthType.Potentail: Potential += drop.Amount; break;
+                            case GamePlayer.WealthType.Nimbus: Nimbus += drop.Amount; break;
+                            case GamePlayer.WealthType.CrossGold: CrossGold += drop.Amount; break;
+                            case GamePlayer.WealthType.SagePoint: SagePoint += drop.Amount; break;
+                        }
+                        break;
+                    case Loot.LootType.Item:
+                        int count;
+                        Items.TryGetValue(drop.GoodsIdx, out count);
+                        Items[drop.GoodsIdx] = count + drop.Amount;
+                        break;
+                    case Loot.LootType.Spell:
+                        for (int i = 0; i < drop.Amount; i++)
+                        {
+                            int slot = SpellSlots.IndexOf(0);
+                            if (slot < 0)
+                            {
+                                SpellSlots.Add(drop.GoodsIdx);
+                                SpellLevels.Add(1);
+                            }
+                            else
+                            {
+                                SpellSlots[slot] = drop.GoodsIdx;
+                                SpellLevels[slot] = 1;
+                            }
+                        }
+                        break;
+                    case Loot.LootType.Equip:
+                        for (int i = 0; i < drop.Amount; i++)
+                        {
+                            EquipSlots.Add(drop.GoodsIdx);
+                        }
+                        break;
+                    case Loot.LootType.Pet:
+                        for (int i = 0; i < drop.Amount; i++)
+                        {
+                            PetSlots.Add(drop.GoodsIdx);
+                        }
+                        break;
+                }
+            }
+        }
+
         private readonly Dictionary<Type, object> mParts = new Dictionary<Type, object>();
 
         /// <summary>What one group of requests keeps for the role, made on first use.</summary>

@@ -354,7 +354,7 @@ namespace GameServer
                 }
                 world.Data.SageLevelRewardedLevel = sort;
                 List<GoodsDrop> drops = Loot.GetGoodsDropList(level.GetLootIdBySect(role.Sect));
-                Give(role, drops);
+                role.Give(drops);
                 session.Send(NetCode_S.CreatorSageLevelReward, StatusCode.Ok, w =>
                 {
                     WriteDrops(w, drops);
@@ -702,62 +702,6 @@ namespace GameServer
                 w.Write((byte)drop.Type);
                 w.Write(drop.GoodsIdx);
                 w.Write(drop.Amount);
-            }
-        }
-
-        /// <summary>Gives the role the drops: wealth to its values, goods to its inventories.</summary>
-        internal static void Give(Role role, List<GoodsDrop> drops)
-        {
-            foreach (GoodsDrop drop in drops)
-            {
-                switch (drop.Type)
-                {
-                    case Loot.LootType.Wealth:
-                        switch ((GamePlayer.WealthType)drop.GoodsIdx)
-                        {
-                            case GamePlayer.WealthType.Gold: role.Gold += drop.Amount; break;
-                            case GamePlayer.WealthType.Diamond: role.Diamond += drop.Amount; break;
-                            case GamePlayer.WealthType.Exp: role.Exp += drop.Amount; break;
-                            case GamePlayer.WealthType.Potentail: role.Potential += drop.Amount; break;
-                            case GamePlayer.WealthType.Nimbus: role.Nimbus += drop.Amount; break;
-                            case GamePlayer.WealthType.CrossGold: role.CrossGold += drop.Amount; break;
-                            case GamePlayer.WealthType.SagePoint: role.SagePoint += drop.Amount; break;
-                        }
-                        break;
-                    case Loot.LootType.Item:
-                        int count;
-                        role.Items.TryGetValue(drop.GoodsIdx, out count);
-                        role.Items[drop.GoodsIdx] = count + drop.Amount;
-                        break;
-                    case Loot.LootType.Spell:
-                        for (int i = 0; i < drop.Amount; i++)
-                        {
-                            int slot = role.SpellSlots.IndexOf(0);
-                            if (slot < 0)
-                            {
-                                role.SpellSlots.Add(drop.GoodsIdx);
-                                role.SpellLevels.Add(1);
-                            }
-                            else
-                            {
-                                role.SpellSlots[slot] = drop.GoodsIdx;
-                                role.SpellLevels[slot] = 1;
-                            }
-                        }
-                        break;
-                    case Loot.LootType.Equip:
-                        for (int i = 0; i < drop.Amount; i++)
-                        {
-                            role.EquipSlots.Add(drop.GoodsIdx);
-                        }
-                        break;
-                    case Loot.LootType.Pet:
-                        for (int i = 0; i < drop.Amount; i++)
-                        {
-                            role.PetSlots.Add(drop.GoodsIdx);
-                        }
-                        break;
-                }
             }
         }
     }
