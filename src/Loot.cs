@@ -101,7 +101,8 @@ public class Loot : DescObject
         switch (type)
         {
             case LootType.Wealth:
-                return GetWealthName((GamePlayer.WealthType)goodsIdx);
+                var wealth = (GamePlayer.WealthType)goodsIdx;
+                return wealth != GamePlayer.WealthType.None && Enum.IsDefined(typeof(GamePlayer.WealthType), wealth) ? wealth.GetDesc() : "未知";
             case LootType.Item:
                 goods = Item.ItemFetcher.GetItemByCopy(goodsIdx);
                 break;
@@ -116,29 +117,6 @@ public class Loot : DescObject
                 break;
         }
         return goods != null ? goods.Name : "未知";
-    }
-
-    private static string GetWealthName(GamePlayer.WealthType type)
-    {
-        switch (type)
-        {
-            case GamePlayer.WealthType.Gold:
-                return "灵石";
-            case GamePlayer.WealthType.Diamond:
-                return "仙玉";
-            case GamePlayer.WealthType.Exp:
-                return "经验";
-            case GamePlayer.WealthType.Potentail:
-                return "潜能";
-            case GamePlayer.WealthType.Nimbus:
-                return "灵气";
-            case GamePlayer.WealthType.CrossGold:
-                return "战功";
-            case GamePlayer.WealthType.SagePoint:
-                return "圣人点";
-            default:
-                return "未知";
-        }
     }
 
     public override void Serialize(BinaryReader ios)

@@ -80,7 +80,7 @@ namespace GameServer
                 role.Items[itemIdx] = --held;
             }
             role.Part<ZazenPart>().PillIdx = itemIdx;
-            role.ZazenStartTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            role.ZazenStartTime = AppTimer.CurTimeStampMsSecond;
             session.Send(NetCode_S.ZazenStart, StatusCode.Ok, w =>
             {
                 w.Write(role.ZazenStartTime);
@@ -102,7 +102,7 @@ namespace GameServer
                     nums[role.Godhood] = num + 1;
                 }
             }
-            w.Write(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + GodhoodNumsInterval);
+            w.Write(AppTimer.CurTimeStampMsSecond + GodhoodNumsInterval);
             w.Write((byte)nums.Count);
             foreach (KeyValuePair<int, int> pair in nums)
             {

@@ -176,7 +176,7 @@ namespace GameServer
                 role.Give(drops);
                 session.Send(NetCode_S.CompanionAssem, StatusCode.Ok, w =>
                 {
-                    WorldCreatorRequests.WriteDrops(w, drops);
+                    ServerState.WriteDrops(w, drops);
                     Write(w, role);
                     WorldCreatorRequests.WriteWealth(w, role);
                 });
@@ -259,7 +259,7 @@ namespace GameServer
                 CreatorSiteData site = SiteOf(role.Part<WorldCreatorRequests.World>(), buildingIdx, CreateBuilding.FuncEnum.DaoLvCaiJi);
                 long start;
                 data.LastRewardTime.TryGetValue(buildingIdx, out start);
-                long elapsed = Now() - start;
+                long elapsed = AppTimer.CurTimeStampMsSecond - start;
                 if (site == null || start == 0 || elapsed < GameConstUtils.sage_reward_min_time)
                 {
                     session.Send(NetCode_S.CompanionResReward, StatusCode.NoReward, null);
@@ -270,10 +270,10 @@ namespace GameServer
                 long hours = Math.Min(elapsed, GameConstUtils.sage_reward_max_time) / HourMs;
                 var drops = new List<GoodsDrop> { new GoodsDrop(Loot.LootType.Item, building.ItemId, (int)(hours * building.Prom[Math.Min(building.Prom.Length - 1, site.BuildingLevel)])) };
                 role.Give(drops);
-                data.LastRewardTime[buildingIdx] = Now();
+                data.LastRewardTime[buildingIdx] = AppTimer.CurTimeStampMsSecond;
                 session.Send(NetCode_S.CompanionResReward, StatusCode.Ok, w =>
                 {
-                    WorldCreatorRequests.WriteDrops(w, drops);
+                    ServerState.WriteDrops(w, drops);
                     Write(w, role);
                 });
             };
@@ -284,7 +284,7 @@ namespace GameServer
         {
             if (building.Type == CreateBuilding.FuncEnum.DaoLvCaiJi)
             {
-                role.Part<CompanionState>().LastRewardTime[building.Idx] = Now();
+                role.Part<CompanionState>().LastRewardTime[building.Idx] = AppTimer.CurTimeStampMsSecond;
             }
         }
 
@@ -349,11 +349,6 @@ namespace GameServer
             }
         }
 
-        private static long Now()
-        {
-            return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-        }
-
         /// <summary>
         /// The role's companion state brought up to now: the recruits and the request searches come
         /// back one an interval up to their maximum.
@@ -361,27 +356,12 @@ namespace GameServer
         private static CompanionState Refresh(Role role)
         {
             CompanionState data = role.Part<CompanionState>();
-            bool isVip = Now() < role.VipTime;
-            Recover(ref data.RecruitNum, ref data.LastRecruitFreshTime, GameConstUtils.companion_recruit_max_num,
+            bool isVip = role.IsVip();
+            ServerState.Recover(ref data.RecruitNum, ref data.LastRecruitFreshTime, GameConstUtils.companion_recruit_max_num,
                 isVip ? GameConstUtils.companion_recruit_time_interval_vip : GameConstUtils.companion_recruit_time_interval);
-            Recover(ref data.EventSearchNum, ref data.LastEventFreshTime, GameConstUtils.companion_event_max_num,
+            ServerState.Recover(ref data.EventSearchNum, ref data.LastEventFreshTime, GameConstUtils.companion_event_max_num,
                 isVip ? GameConstUtils.companion_event_time_interval_vip : GameConstUtils.companion_event_time_interval);
             return data;
-        }
-
-        private static void Recover(ref int num, ref long lastFreshTime, int max, long period)
-        {
-            long now = Now();
-            long periods = (now - lastFreshTime) / period;
-            if (periods > 0 && num < max)
-            {
-                num = (int)Math.Min(max, num + periods);
-                lastFreshTime += periods * period;
-            }
-            if (num >= max)
-            {
-                lastFreshTime = now;
-            }
         }
 
         /// <summary>The companion has reached the cap of the level the request raises it from.</summary>

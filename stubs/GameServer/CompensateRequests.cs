@@ -57,27 +57,17 @@ namespace GameServer
             requests[NetCode_C.ExchangeGold] = ExchangeGold;
         }
 
-        private static long Now
-        {
-            get { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }
-        }
-
         /// <summary>Past the role's daily refresh time, its daily counts start afresh until the next midnight.</summary>
         private static Role Refresh(Role role)
         {
-            if (Now >= role.NextDailyRefreshTime)
+            if (AppTimer.CurTimeStampMsSecond >= role.NextDailyRefreshTime)
             {
                 role.ExchangeGoldNum = 0;
                 role.IsGetCompensateIncome = false;
                 role.Part<CompensatePart>().IsBuyExp = false;
-                role.NextDailyRefreshTime = new DateTimeOffset(DateTime.Today.AddDays(1)).ToUnixTimeMilliseconds();
+                role.NextDailyRefreshTime = ServerState.NextMidnight();
             }
             return role;
-        }
-
-        private static Role Champion(Session session)
-        {
-            return session.State.ServerRoles(session.ServerId).Find(r => r.Titles.Contains(GameConstUtils.id_race_champion_title));
         }
 
         /// <summary>One level's experience, as much of it as fits below twice the level's need.</summary>
@@ -92,12 +82,12 @@ namespace GameServer
         /// <summary>The champion (blank without one), his notice, and whether the role bought his insight today.</summary>
         private static void WriteChampion(Session session, BinaryWriter w, int param)
         {
-            Role champion = Champion(session);
+            Role champion = session.State.Champion(session.ServerId);
             NetUtils.WriteUTF(w, champion == null ? string.Empty : champion.Name);
             w.Write(champion == null ? (byte)0 : champion.Sect);
             w.Write(champion == null ? 0 : champion.HeadIcon);
             w.Write(champion == null ? (byte)0 : champion.Sex);
-            w.Write(champion == null ? 0 : (int)((Now - champion.BirthTime) / YearMs));
+            w.Write(champion == null ? 0 : (int)((AppTimer.CurTimeStampMsSecond - champion.BirthTime) / YearMs));
             w.Write((short)(champion == null ? 0 : champion.Level));
             w.Write(champion == null ? 0 : champion.Godhood);
             NetUtils.WriteUTF(w, champion == null ? string.Empty : champion.Part<CompensatePart>().Notice);
@@ -112,7 +102,7 @@ namespace GameServer
         {
             bool getDiamond = ios.ReadBoolean();
             Role role = Refresh(session.Role);
-            Role champion = Champion(session);
+            Role champion = session.State.Champion(session.ServerId);
             bool allowed = getDiamond ? role.Titles.Contains(GameConstUtils.id_race_champion_title)
                 : champion != null && champion.Level - role.Level > GameConstUtils.num_offset_compensate;
             if (role.IsGetCompensateIncome || !allowed)
@@ -149,7 +139,7 @@ namespace GameServer
         private static void BuyExp(Session session, BinaryReader ios)
         {
             Role role = Refresh(session.Role);
-            Role champion = Champion(session);
+            Role champion = session.State.Champion(session.ServerId);
             CompensatePart part = role.Part<CompensatePart>();
             int offset = champion == null ? 0 : champion.Level - role.Level;
             if (part.IsBuyExp || role.Level < GameConstUtils.module_buyexp || offset <= GameConstUtils.arry_level_distribute[1] || offset > GameConstUtils.num_offset_compensate)
@@ -218,10 +208,10 @@ namespace GameServer
                 count = session.State.ServerRoles(server).FindAll(r => r.Level >= openLevel).Count;
                 if (start == 0 && count > 0)
                 {
-                    start = Now;
+                    start = AppTimer.CurTimeStampMsSecond;
                 }
                 cancel = start == 0 ? 0 : Math.Max(start + limit.MinTime, start + limit.MaxTime - count * (long)limit.DescTime);
-                if (start == 0 || Now < cancel)
+                if (start == 0 || AppTimer.CurTimeStampMsSecond < cancel)
                 {
                     break;
                 }

@@ -24,7 +24,7 @@ namespace GameServer
         private CrossWar(CrossGroup group)
         {
             Group = group;
-            Step = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() < group.OpenTime ? CrossAccessor.RaceStageStep.CompeteWaitStart : CrossAccessor.RaceStageStep.CompeteDoing;
+            Step = AppTimer.CurTimeStampMsSecond < group.OpenTime ? CrossAccessor.RaceStageStep.CompeteWaitStart : CrossAccessor.RaceStageStep.CompeteDoing;
             foreach (CrossActivityType type in new[] { CrossActivityType.CrossCity, CrossActivityType.CrossBoss, CrossActivityType.CrossChampion })
             {
                 Scores[type] = group.ServerList.ToDictionary(server => server, server => 0);
@@ -200,7 +200,7 @@ namespace GameServer
             }
             session.Send(NetCode_S.PullCrossStatis, StatusCode.Ok, w =>
             {
-                w.Write(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + StatisPeriod);
+                w.Write(AppTimer.CurTimeStampMsSecond + StatisPeriod);
                 w.Write((byte)war.Scores.Count);
                 foreach (KeyValuePair<CrossActivityType, Dictionary<int, int>> activity in war.Scores)
                 {

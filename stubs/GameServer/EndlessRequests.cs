@@ -53,7 +53,7 @@ namespace GameServer
                 session.Send(NetCode_S.PullEndlessRank, StatusCode.Ok, w =>
                 {
                     w.Write(roadIdx);
-                    w.Write(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + RankKeepMs);
+                    w.Write(AppTimer.CurTimeStampMsSecond + RankKeepMs);
                     w.Write((short)ranked.Count);
                     foreach (var entry in ranked)
                     {
@@ -87,7 +87,7 @@ namespace GameServer
                 return;
             }
             EndlessMod mod = EndlessMod.EndlessModFetcher.GetEndlessModNoCopy(item.EndlessModId);
-            bool isVip = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() < role.VipTime;
+            bool isVip = role.IsVip();
             if (item.TowerIndex >= mod.HeroID.Length || item.FailNum >= VipAdditionExt.getValueByVip(VipAddition.MAX_ENDLESS_FAIL_NUM, isVip))
             {
                 session.Send(NetCode_S.EndlessChallenge, StatusCode.NotOpen, null);
@@ -109,13 +109,7 @@ namespace GameServer
             session.Send(NetCode_S.EndlessChallenge, StatusCode.Ok, w =>
             {
                 w.Write(isFail);
-                w.Write((byte)drops.Count);
-                foreach (GoodsDrop drop in drops)
-                {
-                    w.Write((byte)drop.Type);
-                    w.Write(drop.GoodsIdx);
-                    w.Write(drop.Amount);
-                }
+                ServerState.WriteDrops(w, drops);
                 WriteRoad(w, roadIdx, item);
             });
         }
@@ -124,9 +118,9 @@ namespace GameServer
         private static EndlessPart Fresh(Role role)
         {
             EndlessPart part = role.Part<EndlessPart>();
-            if (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() >= part.NextFreshTime)
+            if (AppTimer.CurTimeStampMsSecond >= part.NextFreshTime)
             {
-                part.NextFreshTime = new DateTimeOffset(DateTime.Today.AddDays(1)).ToUnixTimeMilliseconds();
+                part.NextFreshTime = ServerState.NextMidnight();
                 part.Roads.Clear();
                 foreach (EndlessRoad road in EndlessRoad.EndlessRoadFetcher.GetEndlessRoadAllNoCopy())
                 {

@@ -81,13 +81,7 @@ namespace GameServer
             session.Send(NetCode_S.ChallengeSelf, StatusCode.Ok, w =>
             {
                 w.Write((byte)(isAllPassed ? 0 : 1));
-                w.Write((byte)drops.Count);
-                foreach (GoodsDrop drop in drops)
-                {
-                    w.Write((byte)drop.Type);
-                    w.Write(drop.GoodsIdx);
-                    w.Write(drop.Amount);
-                }
+                ServerState.WriteDrops(w, drops);
                 w.Write(isWin);
                 WriteChallengeSelf(w, part);
             });
@@ -98,7 +92,7 @@ namespace GameServer
         {
             FestivityPart part = session.Role.Part<FestivityPart>();
             part.FestivityId = 0;
-            long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            long now = AppTimer.CurTimeStampMsSecond;
             long started = 0;
             ServerSetting setting = ServerSetting.ServerSettingFetcher.GetServerSettingByNoCopy(session.Role.ServerId);
             if (setting != null)
@@ -115,7 +109,7 @@ namespace GameServer
             }
             if (now >= part.NextFreshTime)
             {
-                part.NextFreshTime = new DateTimeOffset(DateTime.Today.AddDays(1)).ToUnixTimeMilliseconds();
+                part.NextFreshTime = ServerState.NextMidnight();
                 part.ChallengeSelfFailNum = 0;
             }
             return part;

@@ -124,7 +124,7 @@ namespace GameServer
             State = state;
             Settings = state.Settings.KingRace;
             StageLength = Settings.StageMinutes * 60000L;
-            Origin = Now + Settings.StartMinutes * 60000L - (Settings.Stage - 1) * StageLength;
+            Origin = AppTimer.CurTimeStampMsSecond + Settings.StartMinutes * 60000L - (Settings.Stage - 1) * StageLength;
             for (int i = 0; i < GroupTeams; i++)
             {
                 GroupBattles[i] = new List<KingRaceBattle>();
@@ -135,11 +135,6 @@ namespace GameServer
         public static KingRace Of(ServerState state)
         {
             return mRaces.GetValue(state, s => new KingRace(s));
-        }
-
-        public static long Now
-        {
-            get { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }
         }
 
         public long StageStart(KingRaceStage stage)
@@ -156,7 +151,7 @@ namespace GameServer
         {
             get
             {
-                long passed = Now - StageStart((KingRaceStage)Settings.Stage);
+                long passed = AppTimer.CurTimeStampMsSecond - StageStart((KingRaceStage)Settings.Stage);
                 int stage = Settings.Stage + (passed < 0 ? 0 : (int)(passed / StageLength));
                 return (KingRaceStage)Math.Min(stage, (int)KingRaceStage.Knockout);
             }
@@ -164,7 +159,7 @@ namespace GameServer
 
         public bool IsIn(KingRaceStage stage)
         {
-            long now = Now;
+            long now = AppTimer.CurTimeStampMsSecond;
             return Stage == stage && now >= StageStart(stage) && now <= StageEnd(stage);
         }
 
@@ -173,7 +168,7 @@ namespace GameServer
         {
             get
             {
-                int index = Now >= EntryAddTime ? 1 : 0;
+                int index = AppTimer.CurTimeStampMsSecond >= EntryAddTime ? 1 : 0;
                 return Math.Min(index, GameConstUtils.num_cross_king_entry_challenge_num.Length - 1);
             }
         }
@@ -196,7 +191,7 @@ namespace GameServer
         private static int RoundsDue(int[] times, long start)
         {
             int rounds = 0;
-            while (rounds < times.Length && Now >= start + times[rounds])
+            while (rounds < times.Length && AppTimer.CurTimeStampMsSecond >= start + times[rounds])
             {
                 rounds++;
             }
@@ -336,7 +331,7 @@ namespace GameServer
         /// </summary>
         public void SettleGroup()
         {
-            if (Now < StageStart(KingRaceStage.Group))
+            if (AppTimer.CurTimeStampMsSecond < StageStart(KingRaceStage.Group))
             {
                 return;
             }
@@ -360,7 +355,7 @@ namespace GameServer
                     Seats.Add(new KingRaceStanding { Seat = i, Entrant = i < order.Count ? order[i] : Nameless(-(i + 1)) });
                 }
             }
-            int due = Now >= StageStart(KingRaceStage.Knockout) ? GameConstUtils.time_double_race_group_battle.Length : GroupRound;
+            int due = AppTimer.CurTimeStampMsSecond >= StageStart(KingRaceStage.Knockout) ? GameConstUtils.time_double_race_group_battle.Length : GroupRound;
             for (; GroupRoundsFought < due; GroupRoundsFought++)
             {
                 int round = GroupRoundsFought;
@@ -416,7 +411,7 @@ namespace GameServer
         /// </summary>
         public void SettleKnockout()
         {
-            if (Now < StageStart(KingRaceStage.Knockout))
+            if (AppTimer.CurTimeStampMsSecond < StageStart(KingRaceStage.Knockout))
             {
                 return;
             }
@@ -744,7 +739,7 @@ namespace GameServer
                     w.Write(champion.Uid);
                     w.Write(champion.Sex);
                     w.Write(champion.Sect);
-                    w.Write(champion.VipTime > KingRace.Now);
+                    w.Write(champion.VipTime > AppTimer.CurTimeStampMsSecond);
                     w.Write(race.Settings.Session);
                     w.Write(champion.HeadIcon);
                     w.Write(champion.ServerIdx);

@@ -138,13 +138,13 @@ namespace GameServer
         {
             Role role = session.Role;
             ArenaPart arena = role.Part<ArenaPart>();
-            if (DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() >= arena.NextFreshTime)
+            if (AppTimer.CurTimeStampMsSecond >= arena.NextFreshTime)
             {
                 List<Role> others = session.State.ServerRoles(session.ServerId).FindAll(r => r != role);
                 arena.OpponentUid = others.Count > 0 ? others[session.State.Random.Next(others.Count)].Uid : 0;
                 arena.ChallangeNum = arena.WinNum = arena.FreshNum = 0;
                 arena.IsGotAward = false;
-                arena.NextFreshTime = new DateTimeOffset(DateTime.Today.AddDays(1)).ToUnixTimeMilliseconds();
+                arena.NextFreshTime = ServerState.NextMidnight();
             }
             Role opponent = session.State.ServerRoles(session.ServerId).Find(r => r.Uid == arena.OpponentUid) ?? new Role();
             w.Write(opponent.Sex);

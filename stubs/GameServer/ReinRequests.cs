@@ -41,7 +41,7 @@ namespace GameServer
         {
             ReinPart rein = session.Role.Part<ReinPart>();
             Role vice = Settle(session.State, rein);
-            long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            long now = AppTimer.CurTimeStampMsSecond;
             int rank = Board(session.State).FindIndex(r => r == session.Role);
             session.Send(NetCode_S.PullReinInfo, StatusCode.Ok, w =>
             {
@@ -76,7 +76,7 @@ namespace GameServer
             session.Send(NetCode_S.PullReinRank, StatusCode.Ok, w =>
             {
                 w.Write(rank);
-                w.Write(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() + RankPullInterval);
+                w.Write(AppTimer.CurTimeStampMsSecond + RankPullInterval);
                 int count = Math.Min(board.Count, RankSize);
                 w.Write((byte)count);
                 for (int i = 0; i < count; i++)
@@ -179,7 +179,7 @@ namespace GameServer
         {
             Role role = session.Role;
             ReinPart rein = role.Part<ReinPart>();
-            int cost = int.Parse(GameConst.GameConstFetcher.GetGameConstNoCopy("rein_reset_consume_diamond").Value);
+            int cost = GameConstUtils.rein_reset_consume_diamond;
             if (role.Diamond < cost)
             {
                 session.Send(NetCode_S.ReinTalentReset, StatusCode.DiamondNotEnough, null);
@@ -224,7 +224,7 @@ namespace GameServer
             {
                 rein.ReinPoint += level.Rein[item.CurIndex];
                 item.CurIndex++;
-                item.CostTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - vice.BirthTime;
+                item.CostTime = AppTimer.CurTimeStampMsSecond - vice.BirthTime;
                 rein.Progress[sect] = item;
             }
             return vice;

@@ -140,9 +140,9 @@ namespace GameServer
                     baseExp += record.AutoExp;
                     basePotential += record.AutoPotential;
                 }
-                int luck = Luck(role);
-                bool vip = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() < role.VipTime;
-                part.TravelStartTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                int luck = role.Luck();
+                bool vip = role.IsVip();
+                part.TravelStartTime = AppTimer.CurTimeStampMsSecond;
                 part.TravelCostDiamond = useDiamond;
                 part.TravelIncomeExp = GameUtils.GetChildTravelIncome(baseExp, luck, useDiamond, vip);
                 part.TravelIncomePotential = GameUtils.GetChildTravelIncome(basePotential, luck, useDiamond, vip);
@@ -163,7 +163,7 @@ namespace GameServer
                 }
                 // The income of each whole minute away, up to the expedition's time; experience
                 // up to twice the level's and potential up to max_potential.
-                long away = Math.Min(DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - part.TravelStartTime, GameConstUtils.num_time_child_travel_cost);
+                long away = Math.Min(AppTimer.CurTimeStampMsSecond - part.TravelStartTime, GameConstUtils.num_time_child_travel_cost);
                 long minutes = away / 60000;
                 long exp = Math.Max(0, Math.Min(part.TravelIncomeExp * minutes, HeroLevelUp.GetCurLevelExp(role.Level) * 2L - role.Exp));
                 int potential = (int)Math.Max(0, Math.Min(part.TravelIncomePotential * minutes, GameConstUtils.max_potential - role.Potential));
@@ -214,22 +214,6 @@ namespace GameServer
                     WriteResMap(w, part);
                 });
             };
-        }
-
-        /// <summary>The luck the role's book spells give, as the game counts it.</summary>
-        private static int Luck(Role role)
-        {
-            var spells = new List<Spell>();
-            for (int i = 0; i < role.SpellSlots.Count; i++)
-            {
-                if (role.SpellSlots[i] > 0)
-                {
-                    Spell spell = LSpell.SpellFetcher.GetSpellByCopy(role.SpellSlots[i]);
-                    spell.CurLevel = role.SpellLevels[i];
-                    spells.Add(spell);
-                }
-            }
-            return LSpell.GetBookSpellLuk(spells);
         }
 
         /// <summary>The disciples, each its Child record and then as ChildData reads one.</summary>

@@ -2,6 +2,7 @@
 // accounts, and each account's roles on each server.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace GameServer
 {
@@ -119,6 +120,28 @@ namespace GameServer
             }
         }
 
+        /// <summary>A VIP until its VIP time has passed, as GamePlayer.IsVip counts it.</summary>
+        public bool IsVip()
+        {
+            return AppTimer.CurTimeStampMsSecond < VipTime;
+        }
+
+        /// <summary>The luck the role's book spells give, as the game counts it.</summary>
+        public int Luck()
+        {
+            var spells = new List<Spell>();
+            for (int i = 0; i < SpellSlots.Count; i++)
+            {
+                Spell spell = SpellSlots[i] > 0 ? LSpell.SpellFetcher.GetSpellByCopy(SpellSlots[i]) : null;
+                if (spell != null)
+                {
+                    spell.CurLevel = SpellLevels[i];
+                    spells.Add(spell);
+                }
+            }
+            return LSpell.GetBookSpellLuk(spells);
+        }
+
         private readonly Dictionary<Type, object> mParts = new Dictionary<Type, object>();
 
         /// <summary>What one group of requests keeps for the role, made on first use.</summary>
@@ -167,6 +190,46 @@ namespace GameServer
 
         /// <summary>Decides what the real server decides by chance; request handlers run under the state's lock.</summary>
         public Random Random { get; private set; }
+
+        /// <summary>The server's race champion: the holder of the champion title; null for none.</summary>
+        public Role Champion(int serverId)
+        {
+            return ServerRoles(serverId).Find(r => r.Titles.Contains(GameConstUtils.id_race_champion_title));
+        }
+
+        /// <summary>The next local midnight, when the daily counts start afresh.</summary>
+        public static long NextMidnight()
+        {
+            return new DateTimeOffset(DateTime.Today.AddDays(1)).ToUnixTimeMilliseconds();
+        }
+
+        /// <summary>One more every period since the last fresh time, up to the maximum; at the maximum the clock waits at now.</summary>
+        public static void Recover(ref int num, ref long lastFreshTime, int max, long period)
+        {
+            long now = AppTimer.CurTimeStampMsSecond;
+            long periods = (now - lastFreshTime) / period;
+            if (periods > 0 && num < max)
+            {
+                num = (int)Math.Min(max, num + periods);
+                lastFreshTime += periods * period;
+            }
+            if (num >= max)
+            {
+                lastFreshTime = now;
+            }
+        }
+
+        /// <summary>Drops as the replies carry them: a byte count, then each drop's type, goods and amount.</summary>
+        public static void WriteDrops(BinaryWriter w, List<GoodsDrop> drops)
+        {
+            w.Write((byte)drops.Count);
+            foreach (GoodsDrop drop in drops)
+            {
+                w.Write((byte)drop.Type);
+                w.Write(drop.GoodsIdx);
+                w.Write(drop.Amount);
+            }
+        }
 
         private int mNextBattleIdx = 1;
 
@@ -337,7 +400,7 @@ namespace GameServer
                 role.AuxSkillLevels = (int[])Settings.NewRole.AuxSkillLevels.Clone();
                 role.PropLevels = (int[])Settings.NewRole.PropLevels.Clone();
                 role.EquipList = (int[])Settings.NewRole.EquipList.Clone();
-                role.BirthTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                role.BirthTime = AppTimer.CurTimeStampMsSecond;
                 SectRequests.NewRole(role, Settings.NewRole);
                 string key = accountKey + "@" + serverId;
                 if (!mRoles.ContainsKey(key))

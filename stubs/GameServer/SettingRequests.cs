@@ -106,7 +106,7 @@ namespace GameServer
                 Role role = session.Role;
                 int diamond = session.State.Settings.BindPhoneDiamond;
                 role.Diamond += diamond;
-                role.Part<SettingPart>().NextPhoneRewardTime = new DateTimeOffset(DateTime.Today.AddDays(1)).ToUnixTimeMilliseconds();
+                role.Part<SettingPart>().NextPhoneRewardTime = ServerState.NextMidnight();
                 session.Send(NetCode_S.GetBindPhoneReward, StatusCode.Ok, w =>
                 {
                     w.Write(diamond);

@@ -31,7 +31,7 @@ namespace GameServer
                 }
                 TravelPart part = session.Role.Part<TravelPart>();
                 part.TravelIdx = travel.Idx;
-                part.StartTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                part.StartTime = AppTimer.CurTimeStampMsSecond;
                 session.Send(NetCode_S.StartTravel, StatusCode.Ok, null);
             };
             // No client in the slice reads a channel, so a chat is only answered.
@@ -120,24 +120,14 @@ namespace GameServer
                 session.Send(NetCode_S.ZazenFinish, StatusCode.NotOpen, null);
                 return;
             }
-            long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            long now = AppTimer.CurTimeStampMsSecond;
             long minutes = Math.Min(now - role.ZazenStartTime, GameConstUtils.max_zazen_time) / 60000;
             HeroLevelUp level = HeroLevelUp.LevelUpFetcher.GetLevelUpByCopy(role.Level);
             Cave cave = Cave.CaveFetcher.GetCaveByCopy(Math.Max(1, role.CaveLevel));
             CaveRequests.ZazenPart zazen = role.Part<CaveRequests.ZazenPart>();
             int pillPercent = zazen.PillIdx > 0 ? Item.ItemFetcher.GetItemByCopy(zazen.PillIdx).EffectMisc[0] : 0;
-            var spells = new List<Spell>();
-            for (int i = 0; i < role.SpellSlots.Count; i++)
-            {
-                Spell spell = role.SpellSlots[i] > 0 ? LSpell.SpellFetcher.GetSpellByCopy(role.SpellSlots[i]) : null;
-                if (spell != null)
-                {
-                    spell.CurLevel = role.SpellLevels[i];
-                    spells.Add(spell);
-                }
-            }
-            int luck = LSpell.GetBookSpellLuk(spells);
-            bool isVip = now < role.VipTime;
+            int luck = role.Luck();
+            bool isVip = role.IsVip();
             role.Exp += minutes * (level.AutoExp + cave.BaseExp) * (10000 + GameUtils.GetPercentZazenAddition(cave.PercentExp, luck, pillPercent, isVip)) / 10000;
             role.Potential += minutes * (level.AutoPotential + cave.BasePotential) * (10000 + GameUtils.GetPercentZazenAddition(cave.PercentPotential, luck, pillPercent, isVip)) / 10000;
             role.ZazenStartTime = 0;

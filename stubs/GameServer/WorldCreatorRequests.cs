@@ -151,7 +151,7 @@ namespace GameServer
         public static CrossSage CrossSageOf(ServerState state, CrossGroup group)
         {
             Dictionary<int, CrossSage> sessions = sCrossSages.GetOrCreateValue(state);
-            long now = Now();
+            long now = AppTimer.CurTimeStampMsSecond;
             CrossSage sage;
             if (!sessions.TryGetValue(group.Idx, out sage) || now >= sage.EndTime)
             {
@@ -182,7 +182,7 @@ namespace GameServer
                     data.IsOpened = true;
                     data.IsInit = true;
                     data.FreeExchangeNum = GameConstUtils.world_creator_exchange_free_max;
-                    data.LastFreeExchangeFreshTime = Now();
+                    data.LastFreeExchangeFreshTime = AppTimer.CurTimeStampMsSecond;
                     List<CreateLand> lands = CreateLand.CreateLandFetcher.GetCreateLandAllNoCopy();
                     data.CurMapItemDic[GameConstUtils.world_creator_map_grid_max / 2] = new CreatorSiteData { Land = lands[session.State.Random.Next(lands.Count)].Idx };
                 }
@@ -313,7 +313,7 @@ namespace GameServer
             {
                 Role role = session.Role;
                 World world = Refresh(role);
-                long elapsed = Now() - world.Data.LastSageRewardTime;
+                long elapsed = AppTimer.CurTimeStampMsSecond - world.Data.LastSageRewardTime;
                 if (elapsed < GameConstUtils.sage_reward_min_time)
                 {
                     session.Send(NetCode_S.CreatorSageReward, StatusCode.NoReward, null);
@@ -332,7 +332,7 @@ namespace GameServer
                 }
                 int point = (int)(perHour * Math.Min(elapsed, GameConstUtils.sage_reward_max_time) / HourMs);
                 role.SagePoint += point;
-                world.Data.LastSageRewardTime = Now();
+                world.Data.LastSageRewardTime = AppTimer.CurTimeStampMsSecond;
                 session.Send(NetCode_S.CreatorSageReward, StatusCode.Ok, w =>
                 {
                     w.Write(point);
@@ -357,7 +357,7 @@ namespace GameServer
                 role.Give(drops);
                 session.Send(NetCode_S.CreatorSageLevelReward, StatusCode.Ok, w =>
                 {
-                    WriteDrops(w, drops);
+                    ServerState.WriteDrops(w, drops);
                     world.Write(w);
                     WriteWealth(w, role);
                 });
@@ -431,7 +431,7 @@ namespace GameServer
                 Role role = session.Role;
                 CrossSage sage;
                 SageFighter fighter;
-                long now = Now();
+                long now = AppTimer.CurTimeStampMsSecond;
                 if (boss == null || !EnterSage(session, out sage, out fighter) || now < sage.StartTime || now > sage.EndTime
                     || sage.RemainHp(boss) <= 0
                     || (boss.IsBoss && SageBoss.SageBossFetcher.GetSageBossAllNoCopy().Exists(b => !b.IsBoss && sage.RemainHp(b) > 0)))
@@ -518,11 +518,6 @@ namespace GameServer
             };
         }
 
-        private static long Now()
-        {
-            return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-        }
-
         /// <summary>
         /// The role's world brought up to now: the daily exchange counts start again each day, and
         /// the free exchanges come back one a period up to their maximum.
@@ -531,31 +526,22 @@ namespace GameServer
         {
             World world = role.Part<World>();
             WorldCreatorAccessor data = world.Data;
-            long now = Now();
+            long now = AppTimer.CurTimeStampMsSecond;
             if (now >= data.DailyFreshTime)
             {
                 data.ExchangeNumDic.Clear();
-                data.DailyFreshTime = new DateTimeOffset(DateTime.Now.Date.AddDays(1)).ToUnixTimeMilliseconds();
+                data.DailyFreshTime = ServerState.NextMidnight();
             }
             int max = GameConstUtils.world_creator_exchange_free_max;
-            long period = now < role.VipTime ? GameConstUtils.time_world_creator_exchange_free_vip : GameConstUtils.time_world_creator_exchange_free;
-            long periods = (now - data.LastFreeExchangeFreshTime) / period;
-            if (periods > 0 && data.FreeExchangeNum < max)
-            {
-                data.FreeExchangeNum = (int)Math.Min(max, data.FreeExchangeNum + periods);
-                data.LastFreeExchangeFreshTime += periods * period;
-            }
-            if (data.FreeExchangeNum >= max)
-            {
-                data.LastFreeExchangeFreshTime = now;
-            }
+            long period = role.IsVip() ? GameConstUtils.time_world_creator_exchange_free_vip : GameConstUtils.time_world_creator_exchange_free;
+            ServerState.Recover(ref data.FreeExchangeNum, ref data.LastFreeExchangeFreshTime, max, period);
             return world;
         }
 
         /// <summary>Takes what an exchange of the kind costs; the status when it can't be paid.</summary>
         private static int Exchange(Role role, WorldCreatorAccessor data, GamePlayer.WealthType type)
         {
-            bool isVip = Now() < role.VipTime;
+            bool isVip = role.IsVip();
             switch (type)
             {
                 case GamePlayer.WealthType.None:
@@ -691,17 +677,6 @@ namespace GameServer
             {
                 w.Write((byte)(i + 1));
                 w.Write(totals[i]);
-            }
-        }
-
-        internal static void WriteDrops(BinaryWriter w, List<GoodsDrop> drops)
-        {
-            w.Write((byte)drops.Count);
-            foreach (GoodsDrop drop in drops)
-            {
-                w.Write((byte)drop.Type);
-                w.Write(drop.GoodsIdx);
-                w.Write(drop.Amount);
             }
         }
     }
