@@ -89,12 +89,8 @@ namespace SeverStressTest
         /// <summary>Sends the request and returns its reply's body; the login queue's places before it are counted and passed over.</summary>
         private static BinaryReader Request(TcpClient client, IPacket packet, StressTestRobot robot)
         {
-            var writer = new BinaryWriter(client.GetStream());
-            byte[] body = packet.GetBody();
-            writer.Write(body.Length);
-            writer.Write((short)packet.Code);
-            writer.Write(body);
-            writer.Flush();
+            byte[] frame = GameClient.Frame(packet);
+            client.GetStream().Write(frame, 0, frame.Length);
             var reader = new BinaryReader(client.GetStream());
             while (true)
             {

@@ -142,21 +142,28 @@ public class GameClient : MonoBehaviour
             }
             return;
         }
-        byte[] body = packet.GetBody();
-        var frame = new MemoryStream();
-        var writer = new BinaryWriter(frame);
-        writer.Write(body.Length);
-        writer.Write((short)packet.Code);
-        writer.Write(body);
+        byte[] frame = Frame(packet);
         try
         {
-            mStream.Write(frame.GetBuffer(), 0, (int)frame.Length);
+            mStream.Write(frame, 0, frame.Length);
         }
         catch (IOException e)
         {
             TDebug.LogError(e.Message);
             OnClosed(mConnectionId);
         }
+    }
+
+    /// <summary>The request as the wire carries it: the body's length, the code, the body.</summary>
+    public static byte[] Frame(IPacket packet)
+    {
+        byte[] body = packet.GetBody();
+        var frame = new MemoryStream();
+        var writer = new BinaryWriter(frame);
+        writer.Write(body.Length);
+        writer.Write((short)packet.Code);
+        writer.Write(body);
+        return frame.ToArray();
     }
 
     private void ReadLoop(NetworkStream stream, int connectionId)

@@ -34,7 +34,7 @@ public class MessageBridge
                 ApplyEnterGame(ios);
                 break;
             case NetCode_S.PullInfo:
-                ApplyPullInfo((PullInfoType)ios.ReadByte(), ios);
+                ApplyPullInfo(S2C_PullInfo(ios).Type, ios);
                 break;
             case NetCode_S.PullRaceInfo:
                 ApplyPullRaceInfo(S2C_PullRaceInfo(ios).Type, ios);
@@ -323,15 +323,21 @@ public class MessageBridge
         int count = ios.ReadByte();
         for (int i = 0; i < count; i++)
         {
-            int idx = ios.ReadInt32();
-            Item item = PlayerPrefsBridge.Instance.GetItemByIdx(idx);
-            if (item == null)
-            {
-                item = Item.ItemFetcher.GetItemByCopy(idx);
-                PlayerPrefsBridge.Instance.PlayerData.ItemList.Add(item);
-            }
-            item.CurNum = ios.ReadInt32();
+            HeldItem(ios.ReadInt32()).CurNum = ios.ReadInt32();
         }
+    }
+
+    /// <summary>The item the player holds, added with none held when the player has none yet.</summary>
+    private static Item HeldItem(int idx)
+    {
+        Item item = PlayerPrefsBridge.Instance.GetItemByIdx(idx);
+        if (item == null)
+        {
+            item = Item.ItemFetcher.GetItemByCopy(idx);
+            item.CurNum = 0;
+            PlayerPrefsBridge.Instance.PlayerData.ItemList.Add(item);
+        }
+        return item;
     }
 
     /// <summary>What the player got: wealth added to its values, goods to the inventories.</summary>
@@ -346,14 +352,7 @@ public class MessageBridge
                     SetWealth((GamePlayer.WealthType)drop.GoodsIdx, drop.Amount, true);
                     break;
                 case Loot.LootType.Item:
-                    Item item = PlayerPrefsBridge.Instance.GetItemByIdx(drop.GoodsIdx);
-                    if (item == null)
-                    {
-                        item = Item.ItemFetcher.GetItemByCopy(drop.GoodsIdx);
-                        item.CurNum = 0;
-                        player.ItemList.Add(item);
-                    }
-                    item.CurNum += drop.Amount;
+                    HeldItem(drop.GoodsIdx).CurNum += drop.Amount;
                     break;
                 case Loot.LootType.Spell:
                     for (int i = 0; i < drop.Amount; i++)
@@ -413,7 +412,7 @@ public class MessageBridge
                 ApplyCrossSoloInfo(ios);
                 break;
             case PullInfoType.CrossSoloPosList:
-                PlayerPrefsBridge.Instance.CrossAccessor.CrossSoloInfo.SoloPosPlayer = ReadCrossPlayers(ios, ios.ReadInt16(), item => item.ReadFromPos(ios));
+                PlayerPrefsBridge.Instance.CrossAccessor.CrossSoloInfo.SoloPosPlayer = ReadList<CrossPlayerItem>(ios.ReadInt16(), item => item.ReadFromPos(ios));
                 break;
             case PullInfoType.ShopBuyInfo:
                 PlayerPrefsBridge.Instance.ShopAccessor.ReadFrom(ios);
@@ -531,15 +530,7 @@ public class MessageBridge
     private static void ApplyGodhoodPlayers(BinaryReader ios)
     {
         int godIdx = ios.ReadInt32();
-        var players = new List<GodhoodPlayer>();
-        int count = ios.ReadByte();
-        for (int i = 0; i < count; i++)
-        {
-            var player = new GodhoodPlayer();
-            player.ReadFrom(ios);
-            players.Add(player);
-        }
-        PlayerPrefsBridge.Instance.GodhoodAccessor.GodhoodInfos[godIdx] = players;
+        PlayerPrefsBridge.Instance.GodhoodAccessor.GodhoodInfos[godIdx] = ReadList<GodhoodPlayer>(ios.ReadByte(), player => player.ReadFrom(ios));
     }
 
     /// <summary>The partners and the visits (PartnerAccessor), then the disciples they brought.</summary>
@@ -614,15 +605,7 @@ public class MessageBridge
                 }
                 break;
             case RaceInfoType.EightRaceEndWinner:
-                var players = new List<EightPlayer>();
-                int count = ios.ReadByte();
-                for (int i = 0; i < count; i++)
-                {
-                    var player = new EightPlayer();
-                    player.ReadFrom(ios);
-                    players.Add(player);
-                }
-                race.EightPlayerList = players;
+                race.EightPlayerList = ReadList<EightPlayer>(ios.ReadByte(), player => player.ReadFrom(ios));
                 break;
         }
     }
@@ -849,12 +832,12 @@ public class MessageBridge
         }
     }
 
-    private static List<CrossPlayerItem> ReadCrossPlayers(BinaryReader ios, int count, System.Action<CrossPlayerItem> read)
+    private static List<T> ReadList<T>(int count, System.Action<T> read) where T : new()
     {
-        var list = new List<CrossPlayerItem>();
+        var list = new List<T>();
         for (int i = 0; i < count; i++)
         {
-            var item = new CrossPlayerItem();
+            var item = new T();
             read(item);
             list.Add(item);
         }
@@ -905,7 +888,7 @@ public class MessageBridge
         {
             scores[ios.ReadInt32()] = ios.ReadInt32();
         }
-        List<CrossPlayerItem> players = ReadCrossPlayers(ios, ios.ReadInt16(), item => item.ReadFromRank(ios));
+        List<CrossPlayerItem> players = ReadList<CrossPlayerItem>(ios.ReadInt16(), item => item.ReadFromRank(ios));
         int rank = ios.ReadInt32();
         if (isAtkBoss)
         {
@@ -934,7 +917,7 @@ public class MessageBridge
         info.NextBattleStartTime = ios.ReadInt64();
         info.NextBattleEndTime = ios.ReadInt64();
         info.PlayerDic.Clear();
-        foreach (CrossPlayerItem champion in ReadCrossPlayers(ios, ios.ReadByte(), item => item.ReadFromAreaChampoin(ios)))
+        foreach (CrossPlayerItem champion in ReadList<CrossPlayerItem>(ios.ReadByte(), item => item.ReadFromAreaChampoin(ios)))
         {
             info.PlayerDic[champion.ServerIdx] = champion;
         }
@@ -975,7 +958,7 @@ public class MessageBridge
         child.ChildReviveNum = ios.ReadByte();
         child.ChildStatus = (CrossChildAccessor.CrossChildStatus)ios.ReadByte();
         child.SelfRank = ios.ReadInt32();
-        child.CrossChildRankList = ReadCrossPlayers(ios, ios.ReadInt16(), item => item.ReadFromRank(ios));
+        child.CrossChildRankList = ReadList<CrossPlayerItem>(ios.ReadInt16(), item => item.ReadFromRank(ios));
         child.KnockoutGradeIndex = ios.ReadInt32();
         child.KnockoutBattleNum = ios.ReadInt32();
         child.MyKnockoutScore = ios.ReadInt32();
@@ -988,14 +971,7 @@ public class MessageBridge
             var group = new CrossChildGroup();
             group.ReadFrom(ios);
             child.BreakoutPlayerDic[key] = group;
-            var reports = new List<CrossChildBattleItem>();
-            int count = ios.ReadByte();
-            for (int i = 0; i < count; i++)
-            {
-                var report = new CrossChildBattleItem();
-                report.ReadFrom(ios);
-                reports.Add(report);
-            }
+            List<CrossChildBattleItem> reports = ReadList<CrossChildBattleItem>(ios.ReadByte(), report => report.ReadFrom(ios));
             AddPulledBattles(reports.ConvertAll(report => report.BattleIdx), ios);
             child.BattleReportDic[key] = reports;
         }
@@ -1031,8 +1007,8 @@ public class MessageBridge
         solo.CurPoint = ios.ReadInt32();
         solo.CurPointRank = ios.ReadInt64();
         solo.CrossSoloPoint = ios.ReadInt32();
-        solo.SoloRankList = ReadCrossPlayers(ios, ios.ReadInt16(), item => item.ReadFromRank(ios));
-        solo.SoloAreaChampoin = ReadCrossPlayers(ios, ios.ReadByte(), item => item.ReadFromAreaChampoin(ios));
+        solo.SoloRankList = ReadList<CrossPlayerItem>(ios.ReadInt16(), item => item.ReadFromRank(ios));
+        solo.SoloAreaChampoin = ReadList<CrossPlayerItem>(ios.ReadByte(), item => item.ReadFromAreaChampoin(ios));
         cross.IsSoloInfoInit = true;
     }
 
@@ -1067,17 +1043,8 @@ public class MessageBridge
     /// <summary>Today's champion income: diamonds for the title holder, else experience.</summary>
     private void ApplyDailyCompensateIncome(BinaryReader ios)
     {
-        GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
-        GoodsDrop drop = S2C_GetDailyCompensateIncome(ios).Drop;
-        if ((GamePlayer.WealthType)drop.GoodsIdx == GamePlayer.WealthType.Diamond)
-        {
-            player.Diamond += drop.Amount;
-        }
-        else
-        {
-            player.CurLevelExp += drop.Amount;
-        }
-        player.IsGetCompensateIncome = true;
+        ApplyDrops(new[] { S2C_GetDailyCompensateIncome(ios).Drop });
+        PlayerPrefsBridge.Instance.PlayerData.IsGetCompensateIncome = true;
     }
 
     /// <summary>The champion's insight bought for getBuyExpCostDiamond of the level gap.</summary>
@@ -1701,15 +1668,7 @@ public class MessageBridge
         EndlessAccessor accessor = PlayerPrefsBridge.Instance.EndlessAccessor;
         int roadIdx = ios.ReadInt32();
         accessor.NextFreshRankDic[roadIdx] = ios.ReadInt64();
-        var list = new List<CrossPlayerItem>();
-        int count = ios.ReadInt16();
-        for (int i = 0; i < count; i++)
-        {
-            var item = new CrossPlayerItem();
-            item.ReadFromEndlessRank(ios);
-            list.Add(item);
-        }
-        accessor.RankListDic[roadIdx] = list;
+        accessor.RankListDic[roadIdx] = ReadList<CrossPlayerItem>(ios.ReadInt16(), item => item.ReadFromEndlessRank(ios));
         if (ios.ReadBoolean())
         {
             var selfRank = new EndlessSelfRank();
@@ -1902,14 +1861,7 @@ public class MessageBridge
     public S2C_PullCompanionRank S2C_PullCompanionRank(BinaryReader ios)
     {
         var packet = new S2C_PullCompanionRank();
-        packet.RankItems = new List<WorldCreatorRankItem>();
-        int count = ios.ReadByte();
-        for (int i = 0; i < count; i++)
-        {
-            var item = new WorldCreatorRankItem();
-            item.ReadFromCompanion(ios);
-            packet.RankItems.Add(item);
-        }
+        packet.RankItems = ReadList<WorldCreatorRankItem>(ios.ReadByte(), item => item.ReadFromCompanion(ios));
         return packet;
     }
 
@@ -2185,28 +2137,12 @@ public class MessageBridge
     private void ApplyKingRaceChampions(BinaryReader ios)
     {
         int total = ios.ReadInt32();
-        var champions = new List<KingRaceChampionPlayer>();
-        int count = ios.ReadByte();
-        for (int i = 0; i < count; i++)
-        {
-            var champion = new KingRaceChampionPlayer();
-            champion.ReadFrom(ios);
-            champions.Add(champion);
-        }
-        PlayerPrefsBridge.Instance.KingRaceAccessor.AddRaceChampionList(champions, total);
+        PlayerPrefsBridge.Instance.KingRaceAccessor.AddRaceChampionList(ReadList<KingRaceChampionPlayer>(ios.ReadByte(), champion => champion.ReadFrom(ios)), total);
     }
 
     private static List<KingRacePlayer> ReadKingRacePlayers(BinaryReader ios)
     {
-        var players = new List<KingRacePlayer>();
-        int count = ios.ReadByte();
-        for (int i = 0; i < count; i++)
-        {
-            var player = new KingRacePlayer();
-            player.ReadFromEntry(ios);
-            players.Add(player);
-        }
-        return players;
+        return ReadList<KingRacePlayer>(ios.ReadByte(), player => player.ReadFromEntry(ios));
     }
 
     /// <summary>Fights by key; each is handed to BattleMgr with both sides' names for its replay.</summary>
@@ -2287,13 +2223,7 @@ public class MessageBridge
         var packet = new S2C_PullReinRank();
         packet.ReinRank = ios.ReadInt32();
         packet.NextPullRankTime = ios.ReadInt64();
-        int count = ios.ReadByte();
-        for (int i = 0; i < count; i++)
-        {
-            var item = new ReinRankItem();
-            item.ReadFrom(ios);
-            packet.RankItems.Add(item);
-        }
+        packet.RankItems = ReadList<ReinRankItem>(ios.ReadByte(), item => item.ReadFrom(ios));
         return packet;
     }
 
@@ -2306,14 +2236,7 @@ public class MessageBridge
     {
         var packet = new S2C_PullSagePointRank();
         packet.SelfRank = ios.ReadInt32();
-        packet.RankItems = new List<WorldCreatorRankItem>();
-        int count = ios.ReadByte();
-        for (int i = 0; i < count; i++)
-        {
-            var item = new WorldCreatorRankItem();
-            item.ReadFromSagePoint(ios);
-            packet.RankItems.Add(item);
-        }
+        packet.RankItems = ReadList<WorldCreatorRankItem>(ios.ReadByte(), item => item.ReadFromSagePoint(ios));
         return packet;
     }
 

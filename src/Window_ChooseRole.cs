@@ -55,7 +55,6 @@ public class Window_ChooseRole : WindowBase
     void S2C_EnterGame(BinaryReader ios)
     {
         UIRootMgr.Instance.IsLoading = false;
-        MessageBridge.Instance.S2C_EnterGame(ios);
         GameSDKBridge.Instance.SetPlayerData(PlayerPrefsBridge.Instance.PlayerData, SetPlayerDataScene.LoginGame);
         CloseWindow();
         MainUIMgrContainer.StartUI.StartEnterRole();
