@@ -59,7 +59,7 @@ public class CaveTests
     {
         using (var game = new GameSession())
         {
-            long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            long now = AppTimer.CurTimeStampMsSecond;
             game.EnterLobby(role =>
             {
                 role.ZazenStartTime = now;

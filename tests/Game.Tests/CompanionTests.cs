@@ -42,11 +42,6 @@ public class CompanionTests
         return companion;
     }
 
-    private static long Now()
-    {
-        return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-    }
-
     private static void OpenBuilding(GameSession game, string site)
     {
         game.Host.Open("WindowBig_CaveChoose", new[] { "CaveInfo", "false" });
@@ -128,7 +123,7 @@ public class CompanionTests
                 data.Visitors.Add(new CompanionData { Idx = 1, Sex = 2, Level = 1, AttArray = new[] { 8000, 4000 } });
                 data.SelectIdx = 1;
                 data.RecruitNum = 1;
-                data.LastRecruitFreshTime = Now();
+                data.LastRecruitFreshTime = AppTimer.CurTimeStampMsSecond;
             }));
             OpenBuilding(game, RecruitSite);
             game.WaitFor("PanelCompanionRecruit/TextCompanionName: ");
@@ -252,7 +247,7 @@ public class CompanionTests
                 r.Gold = 0;
                 CompanionRequests.CompanionState data = r.Part<CompanionRequests.CompanionState>();
                 data.EventSearchNum = 2;
-                data.LastEventFreshTime = Now();
+                data.LastEventFreshTime = AppTimer.CurTimeStampMsSecond;
             }));
             OpenBuilding(game, EventSite);
             game.WaitFor("搜寻委托（2）");
@@ -335,7 +330,7 @@ public class CompanionTests
         using (var game = new GameSession())
         {
             Role role = game.EnterLobby(World(r =>
-                r.Part<CompanionRequests.CompanionState>().LastRewardTime[3] = Now() - 2 * 3600000L - 5000));
+                r.Part<CompanionRequests.CompanionState>().LastRewardTime[3] = AppTimer.CurTimeStampMsSecond - 2 * 3600000L - 5000));
             OpenBuilding(game, MatSite);
             string screen = game.WaitFor("Window_WorldCreatorCompanionMat/TextMatGetNum: 待收取数量：2000/12000");
             Assert.Contains("Window_WorldCreatorCompanionMat/TextMatName: 玄铁精", screen);
@@ -371,7 +366,7 @@ public class CompanionTests
             game.Click(MatSite + "/IconLand");
             string screen = game.WaitFor("Window_WorldCreatorCompanionMat/TextTime: 累计时间：00:00:0");
             Assert.Contains("[Window_WorldCreatorCompanionMat/BtnGetReward] (disabled)", screen);
-            Assert.InRange(Now() - role.Part<CompanionRequests.CompanionState>().LastRewardTime[3], 0, 10000);
+            Assert.InRange(AppTimer.CurTimeStampMsSecond - role.Part<CompanionRequests.CompanionState>().LastRewardTime[3], 0, 10000);
 
             GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_CompanionResReward(3));
             game.WaitFor("Window_MessageBox/TextMsg: 暂无可领取的奖励");

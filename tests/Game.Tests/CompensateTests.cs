@@ -295,8 +295,7 @@ public class CompensateTests
             game.Click("Window_LevelLimit/BtnExit");
 
             // The pull of the level cap is the lobby's, outside this slice.
-            GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullInfo(PullInfoType.LevelLimitInfo, 0));
-            game.Host.Wait(0.3f);
+            game.Pull(PullInfoType.LevelLimitInfo);
             game.Host.Open("Window_LevelLimit", new string[0]);
             string screen = game.WaitFor("TextLimitLevel: 当前境界上限：练气九层（9级）");
             Assert.Contains("TextCondition: 解禁启动条件：1名修士达到练气九层（9级）", screen);
@@ -304,8 +303,7 @@ public class CompensateTests
             game.Click("Window_LevelLimit/BtnExit");
 
             game.Server.State.CreateRole("passport:other", 1, 1).Level = 9;
-            GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullInfo(PullInfoType.LevelLimitInfo, 0));
-            game.Host.Wait(0.3f);
+            game.Pull(PullInfoType.LevelLimitInfo);
             game.Host.Open("Window_LevelLimit", new string[0]);
             screen = game.WaitFor("TextLimitTime: 解禁剩余时间：7天");
             Assert.Contains("当前已有1位修士参与", screen);

@@ -42,7 +42,7 @@ public class CrossWarTests
             ChooseProm(game, true, 4, 1);
             game.WaitFor("是否花费200仙玉切换化身?");
             game.Click("Window_MessageBox/BtnOk");
-            WaitUntil(game, () => !game.Host.Show().Contains("Window_CrossPromChoose"));
+            game.WaitUntil(() => !game.Host.Show().Contains("Window_CrossPromChoose"), () => "timed out", 5);
             Assert.Equal(50, PlayerPrefsBridge.Instance.PlayerData.Diamond);
             Assert.Equal(13, role.Part<CrossPlayer>().PromIdx);
 
@@ -156,7 +156,7 @@ public class CrossWarTests
             game.Click("ButtonMain");
             game.WaitFor("[WindowBig_CrossRace/BtnRank]\n");
             game.Click("BtnRank");
-            WaitUntil(game, () => cross.NextPullCrossStatisTime > 0);
+            game.WaitUntil(() => cross.NextPullCrossStatisTime > 0, () => "timed out", 5);
 
             game.Click("ButtonExit");
             Assert.DoesNotContain("WindowBig_CrossRace", game.WaitFor("WindowBig_Activity/TextTitle: 日常活动"));
@@ -243,7 +243,7 @@ public class CrossWarTests
 
             shop.NextRefreshTime = 0;
             game.Click("BtnCrossShop");
-            WaitUntil(game, () => shop.NextRefreshTime == refresh + 1);
+            game.WaitUntil(() => shop.NextRefreshTime == refresh + 1, () => "timed out", 5);
         }
     }
 
@@ -313,14 +313,5 @@ public class CrossWarTests
         {
             game.Click("Window_MessageBox/BtnOk");
         }
-    }
-
-    private static void WaitUntil(GameSession game, Func<bool> done)
-    {
-        for (int i = 0; i < 100 && !done(); i++)
-        {
-            game.Host.Wait(0.05f);
-        }
-        Assert.True(done());
     }
 }

@@ -44,14 +44,30 @@ public sealed class GameSession : IDisposable
     /// <summary>Runs frames until the screen shows the text; fails after the timeout.</summary>
     public string WaitFor(string text, float timeoutSeconds = 15)
     {
+        string screen = null;
+        WaitUntil(() => (screen = Host.Show()).Contains(text), () => "no '" + text + "' on screen:\n" + screen, timeoutSeconds);
+        return screen;
+    }
+
+    /// <summary>Runs frames until the condition holds; fails with what was missing after the timeout.</summary>
+    public void WaitUntil(Func<bool> done, Func<string> missing, float timeoutSeconds = 15)
+    {
         var clock = Stopwatch.StartNew();
-        string screen;
-        while (!(screen = Host.Show()).Contains(text))
+        while (!done())
         {
-            Assert.True(clock.Elapsed.TotalSeconds < timeoutSeconds, "no '" + text + "' on screen:\n" + screen);
+            Assert.True(clock.Elapsed.TotalSeconds < timeoutSeconds, missing());
             Host.Wait(0.05f);
         }
-        return screen;
+    }
+
+    /// <summary>A pull that a screen outside this slice sends; returns once its reply is applied.</summary>
+    public void Pull(PullInfoType type, int param = 0)
+    {
+        bool answered = false;
+        GameClient.Instance.RegisterNetCodeHandler(NetCode_S.PullInfo, ios => answered = true);
+        GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullInfo(type, param));
+        WaitUntil(() => answered, () => "no reply to the " + type + " pull", 5);
+        GameClient.Instance.RegisterNetCodeHandler(NetCode_S.PullInfo, null);
     }
 
     public void Click(string path)
@@ -127,12 +143,7 @@ public sealed class GameSession : IDisposable
         Click("Part_ItemRole/BtnChoose");
         WaitFor("Lobby/TextRole");
         // The lobby pulls the server's festival on entering: its reply is in before a window pulls.
-        var clock = Stopwatch.StartNew();
-        while (!PlayerPrefsBridge.Instance.FestivityAccessor.IsInit)
-        {
-            Assert.True(clock.Elapsed.TotalSeconds < 15, "no festival pulled");
-            Host.Wait(0.05f);
-        }
+        WaitUntil(() => PlayerPrefsBridge.Instance.FestivityAccessor.IsInit, () => "no festival pulled");
         return role;
     }
 

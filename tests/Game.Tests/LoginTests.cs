@@ -94,12 +94,8 @@ public class LoginTests
             game.Server.State.RegisterPassport("other01", "secret1");
             string token = game.Server.State.PassportLogin("other01", "secret1", out passportId);
             var other = new System.Net.Sockets.TcpClient("127.0.0.1", game.Server.ServerPorts[1]);
-            byte[] body = MessageBridge.Instance.C2S_LoginFormPassport(token, false).GetBody();
-            var writer = new System.IO.BinaryWriter(other.GetStream());
-            writer.Write(body.Length);
-            writer.Write((short)NetCode_C.LoginFormPassport);
-            writer.Write(body);
-            writer.Flush();
+            byte[] frame = GameClient.Frame(MessageBridge.Instance.C2S_LoginFormPassport(token, false));
+            other.GetStream().Write(frame, 0, frame.Length);
             new System.IO.BinaryReader(other.GetStream()).ReadInt32();
 
             game.Server.State.RegisterPassport("player03", "secret3");

@@ -15,16 +15,6 @@ using Xunit;
 /// </summary>
 public class PlatformTests
 {
-    private static void WaitUntil(GameSession game, Func<bool> condition)
-    {
-        var clock = Stopwatch.StartNew();
-        while (!condition())
-        {
-            Assert.True(clock.Elapsed.TotalSeconds < 10, "timed out");
-            game.Host.Wait(0.05f);
-        }
-    }
-
     private static string Play(IAdsSDK ads, string arg)
     {
         string result = null;
@@ -198,7 +188,7 @@ public class PlatformTests
             {
                 StoreStandIn.Paid = false;
             }
-            WaitUntil(game, () => reply != null);
+            game.WaitUntil(() => reply != null, () => "timed out", 10);
             Assert.Equal("com.xiuxian.diamond300", reply.ProductId);
             Assert.Equal("com.xiuxian.diamond300", role.Part<PayRequests.PayPart>().Orders[store.CurTransactionID]);
         }

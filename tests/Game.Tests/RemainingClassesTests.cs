@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using GameServer;
 using UnityEngine;
@@ -13,21 +12,6 @@ using Xunit;
 /// </summary>
 public class RemainingClassesTests
 {
-    /// <summary>A pull that a screen outside this slice sends; returns once its reply is applied.</summary>
-    private static void Pull(GameSession game, PullInfoType type, int param = 0)
-    {
-        bool answered = false;
-        GameClient.Instance.RegisterNetCodeHandler(NetCode_S.PullInfo, ios => answered = true);
-        GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullInfo(type, param));
-        var clock = Stopwatch.StartNew();
-        while (!answered)
-        {
-            Assert.True(clock.Elapsed.TotalSeconds < 5, "no reply to the " + type + " pull");
-            game.Host.Wait(0.05f);
-        }
-        GameClient.Instance.RegisterNetCodeHandler(NetCode_S.PullInfo, null);
-    }
-
     private static Text DrawnText(string text)
     {
         Text label = new GameObject("TextEffect", typeof(RectTransform)).AddComponent<Text>();
@@ -134,7 +118,7 @@ public class RemainingClassesTests
                 totals.ZazenTime = 9000;
                 totals.ProduceEquip = new[] { 7, 2, 1 };
             });
-            Pull(game, PullInfoType.Achievement);
+            game.Pull(PullInfoType.Achievement);
             // 闭关苦修 shows whole hours; 炼器有成 counts the equipment from quality 1 up.
             Assert.Equal("累计打坐10小时(2/10)", new Achieve(Achievement.AchievementFetcher.GetAchievementByCopy(3), 0, false).Desc);
             Assert.Equal("炼制法宝5件(3/5)", new Achieve(Achievement.AchievementFetcher.GetAchievementByCopy(7), 0, false).Desc);
@@ -155,7 +139,7 @@ public class RemainingClassesTests
                 career.XinMoLose = 2;
             });
             Assert.True(PlayerPrefsBridge.Instance.CareerAccessor.needFresh);
-            Pull(game, PullInfoType.CareerInfo);
+            game.Pull(PullInfoType.CareerInfo);
             Assert.False(PlayerPrefsBridge.Instance.CareerAccessor.needFresh);
             game.Host.Open("Window_BattleRecord", new string[0]);
             string screen = game.WaitFor("Window_BattleRecord/TextBattleCount: 战斗总场次：9场");
@@ -173,12 +157,7 @@ public class RemainingClassesTests
             ChatMsgAccessor chat = PlayerPrefsBridge.Instance.ChatMsgAccessor;
             int free = chat.WorldFreeChatCount(10);
             GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_SendPublicChat("道友请留步", ChannelType.World, true));
-            var clock = Stopwatch.StartNew();
-            while (chat.WorldMsgCached.Count == 0)
-            {
-                Assert.True(clock.Elapsed.TotalSeconds < 5, "no reply to the chat");
-                game.Host.Wait(0.05f);
-            }
+            game.WaitUntil(() => chat.WorldMsgCached.Count > 0, () => "no reply to the chat", 5);
             Assert.Equal("少侠" + PlayerPrefsBridge.Instance.PlayerData.PlayerUid + ":道友请留步", chat.WorldMsgCached[0].PlayerName + ":" + chat.WorldMsgCached[0].Content);
             Assert.Equal(free - 1, chat.WorldFreeChatCount(10));
         }
@@ -192,7 +171,7 @@ public class RemainingClassesTests
             Role rival = game.Server.State.CreateRole("passport:rival", 1, 2);
             rival.Level = 12;
             game.EnterLobby(role => role.Part<PlayerDataRequests.ArenaPart>().ChallangeNum = 3);
-            Pull(game, PullInfoType.PVPActivity);
+            game.Pull(PullInfoType.PVPActivity);
             ActivityAccessor arena = PlayerPrefsBridge.Instance.ActivityData;
             Assert.True(arena.ArenaIsInit);
             Assert.Equal(rival.Name, arena.ArenaHeroName);
@@ -215,7 +194,7 @@ public class RemainingClassesTests
             notice.PlayerName = "掌门";
             notice.SetTime = 1700000000000;
             notice.Content = "明日论道";
-            Pull(game, PullInfoType.GetSectNotice);
+            game.Pull(PullInfoType.GetSectNotice);
             SectNoticeAccessor accessor = PlayerPrefsBridge.Instance.SectNoticeAccessor;
             Assert.Equal("掌门", accessor.PlayerName);
             Assert.Equal("明日论道", accessor.Content);
@@ -233,7 +212,7 @@ public class RemainingClassesTests
             holder.Godhood = 1;
             holder.Level = 5;
             game.EnterLobby();
-            Pull(game, PullInfoType.GodhoodPlayerList, 1);
+            game.Pull(PullInfoType.GodhoodPlayerList, 1);
             var seats = PlayerPrefsBridge.Instance.GodhoodAccessor.GetGodChallengePlayers(1);
             Assert.Equal(8, seats.Count);
             Assert.Equal(holder.Name, seats[0].name);
@@ -249,7 +228,7 @@ public class RemainingClassesTests
     {
         using (var game = new GameSession())
         {
-            long now = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+            long now = AppTimer.CurTimeStampMsSecond;
             game.EnterLobby(role =>
             {
                 var format = role.Part<PlayerDataRequests.FormatPart>();

@@ -9,11 +9,6 @@ using Xunit;
 /// </summary>
 public class SectTests
 {
-    private static long Now
-    {
-        get { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }
-    }
-
     private static SectRequests.SectPart Part(Role role)
     {
         return role.Part<SectRequests.SectPart>();
@@ -122,7 +117,7 @@ public class SectTests
                 Part(r).Disciples[1] = 2;
             });
             OpenTravel(game);
-            Part(role).TravelStartTime = Now;
+            Part(role).TravelStartTime = AppTimer.CurTimeStampMsSecond;
             game.Click("BtnSoul");
             game.Click("BtnChildTravel");
             game.Host.Wait(0.5f);
@@ -166,7 +161,7 @@ public class SectTests
             Assert.Contains("Part_ItemChildTravel#1/TextFinishTime: 00:59:5", screen);
             Assert.Contains("[Window_ChildTravel/Panel_ChildTravel/RootTravelItem/Part_ItemChildTravel#2/BtnStart] (disabled)", screen);
             Assert.DoesNotContain("BtnFinish", screen);
-            Assert.InRange(Part(role).TravelStartTime, Now - 10000, Now);
+            Assert.InRange(Part(role).TravelStartTime, AppTimer.CurTimeStampMsSecond - 10000, AppTimer.CurTimeStampMsSecond);
             Assert.Equal(100, role.Diamond);
         }
     }
@@ -226,7 +221,7 @@ public class SectTests
                 r.Level = 20;
                 SectRequests.SectPart part = Part(r);
                 part.Disciples[1] = 2;
-                part.TravelStartTime = Now - 3 * 3600000L;
+                part.TravelStartTime = AppTimer.CurTimeStampMsSecond - 3 * 3600000L;
                 part.TravelIncomeExp = 10;
                 part.TravelIncomePotential = 5;
             });
@@ -254,7 +249,7 @@ public class SectTests
             {
                 r.Level = 20;
                 SectRequests.SectPart part = Part(r);
-                part.TravelStartTime = Now - 90 * 60000L;
+                part.TravelStartTime = AppTimer.CurTimeStampMsSecond - 90 * 60000L;
                 part.TravelIncomeExp = 10;
                 part.TravelIncomePotential = 5;
             });
@@ -280,7 +275,7 @@ public class SectTests
                 r.Level = 20;
                 r.Exp = full;
                 SectRequests.SectPart part = Part(r);
-                part.TravelStartTime = Now - 3 * 3600000L;
+                part.TravelStartTime = AppTimer.CurTimeStampMsSecond - 3 * 3600000L;
                 part.TravelIncomeExp = 10;
                 part.TravelIncomePotential = 5;
             });

@@ -10,11 +10,6 @@ using Xunit;
 /// </summary>
 public class SettingTests
 {
-    private static long Now
-    {
-        get { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds(); }
-    }
-
     private static string OpenSystem(GameSession game)
     {
         game.Host.Open("WindowBig_Setting", new string[0]);
@@ -72,7 +67,7 @@ public class SettingTests
     {
         using (var game = new GameSession())
         {
-            Role role = game.EnterLobby(r => r.Icons[4] = Now + (2 * 24 + 1) * 3600000L + 60000);
+            Role role = game.EnterLobby(r => r.Icons[4] = AppTimer.CurTimeStampMsSecond + (2 * 24 + 1) * 3600000L + 60000);
             game.Host.Open("WindowBig_Setting", new string[0]);
             Assert.Contains("Window_HeadSetting/TextCurHead: 初入仙途", game.WaitFor("TextPageNum: 1/1"));
 
@@ -122,7 +117,7 @@ public class SettingTests
     {
         using (var game = new GameSession())
         {
-            Role role = game.EnterLobby(r => r.Icons[4] = Now - 1000);
+            Role role = game.EnterLobby(r => r.Icons[4] = AppTimer.CurTimeStampMsSecond - 1000);
             game.Host.Open("WindowBig_Setting", new string[0]);
             game.WaitFor("TextPageNum: 1/1");
             game.Click("Part_ItemHeadIcon#4/BtnHeadIcon");
@@ -143,7 +138,7 @@ public class SettingTests
             Role role = game.EnterLobby(r =>
             {
                 r.IsBindPhone = true;
-                r.VipTime = Now + 3 * 86400000L + 1800000;
+                r.VipTime = AppTimer.CurTimeStampMsSecond + 3 * 86400000L + 1800000;
             });
             string screen = OpenSystem(game);
             Assert.Contains("Window_System/TextRole: 角色ID: " + role.Uid, screen);
@@ -243,7 +238,7 @@ public class SettingTests
             Role old = game.EnterLobby(r =>
             {
                 r.PayDiamond = 300;
-                r.VipTime = Now + 2 * 86400000L + 3600000;
+                r.VipTime = AppTimer.CurTimeStampMsSecond + 2 * 86400000L + 3600000;
             });
             string account = PlayerPrefsBridge.Instance.PlayerPassportAccount;
             OpenSystem(game);
@@ -283,7 +278,7 @@ public class SettingTests
             game.EnterLobby(r =>
             {
                 r.RebirthFromUid = 9999;
-                r.BirthTime = Now - 86400000L;
+                r.BirthTime = AppTimer.CurTimeStampMsSecond - 86400000L;
             });
             OpenSystem(game);
             game.Click("Window_System/BtnReBirth");

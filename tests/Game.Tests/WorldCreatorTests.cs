@@ -175,7 +175,7 @@ public class WorldCreatorTests
                 r.Diamond = 1000;
                 data.ExchangeNumDic[GamePlayer.WealthType.Diamond] = 3;
                 data.DailyFreshTime = long.MaxValue;
-                data.LastFreeExchangeFreshTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
+                data.LastFreeExchangeFreshTime = AppTimer.CurTimeStampMsSecond;
             }));
             string screen = OpenWorldCreator(game);
             Assert.Contains("[Window_WorldCreatorMap/BtnFreeExchange] (disabled)", screen);
@@ -236,7 +236,7 @@ public class WorldCreatorTests
         using (var game = new GameSession())
         {
             game.EnterLobby(World(new[,] { { 12, 1, 1, 1 } }, more: r =>
-                r.Part<WorldCreatorRequests.World>().Data.LastSageRewardTime = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds() - 2 * 3600000L - 1000));
+                r.Part<WorldCreatorRequests.World>().Data.LastSageRewardTime = AppTimer.CurTimeStampMsSecond - 2 * 3600000L - 1000));
             OpenWorldCreator(game);
             game.Click(Center + "/IconLand");
             game.Click("Window_WorldCreatorKaiTianTai/BtnGet");
