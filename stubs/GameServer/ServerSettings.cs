@@ -19,7 +19,26 @@ namespace GameServer
             public string Password;
         }
 
-        public class RoleValues
+        /// <summary>What a role holds from the start, a new role's or one already there.</summary>
+        public class RoleHoldings
+        {
+            /// <summary>Each item held: its Item record and its count.</summary>
+            public int[][] Items = new int[0][];
+            /// <summary>The God record of the god seat the role holds; 0 for none.</summary>
+            public int Godhood;
+            public List<SettingRequests.Mail> Mails = new List<SettingRequests.Mail>();
+            /// <summary>The partners met: npc (Partner record), bond score and state (0 locked, 1 reward waiting, 2 reward taken).</summary>
+            public List<PartnerInfo> Partners = new List<PartnerInfo>();
+            /// <summary>The spells and pets of the avatar held.</summary>
+            public int[] AvatarSpells = new int[0];
+            public int[] AvatarPets = new int[0];
+            /// <summary>The pets held, by Pet record.</summary>
+            public int[] Pets = new int[0];
+            /// <summary>The spells on the six battle slots, by Spell record (0 for none); each is held in the spell inventory.</summary>
+            public int[] SpellList = new int[0];
+        }
+
+        public class RoleValues : RoleHoldings
         {
             public int Level;
             public long Gold;
@@ -50,7 +69,7 @@ namespace GameServer
         /// A role already on a game server when the stand-in starts, such as the last race's
         /// champion, with the passport it is played from.
         /// </summary>
-        public class ExistingRole
+        public class ExistingRole : RoleHoldings
         {
             public string Account;
             public string Password;
@@ -59,6 +78,8 @@ namespace GameServer
             public int Level;
             public int Sect;
             public int[] Titles = new int[0];
+            /// <summary>The damage the role has dealt to each sage boss (SageBoss records from 1) at the first level of the running week.</summary>
+            public long[] SageBossDamage = new long[0];
         }
 
         public string Ip = "127.0.0.1";
@@ -71,8 +92,9 @@ namespace GameServer
         /// <summary>The seed of the server's chances (searches, draws).</summary>
         public int Seed = 1;
         public RoleValues NewRole = new RoleValues { Level = 1 };
-        /// <summary>The diamonds the phone binding reward gives.</summary>
+        /// <summary>The diamonds and gold the phone binding reward gives (as LobbyDialogue's desc_bind_phone_reward says).</summary>
         public int BindPhoneDiamond;
+        public int BindPhoneGold;
         public List<ExistingRole> Roles = new List<ExistingRole>();
         /// <summary>The king race's schedule (KingRaceRequests.cs).</summary>
         public KingRaceSettings KingRace = new KingRaceSettings();

@@ -183,6 +183,7 @@ namespace GameServer
                 role.Level = existing.Level;
                 role.Sect = (byte)existing.Sect;
                 role.Titles.AddRange(existing.Titles);
+                Hold(role, existing);
             }
         }
 
@@ -402,6 +403,7 @@ namespace GameServer
                 role.EquipList = (int[])Settings.NewRole.EquipList.Clone();
                 role.BirthTime = AppTimer.CurTimeStampMsSecond;
                 SectRequests.NewRole(role, Settings.NewRole);
+                Hold(role, Settings.NewRole);
                 string key = accountKey + "@" + serverId;
                 if (!mRoles.ContainsKey(key))
                 {
@@ -409,6 +411,31 @@ namespace GameServer
                 }
                 mRoles[key].Add(role);
                 return role;
+            }
+        }
+
+        /// <summary>The role holds what the settings give it, in place of what it held.</summary>
+        private static void Hold(Role role, ServerSettings.RoleHoldings values)
+        {
+            role.Items = new Dictionary<int, int>();
+            Array.ForEach(values.Items, item => role.Items[item[0]] = item[1]);
+            role.Godhood = values.Godhood;
+            role.Part<SettingRequests.SettingPart>().Mails = new List<SettingRequests.Mail>(values.Mails);
+            SectRequests.SectPart sect = role.Part<SectRequests.SectPart>();
+            sect.Partners = new Dictionary<int, PartnerInfo>();
+            values.Partners.ForEach(partner => sect.Partners[partner.NpcIdx] = new PartnerInfo(partner));
+            sect.Avatar = new AvatarData();
+            sect.Avatar.SpellList.AddRange(values.AvatarSpells);
+            sect.Avatar.PetList.AddRange(values.AvatarPets);
+            role.PetSlots = new List<int>(values.Pets);
+            // The battle bar reads inventory position 0 as no spell: the bar's spells are held from position 1.
+            role.SpellSlots = values.SpellList.Length > 0 ? new List<int> { 0 } : new List<int>();
+            role.SpellSlots.AddRange(values.SpellList);
+            role.SpellLevels = role.SpellSlots.ConvertAll(spell => 1);
+            role.SpellList = new int[6];
+            for (int i = 0; i < values.SpellList.Length; i++)
+            {
+                role.SpellList[i] = values.SpellList[i] > 0 ? i + 1 : 0;
             }
         }
 

@@ -222,7 +222,7 @@ namespace GameServer
                             Array.ForEach(role.EquipList, w.Write);
                             w.Write((short)role.SpellSlots.Count);
                             role.SpellSlots.ForEach(w.Write);
-                            role.SpellLevels.ForEach(v => w.Write((short)v));
+                            role.SpellLevels.ForEach(w.Write);
                             w.Write((short)role.EquipSlots.Count);
                             role.EquipSlots.ForEach(w.Write);
                             w.Write((short)role.PetSlots.Count);

@@ -160,9 +160,9 @@ public class CaveTests
     [Fact]
     public void AMeditationWithAPillTakesItAndReopensTheHubOnTheMeditationTab()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings => settings.NewRole.Items = new[] { new[] { 10002, 2 } }))
         {
-            Role role = game.EnterLobby(r => r.Items[10002] = 2);
+            Role role = game.EnterLobby();
             OpenCave(game, "Zazen");
             string screen = game.Host.Show();
             Assert.Contains("Window_Zazen/TextBaseIncomeExp: 经验: 15/分钟", screen);
@@ -277,14 +277,13 @@ public class CaveTests
     [Fact]
     public void GodhoodShowsTheHoldersOfEachPositionAndPullsThemAgainOnlyWhenStale()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings =>
         {
-            game.Server.State.CreateRole("passport:other", 1, 2).Godhood = 1;
-            Role role = game.EnterLobby(r =>
-            {
-                r.Level = 16;
-                r.Godhood = 1;
-            });
+            settings.NewRole.Godhood = 1;
+            settings.Roles.Add(new ServerSettings.ExistingRole { Account = "other", Password = "secret1", ServerId = 1, Name = "山人", Godhood = 1 });
+        }))
+        {
+            Role role = game.EnterLobby(r => r.Level = 16);
             OpenCave(game);
             game.Click("BtnGodhood");
             string screen = game.WaitFor("Window_Godhood/TextGodNums: 土地神(下位神) 2/8");

@@ -12,10 +12,11 @@ public class CrossWarTests
     private const int Idle = 10010;
     private const int Attack = 10000;
 
+    /// <summary>The first setup lists the spell bar: the settings' spell on slot 4, the slots' defaults on the others.</summary>
     [Fact]
     public void TheIntroSavesTheWarPlayerAndOpensTheWarWindow()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings => settings.NewRole.SpellList = new[] { 0, 0, 0, 10100, 0, 0 }))
         {
             Role role = game.EnterLobby();
             string screen = SetUp(game);
@@ -25,7 +26,7 @@ public class CrossWarTests
             CrossPlayer player = role.Part<CrossPlayer>();
             Assert.True(player.IsSaved);
             Assert.Equal(7, player.PromIdx);
-            Assert.Equal(new[] { Idle, Attack, Idle, Attack, Idle, Attack }, player.Spells);
+            Assert.Equal(new[] { 10100, Attack, Idle, Attack, Idle, Attack }, player.Spells);
         }
     }
 
@@ -57,13 +58,9 @@ public class CrossWarTests
     [Fact]
     public void TheAssemblyTabPullsTheRoleInfoAndItsRefreshTakesTheRoleAgain()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings => settings.NewRole.Pets = new[] { 3001 }))
         {
-            Role role = game.EnterLobby(r =>
-            {
-                r.PetSlots.Add(3001);
-                Saved(r, 10100, Idle, Attack, Attack, Attack, Attack);
-            });
+            Role role = game.EnterLobby(r => Saved(r, 10100, Idle, Attack, Attack, Attack, Attack));
             OpenWarWindow(game);
             Assert.False(PlayerPrefsBridge.Instance.CrossAccessor.IsRoleInfoInit);
             game.Click("ButtonAssem");

@@ -346,16 +346,14 @@ public class SectTests
     [Fact]
     public void TheBondsShowThePairingsWhosePartnersAreAllFullAndUnlocked()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings =>
         {
-            game.EnterLobby(r =>
-            {
-                r.Level = 20;
-                SectRequests.SectPart part = Part(r);
-                part.Partners[102] = new PartnerInfo { NpcIdx = 102, Score = 100, MPartnerState = PartnerInfo.PartnerState.Got };
-                part.Partners[103] = new PartnerInfo { NpcIdx = 103, Score = 100, MPartnerState = PartnerInfo.PartnerState.UnGot };
-                part.Partners[104] = new PartnerInfo { NpcIdx = 104, Score = 100, MPartnerState = PartnerInfo.PartnerState.Lock };
-            });
+            settings.NewRole.Partners.Add(new PartnerInfo { NpcIdx = 102, Score = 100, MPartnerState = PartnerInfo.PartnerState.Got });
+            settings.NewRole.Partners.Add(new PartnerInfo { NpcIdx = 103, Score = 100, MPartnerState = PartnerInfo.PartnerState.UnGot });
+            settings.NewRole.Partners.Add(new PartnerInfo { NpcIdx = 104, Score = 100, MPartnerState = PartnerInfo.PartnerState.Lock });
+        }))
+        {
+            game.EnterLobby(r => r.Level = 20);
             // The partners come with the disciples' pull.
             Assert.Null(game.Host.Open("WindowBig_Sect", new string[0]));
             game.Click("BtnAlly");
@@ -453,17 +451,15 @@ public class SectTests
     [Fact]
     public void ReplacingTheAvatarKeepsTheDevelopedOne()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings =>
         {
-            Role role = game.EnterLobby(r =>
-            {
-                SectRequests.SectPart part = Part(r);
-                part.Avatar.SpellList.Add(10100);
-                part.Avatar.PetList.AddRange(new[] { 3001, 3002 });
-                part.DevelopedAvatar = new AvatarData();
-                part.DevelopedAvatar.SpellList.AddRange(new[] { 10100, 10000, 10101, 10300, 10400, 10600 });
-                part.DevelopedAvatar.PetList.Add(3003);
-            });
+            settings.NewRole.AvatarSpells = new[] { 10100 };
+            settings.NewRole.AvatarPets = new[] { 3001, 3002 };
+            settings.NewRole.DevelopedAvatarSpells = new[] { 10100, 10000, 10101, 10300, 10400, 10600 };
+            settings.NewRole.DevelopedAvatarPets = new[] { 3003 };
+        }))
+        {
+            Role role = game.EnterLobby();
             Assert.Null(game.Host.Open("Window_AvatarStageOne", new string[0]));
             string screen = game.WaitFor("NewPetRoot/Part_AvatarInfo/NameText: ");
             // The old avatar has more pets than spells: each pet row shows its own pet.

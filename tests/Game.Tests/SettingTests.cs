@@ -20,13 +20,13 @@ public class SettingTests
     [Fact]
     public void TheMailTabShowsTheMailboxWithItsUnreadBadges()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings =>
         {
-            game.EnterLobby(role =>
-            {
-                role.Part<SettingRequests.SettingPart>().Mails.Add(new SettingRequests.Mail { MailId = 1, Title = "开服礼包", IsOpened = true });
-                role.Part<SettingRequests.SettingPart>().Mails.Add(new SettingRequests.Mail { MailId = 2, Title = "维护补偿" });
-            });
+            settings.NewRole.Mails.Add(new SettingRequests.Mail { MailId = 1, Title = "开服礼包", IsOpened = true });
+            settings.NewRole.Mails.Add(new SettingRequests.Mail { MailId = 2, Title = "维护补偿" });
+        }))
+        {
+            game.EnterLobby();
             game.Host.Open("WindowBig_Setting", new string[0]);
             game.WaitFor("Window_HeadSetting/TextPageNum");
             game.Click("WindowBig_Setting/BtnMail");
