@@ -3588,6 +3588,16 @@ public class ConfigHelper :
         return null;
     }
 
+    public List<God> GetGodAllByCopy()
+    {
+        List<God> value = new List<God>();
+        foreach (var item in mGodCached.Values)
+        {
+            value.Add(new God(item));
+        }
+        return value;
+    }
+
     // Copies of every god at the given level. No match triggers a reset even when the table is
     // loaded.
     public List<God> GetLevelGodByCopy(int level)

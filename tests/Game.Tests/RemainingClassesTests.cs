@@ -203,6 +203,7 @@ public class RemainingClassesTests
         }
     }
 
+    /// <summary>The godhood window pulls each god's seats: its holders, then its NPCs.</summary>
     [Fact]
     public void AGodPositionsSeatsAreItsHoldersThenItsNpcs()
     {
@@ -211,15 +212,15 @@ public class RemainingClassesTests
             Role holder = game.Server.State.CreateRole("passport:holder", 1, 1);
             holder.Godhood = 1;
             holder.Level = 5;
-            game.EnterLobby();
-            game.Pull(PullInfoType.GodhoodPlayerList, 1);
-            var seats = PlayerPrefsBridge.Instance.GodhoodAccessor.GetGodChallengePlayers(1);
-            Assert.Equal(8, seats.Count);
-            Assert.Equal(holder.Name, seats[0].name);
-            Assert.Equal(holder.Uid, seats[0].uid);
-            Assert.Equal(HeroLevelUp.LevelUpFetcher.GetLevelUpByNoCopy(5).Name, seats[0].levelName);
-            Assert.Equal("妖兵先锋", seats[1].name);
-            Assert.Equal(-1, seats[7].uid);
+            game.EnterLobby(r => r.Level = 16);
+            game.Host.Open("WindowBig_CaveChoose", new[] { "CaveInfo", "false" });
+            game.Click("WindowBig_CaveChoose/BtnGodhood");
+            string level = HeroLevelUp.LevelUpFetcher.GetLevelUpByNoCopy(5).Name;
+            string screen = game.WaitFor("Part_ItemGod#1/TextSeats: " + holder.Name + "(" + level + ")、妖兵先锋(");
+            Assert.Contains("Part_ItemGod#1/TextName: 土地神(下位神)", screen);
+            Assert.Contains("Part_ItemGod#4/TextSeats: 守关妖王(", screen);
+            Assert.Equal(8, PlayerPrefsBridge.Instance.GodhoodAccessor.GodhoodInfos[1].Count);
+            Assert.Equal(-1, PlayerPrefsBridge.Instance.GodhoodAccessor.GodhoodInfos[1][7].uid);
         }
     }
 
