@@ -6,6 +6,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
 
 namespace GameServer
@@ -22,6 +23,17 @@ namespace GameServer
         public int StageMinutes = 1440;
         /// <summary>The level of a nameless entrant.</summary>
         public int RobotLevel = 1;
+        /// <summary>The champions of the sessions before this one, oldest first.</summary>
+        public List<PastChampion> PastChampions = new List<PastChampion>();
+    }
+
+    /// <summary>The champion of a past session: its name, server and sect.</summary>
+    public class PastChampion
+    {
+        public int Session;
+        public string Name;
+        public int ServerId;
+        public int Sect;
     }
 
     /// <summary>What a role did in the race.</summary>
@@ -722,10 +734,12 @@ namespace GameServer
             ios.ReadBoolean();
             KingRace race = KingRace.Of(session.State);
             race.SettleKnockout();
-            var champions = new List<KingRaceEntrant>();
+            // A past champion is kept as no role of the server's: its uid, head and VIP time are none.
+            var champions = race.Settings.PastChampions.Select(past => new KeyValuePair<int, KingRaceEntrant>(past.Session,
+                new KingRaceEntrant { Role = new Role { Name = past.Name, Sect = (byte)past.Sect }, ServerIdx = past.ServerId })).ToList();
             if (race.Champion != null)
             {
-                champions.Add(race.Champion);
+                champions.Add(new KeyValuePair<int, KingRaceEntrant>(race.Settings.Session, race.Champion));
             }
             int end = skip < 0 ? champions.Count : Math.Min(skip, champions.Count);
             int start = Math.Max(0, end - count);
@@ -735,12 +749,12 @@ namespace GameServer
                 w.Write((byte)(end - start));
                 for (int i = end - 1; i >= start; i--)
                 {
-                    KingRaceEntrant champion = champions[i];
+                    KingRaceEntrant champion = champions[i].Value;
                     w.Write(champion.Uid);
                     w.Write(champion.Sex);
                     w.Write(champion.Sect);
                     w.Write(champion.VipTime > AppTimer.CurTimeStampMsSecond);
-                    w.Write(race.Settings.Session);
+                    w.Write(champions[i].Key);
                     w.Write(champion.HeadIcon);
                     w.Write(champion.ServerIdx);
                     NetUtils.WriteUTF(w, champion.Name);

@@ -163,6 +163,22 @@ namespace GameServer
                 }
                 sage = new CrossSage { StartTime = start, EndTime = start + WeekMs, Session = (int)((start - group.OpenTime) / WeekMs) + 1 };
                 sessions[group.Idx] = sage;
+                // The damage that the settings' roles on the group's servers have dealt.
+                foreach (ServerSettings.ExistingRole existing in state.Settings.Roles)
+                {
+                    Role role = state.ServerRoles(existing.ServerId).Find(r => r.Name == existing.Name);
+                    for (int i = 0; i < existing.SageBossDamage.Length; i++)
+                    {
+                        if (existing.SageBossDamage[i] > 0 && Array.IndexOf(group.ServerList, existing.ServerId) >= 0)
+                        {
+                            if (!sage.Damage.ContainsKey(i + 1))
+                            {
+                                sage.Damage[i + 1] = new Dictionary<Role, long>();
+                            }
+                            sage.Damage[i + 1][role] = existing.SageBossDamage[i];
+                        }
+                    }
+                }
             }
             return sage;
         }

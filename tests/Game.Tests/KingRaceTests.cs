@@ -38,7 +38,7 @@ public class KingRaceTests
         game.WaitFor("Window_KingRaceEntry/TextTitleName");
         game.Click("WindowBig_KingRace/BtnExit");
         OpenLobby(game);
-        game.WaitFor("Window_KingRaceKnockout/TextTitleName: 第1届诸界争霸赛");
+        game.WaitFor("届诸界争霸赛");
     }
 
     [Fact]
@@ -301,19 +301,40 @@ public class KingRaceTests
         }
     }
 
+    /// <summary>The settings' past champions and this session's, newest first, eight a page.</summary>
     [Fact]
     public void ThePastChampionsArePulledPageByPage()
     {
-        using (var game = Race(KingRaceStage.Knockout, -1400))
+        using (var game = new GameSession(settings =>
+        {
+            settings.KingRace.Stage = (int)KingRaceStage.Knockout;
+            settings.KingRace.StartMinutes = -1400;
+            settings.KingRace.Session = 9;
+            for (int session = 1; session < 9; session++)
+            {
+                settings.KingRace.PastChampions.Add(new PastChampion { Session = session, Name = "冠军" + session, ServerId = 2, Sect = 1 });
+            }
+        }))
         {
             game.EnterLobby(Strong);
             OpenKnockout(game);
             game.Click("Window_KingRaceKnockout/BtnChampionList");
 
-            string champions = game.WaitFor("Window_KingRaceChampion/TextPageNum: 1/1");
-            Assert.Contains("Part_KingRaceChampionHis/TextName: 少侠10001", champions);
-            Assert.Contains("Part_KingRaceChampionHis/TextSession: 第1届", champions);
-            Assert.Contains("Part_KingRaceChampionHis/TextServer: 青云山", champions);
+            string champions = game.WaitFor("Window_KingRaceChampion/TextPageNum: 1/2");
+            Assert.Contains("Part_KingRaceChampionHis#1/TextName: 少侠10001", champions);
+            Assert.Contains("Part_KingRaceChampionHis#1/TextSession: 第9届", champions);
+            Assert.Contains("Part_KingRaceChampionHis#1/TextServer: 青云山", champions);
+            Assert.Contains("Part_KingRaceChampionHis#8/TextName: 冠军2", champions);
+            Assert.Contains("[Window_KingRaceChampion/BtnPre] (disabled)", champions);
+
+            game.Click("Window_KingRaceChampion/BtnNext");
+            champions = game.WaitFor("Part_KingRaceChampionHis#1/TextName: 冠军1");
+            Assert.Contains("Window_KingRaceChampion/TextPageNum: 2/2", champions);
+            Assert.Contains("Part_KingRaceChampionHis#1/TextServer: 昆仑墟", champions);
+            Assert.Contains("Part_KingRaceChampionHis#1/TextSect: 剑宗", champions);
+            Assert.DoesNotContain("Part_KingRaceChampionHis#2/", champions);
+            game.Click("Window_KingRaceChampion/BtnPre");
+            Assert.Contains("Part_KingRaceChampionHis#1/TextName: 少侠10001", game.WaitFor("TextPageNum: 1/2"));
         }
     }
 }

@@ -384,16 +384,16 @@ public class WorldCreatorTests
     [Fact]
     public void TheFinalBossFallsAndTheRewardIsTheShareOfTheLevelDealt()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings => settings.Roles.Add(
+            new ServerSettings.ExistingRole { Account = "rival", Password = "secret1", ServerId = 1, Name = "对手", SageBossDamage = new long[] { 0, 30000, 39900 } })))
         {
             Role role = game.EnterLobby(World(new[,] { { 12, 1, 0, 0 } }));
-            Role rival = game.Server.State.CreateRole("passport:rival", 1, 2);
+            Role rival = game.Server.State.ServerRoles(1).Find(r => r.Name == "对手");
             WorldCreatorRequests.CrossSage sage = CrossSage(game);
             lock (game.Server.State)
             {
                 sage.Damage[1] = new Dictionary<Role, long> { { role, 10000 } };
-                sage.Damage[2] = new Dictionary<Role, long> { { rival, 30000 } };
-                sage.Damage[3] = new Dictionary<Role, long> { { role, 60000 }, { rival, 39900 } };
+                sage.Damage[3][role] = 60000;
             }
             OpenWorldCreator(game);
             game.Click("WindowBig_WorldCreator/ButtonTab2");
