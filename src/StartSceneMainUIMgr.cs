@@ -37,5 +37,7 @@ public class StartSceneMainUIMgr
         lobby.ShowSystemMsg(string.Format("{0}踏入了修仙之路", PlayerPrefsBridge.Instance.PlayerData.Name));
         // The lobby's festival button opens the server's festival, which is pulled on entering.
         GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullInfo(PullInfoType.Festivity, 0));
+        // So is the career that its battle record button shows (Window_BattleRecord).
+        GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullInfo(PullInfoType.CareerInfo, 0));
     }
 }

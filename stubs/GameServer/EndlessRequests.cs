@@ -95,6 +95,7 @@ namespace GameServer
             }
             Hero npc = Hero.HeroFetcher.GetHeroByCopy(mod.HeroID[item.TowerIndex]);
             bool isFail = Power(role.HeroIdx, role.Level) <= Power(npc.Idx, npc.Level);
+            PlayerDataRequests.CountFight(role, !isFail);
             List<GoodsDrop> drops = new List<GoodsDrop>();
             if (isFail)
             {

@@ -65,6 +65,7 @@ namespace GameServer
                 return;
             }
             bool isWin = session.State.Random.Next(10000) < sub.mSubCondition[part.ChallengeSelfIndex];
+            PlayerDataRequests.CountFight(session.Role, isWin);
             List<GoodsDrop> drops = new List<GoodsDrop>();
             if (isWin)
             {

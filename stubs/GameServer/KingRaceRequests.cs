@@ -321,14 +321,13 @@ namespace GameServer
             return new KingRaceEntrant { RobotUid = uid, RobotLevel = Settings.RobotLevel };
         }
 
-        /// <summary>The higher level wins; equal levels by chance.</summary>
+        /// <summary>The higher level wins, equal levels by chance; counted in the careers of the sides' roles.</summary>
         public bool Fight(KingRaceEntrant left, KingRaceEntrant right)
         {
-            if (left.Level != right.Level)
-            {
-                return left.Level > right.Level;
-            }
-            return State.Random.Next(2) == 0;
+            bool leftWin = left.Level != right.Level ? left.Level > right.Level : State.Random.Next(2) == 0;
+            PlayerDataRequests.CountFight(left.Role, leftWin);
+            PlayerDataRequests.CountFight(right.Role, !leftWin);
+            return leftWin;
         }
 
         public KingRaceBattle Battle(int key, KingRaceEntrant left, KingRaceEntrant right)

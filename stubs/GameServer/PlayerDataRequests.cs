@@ -112,6 +112,17 @@ namespace GameServer
             PullInfoRequests.Kinds[PullInfoType.GodhoodPlayerList] = WriteGodSeats;
         }
 
+        /// <summary>A fight the stand-in decided, in the career of a role that fought it (none for a guard or a nameless entrant).</summary>
+        public static void CountFight(Role role, bool won)
+        {
+            if (role != null)
+            {
+                CareerPart career = role.Part<CareerPart>();
+                career.BattleCount++;
+                career.BattleWinCount += won ? 1 : 0;
+            }
+        }
+
         private static void WriteAchievement(AchievementPart a, BinaryWriter w)
         {
             w.Write(a.ZazenTime);

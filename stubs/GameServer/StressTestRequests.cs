@@ -105,6 +105,7 @@ namespace GameServer
             }
             Role role = session.Role;
             bool isWin = EndlessRequests.Power(role.HeroIdx, role.Level) > EndlessRequests.Power(npc.Idx, npc.Level);
+            PlayerDataRequests.CountFight(role, isWin);
             session.Send(NetCode_S.EnterPVE, StatusCode.Ok, w => w.Write(isWin));
         }
 

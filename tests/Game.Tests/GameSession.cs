@@ -142,8 +142,8 @@ public sealed class GameSession : IDisposable
         WaitFor("Window_ChooseRole");
         Click("Part_ItemRole/BtnChoose");
         WaitFor("Lobby/TextRole");
-        // The lobby pulls the server's festival on entering: its reply is in before a window pulls.
-        WaitUntil(() => PlayerPrefsBridge.Instance.FestivityAccessor.IsInit, () => "no festival pulled");
+        // The lobby pulls the server's festival and the career on entering: their replies are in before a window pulls.
+        WaitUntil(() => PlayerPrefsBridge.Instance.FestivityAccessor.IsInit && !PlayerPrefsBridge.Instance.CareerAccessor.needFresh, () => "no festival or career pulled");
         return role;
     }
 

@@ -126,24 +126,29 @@ public class RemainingClassesTests
         }
     }
 
+    /// <summary>The lobby pulls the career on entering; each fight the server decides counts in it.</summary>
     [Fact]
     public void TheBattleRecordShowsThePulledCareer()
     {
         using (var game = new GameSession())
         {
-            game.EnterLobby(role =>
+            Role role = game.EnterLobby(r => r.Part<PlayerDataRequests.CareerPart>().XinMoLose = 2);
+            Assert.Null(game.Host.Open("Window_EndlessChoose", new string[0]));
+            game.Click("Part_ItemEndlessChoose#1/BtnEnter");
+            game.WaitFor("TextTitleName: 问心路第1关");
+            game.Click("BtnChallenge");
+            game.WaitFor("Window_MessageBox/TextMsg: 挑战失败");
+            game.Click("Window_MessageBox/BtnOk");
+            lock (game.Server.State)
             {
-                var career = role.Part<PlayerDataRequests.CareerPart>();
-                career.BattleCount = 9;
-                career.BattleWinCount = 7;
-                career.XinMoLose = 2;
-            });
-            Assert.True(PlayerPrefsBridge.Instance.CareerAccessor.needFresh);
+                role.Level = 20;
+            }
+            game.Click("BtnChallenge");
+            game.WaitFor("问心路第2关");
             game.Pull(PullInfoType.CareerInfo);
-            Assert.False(PlayerPrefsBridge.Instance.CareerAccessor.needFresh);
             game.Host.Open("Window_BattleRecord", new string[0]);
-            string screen = game.WaitFor("Window_BattleRecord/TextBattleCount: 战斗总场次：9场");
-            Assert.Contains("Window_BattleRecord/TextWinRate: 战斗总胜率：78%", screen);
+            string screen = game.WaitFor("Window_BattleRecord/TextBattleCount: 战斗总场次：2场");
+            Assert.Contains("Window_BattleRecord/TextWinRate: 战斗总胜率：50%", screen);
             Assert.Contains("Window_BattleRecord/TextLoseXinMo: 被心魔击败：2次", screen);
         }
     }
