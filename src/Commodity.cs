@@ -1,7 +1,8 @@
 using System.IO;
 
 /// <summary>
-/// Commodity record: what one unit costs, as parallel lists of wealth type and amount.
+/// Commodity record: what one unit costs, as parallel lists of wealth type and amount, and the goods
+/// it gives.
 /// </summary>
 public class Commodity : DescObject
 {
@@ -17,6 +18,9 @@ public class Commodity : DescObject
     {
         this.mCostType = origin.mCostType;
         this.mCostNum = origin.mCostNum;
+        this.GoodsType = origin.GoodsType;
+        this.GoodsIdx = origin.GoodsIdx;
+        this.GoodsNum = origin.GoodsNum;
     }
 
     public static ICommodityFetcher CommodityFetcher
@@ -36,7 +40,15 @@ public class Commodity : DescObject
         base.Serialize(ios);
         mCostType = ReadBinaryTool.ReadArrayByte(ios);
         mCostNum = ReadBinaryTool.ReadArrayInt(ios);
+        GoodsType = (Loot.LootType)ios.ReadByte();
+        GoodsIdx = ios.ReadInt32();
+        GoodsNum = ios.ReadInt32();
     }
+
+    /// <summary>What one unit gives: the goods' kind, record (a wealth type for wealth) and amount.</summary>
+    public Loot.LootType GoodsType;
+    public int GoodsIdx;
+    public int GoodsNum;
 
     private int[] mCostType;
     private int[] mCostNum;

@@ -1,5 +1,5 @@
 // Stand-in for the game server: the requests of the stress-test robots that no screen's group
-// answers — a purchase at the Commodity table's price, a PVE fight against an NPC (the Hero table's
+// answers — a purchase of the Commodity table's goods at its price, a PVE fight against an NPC (the Hero table's
 // row; the higher power wins), the start of a journey, a public chat, the end of a meditation with
 // its income, and the server-test pull, which echoes its parameter.
 using System;
@@ -55,7 +55,7 @@ namespace GameServer
             });
         }
 
-        /// <summary>The commodity's price in its first cost's wealth, times the amount.</summary>
+        /// <summary>The commodity's price in its first cost's wealth, times the amount, for its goods times the amount.</summary>
         private static void BuyProduct(Session session, BinaryReader ios)
         {
             Commodity commodity = Commodity.CommodityFetcher.GetCommodityByCopy(ios.ReadInt32());
@@ -90,6 +90,7 @@ namespace GameServer
                     session.Send(NetCode_S.BuyProduct, StatusCode.NotOpen, null);
                     return;
             }
+            role.Give(new List<GoodsDrop> { new GoodsDrop(commodity.GoodsType, commodity.GoodsIdx, commodity.GoodsNum * amount) });
             session.Send(NetCode_S.BuyProduct, StatusCode.Ok, null);
         }
 

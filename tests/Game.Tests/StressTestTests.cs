@@ -23,6 +23,7 @@ public class StressTestTests
                 Assert.Equal("passport:" + robot.RobotName, role.AccountKey);
                 Assert.Equal(2, robot.MessageDict[(int)NetCode_S.ZazenFinish]);
                 Assert.Equal(0, role.Gold);
+                Assert.Equal(2, role.Items[Commodity.CommodityFetcher.GetCommodityByCopy(StressTestConst.BuyItemId).GoodsIdx]);
                 Assert.Equal(0, role.ZazenStartTime);
                 Assert.Contains(robot.RobotName + " round 2/2 FinishZazen: ok", text);
                 Assert.Contains(robot.RobotName + " finished", text);
