@@ -648,6 +648,7 @@ public class MessageBridge
         S2C_GetBindPhoneReward packet = S2C_GetBindPhoneReward(ios);
         GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
         player.Diamond += packet.Diamond;
+        player.Gold += packet.Gold;
         player.NextPhoneRewardTime = packet.NextPhoneRewardTime;
     }
 
@@ -1774,6 +1775,7 @@ public class MessageBridge
     {
         var packet = new S2C_GetBindPhoneReward();
         packet.Diamond = ios.ReadInt32();
+        packet.Gold = ios.ReadInt32();
         packet.NextPhoneRewardTime = ios.ReadInt64();
         return packet;
     }

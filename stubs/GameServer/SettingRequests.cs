@@ -105,11 +105,14 @@ namespace GameServer
             {
                 Role role = session.Role;
                 int diamond = session.State.Settings.BindPhoneDiamond;
+                int gold = session.State.Settings.BindPhoneGold;
                 role.Diamond += diamond;
+                role.Gold += gold;
                 role.Part<SettingPart>().NextPhoneRewardTime = ServerState.NextMidnight();
                 session.Send(NetCode_S.GetBindPhoneReward, StatusCode.Ok, w =>
                 {
                     w.Write(diamond);
+                    w.Write(gold);
                     w.Write(role.Part<SettingPart>().NextPhoneRewardTime);
                 });
             };

@@ -156,9 +156,12 @@ public class SettingTests
             game.Click("Window_System/TBtnGetReward");
             screen = game.WaitFor("Window_System/TBtnGetReward/Text: 已领取");
             Assert.Contains("Lobby/TextDrop: 获得: 仙玉×100", screen);
+            Assert.Contains("Window_System/TextBindReward: 绑定手机可领取：仙玉×100、下品灵石×50。", screen);
             Assert.Contains("[Window_System/TBtnGetReward] (disabled)", screen);
             Assert.Equal(200, role.Diamond);
             Assert.Equal(200, PlayerPrefsBridge.Instance.PlayerData.Diamond);
+            Assert.Equal(1050, role.Gold);
+            Assert.Equal(1050, PlayerPrefsBridge.Instance.PlayerData.Gold);
 
             game.Click("Window_System/BtnReLogin");
             Assert.DoesNotContain("Window_System", game.WaitFor("LoginPassport/AccountInput [input]: tester"));
