@@ -30,6 +30,7 @@ public static class Program
         PlayAd(new GameObject("GDT_AdsReceiver").AddComponent<GDT_AdsReceiver>(), GDT_AdsReceiver.AdsSlotId);
         BuyOnAppStore();
         BuyWithAliPay();
+        BuyWithWeChat();
         ChannelEvents();
         LogOverlay();
         TestScript();
@@ -67,6 +68,18 @@ public static class Program
         Console.WriteLine("PurcharseAndroid: Java calls: {0}", string.Join("; ", AndroidJavaObject.Calls.Skip(calls)));
         payObject.SendMessage("AlipayResult", "PaymentDeclined");
         Console.WriteLine("PurcharseAndroid: Alipay's answer: {0}", MessageBox());
+    }
+
+    /// <summary>The shop on Android with WeChat, natively and through its pay activity; the pay app answers unpaid.</summary>
+    private static void BuyWithWeChat()
+    {
+        GameObject payObject = GameObject.Find("PurcharseAndroid");
+        int calls = AndroidJavaObject.Calls.Length;
+        PurcharseAndroid.WeChatPay("com.xiuxian.diamond60");
+        PurcharseAndroid.WeChatPayActivity("com.xiuxian.diamond60");
+        Console.WriteLine("PurcharseAndroid: Java calls: {0}", string.Join("; ", AndroidJavaObject.Calls.Skip(calls)));
+        payObject.SendMessage("WeChatResult", "PaymentDeclined");
+        Console.WriteLine("PurcharseAndroid: WeChat's answer: {0}", MessageBox());
     }
 
     /// <summary>The channel SDK glue: its init gate, Java's events to the listeners, and Exit on the back key.</summary>

@@ -11,7 +11,7 @@ using Xunit;
 /// <summary>
 /// The platform glue, played as its callers outside the slice and the device would: rewarded ads
 /// through each ads SDK, the channel SDK's events, init gate and exit, the log overlay, and buying
-/// through the app store and Alipay.
+/// through the app store, Alipay and WeChat.
 /// </summary>
 public class PlatformTests
 {
@@ -236,7 +236,7 @@ public class PlatformTests
     }
 
     [Fact]
-    public void AlipayCallsJavaAndShowsAFailedAnswer()
+    public void AlipayAndWeChatCallJavaAndShowAFailedAnswer()
     {
         using (var game = new GameSession())
         {
@@ -248,6 +248,14 @@ public class PlatformTests
             payObject.SendMessage("AlipayResult", "OK");
             Assert.DoesNotContain("Window_MessageBox/TextMsg", game.Host.Show());
             payObject.SendMessage("AlipayResult", "PaymentDeclined");
+            game.WaitFor("Window_MessageBox/TextMsg: 充值失败：PaymentDeclined");
+            game.Click("Window_MessageBox/BtnOk");
+
+            PurcharseAndroid.WeChatPay("order-2");
+            Assert.Equal("com.sylevia.PocketImmortal.wxapi.MyWeChatPay.weChatPay(order-2)", AndroidJavaObject.Calls.Last());
+            PurcharseAndroid.WeChatPayActivity("order-3");
+            Assert.Equal("com.sylevia.PocketImmortal.wxapi.MyWeChatPay.createActivity(order-3)", AndroidJavaObject.Calls.Last());
+            payObject.SendMessage("WeChatResult", "PaymentDeclined");
             game.WaitFor("Window_MessageBox/TextMsg: 充值失败：PaymentDeclined");
         }
     }
