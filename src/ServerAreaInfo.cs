@@ -18,10 +18,19 @@ public class ServerAreaInfo
     {
         public string Version;
         public bool OnlyAccountLogin;
-        public string Notice;
+        /// <summary>The notice the login shows, as ServerNoticeInfo holds it.</summary>
+        public NoticeSettings Notice = new NoticeSettings();
         public string PassportIp;
         public int PassportPort;
         public List<ServerArea> Servers;
+    }
+
+    public class NoticeSettings
+    {
+        public List<AppNoticeItem> NoticeList = new List<AppNoticeItem>();
+        public long EndTime;
+        public long CloseStartTime;
+        public long CloseEndTime;
     }
 
     public static Settings Setting = new Settings { Servers = new List<ServerArea>() };
@@ -29,6 +38,10 @@ public class ServerAreaInfo
     public static void Load(string json)
     {
         Setting = JsonMapper.ToObject<Settings>(json);
+        ServerNoticeInfo.NoticeList = Setting.Notice.NoticeList;
+        ServerNoticeInfo.EndTime = Setting.Notice.EndTime;
+        ServerNoticeInfo.CloseStartTime = Setting.Notice.CloseStartTime;
+        ServerNoticeInfo.CloseEndTime = Setting.Notice.CloseEndTime;
     }
 
     public static List<ServerArea> ServerList

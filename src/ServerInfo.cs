@@ -43,11 +43,12 @@ public class ServerInfo
         return ServerAreaInfo.Setting.Version;
     }
 
-    /// <summary>A notice opens by itself once per text: when there is one the player has not seen.</summary>
+    /// <summary>A notice opens by itself once per list of notices, until its end time.</summary>
     public static bool NeedOpenNotice()
     {
-        string notice = ServerAreaInfo.Setting.Notice;
-        if (string.IsNullOrEmpty(notice) || PlayerPrefs.GetString("ShownNotice", string.Empty) == notice)
+        string notice = LitJson.JsonMapper.ToJson(ServerNoticeInfo.NoticeList);
+        if (ServerNoticeInfo.NoticeList.Count == 0 || AppTimer.CurTimeStampMsSecond >= ServerNoticeInfo.EndTime
+            || PlayerPrefs.GetString("ShownNotice", string.Empty) == notice)
         {
             return false;
         }

@@ -238,17 +238,20 @@ public class CaveTests
     }
 
     [Fact]
-    public void TheJourneyStoryShowsItsLinesAndExitsToThePlotTab()
+    public void ThePlotTabOpensAJourneysStoryWhichExitsBackToIt()
     {
         using (var game = new GameSession())
         {
             game.EnterLobby();
-            game.Host.Open("Window_HangUpPlot", new[] { "1001000200", "2" });
+            game.Host.Open("WindowBig_WorldChoose", new[] { "Travel" });
+            Assert.Contains("Window_SiteHang/TextPlot: 第1篇", game.WaitFor("Part_ItemPlot#3/TextName: 古战场探秘"));
+            game.Click("Part_ItemPlot#2/BtnPlot");
             string screen = game.WaitFor("Window_HangUpPlot/TextName: 云梦泽寻药");
             Assert.Contains("TextLine#2: 云梦泽雾气氤氲", screen);
             Assert.Contains("TextLine#3: 你循着药香深入泽地。\n    忽有水蛟破浪而出", screen);
+            Assert.DoesNotContain("Window_SiteHang", screen);
             game.Click("ButtonExit");
-            screen = game.WaitFor("Window_SiteHang/TextPlot: 第3篇");
+            screen = game.WaitFor("Window_SiteHang/TextPlot: 第2篇");
             Assert.Contains("WindowBig_WorldChoose/TextTitle: 游历", screen);
             Assert.DoesNotContain("Window_HangUpPlot", screen);
         }

@@ -46,6 +46,25 @@ public class LoginTests
     }
 
     [Fact]
+    public void TheServerListsNoticesOpenOnceAndTheNoticeButtonShowsThemAgain()
+    {
+        using (var game = new GameSession())
+        {
+            string screen = game.WaitFor("Window_ServerNotice");
+            Assert.Contains("Part_ItemNotice#1/TextTitle: 新服开启", screen);
+            Assert.Contains("Part_ItemNotice#2/TextContext: 欢迎来到修仙世界！", screen);
+            Assert.Contains("Window_ServerNotice/TextCloseTime: 停服维护:2099-12-31 02:00 至 2099-12-31 06:00", screen);
+            game.Click("Window_ServerNotice/BtnClose");
+
+            GameSDKBridge.Instance.SDKLogout(true);
+            game.WaitFor("LoginPassport/AccountInput");
+            Assert.DoesNotContain("Window_ServerNotice", game.Host.Show());
+            game.Click("Window_Login/NoticeBtn");
+            game.WaitFor("Part_ItemNotice#1/TextAuthor: 运营团队");
+        }
+    }
+
+    [Fact]
     public void AWrongPasswordShowsTheServersErrorText()
     {
         using (var game = new GameSession())
