@@ -1455,7 +1455,15 @@ public class MessageBridge
     {
         FestivityAccessor accessor = PlayerPrefsBridge.Instance.FestivityAccessor;
         accessor.ChildWorldBossDamageAll = ios.ReadInt64();
+        accessor.ChildWorldBossDamageOnce = ios.ReadInt32();
         accessor.CurBossSufferDamage = ios.ReadInt64();
+        accessor.BossRewardNum = ios.ReadInt32();
+        accessor.DeadChildList = new List<int>(ReadBinaryTool.ReadArrayInt(ios));
+        accessor.DamageRank = new Dictionary<RankType, WorldBossDamgeRankItem>();
+        foreach (WorldBossDamgeRankItem first in ReadList<WorldBossDamgeRankItem>(ios.ReadByte(), item => item.ReadFrom(ios)))
+        {
+            accessor.DamageRank[first.rankType] = first;
+        }
         accessor.IsWorldBossInit = true;
         accessor.NextWorldBossFreshTime = AppTimer.CurTimeStampMsSecond + FestivityAccessor.WorldBossFreshCD;
     }

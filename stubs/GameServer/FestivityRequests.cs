@@ -4,10 +4,12 @@
 // them; the challenge-self trial climbs the floors of the festival's ChallengeSelf sub-event, each
 // fight won by the floor's success rate (SubCondition) against the seeded chance, a win giving the
 // floor's loot (Reward) and the next floor, a loss counting against the day's failures. The world
-// boss pull answers the role's damage and the boss's damage from the server's roles.
+// boss pull answers the role's damages, rewards and fallen disciples, the boss's damage and the
+// first single and total damage among the server's roles.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 
 namespace GameServer
 {
@@ -25,6 +27,11 @@ namespace GameServer
             public int ChallengeSelfEnemyIndex;
             public int ChallengeSelfFailNum;
             public long ChildWorldBossDamageAll;
+            /// <summary>The role's highest damage in one fight.</summary>
+            public int ChildWorldBossDamageOnce;
+            public int BossRewardNum;
+            /// <summary>The disciples (Child records) fallen to the boss.</summary>
+            public List<int> DeadChildList = new List<int>();
         }
 
         public void Register(Dictionary<NetCode_C, Action<Session, BinaryReader>> requests)
@@ -41,13 +48,29 @@ namespace GameServer
             };
             PullInfoRequests.Kinds[PullInfoType.FestivityWorldBoss] = (session, w, param) =>
             {
-                long bossDamage = 0;
-                foreach (Role role in session.State.ServerRoles(session.Role.ServerId))
+                List<Role> roles = session.State.ServerRoles(session.Role.ServerId);
+                FestivityPart part = Fresh(session);
+                w.Write(part.ChildWorldBossDamageAll);
+                w.Write(part.ChildWorldBossDamageOnce);
+                w.Write(roles.Sum(r => r.Part<FestivityPart>().ChildWorldBossDamageAll));
+                w.Write(part.BossRewardNum);
+                w.Write((byte)part.DeadChildList.Count);
+                part.DeadChildList.ForEach(w.Write);
+                // The first damage records: the roles with the highest single and total damage, none before a first damage.
+                Role once = roles.OrderByDescending(r => r.Part<FestivityPart>().ChildWorldBossDamageOnce).First();
+                Role total = roles.OrderByDescending(r => r.Part<FestivityPart>().ChildWorldBossDamageAll).First();
+                var firsts = new List<Tuple<RankType, string, long>>
                 {
-                    bossDamage += role.Part<FestivityPart>().ChildWorldBossDamageAll;
+                    Tuple.Create(RankType.ChildWorldBossOnce, once.Name, (long)once.Part<FestivityPart>().ChildWorldBossDamageOnce),
+                    Tuple.Create(RankType.ChildWorldBossTotal, total.Name, total.Part<FestivityPart>().ChildWorldBossDamageAll),
+                }.FindAll(first => first.Item3 > 0);
+                w.Write((byte)firsts.Count);
+                foreach (Tuple<RankType, string, long> first in firsts)
+                {
+                    w.Write((byte)first.Item1);
+                    NetUtils.WriteUTF(w, first.Item2);
+                    w.Write(first.Item3);
                 }
-                w.Write(Fresh(session).ChildWorldBossDamageAll);
-                w.Write(bossDamage);
             };
             requests[NetCode_C.ChallengeSelf] = ChallengeSelf;
         }

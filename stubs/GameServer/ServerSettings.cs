@@ -59,6 +59,8 @@ namespace GameServer
             public int Level;
             public int Sect;
             public int[] Titles = new int[0];
+            /// <summary>Its damage to the festival's disciples' world boss, in one fight.</summary>
+            public int ChildWorldBossDamage;
         }
 
         public string Ip = "127.0.0.1";

@@ -183,6 +183,8 @@ namespace GameServer
                 role.Level = existing.Level;
                 role.Sect = (byte)existing.Sect;
                 role.Titles.AddRange(existing.Titles);
+                role.Part<FestivityRequests.FestivityPart>().ChildWorldBossDamageOnce = existing.ChildWorldBossDamage;
+                role.Part<FestivityRequests.FestivityPart>().ChildWorldBossDamageAll = existing.ChildWorldBossDamage;
             }
         }
 

@@ -58,18 +58,32 @@ public class FestivityTests
         }
     }
 
-    /// <summary>The world boss is pulled when never loaded, and not again within its refresh CD.</summary>
+    /// <summary>
+    /// The world boss is pulled when never loaded, and not again within its refresh CD; the first
+    /// single and total damage are the server's highest.
+    /// </summary>
     [Fact]
     public void TheWorldBossTabPullsTheDamagesOnlyWhenStale()
     {
         using (var game = new GameSession())
         {
-            Role role = game.EnterLobby(r => Part(r).ChildWorldBossDamageAll = 1200);
-            Part(game.Server.State.CreateRole("passport:other", 1, 2)).ChildWorldBossDamageAll = 800;
+            Role role = game.EnterLobby(r =>
+            {
+                Part(r).ChildWorldBossDamageAll = 1200;
+                Part(r).ChildWorldBossDamageOnce = 700;
+                Part(r).DeadChildList.Add(2);
+            });
+            FestivityRequests.FestivityPart other = Part(game.Server.State.CreateRole("passport:other", 1, 2));
+            other.ChildWorldBossDamageAll = 800;
+            other.ChildWorldBossDamageOnce = 800;
             Assert.Null(game.Host.Open("WindowBig_Festivity", new[] { "ChildWorldBoss" }));
 
             string screen = game.WaitFor("Window_ChildWorldBoss/TextMyDamage: 累计伤害:1200");
             Assert.Contains("Window_ChildWorldBoss/TextBossDamage: BOSS已承受伤害:2000", screen);
+            Assert.Contains("TextFirstOnce: 单次伤害第一:仙子10002 800", screen);
+            Assert.Contains("TextFirstTotal: 累计伤害第一:少侠10001 1200", screen);
+            Assert.Contains("TextMyDamageOnce: 单次最高伤害:700", screen);
+            Assert.Contains("TextDeadChild: 阵亡弟子:苏灵儿", screen);
 
             Part(role).ChildWorldBossDamageAll = 1500;
             game.Click("BtnFestivity0");
