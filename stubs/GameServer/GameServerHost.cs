@@ -17,6 +17,8 @@ namespace GameServer
 
         public GameServerHost(ServerSettings settings)
         {
+            // The tables first: the settings' roles are made from them.
+            ServerConfig.Load(Path.Combine(AppContext.BaseDirectory, "Config"));
             State = new ServerState(settings);
         }
 
@@ -29,7 +31,6 @@ namespace GameServer
 
         public void Start()
         {
-            ServerConfig.Load(Path.Combine(AppContext.BaseDirectory, "Config"));
             ServerSettings settings = State.Settings;
             PassportPort = Listen(settings.PassportPort, 0);
             ServerPorts = new Dictionary<int, int>();

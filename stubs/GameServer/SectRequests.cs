@@ -1,8 +1,9 @@
 // Stand-in for the game server: the sect's requests — the disciples' and partners' pulls, the ally
 // expedition, the avatar's keep-or-replace choice, and the resource map's entries and dice. The
 // disciples' development and the partners' visits run outside this slice: the stand-in answers
-// with what it holds for the role (a new role's disciples and developed avatar come from the
-// settings' NewRole).
+// with what it holds for the role (a new role's disciples, the disciple in development and the
+// developed avatar come from the settings' NewRole; a new disciple's birth, disposition, fate and
+// nature are drawn by the server's chance from the ChildResult and ChildNature tables).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -17,6 +18,10 @@ namespace GameServer
         {
             /// <summary>The developed disciples: Child record and its ChildLevelUp record.</summary>
             public Dictionary<int, int> Disciples = new Dictionary<int, int>();
+            /// <summary>The disciples' fate, birth, nature, disposition, proms, spells and pet slots, by Child record; a disciple without an entry is sent with none.</summary>
+            public Dictionary<int, ChildData> DiscipleData = new Dictionary<int, ChildData>();
+            /// <summary>The disciple in development, as the game reads it; ChildIdx 0 for none.</summary>
+            public ChildDevelopAccessor Develop = new ChildDevelopAccessor();
             /// <summary>The partners met, by npc.</summary>
             public Dictionary<int, PartnerInfo> Partners = new Dictionary<int, PartnerInfo>();
             /// <summary>When the running expedition started (ms), 0 for none.</summary>
@@ -34,14 +39,17 @@ namespace GameServer
             public int ResMapEvent;
         }
 
-        /// <summary>A new role's disciples and developed avatar, from the settings.</summary>
-        public static void NewRole(Role role, ServerSettings.RoleValues values)
+        /// <summary>A new role's disciples, its disciple in development and developed avatar, from the settings.</summary>
+        public static void NewRole(Role role, ServerSettings.RoleValues values, Random random)
         {
             SectPart part = role.Part<SectPart>();
             foreach (int child in values.Disciples)
             {
                 part.Disciples[child] = 1;
+                part.DiscipleData[child] = DrawDisciple(child, random);
             }
+            // Shared by the new roles: the server only reads it.
+            part.Develop = values.ChildDevelop;
             if (values.DevelopedAvatarSpells.Length > 0 || values.DevelopedAvatarPets.Length > 0)
             {
                 part.DevelopedAvatar = new AvatarData();
@@ -53,27 +61,31 @@ namespace GameServer
         public void Register(Dictionary<NetCode_C, Action<Session, BinaryReader>> requests)
         {
             // The events a dice may meet: the ResourceMapEvent table's records, or none (0).
-            List<int> events = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Config", "ResourceMapEvent.tsv"))
-                .Skip(2).Select(line => int.Parse(line.Split('\t')[0])).ToList();
+            List<int> events = TableIdxs("ResourceMapEvent");
             events.Add(0);
 
             PullInfoRequests.Kinds[PullInfoType.ChildDevelopInfo] = (session, w, withPartners) =>
             {
                 SectPart part = session.Role.Part<SectPart>();
-                // No development under way: counts, times and indexes 0, the lists empty.
-                w.Write((short)0);
-                w.Write((short)0);
-                w.Write(0L);
-                w.Write((byte)0);
-                w.Write((byte)0);
-                for (int i = 0; i < 5; i++)
-                {
-                    w.Write(0);
-                }
-                for (int i = 0; i < 4; i++)
-                {
-                    w.Write((byte)0);
-                }
+                ChildDevelopAccessor develop = part.Develop;
+                w.Write((short)develop.ObtainSpellNum);
+                w.Write((short)develop.DevelopNum);
+                // The day's developments are counted until midnight.
+                w.Write(ServerState.NextMidnight());
+                w.Write((byte)develop.OverType);
+                w.Write((byte)develop.Step);
+                w.Write(develop.ChildIdx);
+                w.Write(develop.CurEventIdx);
+                w.Write(develop.BirthIdx);
+                w.Write(develop.FateIdx);
+                w.Write(develop.DispostionIdx);
+                WriteProms(w, develop.PromDic);
+                w.Write((byte)develop.EventList.Count);
+                develop.EventList.ForEach(w.Write);
+                w.Write((byte)develop.ResultList.Count);
+                develop.ResultList.ForEach(w.Write);
+                w.Write((byte)develop.SuccessList.Count);
+                develop.SuccessList.ForEach(w.Write);
                 w.Write(withPartners == 1);
                 if (withPartners == 1)
                 {
@@ -222,18 +234,61 @@ namespace GameServer
             w.Write((byte)part.Disciples.Count);
             foreach (KeyValuePair<int, int> disciple in part.Disciples)
             {
+                ChildData data;
+                if (!part.DiscipleData.TryGetValue(disciple.Key, out data))
+                {
+                    data = new ChildData { SpellList = new List<int>(), PetList = new int[0] };
+                }
                 w.Write(disciple.Key);
                 w.Write((short)disciple.Value);
                 w.Write(disciple.Key);
-                // Fate, birth, nature and disposition, then the proms, spells and pets: none kept.
-                for (int i = 0; i < 4; i++)
+                w.Write(data.FateIdx);
+                w.Write(data.BirthIdx);
+                w.Write(data.NatureIdx);
+                w.Write(data.DispositionIdx);
+                WriteProms(w, data.PromDic);
+                w.Write((byte)data.SpellList.Count);
+                data.SpellList.ForEach(w.Write);
+                w.Write((byte)data.PetList.Length);
+                foreach (int pet in data.PetList)
                 {
-                    w.Write(0);
+                    w.Write((sbyte)pet);
                 }
-                for (int i = 0; i < 3; i++)
-                {
-                    w.Write((byte)0);
-                }
+            }
+        }
+
+        /// <summary>A new disciple: a birth, a disposition and a fate of the ChildResult records of that type, and a ChildNature, each drawn.</summary>
+        private static ChildData DrawDisciple(int child, Random random)
+        {
+            List<ChildResult> results = TableIdxs("ChildResult").Select(ChildResult.ChildResultFetcher.GetChildResultByCopy).ToList();
+            Func<ChildResult.ResultType, int> draw = type =>
+            {
+                List<ChildResult> ofType = results.FindAll(result => result.Type == type);
+                return ofType[random.Next(ofType.Count)].Idx;
+            };
+            List<int> natures = TableIdxs("ChildNature");
+            var data = new ChildData(Child.ChildFetcher.GetChildByCopy(child)) { SpellList = new List<int>(), PetList = new int[0] };
+            data.BirthIdx = draw(ChildResult.ResultType.Birth);
+            data.DispositionIdx = draw(ChildResult.ResultType.Disposition);
+            data.FateIdx = draw(ChildResult.ResultType.Fate);
+            data.NatureIdx = natures[random.Next(natures.Count)];
+            return data;
+        }
+
+        /// <summary>The records of a config table, by their first column.</summary>
+        private static List<int> TableIdxs(string table)
+        {
+            return File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Config", table + ".tsv"))
+                .Skip(2).Select(line => int.Parse(line.Split('\t')[0])).ToList();
+        }
+
+        private static void WriteProms(BinaryWriter w, Dictionary<PromType, int> proms)
+        {
+            w.Write((byte)proms.Count);
+            foreach (KeyValuePair<PromType, int> prom in proms)
+            {
+                w.Write((byte)prom.Key);
+                w.Write(prom.Value);
             }
         }
 
@@ -252,12 +307,7 @@ namespace GameServer
             avatar.PetList.ForEach(w.Write);
             w.Write((byte)avatar.SpellList.Count);
             avatar.SpellList.ForEach(w.Write);
-            w.Write((byte)avatar.PromDic.Count);
-            foreach (KeyValuePair<PromType, int> prom in avatar.PromDic)
-            {
-                w.Write((byte)prom.Key);
-                w.Write(prom.Value);
-            }
+            WriteProms(w, avatar.PromDic);
         }
 
         private static void WriteResMap(BinaryWriter w, SectPart part)

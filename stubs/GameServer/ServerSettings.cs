@@ -41,6 +41,8 @@ namespace GameServer
             public int[] EquipList = new int[0];
             /// <summary>The Child records of the disciples a new role has, at the first ChildLevelUp.</summary>
             public int[] Disciples = new int[0];
+            /// <summary>The disciple in development, as the game's ChildDevelopAccessor holds it; ChildIdx 0 for none.</summary>
+            public ChildDevelopAccessor ChildDevelop = new ChildDevelopAccessor();
             /// <summary>The spells and pets of a developed avatar waiting to be kept or dropped; none when both are empty.</summary>
             public int[] DevelopedAvatarSpells = new int[0];
             public int[] DevelopedAvatarPets = new int[0];

@@ -403,7 +403,7 @@ namespace GameServer
                 role.PropLevels = (int[])Settings.NewRole.PropLevels.Clone();
                 role.EquipList = (int[])Settings.NewRole.EquipList.Clone();
                 role.BirthTime = AppTimer.CurTimeStampMsSecond;
-                SectRequests.NewRole(role, Settings.NewRole);
+                SectRequests.NewRole(role, Settings.NewRole, Random);
                 string key = accountKey + "@" + serverId;
                 if (!mRoles.ContainsKey(key))
                 {

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using GameServer;
 using Xunit;
 
@@ -88,7 +89,7 @@ public class SectTests
     }
 
     [Fact]
-    public void BtnChildPullsTheDisciplesWithThePartnersThenOpensThem()
+    public void BtnChildPullsTheDevelopmentAndTheDisciplesWithThePartnersThenShowsThem()
     {
         using (var game = new GameSession())
         {
@@ -96,13 +97,61 @@ public class SectTests
             {
                 r.Level = 20;
                 Part(r).Disciples[1] = 1;
+                Part(r).Develop = new ChildDevelopAccessor
+                {
+                    ChildIdx = 2, Step = 2, CurEventIdx = 3, BirthIdx = 102, DevelopNum = 1,
+                    EventList = { 2, 1 }, ResultList = { 102, 101 }, SuccessList = { true, false },
+                    PromDic = { { PromType.Hit, 5 } },
+                };
             });
             Assert.Null(game.Host.Open("WindowBig_Sect", new string[0]));
             game.Click("BtnAlly");
             game.Click("BtnChild");
-            game.WaitFor("Window_Child/RootChild/Part_ItemChild/TextName: 林小虎");
+            string screen = game.WaitFor("Window_Child/RootChild/Part_ItemChild/TextName: 林小虎");
             Assert.True(PlayerPrefsBridge.Instance.PartnerAccessor.IsInit);
-            Assert.True(PlayerPrefsBridge.Instance.ChildDevelopAccessor.IsInit);
+            Assert.Contains("Window_Child/TextDevelopChild: 培养弟子:苏灵儿", screen);
+            Assert.Contains("Window_Child/TextStep: 培养中 2/4", screen);
+            Assert.Contains("Window_Child/TextCurEvent: 当前事件:灵泉 弟子在游历途中发现一眼灵泉。", screen);
+            Assert.Contains("Window_Child/TextBirth: 出身:天降异象", screen);
+            Assert.Contains("Window_Child/TextDisposition: 性情:未定", screen);
+            Assert.Contains("Window_Child/TextProm: 命中+15 闪避+10 暴击+10 韧性+10 格挡+10 破击+10", screen);
+            Assert.Contains("Part_ItemEvent#1/TextResult: 天降异象:弟子出生时霞光满天，天资不凡。", screen);
+            Assert.Contains("Part_ItemEvent#2/TextResult: 拜师学艺:弟子求师无门，只得回山。", screen);
+            Assert.Contains("Window_Child/TextDevelopNum: 今日培养:1次", screen);
+        }
+    }
+
+    [Fact]
+    public void ADisciplesRowShowsItsNatureItsPromsAndItsSpellsAndPetsBySlot()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r =>
+            {
+                r.Level = 20;
+                r.PetSlots.Add(3001);
+                Part(r).Disciples[1] = 1;
+                Part(r).DiscipleData[1] = new ChildData
+                {
+                    BirthIdx = 102, NatureIdx = 2, DispositionIdx = 103, PromDic = { { PromType.Crit, 20 } },
+                    SpellList = new List<int> { 10300, 10100 }, PetList = new[] { -1, 0 },
+                };
+            });
+            Assert.Null(game.Host.Open("WindowBig_Sect", new string[0]));
+            game.Click("BtnAlly");
+            game.Click("BtnChild");
+            game.Click("Part_ItemChild/BtnChild");
+            string screen = game.WaitFor("Window_ChildInfo/TextName: 林小虎");
+            Assert.Contains("Window_ChildInfo/TextBirth: 出身:天降异象", screen);
+            Assert.Contains("Window_ChildInfo/TextNature: 天性:灵慧", screen);
+            Assert.Contains("Window_ChildInfo/TextDisposition: 性情:性情温和", screen);
+            Assert.Contains("Window_ChildInfo/TextProm: 命中+10 闪避+10 暴击+30", screen);
+            Assert.Contains("Part_ItemSpell#1/TextName: 烈火诀", screen);
+            Assert.Contains("Part_ItemSpell#2/TextName: 无", screen);
+            Assert.Contains("Part_ItemSpell#4/TextName: 金刚护体", screen);
+            Assert.Contains("Part_ItemPet#1/TextName: 无", screen);
+            Assert.Contains("Part_ItemPet#2/TextName: <color=", screen);
+            Assert.Contains(">赤焰灵狐</color>", screen);
         }
     }
 
