@@ -60,6 +60,12 @@ public class MessageBridge
             case NetCode_S.ZazenStart:
                 ApplyZazenStart(ios);
                 break;
+            case NetCode_S.RetreatStart:
+                ApplyRetreatStart(ios);
+                break;
+            case NetCode_S.RetreatFinish:
+                ApplyRetreatFinish(ios);
+                break;
             case NetCode_S.PullGodhoodInfo:
                 PlayerPrefsBridge.Instance.GodhoodAccessor.IsGodhoodInit = true;
                 ReadGodhoodNums(ios);
@@ -501,6 +507,31 @@ public class MessageBridge
         {
             item.CurNum = packet.ItemNum;
         }
+    }
+
+    private void ApplyRetreatStart(BinaryReader ios)
+    {
+        S2C_RetreatStart packet = S2C_RetreatStart(ios);
+        GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
+        player.RetreatStartTime = packet.StartTime;
+        player.RetreatEndTime = packet.EndTime;
+        Item item = PlayerPrefsBridge.Instance.GetItemByIdx(packet.ItemIdx);
+        if (item != null)
+        {
+            item.CurNum = packet.ItemNum;
+        }
+    }
+
+    /// <summary>The retreat is over; a breakthrough brings the new level's data.</summary>
+    private void ApplyRetreatFinish(BinaryReader ios)
+    {
+        S2C_RetreatFinish packet = S2C_RetreatFinish(ios);
+        GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
+        player.RetreatStartTime = 0;
+        player.RetreatEndTime = 0;
+        player.Level = packet.Level;
+        player.CurLevelExp = packet.Exp;
+        player.Hero.SetLevel(packet.Level);
     }
 
     /// <summary>The holders of each god position and when they may be pulled again.</summary>
@@ -2459,6 +2490,37 @@ public class MessageBridge
         packet.StartTime = ios.ReadInt64();
         packet.ItemIdx = ios.ReadInt32();
         packet.ItemNum = ios.ReadInt32();
+        return packet;
+    }
+
+    public IPacket C2S_RetreatStart(int itemIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.RetreatStart);
+        packet.Writer.Write(itemIdx);
+        return packet;
+    }
+
+    public S2C_RetreatStart S2C_RetreatStart(BinaryReader ios)
+    {
+        var packet = new S2C_RetreatStart();
+        packet.StartTime = ios.ReadInt64();
+        packet.EndTime = ios.ReadInt64();
+        packet.ItemIdx = ios.ReadInt32();
+        packet.ItemNum = ios.ReadInt32();
+        return packet;
+    }
+
+    public IPacket C2S_RetreatFinish()
+    {
+        return new PacketWriter(NetCode_C.RetreatFinish);
+    }
+
+    public S2C_RetreatFinish S2C_RetreatFinish(BinaryReader ios)
+    {
+        var packet = new S2C_RetreatFinish();
+        packet.IsSuccess = ios.ReadBoolean();
+        packet.Level = ios.ReadInt16();
+        packet.Exp = ios.ReadInt64();
         return packet;
     }
 

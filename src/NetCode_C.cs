@@ -93,4 +93,6 @@ public enum NetCode_C : short
     ZazenStart = NetCode_S.ZazenStart,
     EnterResMap = NetCode_S.EnterResMap,
     ResMapDice = NetCode_S.ResMapDice,
+    RetreatStart = NetCode_S.RetreatStart,
+    RetreatFinish = NetCode_S.RetreatFinish,
 }

@@ -94,4 +94,6 @@ public enum NetCode_S : short
     VerifyPayOrder = 1088,
     EnterResMap = 1190,
     ResMapDice = 1191,
+    RetreatStart = 1292,
+    RetreatFinish = 1293,
 }

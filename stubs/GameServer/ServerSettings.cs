@@ -22,6 +22,8 @@ namespace GameServer
         public class RoleValues
         {
             public int Level;
+            /// <summary>The experience gained within the level.</summary>
+            public long Exp;
             public long Gold;
             public int Diamond;
             public long Potential;
@@ -76,6 +78,8 @@ namespace GameServer
         public List<ExistingRole> Roles = new List<ExistingRole>();
         /// <summary>The king race's schedule (KingRaceRequests.cs).</summary>
         public KingRaceSettings KingRace = new KingRaceSettings();
+        /// <summary>How long a breakthrough retreat lasts.</summary>
+        public int RetreatSeconds = 3600;
         /// <summary>When the cross war map's schedule began, in minutes from its first use (negative: before it; CrossMapRequests.cs).</summary>
         public int CrossMapStartMinutes;
 

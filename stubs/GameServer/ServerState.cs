@@ -385,6 +385,7 @@ namespace GameServer
                 role.Name = (sex == 1 ? "少侠" : "仙子") + role.Uid;
                 role.Sex = sex;
                 role.Level = Settings.NewRole.Level;
+                role.Exp = Settings.NewRole.Exp;
                 role.Gold = Settings.NewRole.Gold;
                 role.Diamond = Settings.NewRole.Diamond;
                 role.Potential = Settings.NewRole.Potential;

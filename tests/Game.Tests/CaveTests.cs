@@ -3,7 +3,7 @@ using GameServer;
 using Xunit;
 
 /// <summary>
-/// The cave hub and the screens around it: cave upgrade, meditation, the breakthrough result,
+/// The cave hub and the screens around it: cave upgrade, meditation, the breakthrough retreat and its result,
 /// the journey story, the beasts, the god positions and the pet level-up.
 /// </summary>
 public class CaveTests
@@ -26,7 +26,7 @@ public class CaveTests
             string screen = game.WaitFor("Window_Zazen/TextTips");
             Assert.DoesNotContain("Window_CaveInfo", screen);
             game.Click("BtnRetreat");
-            Assert.Contains("Window_Retreat/TextTitle: 闭关", game.Host.Show());
+            Assert.Contains("Window_Retreat/TextState: 当前境界: 元婴初期", game.Host.Show());
             game.Click("BtnLifeSkill");
             screen = game.WaitFor("Window_Recipe/TextTitle: 炼制");
             Assert.DoesNotContain("Window_Retreat/", screen);
@@ -194,6 +194,70 @@ public class CaveTests
             game.WaitFor("Window_ZazenDetial/TextState: 打坐中");
             Assert.True(role.ZazenStartTime > 0);
             Assert.Equal(0, role.Part<CaveRequests.ZazenPart>().PillIdx);
+        }
+    }
+
+    /// <summary>The seeded chance passes the pill's rate: the first draw of seed 1 is 2486 of 10000.</summary>
+    [Fact]
+    public void ARetreatWithAPillEndsInABreakthroughThatTheHubsBadgeLeadsTo()
+    {
+        using (var game = new GameSession(settings => settings.RetreatSeconds = 1))
+        {
+            Role role = game.EnterLobby(r =>
+            {
+                r.Level = 9;
+                r.Exp = 8150;
+                r.Items[10004] = 1;
+            });
+            OpenCave(game, "Retreat");
+            string screen = game.Host.Show();
+            Assert.Contains("Window_Retreat/TextNextState: 突破境界: 筑基初期", screen);
+            Assert.Contains("Window_Retreat/TextRetreatProp: 突破成功率: 51%", screen);
+            game.Click("Window_Retreat/BtnRetreat");
+            Assert.Contains("Part_ItemMedicine(Clone)/TextEffect: 练气九层突破成功率+20%", game.WaitFor("TextItemName: 筑基丹×1"));
+            game.Click("Part_ItemMedicine(Clone)/BtnUse");
+
+            game.WaitFor("Window_RetreatDetial/TextState: 闭关中，结束于" + TUtility.ConvertToDateTime(role.RetreatEndTime));
+            Assert.Equal(0, role.Items[10004]);
+            Assert.Equal(0, PlayerPrefsBridge.Instance.GetItemNum(10004));
+            game.WaitUntil(() => PlayerPrefsBridge.Instance.RetreatFinish(), () => "the retreat never ended");
+            OpenCave(game);
+            Assert.Contains("WindowBig_CaveChoose/BtnRetreat/Badge: ●", game.Host.Show());
+            game.Click("BtnRetreat");
+
+            screen = game.WaitFor("Window_RetreatResult/TextReslt: 提升至筑基初期");
+            Assert.Contains("Window_Retreat/TextExp: 修为: 50/10000", screen);
+            Assert.Equal(10, role.Level);
+            Assert.Equal(0, role.RetreatStartTime);
+            Assert.Equal(10, PlayerPrefsBridge.Instance.PlayerData.Level);
+            Assert.Equal(1, role.Part<PlayerDataRequests.CareerPart>().RetreatCount);
+        }
+    }
+
+    /// <summary>The first draw of seed 2 is 7710, above the rate of 51%: the level and experience stay.</summary>
+    [Fact]
+    public void AFailedRetreatKeepsTheLevelAndCountsTheLoss()
+    {
+        using (var game = new GameSession(settings =>
+        {
+            settings.Seed = 2;
+            settings.RetreatSeconds = 0;
+        }))
+        {
+            Role role = game.EnterLobby(r =>
+            {
+                r.Level = 15;
+                r.Exp = 22500;
+            });
+            OpenCave(game, "Retreat");
+            game.Click("Window_Retreat/BtnRetreat");
+            game.Click("BtnNoUse");
+            string screen = game.WaitFor("Window_RetreatResult/TextFailMsg: 境界提升失败");
+            Assert.Contains("Window_Retreat/TextState: 当前境界: 金丹后期", screen);
+            Assert.Equal(15, role.Level);
+            Assert.Equal(22500, role.Exp);
+            Assert.Equal(0, PlayerPrefsBridge.Instance.PlayerData.RetreatStartTime);
+            Assert.Equal(1, role.Part<PlayerDataRequests.CareerPart>().RetreatLose);
         }
     }
 
