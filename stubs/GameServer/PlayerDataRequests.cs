@@ -2,7 +2,7 @@
 // achievement totals, the career counters, the arena (an opponent drawn from the server's other
 // roles, the day's counts), the sect's notice and the holders of a god position — and what the
 // role has at entering that no pull brings: its formation data and its production, sent at the end of
-// EnterGame.
+// EnterGame (a new role's, with its camp, from the settings' NewRole).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -87,6 +87,23 @@ namespace GameServer
                     BySect[key] = notice = new Notice();
                 }
                 return notice;
+            }
+        }
+
+        /// <summary>A new role's camp, formation and production, from the settings.</summary>
+        public static void NewRole(Role role, ServerSettings.RoleValues values)
+        {
+            role.CurCampPrestigeIdx = values.CampPrestige;
+            FormatPart format = role.Part<FormatPart>();
+            format.FormatId = values.Formation;
+            for (int i = 0; i < values.Souls.Length; i++)
+            {
+                format.Souls[(Soul.SoulType)(i + 1)] = values.Souls[i];
+            }
+            format.Children.AddRange(values.FormationDisciples);
+            foreach (ServerSettings.Production production in values.Produce)
+            {
+                role.Part<ProducePart>().Items.Add(new ProducePart.Item { RecipeId = production.Recipe, Num = production.Num, FinishTime = role.BirthTime + production.Minutes * 60000L });
             }
         }
 

@@ -19,6 +19,14 @@ namespace GameServer
             public string Password;
         }
 
+        /// <summary>A recipe being made: how many, and the minutes until it is done (0 or less: done).</summary>
+        public class Production
+        {
+            public int Recipe;
+            public int Num;
+            public int Minutes;
+        }
+
         public class RoleValues
         {
             public int Level;
@@ -46,6 +54,14 @@ namespace GameServer
             /// <summary>The spells and pets of a developed avatar waiting to be kept or dropped; none when both are empty.</summary>
             public int[] DevelopedAvatarSpells = new int[0];
             public int[] DevelopedAvatarPets = new int[0];
+            /// <summary>The CampLevel record of a new role's camp; 0 for none.</summary>
+            public int CampPrestige;
+            /// <summary>The Formation record in use (0 for none), each element's souls (金 to 土) and the Child records set in it.</summary>
+            public int Formation;
+            public int[] Souls = new int[0];
+            public int[] FormationDisciples = new int[0];
+            /// <summary>What a new role is making.</summary>
+            public List<Production> Produce = new List<Production>();
         }
 
         /// <summary>

@@ -3,8 +3,9 @@ using GameServer;
 using Xunit;
 
 /// <summary>
-/// The cave hub and the screens around it: cave upgrade, meditation, the breakthrough retreat and its result,
-/// the journey story, the beasts, the god positions and the pet level-up.
+/// The cave hub and the screens around it: cave upgrade, meditation, the breakthrough retreat and its
+/// result, the production, the camp prestige, the journey story, the beasts, the god positions and
+/// the pet level-up.
 /// </summary>
 public class CaveTests
 {
@@ -28,10 +29,11 @@ public class CaveTests
             game.Click("BtnRetreat");
             Assert.Contains("Window_Retreat/TextState: 当前境界: 元婴初期", game.Host.Show());
             game.Click("BtnLifeSkill");
-            screen = game.WaitFor("Window_Recipe/TextTitle: 炼制");
+            screen = game.WaitFor("Window_Recipe/TextNull: 暂无炼制");
             Assert.DoesNotContain("Window_Retreat/", screen);
             game.Click("BtnCamp");
-            game.WaitFor("Window_CampPrestige/TextTitle: 阵营声望");
+            screen = game.WaitFor("Window_CampPrestige/TextCamp: 阵营: 无");
+            Assert.DoesNotContain("PanelCurLevel", screen);
             OpenCave(game);
             game.Click("BtnEnterNimbus");
             game.WaitFor("Window_Nimbus/Panel_ChallengeWorm/TextWormName: 三尸虫");
@@ -51,6 +53,48 @@ public class CaveTests
             game.Click("BtnCamp");
             string screen = game.WaitFor("Window_MessageBox/TextMsg: 阵营声望金丹后期开放");
             Assert.DoesNotContain("Window_CampPrestige", screen);
+        }
+    }
+
+    [Fact]
+    public void TheLifeSkillTabCountsDownWhatIsMadeAndNamesWhatIsDone()
+    {
+        using (var game = new GameSession())
+        {
+            long now = AppTimer.CurTimeStampMsSecond;
+            game.EnterLobby(r => r.Part<PlayerDataRequests.ProducePart>().Items.AddRange(new[]
+            {
+                new PlayerDataRequests.ProducePart.Item { RecipeId = 6001, Num = 2, FinishTime = now + 7200000 },
+                new PlayerDataRequests.ProducePart.Item { RecipeId = 6101, Num = 1, FinishTime = now },
+            }));
+            OpenCave(game, "LifeSkill");
+            string screen = game.Host.Show();
+            Assert.Contains("Part_ItemProduce#1/TextName: 聚气丹方", screen);
+            Assert.Contains("Part_ItemProduce#1/TextNum: ×2", screen);
+            Assert.Contains("Part_ItemProduce#1/TextTime: 剩余01:59:", screen);
+            Assert.Contains("Part_ItemProduce#2/TextTime: 已完成", screen);
+            Assert.Contains("Window_Recipe/TextFinish: 已完成：青锋剑图", screen);
+        }
+    }
+
+    [Fact]
+    public void TheCampPrestigeShowsTheCampLevelAndTheNextWithTheirSkills()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r =>
+            {
+                r.Level = 15;
+                r.CurCampPrestigeIdx = 102;
+            });
+            OpenCave(game);
+            game.Click("BtnCamp");
+            string screen = game.WaitFor("Window_CampPrestige/TextCamp: 阵营: 天庭");
+            Assert.Contains("PanelCurLevel/TextName: 天庭二阶", screen);
+            Assert.Contains("PanelCurLevel/TextPotential: 潜能+300", screen);
+            Assert.Contains("PanelCurLevel/TextSpell: 战技: 破军诀", screen);
+            Assert.Contains("PanelNextLevel/TextScore: 所需声望: 5000", screen);
+            Assert.Contains("PanelNextLevel/TextSpell: 战技: 破军诀、烈焰诀", screen);
         }
     }
 

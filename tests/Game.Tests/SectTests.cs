@@ -58,19 +58,52 @@ public class SectTests
         }
     }
 
+    /// <summary>The role's formation: 长蛇阵 at its second level, 60 metal and 12 wood souls, and a disciple.</summary>
+    private static void GiveFormation(Role role)
+    {
+        role.Level = 11;
+        PlayerDataRequests.FormatPart format = role.Part<PlayerDataRequests.FormatPart>();
+        format.FormatId = 2;
+        format.Souls[Soul.SoulType.JIN] = 60;
+        format.Souls[Soul.SoulType.MU] = 12;
+        format.Children.Add(1);
+    }
+
     [Fact]
-    public void TheAllyTabOpensTheSoulAndFormationTabsAboveItsLevel()
+    public void TheSoulTabShowsEachElementsSoulsAndTheFormationSoulsTheyActivate()
     {
         using (var game = new GameSession())
         {
-            game.EnterLobby(r => r.Level = 11);
+            game.EnterLobby(GiveFormation);
             Assert.Null(game.Host.Open("WindowBig_Sect", new string[0]));
             game.Click("BtnAlly");
-            string screen = game.WaitFor("Window_Soul/TextTitle: 器灵");
+            string screen = game.WaitFor("Window_Soul/TextSoulCount: 已修炼2系灵魂");
             Assert.Contains("[WindowBig_Sect/BtnSoul] (disabled)", screen);
+            Assert.Contains("Part_ItemSoul#1/TextName: 金系", screen);
+            Assert.Contains("Part_ItemSoul#1/TextLevel: 修炼: 60(地魂)", screen);
+            Assert.Contains("Part_ItemSoul#1/TextPoint: 灵魂之力: 70 <color=#3fa8ffff>地魂</color>", screen);
+            Assert.Contains("Part_ItemSoul#3/TextPoint: 灵魂之力: 0 <color=#ffffffff>凡魂</color>", screen);
+            Assert.Contains("Part_ItemFormationSoul#1/TextActive: 已激活", screen);
+            Assert.Contains("Part_ItemFormationSoul#2/TextActive: 未激活", screen);
+        }
+    }
 
+    [Fact]
+    public void TheFormationTabShowsTheFormationInUseItsBonusesAndDisciples()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(GiveFormation);
+            Assert.Null(game.Host.Open("WindowBig_Sect", new string[0]));
+            game.Click("BtnAlly");
             game.Click("BtnFormation");
-            game.WaitFor("Window_Format/TextTitle: 阵法");
+            string screen = game.WaitFor("Window_Format/TextName: 长蛇阵");
+            Assert.Contains("Window_Format/TextSlot: 弟子位: 2", screen);
+            Assert.Contains("Window_Format/TextRune: 小符位: 3  大符位: 1", screen);
+            Assert.Contains("Window_Format/TextCost: 升级消耗: 80000灵石", screen);
+            Assert.Contains("Part_ItemProm#1/TextLine: 攻击+200", screen);
+            Assert.Contains("Part_ItemProm#2/TextLine: 生命+600", screen);
+            Assert.Contains("Part_ItemChild/TextLine: 林小虎", screen);
         }
     }
 
