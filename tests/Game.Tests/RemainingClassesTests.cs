@@ -85,7 +85,7 @@ public class RemainingClassesTests
             game.Host.Open("WindowBig_CaveChoose", new[] { "CaveInfo", "false" });
             game.WaitFor("BtnLifeSkill/Badge: ●");
             game.Click("BtnLifeSkill");
-            string screen = game.WaitFor("Window_Recipe/TextTitle: 炼制");
+            string screen = game.WaitFor("Window_Recipe/TextNull: 暂无炼制");
             Assert.DoesNotContain("BtnLifeSkill/Badge", screen);
             Assert.Equal(BadgeStatus.Normal, GuideMgr.Instance.GetUIStatus(GuidePointUI.Cave_AuxSkillTab));
         }
