@@ -19,9 +19,19 @@ namespace GameServer
             public string Password;
         }
 
+        /// <summary>A recipe being made: how many, and the minutes until it is done (0 or less: done).</summary>
+        public class Production
+        {
+            public int Recipe;
+            public int Num;
+            public int Minutes;
+        }
+
         public class RoleValues
         {
             public int Level;
+            /// <summary>The experience gained within the level.</summary>
+            public long Exp;
             public long Gold;
             public int Diamond;
             public long Potential;
@@ -46,6 +56,14 @@ namespace GameServer
             /// <summary>The spells and pets of a developed avatar waiting to be kept or dropped; none when both are empty.</summary>
             public int[] DevelopedAvatarSpells = new int[0];
             public int[] DevelopedAvatarPets = new int[0];
+            /// <summary>The CampLevel record of a new role's camp; 0 for none.</summary>
+            public int CampPrestige;
+            /// <summary>The Formation record in use (0 for none), each element's souls (金 to 土) and the Child records set in it.</summary>
+            public int Formation;
+            public int[] Souls = new int[0];
+            public int[] FormationDisciples = new int[0];
+            /// <summary>What a new role is making.</summary>
+            public List<Production> Produce = new List<Production>();
         }
 
         /// <summary>
@@ -80,6 +98,8 @@ namespace GameServer
         public List<ExistingRole> Roles = new List<ExistingRole>();
         /// <summary>The king race's schedule (KingRaceRequests.cs).</summary>
         public KingRaceSettings KingRace = new KingRaceSettings();
+        /// <summary>How long a breakthrough retreat lasts.</summary>
+        public int RetreatSeconds = 3600;
         /// <summary>When the cross war map's schedule began, in minutes from its first use (negative: before it; CrossMapRequests.cs).</summary>
         public int CrossMapStartMinutes;
 

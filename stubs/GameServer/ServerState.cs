@@ -387,6 +387,7 @@ namespace GameServer
                 role.Name = (sex == 1 ? "少侠" : "仙子") + role.Uid;
                 role.Sex = sex;
                 role.Level = Settings.NewRole.Level;
+                role.Exp = Settings.NewRole.Exp;
                 role.Gold = Settings.NewRole.Gold;
                 role.Diamond = Settings.NewRole.Diamond;
                 role.Potential = Settings.NewRole.Potential;
@@ -404,6 +405,7 @@ namespace GameServer
                 role.EquipList = (int[])Settings.NewRole.EquipList.Clone();
                 role.BirthTime = AppTimer.CurTimeStampMsSecond;
                 SectRequests.NewRole(role, Settings.NewRole, Random);
+                PlayerDataRequests.NewRole(role, Settings.NewRole);
                 string key = accountKey + "@" + serverId;
                 if (!mRoles.ContainsKey(key))
                 {
