@@ -584,42 +584,77 @@ public class MessageBridge
         activity.resMapEvent = ios.ReadInt32();
     }
 
-    /// <summary>A race pull's data after its type byte, kept in RaceAccessor.</summary>
+    /// <summary>
+    /// A race pull after its type byte: the race's stage, sessions, times, days and rounds; the
+    /// role's own sect race standing when it was asked for; then the kind's data.
+    /// </summary>
     private void ApplyPullRaceInfo(RaceInfoType type, BinaryReader ios)
     {
         RaceAccessor race = PlayerPrefsBridge.Instance.RaceAccessor;
+        race.CurStage = (RaceStage)ios.ReadByte();
+        race.SectSessionNum = ios.ReadInt32();
+        race.BreakoutSessionNum = ios.ReadInt32();
+        race.EightRaceSession = ios.ReadInt32();
+        race.SectRaceBattleEndTime = ios.ReadInt64();
+        race.SectRaceEndTime = ios.ReadInt64();
+        race.BreakoutBattleDay = ios.ReadByte();
+        race.BreakoutTodayBattleRound = ios.ReadByte();
+        race.EightRaceDay = ios.ReadByte();
+        race.EightTodayBattleRound = ios.ReadByte();
+        if (ios.ReadBoolean())
+        {
+            race.SectChallengeNum = ios.ReadInt32();
+            race.Point = ios.ReadInt32();
+            race.RankNum = ios.ReadInt32();
+        }
         switch (type)
         {
             case RaceInfoType.RaceSectPos:
-                race.RaceSectPosList = ReadRankItems(ios);
+                race.RaceSectPosList = ReadList<NetRankBotting.RankItem>(ios.ReadInt16(), item => item.ReadFrom(ios));
+                break;
+            case RaceInfoType.RaceSectPointRank:
+                race.RaceSectPointList = ReadList<NetRankBotting.RankItem>(ios.ReadInt16(), item => item.ReadFrom(ios));
                 break;
             case RaceInfoType.RaceSectEndRank:
-                race.RaceSectEndList = ReadRankItems(ios);
+                race.RaceSectEndList = ReadList<NetRankBotting.RankItem>(ios.ReadInt16(), item => item.ReadFrom(ios));
+                break;
+            case RaceInfoType.RaceBreakout:
+                race.BreakoutGroupDic = new Dictionary<int, RaceBreakoutGroup>();
+                int count = ios.ReadByte();
+                for (int i = 0; i < count; i++)
+                {
+                    var group = new RaceBreakoutGroup();
+                    group.ReadFrom(ios);
+                    race.BreakoutGroupDic[group.GroupNum] = group;
+                    int rounds = ios.ReadByte();
+                    for (int round = 0; round < rounds; round++)
+                    {
+                        race.SetGroupHistory(group.GroupNum, round, ReadList<RaceBreakoutGroup.BreakoutHistory>(ios.ReadByte(), history => history.ReadFrom(ios)));
+                    }
+                }
                 break;
             case RaceInfoType.RaceBreakoutEndWinner:
                 race.BreakoutEndList = new Dictionary<int, NetRankBotting.RankItem>();
                 int groups = ios.ReadInt16();
                 for (int i = 0; i < groups; i++)
                 {
-                    race.BreakoutEndList[ios.ReadInt32()] = new NetRankBotting.RankItem();
+                    var winner = new NetRankBotting.RankItem();
+                    race.BreakoutEndList[ios.ReadInt32()] = winner;
+                    winner.ReadFrom(ios);
                 }
                 break;
             case RaceInfoType.EightRaceEndWinner:
                 race.EightPlayerList = ReadList<EightPlayer>(ios.ReadByte(), player => player.ReadFrom(ios));
+                race.EightRaceChampion = null;
+                if (ios.ReadBoolean())
+                {
+                    race.EightRaceChampion = new NetRankBotting.OtherRoleInfo();
+                    race.EightRaceChampion.Name = NetUtils.ReadUTF(ios);
+                    race.EightRaceChampion.Sect = (Sect.SectType)ios.ReadByte();
+                    race.EightRaceChampion.Level = ios.ReadInt16();
+                }
                 break;
         }
-    }
-
-    /// <summary>A rank list: the number of its entries (an entry carries nothing more that the game reads).</summary>
-    private static List<NetRankBotting.RankItem> ReadRankItems(BinaryReader ios)
-    {
-        var items = new List<NetRankBotting.RankItem>();
-        int count = ios.ReadInt16();
-        for (int i = 0; i < count; i++)
-        {
-            items.Add(new NetRankBotting.RankItem());
-        }
-        return items;
     }
 
     /// <summary>The mailbox: an Int16 count, then each mail; the ones not opened are the new ones.</summary>

@@ -35,6 +35,8 @@ public class StartSceneMainUIMgr
         LobbySceneMainUIMgr lobby = MainUIMgrContainer.LobbyUI;
         lobby.Init();
         lobby.ShowSystemMsg(string.Format("{0}踏入了修仙之路", PlayerPrefsBridge.Instance.PlayerData.Name));
+        // The race lobby opens on the race's stage, which comes with the role's sect race standing.
+        GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullRaceInfo(RaceInfoType.RaceSectPointRank, true));
         // The lobby's festival button opens the server's festival, which is pulled on entering.
         GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullInfo(PullInfoType.Festivity, 0));
     }

@@ -76,6 +76,8 @@ namespace GameServer
         public List<ExistingRole> Roles = new List<ExistingRole>();
         /// <summary>The king race's schedule (KingRaceRequests.cs).</summary>
         public KingRaceSettings KingRace = new KingRaceSettings();
+        /// <summary>The old race's schedule (RaceRequests.cs).</summary>
+        public RaceSettings Race = new RaceSettings();
         /// <summary>When the cross war map's schedule began, in minutes from its first use (negative: before it; CrossMapRequests.cs).</summary>
         public int CrossMapStartMinutes;
 

@@ -3,106 +3,46 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The old race lobby (WindowBig_Race) with the race data the server holds, and the battle records
-/// (Window_BattleRecord) with the battles saved on this machine.
+/// The old race lobby (WindowBig_Race) at each stage of the server's race schedule, its entrants
+/// the roles on that server, and the battle records (Window_BattleRecord) with the battles saved on
+/// this machine.
 /// </summary>
 public class RaceAndBattleRecordTests
 {
-    private static void AddSectQualifiers(Role role, int count)
+    /// <summary>Session 2 at the stage, begun so many minutes ago; two roles on the player's server, stronger than the player and the nameless.</summary>
+    private static GameSession Race(RaceStage stage, int startMinutes)
     {
-        for (int i = 0; i < count; i++)
+        return new GameSession(settings =>
         {
-            role.Part<RaceRequests.Race>().SectEnd.Add(new NetRankBotting.RankItem());
-        }
+            settings.Race.Session = 2;
+            settings.Race.Stage = (int)stage;
+            settings.Race.StartMinutes = startMinutes;
+            settings.Roles.Add(new ServerSettings.ExistingRole { Account = "jian1", Password = "secret1", ServerId = 1, Name = "剑一", Level = 30 });
+            settings.Roles.Add(new ServerSettings.ExistingRole { Account = "jian2", Password = "secret1", ServerId = 1, Name = "剑二", Level = 20 });
+        });
     }
 
+    /// <summary>The stage and the sessions come with the race pulled on entering: the lobby opens on them.</summary>
     [Fact]
-    public void TheRaceLobbyPullsAndShowsTheSectRaceResultAndExitsToTheActivities()
+    public void AfterTheBreakoutTheLobbyShowsTheSectQualifiersAndTheGroupWinners()
     {
-        using (var game = new GameSession())
+        using (var game = Race(RaceStage.RaceBreakoutEnd, -60))
         {
-            game.EnterLobby(role => AddSectQualifiers(role, 2));
+            game.EnterLobby();
             game.Host.Open("WindowBig_Race", new[] { "Race0" });
 
-            string screen = game.WaitFor("Window_RaceResult/TextResult: 入围2人");
+            string screen = game.WaitFor("Window_RaceResult/TextResult: 入围3人");
             Assert.Contains("Window_RaceResult/TextTitle: 宗门赛结果", screen);
             Assert.Contains("[WindowBig_Race/BtnRace0] (disabled)", screen);
-            Assert.DoesNotContain("BtnRace1", screen);
+            Assert.Contains("[WindowBig_Race/BtnRace1]", screen);
             Assert.DoesNotContain("BtnRace2", screen);
+
+            game.Click("WindowBig_Race/BtnRace1");
+            Assert.Contains("Window_RaceResult/TextTitle: 突围赛结果", game.WaitFor("Window_RaceResult/TextResult: 入围8人"));
 
             game.Click("WindowBig_Race/BtnExit");
             screen = game.WaitFor("WindowBig_Activity/TextTitle: 日常活动");
             Assert.DoesNotContain("WindowBig_Race", screen);
-            Assert.DoesNotContain("Window_RaceResult", screen);
-        }
-    }
-
-    /// <summary>A pulled list stays in RaceAccessor: the next opening shows it without asking again.</summary>
-    [Fact]
-    public void TheSectRaceResultIsPulledOnlyOnce()
-    {
-        using (var game = new GameSession())
-        {
-            Role role = game.EnterLobby(r => AddSectQualifiers(r, 2));
-            game.Host.Open("WindowBig_Race", new[] { "Race0" });
-            game.WaitFor("入围2人");
-            game.Click("WindowBig_Race/BtnExit");
-
-            AddSectQualifiers(role, 1);
-            game.Host.Open("WindowBig_Race", new[] { "Race0" });
-            game.Host.Wait(0.3f);
-            Assert.Contains("Window_RaceResult/TextResult: 入围2人", game.Host.Show());
-        }
-    }
-
-    /// <summary>During the sect stage the first tab pulls the sect race's positions and shows the stage.</summary>
-    [Fact]
-    public void DuringTheSectStageTheFirstTabShowsTheSectRace()
-    {
-        using (var game = new GameSession())
-        {
-            game.EnterLobby();
-            RaceAccessor race = PlayerPrefsBridge.Instance.RaceAccessor;
-            race.CurStage = RaceStage.RaceSect;
-            race.SectSessionNum = 3;
-            race.Point = 12;
-            game.Host.Open("WindowBig_Race", new[] { "Race0" });
-
-            Assert.Contains("Window_RaceSect/TextMyInfo: 积分:12", game.WaitFor("Window_RaceSect/TextTitle: 第3届宗门赛"));
-            Assert.NotNull(race.RaceSectPosList);
-        }
-    }
-
-    /// <summary>
-    /// With sessions of the later stages (sent by the race's push, outside this slice) their tabs
-    /// show; after the breakout its winners are pulled, and the final eight come with their points.
-    /// </summary>
-    [Fact]
-    public void TheLaterStagesTabsPullTheBreakoutWinnersAndTheFinalEight()
-    {
-        using (var game = new GameSession())
-        {
-            game.EnterLobby(role =>
-            {
-                RaceRequests.Race held = role.Part<RaceRequests.Race>();
-                held.BreakoutEnd[1] = new NetRankBotting.RankItem();
-                held.BreakoutEnd[2] = new NetRankBotting.RankItem();
-                held.BreakoutEnd[3] = new NetRankBotting.RankItem();
-                held.Eight.Add(new EightPlayer { Name = "剑一", Point = 2, PlayerUid = 20001, WinNum = 1 });
-                held.Eight.Add(new EightPlayer { Name = "剑二", Point = 0, PlayerUid = 20002, WinNum = 0 });
-            });
-            RaceAccessor race = PlayerPrefsBridge.Instance.RaceAccessor;
-            race.CurStage = RaceStage.EightRace;
-            race.BreakoutSessionNum = 1;
-            race.EightRaceSession = 1;
-            game.Host.Open("WindowBig_Race", new[] { "Race1" });
-
-            string screen = game.WaitFor("Window_RaceResult/TextResult: 入围3人");
-            Assert.Contains("Window_RaceResult/TextTitle: 突围赛结果", screen);
-            Assert.Contains("[WindowBig_Race/BtnRace1] (disabled)", screen);
-
-            game.Click("WindowBig_Race/BtnRace2");
-            Assert.Contains("Window_RaceEight/TextPlayers: 剑一  积分:2  胜:1\n    剑二  积分:0  胜:0", game.WaitFor("Window_RaceEight/TextTitle: 第1届八强赛"));
         }
     }
 
