@@ -1,3 +1,4 @@
+using System.Linq;
 using GameServer;
 using UnityEngine;
 using Xunit;
@@ -43,6 +44,67 @@ public class RaceAndBattleRecordTests
             game.Click("WindowBig_Race/BtnExit");
             screen = game.WaitFor("WindowBig_Activity/TextTitle: 日常活动");
             Assert.DoesNotContain("WindowBig_Race", screen);
+        }
+    }
+
+    /// <summary>In the sect race each role meets every other once, the higher level winning.</summary>
+    [Fact]
+    public void DuringTheSectStageTheFirstTabShowsTheSectRaceAndItsRank()
+    {
+        using (var game = Race(RaceStage.RaceSect, -60))
+        {
+            game.EnterLobby();
+            game.Host.Open("WindowBig_Race", new[] { "Race0" });
+
+            string screen = game.WaitFor("Window_RaceSect/TextTitle: 第2届宗门赛");
+            Assert.Contains("Window_RaceSect/TextMyInfo: 我的积分：0  我的排名：3", screen);
+            Assert.Contains("Window_RaceSect/TextChallenge: 免费挑战：5/5", screen);
+            Assert.Contains("Window_RaceSect/TextTime: 挑战剩余时间：22:5", screen);
+            Assert.Contains("距赛事结束：1天22:5", screen);
+            Assert.Contains("Part_ItemRaceRank#1/TextName: 剑一", screen);
+            Assert.Contains("Part_ItemRaceRank#1/TextPoint: 积分：2", screen);
+            Assert.Contains("Part_ItemRaceRank#2/TextPoint: 积分：1", screen);
+            Assert.Contains("Part_ItemRaceRank#3/TextName: 少侠", screen);
+        }
+    }
+
+    /// <summary>The sect race's first three head the first three groups; two of the day's three rounds are fought.</summary>
+    [Fact]
+    public void TheBreakoutShowsEachGroupWithTheRoundsFoughtSoFar()
+    {
+        using (var game = Race(RaceStage.RaceBreakout, -721))
+        {
+            game.EnterLobby();
+            game.Host.Open("WindowBig_Race", new[] { "Race1" });
+
+            string screen = game.WaitFor("Window_RaceBreakout/TextDay: 第1天  已战2/3轮");
+            Assert.Contains("Window_RaceBreakout/TextTitle: 第2届突围赛", screen);
+            Assert.Contains("Part_ItemRaceGroup#1/TextPlayers: 剑一  积分：2  胜胜", screen);
+            Assert.Contains("Part_ItemRaceGroup#2/TextPlayers: 剑二  积分：2  胜胜", screen);
+            Assert.Contains("Part_ItemRaceGroup#8/TextGroup: 第8组", screen);
+        }
+    }
+
+    /// <summary>
+    /// On the final's day with one of its bouts fought: the group winners' quarterfinal and the
+    /// semifinal are decided by points, the final and the champion not yet.
+    /// </summary>
+    [Fact]
+    public void TheFinalEightShowTheBracketUpToTheFinal()
+    {
+        using (var game = Race(RaceStage.EightRace, -(3 * 1440 + 400)))
+        {
+            game.EnterLobby();
+            game.Host.Open("WindowBig_Race", new[] { "Race2" });
+
+            string screen = game.WaitFor("Window_RaceEight/TextTitle: 第2届八强赛");
+            Assert.Contains("Window_RaceEight/TextState: 总决赛  第4天  已战1/3轮", screen);
+            Assert.Contains("Window_RaceEight/TextPlayers: 剑一  积分:2  胜:7\n    剑二  积分:0  胜:0", screen);
+            Assert.Contains("Window_RaceEight/TextBracket: 八进四  剑一 对 剑二  剑一胜", screen);
+            Assert.Contains("半决赛  剑一 对 ", screen);
+            Assert.Contains("总决赛  剑一 对 ", screen);
+            Assert.EndsWith("  未决", screen.Split('\n').First(line => line.Contains("总决赛  剑一 对 ")));
+            Assert.Contains("Window_RaceEight/TextChampion: 冠军：未决", screen);
         }
     }
 
