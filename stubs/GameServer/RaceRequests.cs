@@ -99,7 +99,7 @@ namespace GameServer
                     SectMatches.Add(Match(entrants[i], entrants[j], StageStart(RaceStage.RaceSect)));
                 }
             }
-            SectRank = entrants.OrderByDescending(e => SectMatches.Count(m => m.Winner == e)).ToList();
+            SectRank = entrants.OrderByDescending(e => SectMatches.Count(m => m.Outcome == e)).ToList();
             string nameless = Hero.HeroFetcher.GetHeroByCopy(GameConstUtils.id_sect_race_default_hero).Name;
             int rounds = GameConstUtils.num_breakout_race_daily_battle;
             for (int g = 0; g < Groups; g++)
