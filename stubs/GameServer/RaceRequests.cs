@@ -3,8 +3,8 @@
 // the roles on that server at the race's first pull: in the sect race each meets every other once;
 // the first Groups * GroupSeats of its rank take the breakout's seats (seat i in group i % Groups),
 // nameless entrants (negative uids) the seats left; each group's winner goes to the final eight.
-// Every bout is decided by the two sides' levels, the higher wins, equal ones by the server's
-// Random; all are fought at the first pull, and a reply shows those whose time has come.
+// Every bout is decided by the two sides' levels, the higher wins, equal ones by chances from
+// the server's seed; all are fought at the first pull, and a reply shows those whose time has come.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -83,10 +83,13 @@ namespace GameServer
         /// <summary>By day: quarterfinals 0-1, then 2-3, the semifinals, the final.</summary>
         public readonly List<RaceMatch>[] EightMatches = new List<RaceMatch>[4];
         private readonly ServerState mState;
+        /// <summary>The race's own chances, from the server's seed, apart from the chances of other requests.</summary>
+        private readonly Random mRandom;
 
         public OldRace(ServerState state, int serverId)
         {
             mState = state;
+            mRandom = new Random(state.Settings.Seed);
             Settings = state.Settings.Race;
             StageLength = Settings.StageMinutes * 60000L;
             Origin = AppTimer.CurTimeStampMsSecond + Settings.StartMinutes * 60000L - StageOffsets[Settings.Stage] * StageLength;
@@ -199,7 +202,7 @@ namespace GameServer
             {
                 match.Times.Add(time);
                 match.Battles.Add(mState.NewBattleIdx());
-                match.Winners.Add(left.Level != right.Level ? (left.Level > right.Level ? left : right) : (mState.Random.Next(2) == 0 ? left : right));
+                match.Winners.Add(left.Level != right.Level ? (left.Level > right.Level ? left : right) : (mRandom.Next(2) == 0 ? left : right));
             }
             return match;
         }
