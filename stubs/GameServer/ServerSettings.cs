@@ -100,6 +100,8 @@ namespace GameServer
         public KingRaceSettings KingRace = new KingRaceSettings();
         /// <summary>How long a breakthrough retreat lasts.</summary>
         public int RetreatSeconds = 3600;
+        /// <summary>The old race's schedule (RaceRequests.cs).</summary>
+        public RaceSettings Race = new RaceSettings();
         /// <summary>When the cross war map's schedule began, in minutes from its first use (negative: before it; CrossMapRequests.cs).</summary>
         public int CrossMapStartMinutes;
 
