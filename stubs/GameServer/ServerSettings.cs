@@ -38,9 +38,19 @@ namespace GameServer
             public int[] SpellList = new int[0];
         }
 
+        /// <summary>A recipe being made: how many, and the minutes until it is done (0 or less: done).</summary>
+        public class Production
+        {
+            public int Recipe;
+            public int Num;
+            public int Minutes;
+        }
+
         public class RoleValues : RoleHoldings
         {
             public int Level;
+            /// <summary>The experience gained within the level.</summary>
+            public long Exp;
             public long Gold;
             public int Diamond;
             public long Potential;
@@ -60,9 +70,19 @@ namespace GameServer
             public int[] EquipList = new int[0];
             /// <summary>The Child records of the disciples a new role has, at the first ChildLevelUp.</summary>
             public int[] Disciples = new int[0];
+            /// <summary>The disciple in development, as the game's ChildDevelopAccessor holds it; ChildIdx 0 for none.</summary>
+            public ChildDevelopAccessor ChildDevelop = new ChildDevelopAccessor();
             /// <summary>The spells and pets of a developed avatar waiting to be kept or dropped; none when both are empty.</summary>
             public int[] DevelopedAvatarSpells = new int[0];
             public int[] DevelopedAvatarPets = new int[0];
+            /// <summary>The CampLevel record of a new role's camp; 0 for none.</summary>
+            public int CampPrestige;
+            /// <summary>The Formation record in use (0 for none), each element's souls (金 to 土) and the Child records set in it.</summary>
+            public int Formation;
+            public int[] Souls = new int[0];
+            public int[] FormationDisciples = new int[0];
+            /// <summary>What a new role is making.</summary>
+            public List<Production> Produce = new List<Production>();
         }
 
         /// <summary>
@@ -80,6 +100,8 @@ namespace GameServer
             public int[] Titles = new int[0];
             /// <summary>The damage the role has dealt to each sage boss (SageBoss records from 1) at the first level of the running week.</summary>
             public long[] SageBossDamage = new long[0];
+            /// <summary>Its damage to the festival's disciples' world boss, in one fight.</summary>
+            public int ChildWorldBossDamage;
         }
 
         public string Ip = "127.0.0.1";
@@ -98,6 +120,10 @@ namespace GameServer
         public List<ExistingRole> Roles = new List<ExistingRole>();
         /// <summary>The king race's schedule (KingRaceRequests.cs).</summary>
         public KingRaceSettings KingRace = new KingRaceSettings();
+        /// <summary>How long a breakthrough retreat lasts.</summary>
+        public int RetreatSeconds = 3600;
+        /// <summary>The old race's schedule (RaceRequests.cs).</summary>
+        public RaceSettings Race = new RaceSettings();
         /// <summary>When the cross war map's schedule began, in minutes from its first use (negative: before it; CrossMapRequests.cs).</summary>
         public int CrossMapStartMinutes;
 

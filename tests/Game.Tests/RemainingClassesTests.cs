@@ -85,7 +85,7 @@ public class RemainingClassesTests
             game.Host.Open("WindowBig_CaveChoose", new[] { "CaveInfo", "false" });
             game.WaitFor("BtnLifeSkill/Badge: ●");
             game.Click("BtnLifeSkill");
-            string screen = game.WaitFor("Window_Recipe/TextTitle: 炼制");
+            string screen = game.WaitFor("Window_Recipe/TextNull: 暂无炼制");
             Assert.DoesNotContain("BtnLifeSkill/Badge", screen);
             Assert.Equal(BadgeStatus.Normal, GuideMgr.Instance.GetUIStatus(GuidePointUI.Cave_AuxSkillTab));
         }
@@ -133,6 +133,9 @@ public class RemainingClassesTests
         using (var game = new GameSession())
         {
             Role role = game.EnterLobby(r => r.Part<PlayerDataRequests.CareerPart>().XinMoLose = 2);
+            // The old race's bouts, drawn on entering, are in the career already.
+            var career = role.Part<PlayerDataRequests.CareerPart>();
+            int fights = career.BattleCount + 2, wins = career.BattleWinCount + 1;
             Assert.Null(game.Host.Open("Window_EndlessChoose", new string[0]));
             game.Click("Part_ItemEndlessChoose#1/BtnEnter");
             game.WaitFor("TextTitleName: 问心路第1关");
@@ -147,8 +150,8 @@ public class RemainingClassesTests
             game.WaitFor("问心路第2关");
             game.Pull(PullInfoType.CareerInfo);
             game.Host.Open("Window_BattleRecord", new string[0]);
-            string screen = game.WaitFor("Window_BattleRecord/TextBattleCount: 战斗总场次：2场");
-            Assert.Contains("Window_BattleRecord/TextWinRate: 战斗总胜率：50%", screen);
+            string screen = game.WaitFor("Window_BattleRecord/TextBattleCount: 战斗总场次：" + fights + "场");
+            Assert.Contains("Window_BattleRecord/TextWinRate: 战斗总胜率：" + (wins * 100f / fights).ToString("f0") + "%", screen);
             Assert.Contains("Window_BattleRecord/TextLoseXinMo: 被心魔击败：2次", screen);
         }
     }
