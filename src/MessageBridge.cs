@@ -429,8 +429,10 @@ public class MessageBridge
                 ApplyRaceChampionMsg(ios);
                 break;
             case PullInfoType.DistributeDiamond:
-                PlayerPrefsBridge.Instance.CompensateAccessor.NextFreshTime = ios.ReadInt64();
-                PlayerPrefsBridge.Instance.CompensateAccessor.IsDistributeInit = true;
+                ApplyDistributeDiamond(ios);
+                break;
+            case PullInfoType.PVPResMapSectPoint:
+                ApplyPVPResMapSectPoint(ios);
                 break;
             case PullInfoType.LevelLimitInfo:
                 PlayerPrefsBridge.Instance.LevelLimitAccessor.ReadFrom(ios);
@@ -1010,6 +1012,32 @@ public class MessageBridge
         solo.SoloRankList = ReadList<CrossPlayerItem>(ios.ReadInt16(), item => item.ReadFromRank(ios));
         solo.SoloAreaChampoin = ReadList<CrossPlayerItem>(ios.ReadByte(), item => item.ReadFromAreaChampoin(ios));
         cross.IsSoloInfoInit = true;
+    }
+
+    /// <summary>When to pull again, the diamonds due and the quota, when they may be taken, whether they were and whether they can be.</summary>
+    private static void ApplyDistributeDiamond(BinaryReader ios)
+    {
+        CompensateAccessor accessor = PlayerPrefsBridge.Instance.CompensateAccessor;
+        accessor.NextFreshTime = ios.ReadInt64();
+        accessor.DistributeDiamond = ios.ReadInt64();
+        accessor.AccumulateDiamond = ios.ReadInt32();
+        accessor.StartGetRewardTime = ios.ReadInt64();
+        accessor.EndGetRewardTime = ios.ReadInt64();
+        accessor.IsGetDistributeDiamond = ios.ReadBoolean();
+        accessor.CanGetDiamond = ios.ReadBoolean();
+        accessor.IsDistributeInit = true;
+    }
+
+    /// <summary>Each sect's points in the sect battle, then the player's entries and points, the session and the last rewarded one.</summary>
+    private static void ApplyPVPResMapSectPoint(BinaryReader ios)
+    {
+        ActivityAccessor activity = PlayerPrefsBridge.Instance.ActivityData;
+        activity.pvpResSectPoint = new List<int>(ReadBinaryTool.ReadArrayInt(ios));
+        activity.pvpResMapNum = ios.ReadInt32();
+        activity.pvpResMapPoint = ios.ReadInt32();
+        activity.pvpResMapSession = ios.ReadInt32();
+        activity.pvpResMapRewardSession = ios.ReadInt32();
+        activity.ResetPVPResSectFreshTime();
     }
 
     /// <summary>The champion (a blank one, sect None, when there is none), his notice and whether his insight was bought today.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for the game server: the race champion (the role on the server that holds the champion
-// title), his notice, what the others get from his insight and what he gets from it; the daily
-// counts and the gold exchange; the server's level cap.
+// title), his notice, what the others get from his insight and what he gets from it (the diamond
+// tab); the daily counts and the gold exchange; the server's level cap.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,6 +18,8 @@ namespace GameServer
             public bool IsBuyExp;
             /// <summary>The diamonds listeners paid the role as champion, not yet taken.</summary>
             public int Income;
+            /// <summary>All the diamonds listeners paid the role as champion.</summary>
+            public int TotalIncome;
         }
 
         /// <summary>Each game server's level cap: the LevelLimit record in force and when its lifting began (0 before).</summary>
@@ -28,6 +30,7 @@ namespace GameServer
         }
 
         private const long YearMs = 365L * 24 * 3600 * 1000;
+        private const long DayMs = 24L * 3600 * 1000;
 
         public void Register(Dictionary<NetCode_C, Action<Session, BinaryReader>> requests)
         {
@@ -38,7 +41,7 @@ namespace GameServer
                 w.Write(role.IsGetCompensateIncome);
                 w.Write(role.NextDailyRefreshTime);
             };
-            PullInfoRequests.Kinds[PullInfoType.DistributeDiamond] = (session, w, param) => w.Write(Refresh(session.Role).NextDailyRefreshTime);
+            PullInfoRequests.Kinds[PullInfoType.DistributeDiamond] = WriteDistributeDiamond;
             PullInfoRequests.Kinds[PullInfoType.RaceChampionMsg] = WriteChampion;
             PullInfoRequests.Kinds[PullInfoType.LevelLimitInfo] = WriteLevelLimit;
             requests[NetCode_C.SetRaceChampionMsg] = (session, ios) =>
@@ -92,6 +95,26 @@ namespace GameServer
             w.Write(champion == null ? 0 : champion.Godhood);
             NetUtils.WriteUTF(w, champion == null ? string.Empty : champion.Part<CompensatePart>().Notice);
             w.Write(Refresh(session.Role).Part<CompensatePart>().IsBuyExp);
+        }
+
+        /// <summary>
+        /// The diamond tab: pulled again after a minute (listeners keep paying); the diamonds the
+        /// listeners paid the role as champion and not yet taken, all they paid him, today (when
+        /// the title holder takes them, as GetDailyCompensateIncome does), whether he took them
+        /// today and whether he may.
+        /// </summary>
+        private static void WriteDistributeDiamond(Session session, BinaryWriter w, int param)
+        {
+            Role role = Refresh(session.Role);
+            CompensatePart part = role.Part<CompensatePart>();
+            bool holder = role.Titles.Contains(GameConstUtils.id_race_champion_title);
+            w.Write(AppTimer.CurTimeStampMsSecond + 60 * 1000);
+            w.Write((long)part.Income);
+            w.Write(part.TotalIncome);
+            w.Write(role.NextDailyRefreshTime - DayMs);
+            w.Write(role.NextDailyRefreshTime);
+            w.Write(holder && role.IsGetCompensateIncome);
+            w.Write(holder && !role.IsGetCompensateIncome);
         }
 
         /// <summary>
@@ -155,6 +178,7 @@ namespace GameServer
             }
             role.Diamond -= cost;
             champion.Part<CompensatePart>().Income += cost;
+            champion.Part<CompensatePart>().TotalIncome += cost;
             part.IsBuyExp = true;
             long exp = GiveExp(role);
             session.Send(NetCode_S.BuyExp, StatusCode.Ok, w => w.Write(exp));

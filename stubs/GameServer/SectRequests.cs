@@ -1,8 +1,9 @@
 // Stand-in for the game server: the sect's requests — the disciples' and partners' pulls, the ally
-// expedition, the avatar's keep-or-replace choice, and the resource map's entries and dice. The
-// disciples' development and the partners' visits run outside this slice: the stand-in answers
-// with what it holds for the role (a new role's disciples and developed avatar come from the
-// settings' NewRole).
+// expedition, the avatar's keep-or-replace choice, the resource map's entries and dice, and the
+// sect battle's points. The disciples' development, the partners' visits and the sect battle's
+// fights run outside this slice: the stand-in answers with what it holds for the role (a new
+// role's disciples, developed avatar and sect battle entries and points come from the settings'
+// NewRole, the sect battle's session from the settings).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -32,9 +33,12 @@ namespace GameServer
             public int ResMapNum;
             public int ResMapMoveIndex;
             public int ResMapEvent;
+            /// <summary>The sect battle's entries and the points won in it.</summary>
+            public int PVPResMapNum;
+            public int PVPResMapPoint;
         }
 
-        /// <summary>A new role's disciples and developed avatar, from the settings.</summary>
+        /// <summary>A new role's disciples, developed avatar and sect battle, from the settings.</summary>
         public static void NewRole(Role role, ServerSettings.RoleValues values)
         {
             SectPart part = role.Part<SectPart>();
@@ -48,6 +52,8 @@ namespace GameServer
                 part.DevelopedAvatar.SpellList.AddRange(values.DevelopedAvatarSpells);
                 part.DevelopedAvatar.PetList.AddRange(values.DevelopedAvatarPets);
             }
+            part.PVPResMapNum = values.PVPResMapNum;
+            part.PVPResMapPoint = values.PVPResMapPoint;
         }
 
         public void Register(Dictionary<NetCode_C, Action<Session, BinaryReader>> requests)
@@ -114,6 +120,23 @@ namespace GameServer
                     w.Write((byte)0);
                     WriteAvatar(w, part.DevelopedAvatar);
                 }
+            };
+
+            // Each playable sect's points (the sects before ZhongLi), the sum of its roles' on the
+            // server; the role's entries and points; the session and the last rewarded one.
+            PullInfoRequests.Kinds[PullInfoType.PVPResMapSectPoint] = (session, w, param) =>
+            {
+                List<Role> roles = session.State.ServerRoles(session.ServerId);
+                w.Write((byte)(Sect.SectType.ZhongLi - 1));
+                for (int sect = 1; sect < (int)Sect.SectType.ZhongLi; sect++)
+                {
+                    w.Write(roles.Where(r => r.Sect == sect).Sum(r => r.Part<SectPart>().PVPResMapPoint));
+                }
+                SectPart part = session.Role.Part<SectPart>();
+                w.Write(part.PVPResMapNum);
+                w.Write(part.PVPResMapPoint);
+                w.Write(session.State.Settings.PVPResMapSession);
+                w.Write(session.State.Settings.PVPResMapRewardSession);
             };
 
             requests[NetCode_C.StartChildTravel] = (session, ios) =>

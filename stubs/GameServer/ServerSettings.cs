@@ -44,6 +44,13 @@ namespace GameServer
             /// <summary>The spells and pets of a developed avatar waiting to be kept or dropped; none when both are empty.</summary>
             public int[] DevelopedAvatarSpells = new int[0];
             public int[] DevelopedAvatarPets = new int[0];
+            /// <summary>The sect battle's entries and points.</summary>
+            public int PVPResMapNum;
+            public int PVPResMapPoint;
+            /// <summary>What a role holds of the war map's fights: solo points, and by boss (attack, defence) its fights and its damage or rounds held.</summary>
+            public int CrossSoloPoint;
+            public int[] CrossBossBattles = new int[0];
+            public int[] CrossBossScores = new int[0];
         }
 
         /// <summary>
@@ -78,6 +85,9 @@ namespace GameServer
         public KingRaceSettings KingRace = new KingRaceSettings();
         /// <summary>When the cross war map's schedule began, in minutes from its first use (negative: before it; CrossMapRequests.cs).</summary>
         public int CrossMapStartMinutes;
+        /// <summary>The sect battle's session and the last session whose rewards were given out (SectRequests.cs).</summary>
+        public int PVPResMapSession;
+        public int PVPResMapRewardSession;
 
         public static ServerSettings Load(string path)
         {

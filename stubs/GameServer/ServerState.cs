@@ -402,6 +402,7 @@ namespace GameServer
                 role.EquipList = (int[])Settings.NewRole.EquipList.Clone();
                 role.BirthTime = AppTimer.CurTimeStampMsSecond;
                 SectRequests.NewRole(role, Settings.NewRole);
+                CrossMapRequests.NewRole(role, Settings.NewRole);
                 string key = accountKey + "@" + serverId;
                 if (!mRoles.ContainsKey(key))
                 {
