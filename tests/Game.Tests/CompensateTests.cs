@@ -70,6 +70,7 @@ public class CompensateTests
             Assert.Equal(20, player.Diamond);
             Assert.Equal(20, PlayerPrefsBridge.Instance.PlayerData.Diamond);
             Assert.Equal(80, champion.Part<CompensateRequests.CompensatePart>().Income);
+            Assert.Equal(80, champion.Part<CompensateRequests.CompensatePart>().TotalIncome);
         }
     }
 
@@ -155,18 +156,38 @@ public class CompensateTests
         }
     }
 
+    /// <summary>The diamond tab shows what listeners paid the title holder, and once he took them, that they were taken.</summary>
     [Fact]
-    public void TheDiamondTabPullsItsDataOnceAndOpens()
+    public void TheDiamondTabShowsTheChampionsIncomeAndPullsItAgainOnceStale()
     {
         using (var game = new GameSession())
         {
-            Role champion = Champion(game, 20);
-            Role player = game.EnterLobby(role => role.Level = 12);
+            Role player = game.EnterLobby(role =>
+            {
+                role.Level = 12;
+                role.Sect = 2;
+                role.Titles.Add(GameConstUtils.id_race_champion_title);
+                role.Part<CompensateRequests.CompensatePart>().Income = 70;
+                role.Part<CompensateRequests.CompensatePart>().TotalIncome = 120;
+            });
             OpenCompensate(game);
             game.Click("WindowBig_Compensate/BtnDiamond");
-            game.WaitFor("Window_GetDistributeDiamond/TextTitle");
-            Assert.True(PlayerPrefsBridge.Instance.CompensateAccessor.IsDistributeInit);
-            Assert.Equal(player.NextDailyRefreshTime, PlayerPrefsBridge.Instance.CompensateAccessor.NextFreshTime);
+            string screen = game.WaitFor("Window_GetDistributeDiamond/TextState: 可领取");
+            Assert.Contains("Window_GetDistributeDiamond/TextDiamond: 应补仙玉:70", screen);
+            Assert.Contains("Window_GetDistributeDiamond/TextAccumulate: 仙玉配额:120", screen);
+            Assert.Contains("Window_GetDistributeDiamond/TextTime: 领取时间:" + TUtility.ConvertToDateTime(player.NextDailyRefreshTime - 24 * 3600 * 1000)
+                + " 至 " + TUtility.ConvertToDateTime(player.NextDailyRefreshTime), screen);
+
+            game.Click("WindowBig_Compensate/BtnCompensate");
+            game.Click("BtnGetReward");
+            game.WaitFor("Lobby/TextDrop: 领取了至尊奖励: 仙玉×70");
+            game.Click("WindowBig_Compensate/BtnDiamond");
+            game.WaitFor("Window_GetDistributeDiamond/TextState: 可领取");
+            PlayerPrefsBridge.Instance.CompensateAccessor.NextFreshTime = 0;
+            game.Click("WindowBig_Compensate/BtnCompensate");
+            game.Click("WindowBig_Compensate/BtnDiamond");
+            screen = game.WaitFor("Window_GetDistributeDiamond/TextState: 已领取");
+            Assert.Contains("Window_GetDistributeDiamond/TextDiamond: 应补仙玉:0", screen);
         }
     }
 

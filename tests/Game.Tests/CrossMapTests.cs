@@ -160,7 +160,7 @@ public class CrossMapTests
             }
             OpenMap(game);
             game.Click(Map + "6/IconImage");
-            game.WaitFor("Window_CrossChampion/TextRound: 今日第1轮");
+            Assert.Contains("Window_CrossChampion/TextRoundNum: 已战1轮/共1轮", game.WaitFor("Window_CrossChampion/TextRound: 今日第1轮"));
             game.Click("Window_CrossChampion/BtnPlayBack");
             string screen = game.WaitFor("root/Part_RacePlayBack#3/TextRound: 第3场");
             Assert.Contains("Panel_CrossChampionPlayBack/TextPageNum: 第1轮", screen);
@@ -194,8 +194,9 @@ public class CrossMapTests
         }
     }
 
+    /// <summary>The opponents come with the position pull, which the city sends once the solo info is in.</summary>
     [Fact]
-    public void ThePvpCityOpensTheSoloStagesWindowAndTheRankListsTheWarsRoles()
+    public void ThePvpCityShowsTheSoloGroupAndOpponentsAndItsRankListsTheWarsRoles()
     {
         using (var game = new GameSession())
         {
@@ -209,42 +210,98 @@ public class CrossMapTests
             {
                 rival = game.Server.State.CreateRole("rival", 2, 2);
                 Saved(rival);
+                rival.Sect = 3;
                 rival.Part<CrossMapPlayer>().SoloPoint = 50;
             }
             OpenMap(game);
             game.Click(Map + "7/IconImage");
-            game.WaitFor("Window_CrossSolo/TextTitle: 跨服单挑");
-            game.Host.Open("Window_CrossSoloRank", new string[0]);
-            string screen = game.WaitFor("RootPointRank/Part_ItemCrossSoloRank#2/TextName: " + role.Name);
-            Assert.Contains("RootPointRank/Part_ItemCrossSoloRank#1/TextName: " + rival.Name, screen);
-            Assert.Contains("RootPointRank/Part_ItemCrossSoloRank#1/TextServer: 昆仑墟", screen);
-            Assert.Contains("RootPointRank/Part_ItemCrossSoloRank#2/TextPoint: 30", screen);
-
-            game.Click("Window_CrossSoloRank/BtnMask");
+            string screen = game.WaitFor("Window_CrossSolo/TextRank: 排名:2");
+            Assert.Contains("Window_CrossSolo/TextGroup: 大乘", screen);
+            Assert.Contains("Window_CrossSolo/TextPoint: 积分:30", screen);
+            Assert.Contains("Window_CrossSolo/TextChallengeNum: 剩余挑战次数:0", screen);
             game.Click("Window_CrossSolo/BtnClose");
-            lock (game.Server.State)
-            {
-                War(game).Start -= CrossMapWar.SoloBattleTime;
-            }
-            PlayerPrefsBridge.Instance.CrossAccessor.CrossSoloInfo.CrossSoloBattleEndTime = 0;
             game.Click(Map + "7/IconImage");
-            game.WaitFor("Window_CrossSoloReward/TextTitle: 单挑奖励");
-            Assert.Equal(rival.Uid, PlayerPrefsBridge.Instance.CrossAccessor.CrossSoloInfo.SoloAreaChampoin.Single().PlayerUid);
+            screen = game.WaitFor("RootPlayer/Part_ItemCrossSolo/TextName: " + rival.Name);
+            Assert.Contains("RootPlayer/Part_ItemCrossSolo/TextServer: 昆仑墟", screen);
+            Assert.Contains("RootPlayer/Part_ItemCrossSolo/TextSect: 符宗", screen);
+            Assert.Contains("RootPlayer/Part_ItemCrossSolo/TextPoint: 50", screen);
+
+            game.Click("Window_CrossSolo/BtnRank");
+            screen = game.WaitFor("RootPointRank/Part_ItemCrossSoloRank#2/TextName: " + role.Name);
+            Assert.Contains("RootPointRank/Part_ItemCrossSoloRank#1/TextName: " + rival.Name, screen);
+            Assert.Contains("RootPointRank/Part_ItemCrossSoloRank#2/TextPoint: 30", screen);
         }
     }
 
+    /// <summary>A row for each solo group in order: its best, or a nameless entrant where nobody scored.</summary>
     [Fact]
-    public void TheBossCitiesShowWhetherTheirBossIsOut()
+    public void AfterTheSoloBattlesThePvpCityShowsEachGroupsBest()
     {
         using (var game = new GameSession())
         {
-            game.EnterLobby(Saved);
+            Role role = game.EnterLobby(r =>
+            {
+                Saved(r);
+                r.Level = 20;
+                r.Part<CrossMapPlayer>().SoloPoint = 30;
+            });
+            Role rival;
+            lock (game.Server.State)
+            {
+                rival = game.Server.State.CreateRole("rival", 2, 2);
+                Saved(rival);
+                rival.Part<CrossMapPlayer>().SoloPoint = 50;
+                War(game).Start -= CrossMapWar.SoloBattleTime;
+            }
+            OpenMap(game);
+            game.Click(Map + "7/IconImage");
+            string screen = game.WaitFor("Window_CrossSoloReward/TextSoloPoint: 单挑积分:30");
+            Assert.Contains("Part_ItemCrossSoloChampion#1/TextGroup: 大\r\n    乘", screen);
+            Assert.Contains("Part_ItemCrossSoloChampion#1/TextName: " + rival.Name, screen);
+            Assert.Contains("Part_ItemCrossSoloChampion#1/TextServer: 昆仑墟", screen);
+            Assert.Contains("Part_ItemCrossSoloChampion#2/TextName: 无名修士", screen);
+            Assert.Contains("Part_ItemCrossSoloChampion#4/TextGroup: 玄\r\n    仙", screen);
+            Assert.Contains("Part_ItemCrossSoloChampion#4/TextName: " + role.Name, screen);
+        }
+    }
+
+    /// <summary>Each boss has its own fights, score, ranking and place; the times tell when both bosses end.</summary>
+    [Fact]
+    public void TheBossCitiesShowWhetherTheirBossIsOutAndTheirRanking()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r =>
+            {
+                Saved(r);
+                r.Part<CrossMapPlayer>().BossBattles = new[] { 3, 2 };
+                r.Part<CrossMapPlayer>().BossScores = new[] { 1500, 6 };
+            });
+            Role rival;
+            lock (game.Server.State)
+            {
+                rival = game.Server.State.CreateRole("rival", 2, 2);
+                rival.Part<CrossMapPlayer>().BossScores = new[] { 2000, 4 };
+            }
             OpenMap(game);
             game.Click(Map + "5/IconImage");
-            Assert.Contains("Window_CrossBoss/TextState: BOSS已出现", game.WaitFor("Window_CrossBoss/TextTitle: 攻城BOSS"));
+            string screen = game.WaitFor("Window_CrossBoss/TextTitle: 攻城BOSS");
+            Assert.Contains("Window_CrossBoss/TextState: BOSS已出现", screen);
+            Assert.Contains("Window_CrossBoss/TextBattleNum: 挑战次数:3", screen);
+            Assert.Contains("Window_CrossBoss/TextValue: 伤害:1500", screen);
+            Assert.Contains("Window_CrossBoss/TextMyRank: 伤害排名:2", screen);
+            Assert.Contains("Window_CrossBoss/TextEndTime: 结束时间:" + TUtility.ConvertToDateTime(War(game).Start + 2 * CrossMapWar.BossTime), screen);
+            Assert.Contains("Part_ItemCrossBossRank#1/TextName: " + rival.Name, screen);
+            Assert.Contains("Part_ItemCrossBossRank#1/TextPoint: 2000", screen);
+            Assert.Contains("Part_ItemCrossBossRank#2/TextServer: 青云山", screen);
             game.Click("Window_CrossBoss/BtnClose");
             game.Click(Map + "8/IconImage");
-            Assert.Contains("Window_CrossBoss/TextState: BOSS未出现", game.WaitFor("Window_CrossBoss/TextTitle: 守城BOSS"));
+            screen = game.WaitFor("Window_CrossBoss/TextTitle: 守城BOSS");
+            Assert.Contains("Window_CrossBoss/TextState: BOSS未出现", screen);
+            Assert.Contains("Window_CrossBoss/TextBattleNum: 挑战次数:2", screen);
+            Assert.Contains("Window_CrossBoss/TextValue: 守御回合:6", screen);
+            Assert.Contains("Window_CrossBoss/TextMyRank: 守御排名:1", screen);
+            Assert.Contains("Part_ItemCrossBossRank#1/TextName: " + role.Name, screen);
         }
     }
 
@@ -285,6 +342,7 @@ public class CrossMapTests
             Role role = game.EnterLobby(r =>
             {
                 Saved(r);
+                r.Part<CrossMapPlayer>().ChildSlots[0] = 1;
                 r.Part<CrossMapPlayer>().ChildTower = 12;
             });
             lock (game.Server.State)
@@ -293,9 +351,11 @@ public class CrossMapTests
             }
             OpenMap(game);
             game.Click(Map + "11/IconImage");
-            game.WaitFor("Window_CrossChildExpedition/TextTower: 远征第12层");
-            game.Host.Open("Window_CrossChildTowerRank", new string[0]);
-            string screen = game.WaitFor("Window_CrossChildTowerRank/TextSelfRank: 2");
+            string screen = game.WaitFor("Window_CrossChildExpedition/TextTower: 远征第12层");
+            Assert.Contains("Window_CrossChildExpedition/TextReviveNum: 复活次数:0", screen);
+            Assert.Contains("Window_CrossChildExpedition/TextStatus: 远征中", screen);
+            game.Click("Window_CrossChildExpedition/BtnRank");
+            screen = game.WaitFor("Window_CrossChildTowerRank/TextSelfRank: 2");
             Assert.Contains("Part_ItemCrossChildRank#1/TextPoint: 20", screen);
             Assert.Contains("Part_ItemCrossChildRank#2/TextName: " + role.Name, screen);
             Assert.Contains("Window_CrossChildTowerRank/TextSelfPoint: 12", screen);
@@ -323,9 +383,12 @@ public class CrossMapTests
             }
             OpenMap(game);
             game.Click(Map + "11/IconImage");
-            game.WaitFor("Window_CrossChildKnockout/TextScore: 积分:6");
-            game.Host.Open("Window_CrossChildBattlePlay", new[] { "0" });
-            string screen = game.WaitFor("Window_CrossChildBattlePlay/TextPageNum: 第二轮");
+            string screen = game.WaitFor("Window_CrossChildKnockout/TextScore: 积分:6");
+            Assert.Contains("Window_CrossChildKnockout/TextBattleNum: 已战:6场", screen);
+            Assert.Contains("Window_CrossChildKnockout/TextTeam: 第1组/共16组", screen);
+            Assert.Contains("Window_CrossChildKnockout/TextNextTime: 下场时间:" + TUtility.ConvertToDateTime(War(game).Start + CrossMapWar.ExpeditionTime + CrossMapWar.KnockoutTime), screen);
+            game.Click("Window_CrossChildKnockout/BtnBattlePlay");
+            screen = game.WaitFor("Window_CrossChildBattlePlay/TextPageNum: 第二轮");
             Assert.Contains("root/Part_RacePlayBack#3/TextNameL: " + role.Name, screen);
             Assert.Contains("root/Part_RacePlayBack#3/TextNameR: " + "仙子" + (role.Uid + 1), screen);
             Assert.Contains("root/Part_RacePlayBack#3/TextResultL: 胜", screen);

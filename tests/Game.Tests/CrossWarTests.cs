@@ -137,11 +137,11 @@ public class CrossWarTests
             OpenWarWindow(game);
             CrossAccessor cross = PlayerPrefsBridge.Instance.CrossAccessor;
             game.Click("ButtonProm");
-            game.WaitFor("Window_CrossRoleInfo/TextTitle: 跨服角色");
+            game.WaitFor("Window_CrossRoleInfo/TextName: 少侠");
             Assert.True(cross.IsRoleInfoInit);
 
             game.Click("BtnRank");
-            game.WaitFor("Window_CrossStatis/TextTitle: 跨服统计");
+            game.WaitFor("Window_CrossStatis/TextRewardPoint");
             long next = cross.NextPullCrossStatisTime;
             Assert.True(next > AppTimer.CurTimeStampMsSecond);
             Assert.Equal(new[] { 1, 2 }, cross.ServerScoreDic[CrossActivityType.CrossCity].Keys.OrderBy(k => k));
@@ -160,6 +160,65 @@ public class CrossWarTests
 
             game.Click("ButtonExit");
             Assert.DoesNotContain("WindowBig_CrossRace", game.WaitFor("WindowBig_Activity/TextTitle: 日常活动"));
+        }
+    }
+
+    /// <summary>The specialisation's attributes come from the server; a change redraws the open tab.</summary>
+    [Fact]
+    public void TheRoleTabShowsTheWarHeroAndItsSpecialisationChangeRedrawsIt()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r =>
+            {
+                r.Level = 12;
+                r.Diamond = 200;
+                Saved(r);
+            });
+            OpenWarWindow(game);
+            game.Click("ButtonProm");
+            string screen = game.WaitFor("Window_CrossRoleInfo/TextLevel: 12级");
+            Assert.Contains("RootProm/Part_ItemProm#3/TextName: 攻击", screen);
+            Assert.Contains("RootProm/Part_ItemProm#3/TextValue: 20", screen);
+
+            lock (game.Server.State)
+            {
+                role.Part<CrossPlayer>().Prom[PromType.Attack] = 15;
+            }
+            game.Click("Window_CrossRoleInfo/BtnChange");
+            game.Click("Part_ItemCrossProm#1/BgBtn");
+            game.Click("Window_CrossPromChoose/BtnOk");
+            game.WaitFor("破军之势");
+            game.Click("Part_ItemCrossProm#1/BgBtn");
+            game.Click("Window_CrossPromChoose/BtnOk");
+            game.Click("Window_MessageBox/BtnOk");
+            Assert.DoesNotContain("Window_CrossPromChoose", game.WaitFor("RootProm/Part_ItemProm#3/TextValue: 35"));
+        }
+    }
+
+    [Fact]
+    public void TheRankTabListsEachServersPointsAndTheRewardPoints()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r => Saved(r));
+            lock (game.Server.State)
+            {
+                CrossWar war = CrossWar.Of(game.Server.State, 1);
+                war.Scores[CrossActivityType.CrossCity][2] = 300;
+                war.Scores[CrossActivityType.CrossBoss][1] = 100;
+                war.Scores[CrossActivityType.CrossChampion][1] = 50;
+            }
+            OpenWarWindow(game);
+            game.Click("BtnRank");
+            string screen = game.WaitFor("Window_CrossStatis/TextRewardPoint: 奖励积分:80");
+            Assert.Contains("Part_ItemCrossStatis#1/TextServer: 青云山", screen);
+            Assert.Contains("Part_ItemCrossStatis#1/TextBoss: 100", screen);
+            Assert.Contains("Part_ItemCrossStatis#1/TextChampion: 50", screen);
+            Assert.Contains("Part_ItemCrossStatis#1/TextTotal: 150", screen);
+            Assert.Contains("Part_ItemCrossStatis#2/TextServer: 昆仑墟", screen);
+            Assert.Contains("Part_ItemCrossStatis#2/TextCity: 300", screen);
+            Assert.Contains("Part_ItemCrossStatis#2/TextTotal: 300", screen);
         }
     }
 
@@ -203,7 +262,7 @@ public class CrossWarTests
             {
                 CrossWar.Of(game.Server.State, 1).Step = CrossAccessor.RaceStageStep.CompeteEnd;
             }
-            string screen = SetUp(game, "Window_CrossStatis/TextTitle: 跨服统计");
+            string screen = SetUp(game, "Window_CrossStatis/TextRewardPoint");
 
             Assert.Contains("[WindowBig_CrossRace/BtnRank] (disabled)", screen);
             Assert.DoesNotContain("ButtonMain", screen);

@@ -290,19 +290,59 @@ public class SectTests
         }
     }
 
+    /// <summary>Each sect's points are its roles' on the server; they are pulled again only once stale.</summary>
     [Fact]
-    public void TheSectActivityOpensTheNoticeThenTheSectBattleAboveItsLevel()
+    public void TheSectBattleTabShowsTheSectsPointsAndThePlayersAboveItsLevel()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings =>
         {
-            game.EnterLobby(r => r.Level = 13);
+            settings.PVPResMapSession = 3;
+            settings.PVPResMapRewardSession = 2;
+        }))
+        {
+            Role role = game.EnterLobby(r =>
+            {
+                r.Level = 13;
+                r.Sect = 2;
+                Part(r).PVPResMapNum = 4;
+                Part(r).PVPResMapPoint = 30;
+            });
+            Role other;
+            lock (game.Server.State)
+            {
+                other = game.Server.State.CreateRole("passport:other", 1, 1);
+                other.Sect = 2;
+                Part(other).PVPResMapPoint = 20;
+                Role third = game.Server.State.CreateRole("passport:third", 1, 1);
+                third.Sect = 7;
+                Part(third).PVPResMapPoint = 15;
+            }
             Assert.Null(game.Host.Open("WindowBig_SectActivity", new string[0]));
             string screen = game.WaitFor("Window_SectNotice/TextTitle: 宗门公告");
             Assert.Contains("[WindowBig_SectActivity/BtnNotice] (disabled)", screen);
 
             game.Click("BtnSectBattle");
-            screen = game.WaitFor("Window_PVPResMapInfo/TextTitle: 宗门争夺");
+            screen = game.WaitFor("Window_PVPResMapInfo/TextState: 进行中");
             Assert.Contains("[WindowBig_SectActivity/BtnSectBattle] (disabled)", screen);
+            Assert.Contains("Part_ItemSectPoint#2/TextSect: 丹宗", screen);
+            Assert.Contains("Part_ItemSectPoint#2/TextPoint: 50", screen);
+            Assert.Contains("Part_ItemSectPoint#7/TextPoint: 15", screen);
+            Assert.Contains("Window_PVPResMapInfo/TextSession: 第3届", screen);
+            Assert.Contains("Window_PVPResMapInfo/TextNum: 参战次数:4", screen);
+            Assert.Contains("Window_PVPResMapInfo/TextPoint: 个人积分:30", screen);
+            Assert.Contains("Window_PVPResMapInfo/TextRewardSession: 已发奖励:第2届", screen);
+
+            lock (game.Server.State)
+            {
+                Part(other).PVPResMapPoint = 40;
+            }
+            game.Click("BtnNotice");
+            game.Click("BtnSectBattle");
+            game.WaitFor("Part_ItemSectPoint#2/TextPoint: 50");
+            PlayerPrefsBridge.Instance.ActivityData.mNextPVPResSectFreshTime = 0;
+            game.Click("BtnNotice");
+            game.Click("BtnSectBattle");
+            game.WaitFor("Part_ItemSectPoint#2/TextPoint: 70");
         }
     }
 
