@@ -60,6 +60,12 @@ public class MessageBridge
             case NetCode_S.ZazenStart:
                 ApplyZazenStart(ios);
                 break;
+            case NetCode_S.RetreatStart:
+                ApplyRetreatStart(ios);
+                break;
+            case NetCode_S.RetreatFinish:
+                ApplyRetreatFinish(ios);
+                break;
             case NetCode_S.PullGodhoodInfo:
                 PlayerPrefsBridge.Instance.GodhoodAccessor.IsGodhoodInit = true;
                 ReadGodhoodNums(ios);
@@ -503,6 +509,31 @@ public class MessageBridge
         {
             item.CurNum = packet.ItemNum;
         }
+    }
+
+    private void ApplyRetreatStart(BinaryReader ios)
+    {
+        S2C_RetreatStart packet = S2C_RetreatStart(ios);
+        GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
+        player.RetreatStartTime = packet.StartTime;
+        player.RetreatEndTime = packet.EndTime;
+        Item item = PlayerPrefsBridge.Instance.GetItemByIdx(packet.ItemIdx);
+        if (item != null)
+        {
+            item.CurNum = packet.ItemNum;
+        }
+    }
+
+    /// <summary>The retreat is over; a breakthrough brings the new level's data.</summary>
+    private void ApplyRetreatFinish(BinaryReader ios)
+    {
+        S2C_RetreatFinish packet = S2C_RetreatFinish(ios);
+        GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
+        player.RetreatStartTime = 0;
+        player.RetreatEndTime = 0;
+        player.Level = packet.Level;
+        player.CurLevelExp = packet.Exp;
+        player.Hero.SetLevel(packet.Level);
     }
 
     /// <summary>The holders of each god position and when they may be pulled again.</summary>
@@ -1483,7 +1514,15 @@ public class MessageBridge
     {
         FestivityAccessor accessor = PlayerPrefsBridge.Instance.FestivityAccessor;
         accessor.ChildWorldBossDamageAll = ios.ReadInt64();
+        accessor.ChildWorldBossDamageOnce = ios.ReadInt32();
         accessor.CurBossSufferDamage = ios.ReadInt64();
+        accessor.BossRewardNum = ios.ReadInt32();
+        accessor.DeadChildList = new List<int>(ReadBinaryTool.ReadArrayInt(ios));
+        accessor.DamageRank = new Dictionary<RankType, WorldBossDamgeRankItem>();
+        foreach (WorldBossDamgeRankItem first in ReadList<WorldBossDamgeRankItem>(ios.ReadByte(), item => item.ReadFrom(ios)))
+        {
+            accessor.DamageRank[first.rankType] = first;
+        }
         accessor.IsWorldBossInit = true;
         accessor.NextWorldBossFreshTime = AppTimer.CurTimeStampMsSecond + FestivityAccessor.WorldBossFreshCD;
     }
@@ -2487,6 +2526,37 @@ public class MessageBridge
         packet.StartTime = ios.ReadInt64();
         packet.ItemIdx = ios.ReadInt32();
         packet.ItemNum = ios.ReadInt32();
+        return packet;
+    }
+
+    public IPacket C2S_RetreatStart(int itemIdx)
+    {
+        var packet = new PacketWriter(NetCode_C.RetreatStart);
+        packet.Writer.Write(itemIdx);
+        return packet;
+    }
+
+    public S2C_RetreatStart S2C_RetreatStart(BinaryReader ios)
+    {
+        var packet = new S2C_RetreatStart();
+        packet.StartTime = ios.ReadInt64();
+        packet.EndTime = ios.ReadInt64();
+        packet.ItemIdx = ios.ReadInt32();
+        packet.ItemNum = ios.ReadInt32();
+        return packet;
+    }
+
+    public IPacket C2S_RetreatFinish()
+    {
+        return new PacketWriter(NetCode_C.RetreatFinish);
+    }
+
+    public S2C_RetreatFinish S2C_RetreatFinish(BinaryReader ios)
+    {
+        var packet = new S2C_RetreatFinish();
+        packet.IsSuccess = ios.ReadBoolean();
+        packet.Level = ios.ReadInt16();
+        packet.Exp = ios.ReadInt64();
         return packet;
     }
 

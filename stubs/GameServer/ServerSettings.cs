@@ -19,9 +19,19 @@ namespace GameServer
             public string Password;
         }
 
+        /// <summary>A recipe being made: how many, and the minutes until it is done (0 or less: done).</summary>
+        public class Production
+        {
+            public int Recipe;
+            public int Num;
+            public int Minutes;
+        }
+
         public class RoleValues
         {
             public int Level;
+            /// <summary>The experience gained within the level.</summary>
+            public long Exp;
             public long Gold;
             public int Diamond;
             public long Potential;
@@ -41,9 +51,19 @@ namespace GameServer
             public int[] EquipList = new int[0];
             /// <summary>The Child records of the disciples a new role has, at the first ChildLevelUp.</summary>
             public int[] Disciples = new int[0];
+            /// <summary>The disciple in development, as the game's ChildDevelopAccessor holds it; ChildIdx 0 for none.</summary>
+            public ChildDevelopAccessor ChildDevelop = new ChildDevelopAccessor();
             /// <summary>The spells and pets of a developed avatar waiting to be kept or dropped; none when both are empty.</summary>
             public int[] DevelopedAvatarSpells = new int[0];
             public int[] DevelopedAvatarPets = new int[0];
+            /// <summary>The CampLevel record of a new role's camp; 0 for none.</summary>
+            public int CampPrestige;
+            /// <summary>The Formation record in use (0 for none), each element's souls (金 to 土) and the Child records set in it.</summary>
+            public int Formation;
+            public int[] Souls = new int[0];
+            public int[] FormationDisciples = new int[0];
+            /// <summary>What a new role is making.</summary>
+            public List<Production> Produce = new List<Production>();
             /// <summary>The sect battle's entries and points.</summary>
             public int PVPResMapNum;
             public int PVPResMapPoint;
@@ -66,6 +86,8 @@ namespace GameServer
             public int Level;
             public int Sect;
             public int[] Titles = new int[0];
+            /// <summary>Its damage to the festival's disciples' world boss, in one fight.</summary>
+            public int ChildWorldBossDamage;
         }
 
         public string Ip = "127.0.0.1";
@@ -83,6 +105,8 @@ namespace GameServer
         public List<ExistingRole> Roles = new List<ExistingRole>();
         /// <summary>The king race's schedule (KingRaceRequests.cs).</summary>
         public KingRaceSettings KingRace = new KingRaceSettings();
+        /// <summary>How long a breakthrough retreat lasts.</summary>
+        public int RetreatSeconds = 3600;
         /// <summary>When the cross war map's schedule began, in minutes from its first use (negative: before it; CrossMapRequests.cs).</summary>
         public int CrossMapStartMinutes;
         /// <summary>The sect battle's session and the last session whose rewards were given out (SectRequests.cs).</summary>

@@ -183,6 +183,8 @@ namespace GameServer
                 role.Level = existing.Level;
                 role.Sect = (byte)existing.Sect;
                 role.Titles.AddRange(existing.Titles);
+                role.Part<FestivityRequests.FestivityPart>().ChildWorldBossDamageOnce = existing.ChildWorldBossDamage;
+                role.Part<FestivityRequests.FestivityPart>().ChildWorldBossDamageAll = existing.ChildWorldBossDamage;
             }
         }
 
@@ -385,6 +387,7 @@ namespace GameServer
                 role.Name = (sex == 1 ? "少侠" : "仙子") + role.Uid;
                 role.Sex = sex;
                 role.Level = Settings.NewRole.Level;
+                role.Exp = Settings.NewRole.Exp;
                 role.Gold = Settings.NewRole.Gold;
                 role.Diamond = Settings.NewRole.Diamond;
                 role.Potential = Settings.NewRole.Potential;
@@ -401,7 +404,8 @@ namespace GameServer
                 role.PropLevels = (int[])Settings.NewRole.PropLevels.Clone();
                 role.EquipList = (int[])Settings.NewRole.EquipList.Clone();
                 role.BirthTime = AppTimer.CurTimeStampMsSecond;
-                SectRequests.NewRole(role, Settings.NewRole);
+                SectRequests.NewRole(role, Settings.NewRole, Random);
+                PlayerDataRequests.NewRole(role, Settings.NewRole);
                 CrossMapRequests.NewRole(role, Settings.NewRole);
                 string key = accountKey + "@" + serverId;
                 if (!mRoles.ContainsKey(key))
