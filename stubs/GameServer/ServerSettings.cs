@@ -64,6 +64,13 @@ namespace GameServer
             public int[] FormationDisciples = new int[0];
             /// <summary>What a new role is making.</summary>
             public List<Production> Produce = new List<Production>();
+            /// <summary>The sect battle's entries and points.</summary>
+            public int PVPResMapNum;
+            public int PVPResMapPoint;
+            /// <summary>What a role holds of the war map's fights: solo points, and by boss (attack, defence) its fights and its damage or rounds held.</summary>
+            public int CrossSoloPoint;
+            public int[] CrossBossBattles = new int[0];
+            public int[] CrossBossScores = new int[0];
         }
 
         /// <summary>
@@ -104,6 +111,9 @@ namespace GameServer
         public RaceSettings Race = new RaceSettings();
         /// <summary>When the cross war map's schedule began, in minutes from its first use (negative: before it; CrossMapRequests.cs).</summary>
         public int CrossMapStartMinutes;
+        /// <summary>The sect battle's session and the last session whose rewards were given out (SectRequests.cs).</summary>
+        public int PVPResMapSession;
+        public int PVPResMapRewardSession;
 
         public static ServerSettings Load(string path)
         {
