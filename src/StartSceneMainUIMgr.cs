@@ -35,7 +35,9 @@ public class StartSceneMainUIMgr
         LobbySceneMainUIMgr lobby = MainUIMgrContainer.LobbyUI;
         lobby.Init();
         lobby.ShowSystemMsg(string.Format("{0}踏入了修仙之路", PlayerPrefsBridge.Instance.PlayerData.Name));
-        // The lobby's festival button opens the server's festival, which is pulled on entering.
+        // The lobby's festival button opens the server's festival, which is pulled on entering,
+        // as is the level cap that Window_LevelLimit shows.
+        GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullInfo(PullInfoType.LevelLimitInfo, 0));
         GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullInfo(PullInfoType.Festivity, 0));
     }
 }

@@ -285,17 +285,11 @@ public class CompensateTests
     }
 
     [Fact]
-    public void TheLevelCapShowsNoneUntilPulledThenItsLiftingOnceARoleReachesIt()
+    public void TheLevelCapPulledOnEnteringShowsThenItsLiftingOnceARoleReachesIt()
     {
         using (var game = new GameSession())
         {
             game.EnterLobby();
-            game.Host.Open("Window_LevelLimit", new string[0]);
-            game.WaitFor("Window_LevelLimit/TextLimitLevel: 当前境界上限：无");
-            game.Click("Window_LevelLimit/BtnExit");
-
-            // The pull of the level cap is the lobby's, outside this slice.
-            game.Pull(PullInfoType.LevelLimitInfo);
             game.Host.Open("Window_LevelLimit", new string[0]);
             string screen = game.WaitFor("TextLimitLevel: 当前境界上限：练气九层（9级）");
             Assert.Contains("TextCondition: 解禁启动条件：1名修士达到练气九层（9级）", screen);
@@ -303,6 +297,7 @@ public class CompensateTests
             game.Click("Window_LevelLimit/BtnExit");
 
             game.Server.State.CreateRole("passport:other", 1, 1).Level = 9;
+            // As the next entry into the game pulls it.
             game.Pull(PullInfoType.LevelLimitInfo);
             game.Host.Open("Window_LevelLimit", new string[0]);
             screen = game.WaitFor("TextLimitTime: 解禁剩余时间：7天");
