@@ -36,8 +36,10 @@ public class StartSceneMainUIMgr
         lobby.Init();
         lobby.ShowSystemMsg(string.Format("{0}踏入了修仙之路", PlayerPrefsBridge.Instance.PlayerData.Name));
         // The lobby's festival button opens the server's festival, which is pulled on entering,
-        // as is the level cap that Window_LevelLimit shows.
+        // as are the level cap that Window_LevelLimit shows and the king race, whose lobby opens
+        // on its current stage (asked as None, the stage is the race's own).
         GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullInfo(PullInfoType.LevelLimitInfo, 0));
+        GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullKingRaceInfo(KingRaceStage.None));
         GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_PullInfo(PullInfoType.Festivity, 0));
     }
 }

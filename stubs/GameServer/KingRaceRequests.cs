@@ -555,6 +555,11 @@ namespace GameServer
             var stage = (KingRaceStage)ios.ReadByte();
             KingRace race = KingRace.Of(session.State);
             race.SettleGroup();
+            // None: the client does not know the stage yet, and gets the current one's data.
+            if (stage == KingRaceStage.None)
+            {
+                stage = race.Stage;
+            }
             session.Send(NetCode_S.PullKingRaceInfo, StatusCode.Ok, w =>
             {
                 WriteInfo(w, race, session.Role);

@@ -30,13 +30,9 @@ public class KingRaceTests
         game.Host.Wait(0.1f);
     }
 
-    /// <summary>The race's stage is known once a tab has pulled it; the lobby then opens on it.</summary>
+    /// <summary>The race's stage was pulled on entering the game: the lobby opens on it.</summary>
     private static void OpenKnockout(GameSession game)
     {
-        OpenLobby(game);
-        game.Click("BtnTab0");
-        game.WaitFor("Window_KingRaceEntry/TextTitleName");
-        game.Click("WindowBig_KingRace/BtnExit");
         OpenLobby(game);
         game.WaitFor("Window_KingRaceKnockout/TextTitleName: 第1届诸界争霸赛");
     }
@@ -48,16 +44,14 @@ public class KingRaceTests
         {
             game.EnterLobby(Strong);
             OpenLobby(game);
-            Assert.DoesNotContain("Window_KingRaceGrade", game.Host.Show());
-            game.Click("BtnTab1");
-            game.WaitFor("Window_KingRaceGrade/PanelMyInfo/TextBattleNum: 剩余场次：5");
+            string screen = game.WaitFor("Window_KingRaceGrade/PanelMyInfo/TextBattleNum: 剩余场次：5");
+            Assert.Contains("[WindowBig_KingRace/BtnTab1] (disabled)", screen);
             game.Click("WindowBig_KingRace/BtnExit");
             string hall = game.WaitFor("WindowBig_Activity/TextTitle: 日常活动");
             Assert.DoesNotContain("WindowBig_KingRace", hall);
 
             OpenLobby(game);
-            string screen = game.WaitFor("Window_KingRaceGrade/PanelMyInfo/TextBattleNum: 剩余场次：5");
-            Assert.Contains("[WindowBig_KingRace/BtnTab1] (disabled)", screen);
+            game.WaitFor("Window_KingRaceGrade/PanelMyInfo/TextBattleNum: 剩余场次：5");
         }
     }
 
@@ -68,7 +62,6 @@ public class KingRaceTests
         {
             game.EnterLobby(Strong);
             OpenLobby(game);
-            game.Click("BtnTab0");
             game.WaitFor("Window_KingRaceEntry/TextTitleName");
             game.Click("BtnTab2");
 
@@ -84,7 +77,6 @@ public class KingRaceTests
         {
             game.EnterLobby(Strong);
             OpenLobby(game);
-            game.Click("BtnTab0");
             string entry = game.WaitFor("Window_KingRaceEntry/PanelMyInfo/TextBattleNum: 剩余场次：5(20点后增加)");
             Assert.Contains("Part_ItemKingRaceEntry/TextName: 少侠10001", entry);
             Assert.Contains("TextEnemyName: 名称：黑衣人", entry);
@@ -116,7 +108,6 @@ public class KingRaceTests
                 role.Part<KingRaceRecord>().EntryChallenges = 5;
             });
             OpenLobby(game);
-            game.Click("BtnTab0");
 
             string entry = game.WaitFor("剩余场次：0(20点后增加)");
             Assert.Contains("[Window_KingRaceEntry/PanelMyInfo/BtnBattle] (disabled)", entry);
@@ -146,7 +137,6 @@ public class KingRaceTests
         {
             Role role = game.EnterLobby();
             OpenLobby(game);
-            game.Click("BtnTab0");
             game.WaitFor("Window_KingRaceSpell/BtnOk");
             game.Click("RootWaitSelectItem/Part_BattleSpellSelect#1/BtnBg");
             game.Click("Window_KingRaceSpell/BtnOk");
@@ -184,7 +174,6 @@ public class KingRaceTests
                 game.Server.State.CreateRole("passport:other", 2, 2);
             });
             OpenLobby(game);
-            game.Click("BtnTab1");
             game.WaitFor("Window_KingRaceGrade/TextTeam: 第一组");
             game.Click("BtnBattle");
             Assert.Contains("TextScore0: 4胜", game.WaitFor("返  回"));
@@ -208,7 +197,6 @@ public class KingRaceTests
         {
             game.EnterLobby(Strong);
             OpenLobby(game);
-            game.Click("BtnTab2");
             string group = game.WaitFor("Window_KingRaceGroup/TextRound: 比赛进程：已结束");
             Assert.Contains("Part_ItemKingRaceEntry#1/TextName: 少侠10001", group);
             Assert.Contains("Part_ItemKingRaceEntry#1/TextWinLose: 12/0", group);
@@ -235,7 +223,6 @@ public class KingRaceTests
         {
             game.EnterLobby(Strong);
             OpenLobby(game);
-            game.Click("BtnTab2");
             game.WaitFor("Window_KingRaceGroup/TextRound: 比赛进程：第一轮");
             game.Click("BtnBattleReport");
 
@@ -251,7 +238,6 @@ public class KingRaceTests
         {
             game.EnterLobby(Strong);
             OpenLobby(game);
-            game.Click("BtnTab2");
 
             Assert.Contains("Window_KingRaceGroup/TextTime: 28天", game.WaitFor("比赛进程：第一轮"));
         }
