@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Battles. Their playback is the renderer's part and is not rebuilt: the end callback of the
-/// PVE fight a window started runs with the result the server's reply carried, and a replay posts
-/// the battle's outcome as a lobby line.
+/// PVE fight a window started runs with the result the server's reply carried, the player's own
+/// fights with other players are saved, and a replay posts the battle's outcome as a lobby line.
 /// </summary>
 public class BattleMgr
 {
@@ -34,6 +34,16 @@ public class BattleMgr
         {
             callback(result);
         }
+    }
+
+    /// <summary>
+    /// The result of the player's own fight with another player, from the server's reply: won when
+    /// more than half of its bouts are won. It is kept in the battle records.
+    /// </summary>
+    public void EndPvpBattle(SimpleBattleData battle)
+    {
+        int wins = Array.FindAll(battle.ResultArray, win => win).Length;
+        BattleSave.AddBattleSave(PlayerPrefsBridge.Instance.PlayerData.Name, battle.Enemy, wins * 2 > battle.ResultArray.Length);
     }
 
     /// <summary>A battle of the reports pulled from the server, kept for its replay.</summary>

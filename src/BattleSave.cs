@@ -4,10 +4,13 @@ using UnityEngine;
 /// <summary>
 /// The battles the player saved, kept on this machine in PlayerPrefs under the role's uid: one
 /// line a battle, its fields split by tabs (BattleIdx, SaveTime, IsChallengerWin as 1 or 0,
-/// ChallengerName, DefierName).
+/// ChallengerName, DefierName). The newest MaxCount are kept, numbered on from the last.
 /// </summary>
 public static class BattleSave
 {
+    /// <summary>The records Window_BattleRecord holds.</summary>
+    public const int MaxCount = 50;
+
     private static string Key
     {
         get { return "BattleSave" + PlayerPrefsBridge.Instance.PlayerData.PlayerUid; }
@@ -35,15 +38,35 @@ public static class BattleSave
         return list;
     }
 
+    public static void AddBattleSave(string challengerName, string defierName, bool isChallengerWin)
+    {
+        List<BattleSaveItem> list = GetSaveBattleList();
+        list.Add(new BattleSaveItem
+        {
+            BattleIdx = list.Count > 0 ? list[list.Count - 1].BattleIdx + 1 : 1,
+            SaveTime = AppTimer.CurTimeStampMsSecond / 1000,
+            IsChallengerWin = isChallengerWin,
+            ChallengerName = challengerName,
+            DefierName = defierName,
+        });
+        if (list.Count > MaxCount)
+        {
+            list.RemoveAt(0);
+        }
+        Save(list);
+    }
+
     public static void DeleteBattleSave(int battleIdx)
     {
+        Save(GetSaveBattleList().FindAll(item => item.BattleIdx != battleIdx));
+    }
+
+    private static void Save(List<BattleSaveItem> list)
+    {
         var lines = new List<string>();
-        foreach (BattleSaveItem item in GetSaveBattleList())
+        foreach (BattleSaveItem item in list)
         {
-            if (item.BattleIdx != battleIdx)
-            {
-                lines.Add(string.Join("\t", item.BattleIdx, item.SaveTime, item.IsChallengerWin ? 1 : 0, item.ChallengerName, item.DefierName));
-            }
+            lines.Add(string.Join("\t", item.BattleIdx, item.SaveTime, item.IsChallengerWin ? 1 : 0, item.ChallengerName, item.DefierName));
         }
         PlayerPrefs.SetString(Key, string.Join("\n", lines));
     }

@@ -143,14 +143,14 @@ public class MessageBridge
                 ApplyKingRaceInfo(ios);
                 break;
             case NetCode_S.KingRaceEntryChallenge:
-                S2C_KingRaceEntryChallenge(ios);
+                BattleMgr.Instance.EndPvpBattle(S2C_KingRaceEntryChallenge(ios).SimpleBattleData);
                 ApplyKingRaceEntry(ios);
                 break;
             case NetCode_S.PullKingRaceGradeGroup:
                 ApplyKingRaceGradeTeam(ios);
                 break;
             case NetCode_S.KingRaceGradeChallenge:
-                S2C_KingRaceGradeChallenge(ios);
+                BattleMgr.Instance.EndPvpBattle(S2C_KingRaceGradeChallenge(ios).SimpleBattleData);
                 ApplyKingRaceGrade(ios);
                 break;
             case NetCode_S.KingRaceSetProperty:

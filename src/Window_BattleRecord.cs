@@ -227,7 +227,7 @@ public class Window_BattleRecord : WindowBase
     /// </summary>
     void Init()
     {
-        // The limit 50 is fixed here and is used for display only.
+        // The limit 50 is the number of records BattleSave keeps (BattleSave.MaxCount).
         mViewObj.TextRecordCount.text = string.Format("{0}/{1}", RecordList.Count, 50);
         Reset();
         // Exactly one of the scroller and the "no record" text is shown; an empty list shows only

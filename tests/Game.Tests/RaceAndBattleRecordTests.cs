@@ -1,10 +1,10 @@
+using System;
 using GameServer;
-using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The old race lobby (WindowBig_Race) with the race data the server holds, and the battle records
-/// (Window_BattleRecord) with the battles saved on this machine.
+/// (Window_BattleRecord) with the king race fights saved on this machine.
 /// </summary>
 public class RaceAndBattleRecordTests
 {
@@ -107,37 +107,44 @@ public class RaceAndBattleRecordTests
     }
 
     [Fact]
-    public void TheBattleRecordReplaysASavedBattleAndDeletesOneAfterConfirming()
+    public void AKingRaceFightIsRecordedReplayedAndDeletedAfterConfirming()
     {
         using (var game = new GameSession())
         {
-            Role role = game.EnterLobby();
-            string key = "BattleSave" + role.Uid;
-            PlayerPrefs.SetString(key, "7\t1700000000\t1\t张三\t李四\n8\t1700100000\t0\t王五\t赵六");
+            game.EnterLobby(role =>
+            {
+                role.Level = 10;
+                role.Part<KingRaceRecord>().PropertySession = 1;
+            });
+            game.Host.Open("WindowBig_KingRace", new string[0]);
+            game.WaitFor("剩余场次：5");
+            game.Click("BtnBattle");
+            game.WaitFor("返  回");
+            game.Click("BtnEnter");
+            game.Click("WindowBig_KingRace/BtnExit");
             game.Host.Open("Window_BattleRecord", new string[0]);
 
-            string screen = game.WaitFor("Window_BattleRecord/TextRecordCount: 2/50");
-            Assert.Contains("Window_BattleRecord/TextWinRate: 战斗总胜率：0%", screen);
-            Assert.Contains("Part_BattleRecord#1/TextBattleTitle: 张三决战李四", screen);
-            Assert.Contains("Part_BattleRecord#1/TextTime: 11月15号", screen);
-            Assert.Contains("Part_BattleRecord#2/TextBattleResult: 负", screen);
+            string screen = game.WaitFor("Window_BattleRecord/TextRecordCount: 1/50");
+            DateTime today = DateTimeOffset.UtcNow.ToOffset(TimeSpan.FromHours(8)).DateTime;
+            Assert.Contains("Part_BattleRecord/TextBattleTitle: 少侠10001决战黑衣人", screen);
+            Assert.Contains("Part_BattleRecord/TextTime: " + today.Month + "月" + today.Day + "号", screen);
+            Assert.Contains("Part_BattleRecord/TextBattleResult: 胜", screen);
 
-            game.Click("Part_BattleRecord#2/BtnDetial");
-            Assert.Contains("Window_BattleRecord/TextName1: 赵六", game.Host.Show());
+            game.Click("Part_BattleRecord/BtnDetial");
+            Assert.Contains("Window_BattleRecord/TextName1: 黑衣人", game.Host.Show());
             game.Click("Window_BattleRecord/BtnPlay");
-            game.WaitFor("Lobby/TextSystemMsg: 王五决战赵六，赵六获胜");
+            game.WaitFor("Lobby/TextSystemMsg: 少侠10001决战黑衣人，少侠10001获胜");
 
-            game.Click("Part_BattleRecord#1/BtnDetial");
+            game.Click("Part_BattleRecord/BtnDetial");
             game.Click("Window_BattleRecord/BtnDelete");
             game.WaitFor("是否删除该对战记录?");
             game.Click("Window_MessageBox/BtnCancel");
-            Assert.Contains("2/50", game.Host.Show());
+            Assert.Contains("1/50", game.Host.Show());
 
             game.Click("Window_BattleRecord/BtnDelete");
             game.Click("Window_MessageBox/BtnOk");
-            screen = game.WaitFor("Window_BattleRecord/TextRecordCount: 1/50");
-            Assert.Contains("Part_BattleRecord#1/TextBattleTitle: 王五决战赵六", screen);
-            Assert.DoesNotContain("张三", PlayerPrefs.GetString(key));
+            game.WaitFor("Window_BattleRecord/TextRecordCount: 0/50");
+            Assert.Empty(BattleSave.GetSaveBattleList());
         }
     }
 }
