@@ -14,10 +14,11 @@ public class TAppUtility
     }
 
     /// <summary>
-    /// Makes the list hold count entries shown under parent: entries already made are reused,
-    /// missing ones are cloned from template and bound, and those past count are hidden.
+    /// Makes the list hold count entries shown under parent: entries already made are reused and
+    /// bound to their views again (not with ignoreViewInit), missing ones are cloned from template
+    /// and bound, and those past count are hidden.
     /// </summary>
-    public List<T> AddViewInstantiate<T>(List<T> list, GameObject template, Transform parent, int count, bool hideTemplate = false) where T : SmallViewObj, new()
+    public List<T> AddViewInstantiate<T>(List<T> list, GameObject template, Transform parent, int count, bool hideTemplate = false, bool ignoreViewInit = false) where T : SmallViewObj, new()
     {
         if (list == null)
         {
@@ -26,6 +27,10 @@ public class TAppUtility
         if (hideTemplate)
         {
             template.SetActive(false);
+        }
+        for (int i = 0; i < list.Count && i < count && !ignoreViewInit; i++)
+        {
+            list[i].Init(list[i].View);
         }
         while (list.Count < count)
         {

@@ -35,9 +35,9 @@ public static class TUtility
     }
 
     /// <summary>A Unix time in milliseconds as a Beijing date and time.</summary>
-    public static string ConvertToDateTime(long timeStampMs)
+    public static DateTime ConvertToDateTime(long timeStampMs)
     {
-        return DateTimeOffset.FromUnixTimeMilliseconds(timeStampMs).ToOffset(TimeSpan.FromHours(8)).ToString("yyyy-MM-dd HH:mm");
+        return DateTimeOffset.FromUnixTimeMilliseconds(timeStampMs).ToOffset(TimeSpan.FromHours(8)).DateTime;
     }
 
     private const string ChineseDigits = "零一二三四五六七八九";

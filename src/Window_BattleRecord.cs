@@ -176,7 +176,7 @@ public class Window_BattleRecord : WindowBase
         {
             // SaveTime is multiplied by 1000 before conversion, so it is taken to be in seconds;
             // for example 1000 becomes 1000000.
-            var time = DateTime.Parse(TUtility.ConvertToDateTime(record.SaveTime * 1000));
+            var time = TUtility.ConvertToDateTime(record.SaveTime * 1000);
             TextTime.text = string.Format("{0}月{1}号", time.Month, time.Day);
             TextBattleResult.text = record.IsChallengerWin ? "胜" : "负";
             TextBattleTitle.text = string.Format("{0}决战{1}", record.ChallengerName, record.DefierName);

@@ -79,7 +79,7 @@ public class Window_WorldCreatorCompanion : WindowBase
         }
 
         if (mCompanionObjs == null) mCompanionObjs = new List<CompanionObj>();
-        mCompanionObjs = TAppUtility.Instance.AddViewInstantiate(mCompanionObjs, mViewObj.Part_ItemCompanion,mViewObj.RootCompanion.transform, Companion.CompanionFetcher.GetCompanionAllNoCopy().Count, true);
+        mCompanionObjs = TAppUtility.Instance.AddViewInstantiate(mCompanionObjs, mViewObj.Part_ItemCompanion,mViewObj.RootCompanion.transform, Companion.CompanionFetcher.GetCompanionAllNoCopy().Count, ignoreViewInit: true);
         var companions = Companion.CompanionFetcher.GetCompanionAllNoCopy();
         int firstCompanionIndex = -1;
         int selecPos = -1;
