@@ -1,8 +1,8 @@
 // Stand-in for the game server: the role's data that the screens outside this slice pull — the
 // achievement totals, the career counters, the arena (an opponent drawn from the server's other
-// roles, the day's counts), the sect's notice and the holders of a god position — and what the
-// role has at entering that no pull brings: its formation data and its production, sent at the end of
-// EnterGame.
+// roles, the day's counts), the sect's notice (from the settings) and the holders of a god
+// position — and what the role has at entering that no pull brings: its formation data and its
+// production, sent at the end of EnterGame.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -66,30 +66,6 @@ namespace GameServer
             public List<Item> Items = new List<Item>();
         }
 
-        /// <summary>Each sect's notice, by server and sect.</summary>
-        public class SectNotices
-        {
-            public class Notice
-            {
-                public string PlayerName = string.Empty;
-                public long SetTime;
-                public string Content = string.Empty;
-            }
-
-            public Dictionary<string, Notice> BySect = new Dictionary<string, Notice>();
-
-            public Notice Of(int serverId, int sect)
-            {
-                Notice notice;
-                string key = serverId + "/" + sect;
-                if (!BySect.TryGetValue(key, out notice))
-                {
-                    BySect[key] = notice = new Notice();
-                }
-                return notice;
-            }
-        }
-
         public void Register(Dictionary<NetCode_C, Action<Session, BinaryReader>> requests)
         {
             PullInfoRequests.Kinds[PullInfoType.Achievement] = (session, w, param) => WriteAchievement(session.Role.Part<AchievementPart>(), w);
@@ -104,7 +80,8 @@ namespace GameServer
             PullInfoRequests.Kinds[PullInfoType.PVPActivity] = WriteArena;
             PullInfoRequests.Kinds[PullInfoType.GetSectNotice] = (session, w, param) =>
             {
-                SectNotices.Notice notice = session.State.Part<SectNotices>().Of(session.ServerId, session.Role.Sect);
+                ServerSettings.SectNotice notice = session.State.Settings.SectNotices.Find(n => n.ServerId == session.ServerId && n.Sect == session.Role.Sect)
+                    ?? new ServerSettings.SectNotice();
                 NetUtils.WriteUTF(w, notice.PlayerName);
                 w.Write(notice.SetTime);
                 NetUtils.WriteUTF(w, notice.Content);

@@ -61,6 +61,16 @@ namespace GameServer
             public int[] Titles = new int[0];
         }
 
+        /// <summary>The notice of a sect on a game server: who set it, when (Unix milliseconds), its text.</summary>
+        public class SectNotice
+        {
+            public int ServerId;
+            public int Sect;
+            public string PlayerName = string.Empty;
+            public long SetTime;
+            public string Content = string.Empty;
+        }
+
         public string Ip = "127.0.0.1";
         /// <summary>0 takes a free port, as tests do.</summary>
         public int PassportPort;
@@ -78,6 +88,8 @@ namespace GameServer
         public KingRaceSettings KingRace = new KingRaceSettings();
         /// <summary>When the cross war map's schedule began, in minutes from its first use (negative: before it; CrossMapRequests.cs).</summary>
         public int CrossMapStartMinutes;
+        /// <summary>The sects' notices (PlayerDataRequests.cs); a sect without one has an empty notice.</summary>
+        public List<SectNotice> SectNotices = new List<SectNotice>();
 
         public static ServerSettings Load(string path)
         {

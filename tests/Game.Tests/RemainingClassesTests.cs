@@ -185,25 +185,6 @@ public class RemainingClassesTests
     }
 
     [Fact]
-    public void TheSectNoticeIsPulledWithItsRefreshTime()
-    {
-        using (var game = new GameSession())
-        {
-            Role role = game.EnterLobby(r => r.Sect = 2);
-            PlayerDataRequests.SectNotices.Notice notice = game.Server.State.Part<PlayerDataRequests.SectNotices>().Of(1, 2);
-            notice.PlayerName = "掌门";
-            notice.SetTime = 1700000000000;
-            notice.Content = "明日论道";
-            game.Pull(PullInfoType.GetSectNotice);
-            SectNoticeAccessor accessor = PlayerPrefsBridge.Instance.SectNoticeAccessor;
-            Assert.Equal("掌门", accessor.PlayerName);
-            Assert.Equal("明日论道", accessor.Content);
-            Assert.Equal(1700000000000, accessor.SetTime);
-            Assert.InRange(accessor.NextFreshTime - AppTimer.CurTimeStampMsSecond, 9000, SectNoticeAccessor.FreshCD);
-        }
-    }
-
-    [Fact]
     public void AGodPositionsSeatsAreItsHoldersThenItsNpcs()
     {
         using (var game = new GameSession())

@@ -291,18 +291,44 @@ public class SectTests
     }
 
     [Fact]
-    public void TheSectActivityOpensTheNoticeThenTheSectBattleAboveItsLevel()
+    public void TheSectActivityOpensTheSectsNoticeThenTheSectBattleAboveItsLevel()
     {
-        using (var game = new GameSession())
+        var notice = new ServerSettings.SectNotice { ServerId = 1, Sect = 2, PlayerName = "掌门", SetTime = 1700000000000, Content = "明日论道" };
+        using (var game = new GameSession(settings => settings.SectNotices.Add(notice)))
         {
-            game.EnterLobby(r => r.Level = 13);
+            game.EnterLobby(r =>
+            {
+                r.Level = 13;
+                r.Sect = 2;
+            });
             Assert.Null(game.Host.Open("WindowBig_SectActivity", new string[0]));
-            string screen = game.WaitFor("Window_SectNotice/TextTitle: 宗门公告");
+            string screen = game.WaitFor("Window_SectNotice/TextContent: 明日论道");
+            Assert.Contains("Window_SectNotice/TextTitle: 宗门公告", screen);
+            Assert.Contains("Window_SectNotice/TextPlayerName: 发布者：掌门", screen);
+            Assert.Contains("Window_SectNotice/TextSetTime: 发布时间：2023-11-15 06:13", screen);
             Assert.Contains("[WindowBig_SectActivity/BtnNotice] (disabled)", screen);
 
             game.Click("BtnSectBattle");
             screen = game.WaitFor("Window_PVPResMapInfo/TextTitle: 宗门争夺");
             Assert.Contains("[WindowBig_SectActivity/BtnSectBattle] (disabled)", screen);
+
+            // Within SectNoticeAccessor.FreshCD of the pull the notice held is shown again.
+            notice.Content = "改日论道";
+            game.Click("BtnNotice");
+            game.WaitFor("Window_SectNotice/TextContent: 明日论道");
+        }
+    }
+
+    [Fact]
+    public void ASectWithoutANoticeShowsItsOwnLine()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r => r.Sect = 2);
+            Assert.Null(game.Host.Open("WindowBig_SectActivity", new string[0]));
+            string screen = game.WaitFor("Window_SectNotice/TextContent: 暂无宗门公告");
+            Assert.DoesNotContain("TextPlayerName", screen);
+            Assert.DoesNotContain("TextSetTime", screen);
         }
     }
 
