@@ -4,11 +4,13 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The beginner's guide. It has no steps to show in this slice: CheckGuide points at nothing and
-/// the button keeps its own click. The steps finished are kept on this machine under the role's uid.
+/// The beginner's guide: one step at a time is shown on its target as a hand (GuideHand) with its
+/// GuideStep row's name. The steps finished are kept on this machine under the role's uid.
 /// </summary>
 public static class Window_Guide
 {
+    private static GameObject mHand;
+
     private static string Key
     {
         get { return "GuideFinished" + PlayerPrefsBridge.Instance.PlayerData.PlayerUid; }
@@ -24,9 +26,25 @@ public static class Window_Guide
         return FinishedSteps.Contains(step.ToString());
     }
 
-    /// <summary>Would point the step's hand at target, running onGuide when it is tapped; there is no step to show.</summary>
+    /// <summary>
+    /// While the step is not finished its hand points at target; when the step has a button, a tap
+    /// on the hand finishes the step and runs onGuide. Without one, the window's own path finishes
+    /// it (FinishGuideByOut).
+    /// </summary>
     public static void CheckGuide(int step, Transform target, Button button, Action onGuide, int handStyle = 0)
     {
+        if (IsStepFinished(step))
+        {
+            return;
+        }
+        UnityEngine.Object.Destroy(mHand);
+        mHand = new GameObject("GuideHand", typeof(RectTransform));
+        mHand.transform.SetParent(target, false);
+        mHand.AddComponent<Text>().text = GuideStep.GuideStepFetcher.GetGuideStepNoCopy(step).Name;
+        if (button != null)
+        {
+            mHand.AddComponent<Button>().onClick.AddListener(() => FinishGuideByOut(step, onGuide));
+        }
     }
 
     /// <summary>The step is finished by the window's own path; then the callback runs.</summary>
@@ -38,6 +56,7 @@ public static class Window_Guide
             steps.Add(step.ToString());
             PlayerPrefs.SetString(Key, string.Join(",", steps));
         }
+        UnityEngine.Object.Destroy(mHand);
         callback();
     }
 }

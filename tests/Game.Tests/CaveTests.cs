@@ -198,6 +198,27 @@ public class CaveTests
     }
 
     [Fact]
+    public void TheMeditationGuideShowsEachStepOnItsButtonAndATapTakesTheStep()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r => r.Level = 11);
+            OpenCave(game, "Zazen");
+            game.WaitFor("Window_Zazen/BtnZazen/GuideHand: 点击打坐");
+            game.Click("Window_Zazen/BtnZazen/GuideHand");
+            string screen = game.WaitFor("Window_MedicineUse/BtnNoUse/GuideHand: 不用丹药打坐");
+            Assert.DoesNotContain("Window_Zazen/BtnZazen/GuideHand", screen);
+            Assert.True(Window_Guide.IsStepFinished((int)GuideStepNum._21));
+
+            game.Click("Window_MedicineUse/BtnNoUse/GuideHand");
+            screen = game.WaitFor("Window_ZazenDetial/TextState: 打坐中");
+            Assert.DoesNotContain("GuideHand", screen);
+            Assert.True(Window_Guide.IsStepFinished((int)GuideStepNum._22));
+            Assert.True(role.ZazenStartTime > 0);
+        }
+    }
+
+    [Fact]
     public void TheBreakthroughResultShowsTheNewStateOrTheFailure()
     {
         using (var game = new GameSession())
@@ -226,12 +247,16 @@ public class CaveTests
         {
             game.EnterLobby(r => r.Level = 10);
             game.Host.Open("Window_RetreatResult", new[] { "true", "false" });
-            game.WaitFor("提升至筑基初期");
+            string screen = game.WaitFor("提升至筑基初期");
+            // The step's hand has no tap of its own: the OK button's close finishes the step.
+            Assert.Contains("Window_RetreatResult/BtnOk/GuideHand: 确认突破结果", screen);
+            Assert.DoesNotContain("[Window_RetreatResult/BtnOk/GuideHand]", screen);
             game.Click("Window_RetreatResult/BtnOk");
             Assert.True(Window_Guide.IsStepFinished((int)GuideStepNum._19));
             Assert.DoesNotContain("Window_FullScreenDialog", game.Host.Show());
 
             game.Host.Open("Window_RetreatResult", new[] { "true", "false" });
+            Assert.DoesNotContain("GuideHand", game.Host.Show());
             game.Click("Window_RetreatResult/BtnOk");
             game.WaitFor("Window_FullScreenDialog/TextDialog: 你的修为已足以踏入仙府秘境");
         }
