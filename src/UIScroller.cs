@@ -42,7 +42,9 @@ public class UIScroller : MonoBehaviour
             mFreshItem(i);
             for (int k = before; k < _itemList.Count; k++)
             {
+                // A reused row takes the place of its index, whatever it held before.
                 _itemList[k].View.gameObject.SetActive(true);
+                _itemList[k].View.transform.SetSiblingIndex(i);
             }
         }
         if (resetPosition)

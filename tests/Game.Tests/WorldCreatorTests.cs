@@ -114,6 +114,27 @@ public class WorldCreatorTests
         }
     }
 
+    [Fact]
+    public void TheLandsListedAgainAfterTheBuildingsKeepTheTablesOrder()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(World(new[,] { { 12, 1, 0, 0 } }));
+            OpenWorldCreator(game);
+            game.Click(Above + "/IconLand");
+            game.Click("Window_WorldCreatorCreate/Mask");
+            game.Click(Center + "/IconLand");
+            game.WaitFor("Scroller/Part_ItemCreatorObj#3/TextName: 玄铁矿");
+            game.Click("Window_WorldCreatorCreate/Mask");
+            game.Click(Above + "/IconLand");
+
+            string screen = game.WaitFor("Window_WorldCreatorCreate/TextTitle: 地形建造");
+            Assert.Contains("Scroller/Part_ItemCreatorObj#1/TextName: 灵泉\n", screen);
+            Assert.Contains("Scroller/Part_ItemCreatorObj#2/TextName: 火山\n", screen);
+            Assert.Contains("Scroller/Part_ItemCreatorObj#4/TextName: 平原\n", screen);
+        }
+    }
+
     /// <summary>Only the neighbours of a land are open; the server builds only what the resources pay for.</summary>
     [Fact]
     public void ALockedTileIsRefusedAndABuildingTheResourcesDoNotPayForToo()
