@@ -4,6 +4,7 @@
 // (ChannelGroupType), --channel-account NAME the account signed in with that channel.
 using System;
 using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 
 public static class Program
@@ -42,34 +43,44 @@ public static class Program
                 continue;
             }
             string error = null;
-            switch (parts[0])
+            try
             {
-                case "quit":
-                    return;
-                case "show":
-                    break;
-                case "click":
-                    error = parts.Length < 2 ? "usage: click PATH" : host.Click(parts[1]);
-                    break;
-                case "type":
-                    error = parts.Length < 2 ? "usage: type PATH TEXT" : host.Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty);
-                    break;
-                case "wait":
-                    float seconds;
-                    if (parts.Length < 2 || !float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
-                    {
-                        error = "usage: wait SECONDS";
+                switch (parts[0])
+                {
+                    case "quit":
+                        return;
+                    case "show":
                         break;
-                    }
-                    host.Wait(seconds);
-                    break;
-                case "open":
-                    string[] rest = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
-                    error = rest.Length < 2 ? "usage: open WinName [args]" : host.Open(rest[1], rest[2..]);
-                    break;
-                default:
-                    error = "unknown command: " + parts[0];
-                    break;
+                    case "click":
+                        error = parts.Length < 2 ? "usage: click PATH" : host.Click(parts[1]);
+                        break;
+                    case "type":
+                        error = parts.Length < 2 ? "usage: type PATH TEXT" : host.Type(parts[1], parts.Length > 2 ? parts[2] : string.Empty);
+                        break;
+                    case "wait":
+                        float seconds;
+                        if (parts.Length < 2 || !float.TryParse(parts[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+                        {
+                            error = "usage: wait SECONDS";
+                            break;
+                        }
+                        host.Wait(seconds);
+                        break;
+                    case "open":
+                        string[] rest = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+                        error = rest.Length < 2 ? "usage: open WinName [args]" : host.Open(rest[1], rest[2..]);
+                        break;
+                    default:
+                        error = "unknown command: " + parts[0];
+                        break;
+                }
+            }
+            catch (Exception e)
+            {
+                // As Unity does with an exception a script throws, the host logs it and goes on.
+                e = e is TargetInvocationException && e.InnerException != null ? e.InnerException : e;
+                Debug.LogException(e);
+                error = "error: " + e.Message;
             }
             if (error != null)
             {

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -29,6 +31,35 @@ public class StartTests
             Assert.DoesNotContain("是否继续", game.Host.Show());
             Assert.StartsWith("refused", game.Host.Click("Window_MessageBox/BtnOk"));
         }
+    }
+
+    [Fact]
+    public void AnExceptionTheGameThrowsInACommandIsLoggedAndTheConsoleHostGoesOn()
+    {
+        PlayerLoop.Reset();
+        PlayerPrefsBridge.CreateInstance();
+        string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+        Application.dataPath = Path.Combine(data, "Data");
+        TextReader stdin = Console.In;
+        TextWriter stdout = Console.Out;
+        var output = new StringWriter();
+        // Pet 99999 is no record: the window's first use of it throws.
+        Console.SetIn(new StringReader("open Window_PetLevelUp 3004 99999\nshow\n"));
+        Console.SetOut(output);
+        try
+        {
+            Program.Main(new[] { "--data", data });
+        }
+        finally
+        {
+            Console.SetIn(stdin);
+            Console.SetOut(stdout);
+            PlayerLoop.Reset();
+        }
+        string[] answers = output.ToString().Split("> ");
+        Assert.StartsWith("error: Object reference not set to an instance of an object.\n", answers[1]);
+        Assert.Contains("Window_Login/TextVersion", answers[2]);
+        Assert.Contains("[Exception] System.NullReferenceException", File.ReadAllText(Path.Combine(data, "Player.log")));
     }
 
     [Fact]
