@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using GameServer;
 using Xunit;
 
@@ -58,19 +59,52 @@ public class SectTests
         }
     }
 
+    /// <summary>The role's formation: 长蛇阵 at its second level, 60 metal and 12 wood souls, and a disciple.</summary>
+    private static void GiveFormation(Role role)
+    {
+        role.Level = 11;
+        PlayerDataRequests.FormatPart format = role.Part<PlayerDataRequests.FormatPart>();
+        format.FormatId = 2;
+        format.Souls[Soul.SoulType.JIN] = 60;
+        format.Souls[Soul.SoulType.MU] = 12;
+        format.Children.Add(1);
+    }
+
     [Fact]
-    public void TheAllyTabOpensTheSoulAndFormationTabsAboveItsLevel()
+    public void TheSoulTabShowsEachElementsSoulsAndTheFormationSoulsTheyActivate()
     {
         using (var game = new GameSession())
         {
-            game.EnterLobby(r => r.Level = 11);
+            game.EnterLobby(GiveFormation);
             Assert.Null(game.Host.Open("WindowBig_Sect", new string[0]));
             game.Click("BtnAlly");
-            string screen = game.WaitFor("Window_Soul/TextTitle: 器灵");
+            string screen = game.WaitFor("Window_Soul/TextSoulCount: 已修炼2系灵魂");
             Assert.Contains("[WindowBig_Sect/BtnSoul] (disabled)", screen);
+            Assert.Contains("Part_ItemSoul#1/TextName: 金系", screen);
+            Assert.Contains("Part_ItemSoul#1/TextLevel: 修炼: 60(地魂)", screen);
+            Assert.Contains("Part_ItemSoul#1/TextPoint: 灵魂之力: 70 <color=#3fa8ffff>地魂</color>", screen);
+            Assert.Contains("Part_ItemSoul#3/TextPoint: 灵魂之力: 0 <color=#ffffffff>凡魂</color>", screen);
+            Assert.Contains("Part_ItemFormationSoul#1/TextActive: 已激活", screen);
+            Assert.Contains("Part_ItemFormationSoul#2/TextActive: 未激活", screen);
+        }
+    }
 
+    [Fact]
+    public void TheFormationTabShowsTheFormationInUseItsBonusesAndDisciples()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(GiveFormation);
+            Assert.Null(game.Host.Open("WindowBig_Sect", new string[0]));
+            game.Click("BtnAlly");
             game.Click("BtnFormation");
-            game.WaitFor("Window_Format/TextTitle: 阵法");
+            string screen = game.WaitFor("Window_Format/TextName: 长蛇阵");
+            Assert.Contains("Window_Format/TextSlot: 弟子位: 2", screen);
+            Assert.Contains("Window_Format/TextRune: 小符位: 3  大符位: 1", screen);
+            Assert.Contains("Window_Format/TextCost: 升级消耗: 80000灵石", screen);
+            Assert.Contains("Part_ItemProm#1/TextLine: 攻击+200", screen);
+            Assert.Contains("Part_ItemProm#2/TextLine: 生命+600", screen);
+            Assert.Contains("Part_ItemChild/TextLine: 林小虎", screen);
         }
     }
 
@@ -88,7 +122,7 @@ public class SectTests
     }
 
     [Fact]
-    public void BtnChildPullsTheDisciplesWithThePartnersThenOpensThem()
+    public void BtnChildPullsTheDevelopmentAndTheDisciplesWithThePartnersThenShowsThem()
     {
         using (var game = new GameSession())
         {
@@ -96,13 +130,61 @@ public class SectTests
             {
                 r.Level = 20;
                 Part(r).Disciples[1] = 1;
+                Part(r).Develop = new ChildDevelopAccessor
+                {
+                    ChildIdx = 2, Step = 2, CurEventIdx = 3, BirthIdx = 102, DevelopNum = 1,
+                    EventList = { 2, 1 }, ResultList = { 102, 101 }, SuccessList = { true, false },
+                    PromDic = { { PromType.Hit, 5 } },
+                };
             });
             Assert.Null(game.Host.Open("WindowBig_Sect", new string[0]));
             game.Click("BtnAlly");
             game.Click("BtnChild");
-            game.WaitFor("Window_Child/RootChild/Part_ItemChild/TextName: 林小虎");
+            string screen = game.WaitFor("Window_Child/RootChild/Part_ItemChild/TextName: 林小虎");
             Assert.True(PlayerPrefsBridge.Instance.PartnerAccessor.IsInit);
-            Assert.True(PlayerPrefsBridge.Instance.ChildDevelopAccessor.IsInit);
+            Assert.Contains("Window_Child/TextDevelopChild: 培养弟子:苏灵儿", screen);
+            Assert.Contains("Window_Child/TextStep: 培养中 2/4", screen);
+            Assert.Contains("Window_Child/TextCurEvent: 当前事件:灵泉 弟子在游历途中发现一眼灵泉。", screen);
+            Assert.Contains("Window_Child/TextBirth: 出身:天降异象", screen);
+            Assert.Contains("Window_Child/TextDisposition: 性情:未定", screen);
+            Assert.Contains("Window_Child/TextProm: 命中+15 闪避+10 暴击+10 韧性+10 格挡+10 破击+10", screen);
+            Assert.Contains("Part_ItemEvent#1/TextResult: 天降异象:弟子出生时霞光满天，天资不凡。", screen);
+            Assert.Contains("Part_ItemEvent#2/TextResult: 拜师学艺:弟子求师无门，只得回山。", screen);
+            Assert.Contains("Window_Child/TextDevelopNum: 今日培养:1次", screen);
+        }
+    }
+
+    [Fact]
+    public void ADisciplesRowShowsItsNatureItsPromsAndItsSpellsAndPetsBySlot()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r =>
+            {
+                r.Level = 20;
+                r.PetSlots.Add(3001);
+                Part(r).Disciples[1] = 1;
+                Part(r).DiscipleData[1] = new ChildData
+                {
+                    BirthIdx = 102, NatureIdx = 2, DispositionIdx = 103, PromDic = { { PromType.Crit, 20 } },
+                    SpellList = new List<int> { 10300, 10100 }, PetList = new[] { -1, 0 },
+                };
+            });
+            Assert.Null(game.Host.Open("WindowBig_Sect", new string[0]));
+            game.Click("BtnAlly");
+            game.Click("BtnChild");
+            game.Click("Part_ItemChild/BtnChild");
+            string screen = game.WaitFor("Window_ChildInfo/TextName: 林小虎");
+            Assert.Contains("Window_ChildInfo/TextBirth: 出身:天降异象", screen);
+            Assert.Contains("Window_ChildInfo/TextNature: 天性:灵慧", screen);
+            Assert.Contains("Window_ChildInfo/TextDisposition: 性情:性情温和", screen);
+            Assert.Contains("Window_ChildInfo/TextProm: 命中+10 闪避+10 暴击+30", screen);
+            Assert.Contains("Part_ItemSpell#1/TextName: 烈火诀", screen);
+            Assert.Contains("Part_ItemSpell#2/TextName: 无", screen);
+            Assert.Contains("Part_ItemSpell#4/TextName: 金刚护体", screen);
+            Assert.Contains("Part_ItemPet#1/TextName: 无", screen);
+            Assert.Contains("Part_ItemPet#2/TextName: <color=", screen);
+            Assert.Contains(">赤焰灵狐</color>", screen);
         }
     }
 
