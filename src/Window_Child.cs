@@ -123,7 +123,7 @@ public class Window_Child : WindowBase
         mViewObj.TextProm.text = string.Join(" ", proms);
         mViewObj.TextDevelopNum.text = string.Format("今日培养:{0}次", develop.DevelopNum);
         mViewObj.TextObtainSpell.text = string.Format("领悟功法:{0}", develop.ObtainSpellNum);
-        mViewObj.TextRefreshTime.text = string.Format("刷新时间:{0}", TUtility.ConvertToDateTime(develop.NextRefreshTime));
+        mViewObj.TextRefreshTime.text = string.Format("刷新时间:{0:yyyy-MM-dd HH:mm}", TUtility.ConvertToDateTime(develop.NextRefreshTime));
 
         mEventList = TAppUtility.Instance.AddViewInstantiate(mEventList, mViewObj.Part_ItemEvent, mViewObj.RootEvent, develop.EventList.Count, true);
         for (int i = 0; i < develop.EventList.Count; i++)

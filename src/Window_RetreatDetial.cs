@@ -16,7 +16,7 @@ public class Window_RetreatDetial : WindowBase
             mTextState = mViewBase.GetCommon<Text>("TextState");
         }
         OpenWin();
-        mTextState.text = string.Format("闭关中，结束于{0}", TUtility.ConvertToDateTime(PlayerPrefsBridge.Instance.PlayerData.RetreatEndTime));
+        mTextState.text = string.Format("闭关中，结束于{0:yyyy-MM-dd HH:mm}", TUtility.ConvertToDateTime(PlayerPrefsBridge.Instance.PlayerData.RetreatEndTime));
         if (PlayerPrefsBridge.Instance.RetreatFinish())
         {
             RegisterNetCodeHandler(NetCode_S.RetreatFinish, S2C_RetreatFinish);

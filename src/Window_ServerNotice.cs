@@ -62,8 +62,8 @@ public class Window_ServerNotice : WindowBase
             mNoticeList[i].TextAuthor.text = notices[i].Author;
             mNoticeList[i].TextTime.text = notices[i].Time;
         }
-        mViewObj.TextEndTime.text = string.Format("公告截止:{0}", TUtility.ConvertToDateTime(ServerNoticeInfo.EndTime));
-        mViewObj.TextCloseTime.text = string.Format("停服维护:{0} 至 {1}", TUtility.ConvertToDateTime(ServerNoticeInfo.CloseStartTime), TUtility.ConvertToDateTime(ServerNoticeInfo.CloseEndTime));
+        mViewObj.TextEndTime.text = string.Format("公告截止:{0:yyyy-MM-dd HH:mm}", TUtility.ConvertToDateTime(ServerNoticeInfo.EndTime));
+        mViewObj.TextCloseTime.text = string.Format("停服维护:{0:yyyy-MM-dd HH:mm} 至 {1:yyyy-MM-dd HH:mm}", TUtility.ConvertToDateTime(ServerNoticeInfo.CloseStartTime), TUtility.ConvertToDateTime(ServerNoticeInfo.CloseEndTime));
         UIExtend.SetOnAduioClick(mViewObj.BtnClose, () => CloseWindow(CloseActionType.None));
     }
 }

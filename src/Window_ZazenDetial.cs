@@ -15,6 +15,6 @@ public class Window_ZazenDetial : WindowBase
         }
         OpenWin();
         long endTime = PlayerPrefsBridge.Instance.GetCurSitStartTime() + GameConstUtils.max_zazen_time;
-        mTextState.text = string.Format("打坐中，结束于{0}", TUtility.ConvertToDateTime(endTime));
+        mTextState.text = string.Format("打坐中，结束于{0:yyyy-MM-dd HH:mm}", TUtility.ConvertToDateTime(endTime));
     }
 }

@@ -111,7 +111,7 @@ public class CaveTests
                 role.RetreatEndTime = now + 3600000;
             });
             OpenCave(game, "Zazen");
-            Assert.Contains("Window_ZazenDetial/TextState: 打坐中，结束于" + TUtility.ConvertToDateTime(now + GameConstUtils.max_zazen_time), game.Host.Show());
+            Assert.Contains("Window_ZazenDetial/TextState: 打坐中，结束于" + TUtility.ConvertToDateTime(now + GameConstUtils.max_zazen_time).ToString("yyyy-MM-dd HH:mm"), game.Host.Show());
             game.Click("BtnRetreat");
             game.WaitFor("Window_RetreatDetial/TextState: 闭关中");
         }
@@ -261,7 +261,7 @@ public class CaveTests
             Assert.Contains("Part_ItemMedicine(Clone)/TextEffect: 练气九层突破成功率+20%", game.WaitFor("TextItemName: 筑基丹×1"));
             game.Click("Part_ItemMedicine(Clone)/BtnUse");
 
-            game.WaitFor("Window_RetreatDetial/TextState: 闭关中，结束于" + TUtility.ConvertToDateTime(role.RetreatEndTime));
+            game.WaitFor("Window_RetreatDetial/TextState: 闭关中，结束于" + TUtility.ConvertToDateTime(role.RetreatEndTime).ToString("yyyy-MM-dd HH:mm"));
             Assert.Equal(0, role.Items[10004]);
             Assert.Equal(0, PlayerPrefsBridge.Instance.GetItemNum(10004));
             game.WaitUntil(() => PlayerPrefsBridge.Instance.RetreatFinish(), () => "the retreat never ended");
