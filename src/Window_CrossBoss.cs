@@ -26,7 +26,7 @@ public class Window_CrossBoss : WindowBase
         mViewObj.TextMyRank.text = isAtkBoss ? string.Format("伤害排名:{0}", bossInfo.DamageRank) : string.Format("守御排名:{0}", bossInfo.DefendRank);
         mViewObj.TextBattleNum.text = string.Format("挑战次数:{0}", isAtkBoss ? bossInfo.AtkBossBattleNum : bossInfo.DefBossBattleNum);
         mViewObj.TextValue.text = isAtkBoss ? string.Format("伤害:{0}", bossInfo.AtkBossDamage) : string.Format("守御回合:{0}", bossInfo.DefBossRound);
-        mViewObj.TextEndTime.text = bossInfo.IsBossFreshEnd(isAtkBoss) ? "本届BOSS已结束" : string.Format("结束时间:{0}", TUtility.ConvertToDateTime(bossInfo.CrossBossBattleEndTime));
+        mViewObj.TextEndTime.text = bossInfo.IsBossFreshEnd(isAtkBoss) ? "本届BOSS已结束" : string.Format("结束时间:{0:yyyy-MM-dd HH:mm}", TUtility.ConvertToDateTime(bossInfo.CrossBossBattleEndTime));
         List<CrossPlayerItem> rankList = isAtkBoss ? bossInfo.AtkBossPlayerRank : bossInfo.DefBossPlayerRank;
         mRankItemList = TAppUtility.Instance.AddViewInstantiate<RankItem>(mRankItemList, mViewObj.Part_ItemCrossBossRank, mViewObj.RootRank, rankList.Count, true);
         for (int i = 0; i < rankList.Count; i++)

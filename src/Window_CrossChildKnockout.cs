@@ -20,7 +20,7 @@ public class Window_CrossChildKnockout : WindowBase
         mViewObj.TextScore.text = string.Format("积分:{0}", childAccessor.MyKnockoutScore);
         mViewObj.TextBattleNum.text = string.Format("已战:{0}场", childAccessor.KnockoutBattleNum);
         mViewObj.TextTeam.text = string.Format("第{0}组/共{1}组", childAccessor.MyKnockoutTeam + 1, CrossChildAccessor.GetTeamNum(childAccessor.KnockoutGradeIndex));
-        mViewObj.TextNextTime.text = string.Format("下场时间:{0}", TUtility.ConvertToDateTime(childAccessor.KnockoutNextBattleTime));
+        mViewObj.TextNextTime.text = string.Format("下场时间:{0:yyyy-MM-dd HH:mm}", TUtility.ConvertToDateTime(childAccessor.KnockoutNextBattleTime));
         UIExtend.SetOnAduioClick(mViewObj.BtnBattlePlay, () =>
         {
             UIRootMgr.Instance.OpenWindow<Window_CrossChildBattlePlay>(WinName.Window_CrossChildBattlePlay).OpenWindow(childAccessor.MyKnockoutTeam);

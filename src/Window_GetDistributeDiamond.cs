@@ -23,7 +23,7 @@ public class Window_GetDistributeDiamond : WindowBase
         CompensateAccessor accessor = PlayerPrefsBridge.Instance.CompensateAccessor;
         mViewObj.TextDiamond.text = string.Format("应补仙玉:{0}", accessor.DistributeDiamond);
         mViewObj.TextAccumulate.text = string.Format("仙玉配额:{0}", accessor.AccumulateDiamond);
-        mViewObj.TextTime.text = string.Format("领取时间:{0} 至 {1}", TUtility.ConvertToDateTime(accessor.StartGetRewardTime), TUtility.ConvertToDateTime(accessor.EndGetRewardTime));
+        mViewObj.TextTime.text = string.Format("领取时间:{0:yyyy-MM-dd HH:mm} 至 {1:yyyy-MM-dd HH:mm}", TUtility.ConvertToDateTime(accessor.StartGetRewardTime), TUtility.ConvertToDateTime(accessor.EndGetRewardTime));
         mViewObj.TextState.text = accessor.IsGetDistributeDiamond ? "已领取" : accessor.CanGetDiamond ? "可领取" : "不可领取";
     }
 

@@ -1,8 +1,9 @@
 // Stand-in for the game server: the role's data that the screens outside this slice pull — the
 // achievement totals, the career counters, the arena (an opponent drawn from the server's other
-// roles, the day's counts), the sect's notice and the holders of a god position — and what the
-// role has at entering that no pull brings: its formation data and its production, sent at the end of
-// EnterGame (a new role's, with its camp, from the settings' NewRole).
+// roles, the day's counts), the sect's notice (from the settings) and the holders of a god
+// position — and what the role has at entering that no pull brings: its formation data and its
+// production, sent at the end of EnterGame (a new role's, with its camp, from the settings'
+// NewRole).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -66,30 +67,6 @@ namespace GameServer
             public List<Item> Items = new List<Item>();
         }
 
-        /// <summary>Each sect's notice, by server and sect.</summary>
-        public class SectNotices
-        {
-            public class Notice
-            {
-                public string PlayerName = string.Empty;
-                public long SetTime;
-                public string Content = string.Empty;
-            }
-
-            public Dictionary<string, Notice> BySect = new Dictionary<string, Notice>();
-
-            public Notice Of(int serverId, int sect)
-            {
-                Notice notice;
-                string key = serverId + "/" + sect;
-                if (!BySect.TryGetValue(key, out notice))
-                {
-                    BySect[key] = notice = new Notice();
-                }
-                return notice;
-            }
-        }
-
         /// <summary>A new role's camp, formation and production, from the settings.</summary>
         public static void NewRole(Role role, ServerSettings.RoleValues values)
         {
@@ -121,7 +98,8 @@ namespace GameServer
             PullInfoRequests.Kinds[PullInfoType.PVPActivity] = WriteArena;
             PullInfoRequests.Kinds[PullInfoType.GetSectNotice] = (session, w, param) =>
             {
-                SectNotices.Notice notice = session.State.Part<SectNotices>().Of(session.ServerId, session.Role.Sect);
+                ServerSettings.SectNotice notice = session.State.Settings.SectNotices.Find(n => n.ServerId == session.ServerId && n.Sect == session.Role.Sect)
+                    ?? new ServerSettings.SectNotice();
                 NetUtils.WriteUTF(w, notice.PlayerName);
                 w.Write(notice.SetTime);
                 NetUtils.WriteUTF(w, notice.Content);

@@ -90,6 +90,16 @@ namespace GameServer
             public int ChildWorldBossDamage;
         }
 
+        /// <summary>The notice of a sect on a game server: who set it, when (Unix milliseconds), its text.</summary>
+        public class SectNotice
+        {
+            public int ServerId;
+            public int Sect;
+            public string PlayerName = string.Empty;
+            public long SetTime;
+            public string Content = string.Empty;
+        }
+
         public string Ip = "127.0.0.1";
         /// <summary>0 takes a free port, as tests do.</summary>
         public int PassportPort;
@@ -114,6 +124,8 @@ namespace GameServer
         /// <summary>The sect battle's session and the last session whose rewards were given out (SectRequests.cs).</summary>
         public int PVPResMapSession;
         public int PVPResMapRewardSession;
+        /// <summary>The sects' notices (PlayerDataRequests.cs); a sect without one has an empty notice.</summary>
+        public List<SectNotice> SectNotices = new List<SectNotice>();
 
         public static ServerSettings Load(string path)
         {
