@@ -175,8 +175,8 @@ public class CompensateTests
             string screen = game.WaitFor("Window_GetDistributeDiamond/TextState: 可领取");
             Assert.Contains("Window_GetDistributeDiamond/TextDiamond: 应补仙玉:70", screen);
             Assert.Contains("Window_GetDistributeDiamond/TextAccumulate: 仙玉配额:120", screen);
-            Assert.Contains("Window_GetDistributeDiamond/TextTime: 领取时间:" + TUtility.ConvertToDateTime(player.NextDailyRefreshTime - 24 * 3600 * 1000)
-                + " 至 " + TUtility.ConvertToDateTime(player.NextDailyRefreshTime), screen);
+            Assert.Contains("Window_GetDistributeDiamond/TextTime: 领取时间:" + TUtility.ConvertToDateTime(player.NextDailyRefreshTime - 24 * 3600 * 1000).ToString("yyyy-MM-dd HH:mm")
+                + " 至 " + TUtility.ConvertToDateTime(player.NextDailyRefreshTime).ToString("yyyy-MM-dd HH:mm"), screen);
 
             game.Click("WindowBig_Compensate/BtnCompensate");
             game.Click("BtnGetReward");

@@ -290,7 +290,7 @@ public class CrossMapTests
             Assert.Contains("Window_CrossBoss/TextBattleNum: 挑战次数:3", screen);
             Assert.Contains("Window_CrossBoss/TextValue: 伤害:1500", screen);
             Assert.Contains("Window_CrossBoss/TextMyRank: 伤害排名:2", screen);
-            Assert.Contains("Window_CrossBoss/TextEndTime: 结束时间:" + TUtility.ConvertToDateTime(War(game).Start + 2 * CrossMapWar.BossTime), screen);
+            Assert.Contains("Window_CrossBoss/TextEndTime: 结束时间:" + TUtility.ConvertToDateTime(War(game).Start + 2 * CrossMapWar.BossTime).ToString("yyyy-MM-dd HH:mm"), screen);
             Assert.Contains("Part_ItemCrossBossRank#1/TextName: " + rival.Name, screen);
             Assert.Contains("Part_ItemCrossBossRank#1/TextPoint: 2000", screen);
             Assert.Contains("Part_ItemCrossBossRank#2/TextServer: 青云山", screen);
@@ -386,7 +386,7 @@ public class CrossMapTests
             string screen = game.WaitFor("Window_CrossChildKnockout/TextScore: 积分:6");
             Assert.Contains("Window_CrossChildKnockout/TextBattleNum: 已战:6场", screen);
             Assert.Contains("Window_CrossChildKnockout/TextTeam: 第1组/共16组", screen);
-            Assert.Contains("Window_CrossChildKnockout/TextNextTime: 下场时间:" + TUtility.ConvertToDateTime(War(game).Start + CrossMapWar.ExpeditionTime + CrossMapWar.KnockoutTime), screen);
+            Assert.Contains("Window_CrossChildKnockout/TextNextTime: 下场时间:" + TUtility.ConvertToDateTime(War(game).Start + CrossMapWar.ExpeditionTime + CrossMapWar.KnockoutTime).ToString("yyyy-MM-dd HH:mm"), screen);
             game.Click("Window_CrossChildKnockout/BtnBattlePlay");
             screen = game.WaitFor("Window_CrossChildBattlePlay/TextPageNum: 第二轮");
             Assert.Contains("root/Part_RacePlayBack#3/TextNameL: " + role.Name, screen);
