@@ -83,6 +83,13 @@ namespace GameServer
             public int[] FormationDisciples = new int[0];
             /// <summary>What a new role is making.</summary>
             public List<Production> Produce = new List<Production>();
+            /// <summary>The sect battle's entries and points.</summary>
+            public int PVPResMapNum;
+            public int PVPResMapPoint;
+            /// <summary>What a role holds of the war map's fights: solo points, and by boss (attack, defence) its fights and its damage or rounds held.</summary>
+            public int CrossSoloPoint;
+            public int[] CrossBossBattles = new int[0];
+            public int[] CrossBossScores = new int[0];
         }
 
         /// <summary>
@@ -102,6 +109,16 @@ namespace GameServer
             public long[] SageBossDamage = new long[0];
             /// <summary>Its damage to the festival's disciples' world boss, in one fight.</summary>
             public int ChildWorldBossDamage;
+        }
+
+        /// <summary>The notice of a sect on a game server: who set it, when (Unix milliseconds), its text.</summary>
+        public class SectNotice
+        {
+            public int ServerId;
+            public int Sect;
+            public string PlayerName = string.Empty;
+            public long SetTime;
+            public string Content = string.Empty;
         }
 
         public string Ip = "127.0.0.1";
@@ -126,6 +143,11 @@ namespace GameServer
         public RaceSettings Race = new RaceSettings();
         /// <summary>When the cross war map's schedule began, in minutes from its first use (negative: before it; CrossMapRequests.cs).</summary>
         public int CrossMapStartMinutes;
+        /// <summary>The sect battle's session and the last session whose rewards were given out (SectRequests.cs).</summary>
+        public int PVPResMapSession;
+        public int PVPResMapRewardSession;
+        /// <summary>The sects' notices (PlayerDataRequests.cs); a sect without one has an empty notice.</summary>
+        public List<SectNotice> SectNotices = new List<SectNotice>();
 
         public static ServerSettings Load(string path)
         {

@@ -407,6 +407,7 @@ namespace GameServer
                 role.BirthTime = AppTimer.CurTimeStampMsSecond;
                 SectRequests.NewRole(role, Settings.NewRole, Random);
                 PlayerDataRequests.NewRole(role, Settings.NewRole);
+                CrossMapRequests.NewRole(role, Settings.NewRole);
                 Hold(role, Settings.NewRole);
                 string key = accountKey + "@" + serverId;
                 if (!mRoles.ContainsKey(key))

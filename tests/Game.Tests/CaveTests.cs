@@ -111,7 +111,7 @@ public class CaveTests
                 role.RetreatEndTime = now + 3600000;
             });
             OpenCave(game, "Zazen");
-            Assert.Contains("Window_ZazenDetial/TextState: 打坐中，结束于" + TUtility.ConvertToDateTime(now + GameConstUtils.max_zazen_time), game.Host.Show());
+            Assert.Contains("Window_ZazenDetial/TextState: 打坐中，结束于" + TUtility.ConvertToDateTime(now + GameConstUtils.max_zazen_time).ToString("yyyy-MM-dd HH:mm"), game.Host.Show());
             game.Click("BtnRetreat");
             game.WaitFor("Window_RetreatDetial/TextState: 闭关中");
         }
@@ -261,7 +261,7 @@ public class CaveTests
             Assert.Contains("Part_ItemMedicine(Clone)/TextEffect: 练气九层突破成功率+20%", game.WaitFor("TextItemName: 筑基丹×1"));
             game.Click("Part_ItemMedicine(Clone)/BtnUse");
 
-            game.WaitFor("Window_RetreatDetial/TextState: 闭关中，结束于" + TUtility.ConvertToDateTime(role.RetreatEndTime));
+            game.WaitFor("Window_RetreatDetial/TextState: 闭关中，结束于" + TUtility.ConvertToDateTime(role.RetreatEndTime).ToString("yyyy-MM-dd HH:mm"));
             Assert.Equal(0, role.Items[10004]);
             Assert.Equal(0, PlayerPrefsBridge.Instance.GetItemNum(10004));
             game.WaitUntil(() => PlayerPrefsBridge.Instance.RetreatFinish(), () => "the retreat never ended");
@@ -306,6 +306,27 @@ public class CaveTests
     }
 
     [Fact]
+    public void TheMeditationGuideShowsEachStepOnItsButtonAndATapTakesTheStep()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(r => r.Level = 11);
+            OpenCave(game, "Zazen");
+            game.WaitFor("Window_Zazen/BtnZazen/GuideHand: 点击打坐");
+            game.Click("Window_Zazen/BtnZazen/GuideHand");
+            string screen = game.WaitFor("Window_MedicineUse/BtnNoUse/GuideHand: 不用丹药打坐");
+            Assert.DoesNotContain("Window_Zazen/BtnZazen/GuideHand", screen);
+            Assert.True(Window_Guide.IsStepFinished((int)GuideStepNum._21));
+
+            game.Click("Window_MedicineUse/BtnNoUse/GuideHand");
+            screen = game.WaitFor("Window_ZazenDetial/TextState: 打坐中");
+            Assert.DoesNotContain("GuideHand", screen);
+            Assert.True(Window_Guide.IsStepFinished((int)GuideStepNum._22));
+            Assert.True(role.ZazenStartTime > 0);
+        }
+    }
+
+    [Fact]
     public void TheBreakthroughResultShowsTheNewStateOrTheFailure()
     {
         using (var game = new GameSession())
@@ -334,12 +355,16 @@ public class CaveTests
         {
             game.EnterLobby(r => r.Level = 10);
             game.Host.Open("Window_RetreatResult", new[] { "true", "false" });
-            game.WaitFor("提升至筑基初期");
+            string screen = game.WaitFor("提升至筑基初期");
+            // The step's hand has no tap of its own: the OK button's close finishes the step.
+            Assert.Contains("Window_RetreatResult/BtnOk/GuideHand: 确认突破结果", screen);
+            Assert.DoesNotContain("[Window_RetreatResult/BtnOk/GuideHand]", screen);
             game.Click("Window_RetreatResult/BtnOk");
             Assert.True(Window_Guide.IsStepFinished((int)GuideStepNum._19));
             Assert.DoesNotContain("Window_FullScreenDialog", game.Host.Show());
 
             game.Host.Open("Window_RetreatResult", new[] { "true", "false" });
+            Assert.DoesNotContain("GuideHand", game.Host.Show());
             game.Click("Window_RetreatResult/BtnOk");
             game.WaitFor("Window_FullScreenDialog/TextDialog: 你的修为已足以踏入仙府秘境");
         }

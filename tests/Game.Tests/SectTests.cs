@@ -372,19 +372,83 @@ public class SectTests
         }
     }
 
+    /// <summary>
+    /// The notice comes from the server's settings; each sect's points are its roles' on the server.
+    /// Both are pulled again only once stale.
+    /// </summary>
     [Fact]
-    public void TheSectActivityOpensTheNoticeThenTheSectBattleAboveItsLevel()
+    public void TheSectActivityOpensTheSectsNoticeThenTheSectBattleAboveItsLevel()
     {
-        using (var game = new GameSession())
+        var notice = new ServerSettings.SectNotice { ServerId = 1, Sect = 2, PlayerName = "掌门", SetTime = 1700000000000, Content = "明日论道" };
+        using (var game = new GameSession(settings =>
         {
-            game.EnterLobby(r => r.Level = 13);
+            settings.SectNotices.Add(notice);
+            settings.PVPResMapSession = 3;
+            settings.PVPResMapRewardSession = 2;
+        }))
+        {
+            Role role = game.EnterLobby(r =>
+            {
+                r.Level = 13;
+                r.Sect = 2;
+                Part(r).PVPResMapNum = 4;
+                Part(r).PVPResMapPoint = 30;
+            });
+            Role other;
+            lock (game.Server.State)
+            {
+                other = game.Server.State.CreateRole("passport:other", 1, 1);
+                other.Sect = 2;
+                Part(other).PVPResMapPoint = 20;
+                Role third = game.Server.State.CreateRole("passport:third", 1, 1);
+                third.Sect = 7;
+                Part(third).PVPResMapPoint = 15;
+            }
             Assert.Null(game.Host.Open("WindowBig_SectActivity", new string[0]));
-            string screen = game.WaitFor("Window_SectNotice/TextTitle: 宗门公告");
+            string screen = game.WaitFor("Window_SectNotice/TextContent: 明日论道");
+            Assert.Contains("Window_SectNotice/TextTitle: 宗门公告", screen);
+            Assert.Contains("Window_SectNotice/TextPlayerName: 发布者：掌门", screen);
+            Assert.Contains("Window_SectNotice/TextSetTime: 发布时间：2023-11-15 06:13", screen);
             Assert.Contains("[WindowBig_SectActivity/BtnNotice] (disabled)", screen);
 
             game.Click("BtnSectBattle");
-            screen = game.WaitFor("Window_PVPResMapInfo/TextTitle: 宗门争夺");
+            screen = game.WaitFor("Window_PVPResMapInfo/TextState: 进行中");
             Assert.Contains("[WindowBig_SectActivity/BtnSectBattle] (disabled)", screen);
+            Assert.Contains("Part_ItemSectPoint#2/TextSect: 丹宗", screen);
+            Assert.Contains("Part_ItemSectPoint#2/TextPoint: 50", screen);
+            Assert.Contains("Part_ItemSectPoint#7/TextPoint: 15", screen);
+            Assert.Contains("Window_PVPResMapInfo/TextSession: 第3届", screen);
+            Assert.Contains("Window_PVPResMapInfo/TextNum: 参战次数:4", screen);
+            Assert.Contains("Window_PVPResMapInfo/TextPoint: 个人积分:30", screen);
+            Assert.Contains("Window_PVPResMapInfo/TextRewardSession: 已发奖励:第2届", screen);
+
+            // Within SectNoticeAccessor.FreshCD of the pull the notice held is shown again.
+            notice.Content = "改日论道";
+            lock (game.Server.State)
+            {
+                Part(other).PVPResMapPoint = 40;
+            }
+            game.Click("BtnNotice");
+            game.WaitFor("Window_SectNotice/TextContent: 明日论道");
+            game.Click("BtnSectBattle");
+            game.WaitFor("Part_ItemSectPoint#2/TextPoint: 50");
+            PlayerPrefsBridge.Instance.ActivityData.mNextPVPResSectFreshTime = 0;
+            game.Click("BtnNotice");
+            game.Click("BtnSectBattle");
+            game.WaitFor("Part_ItemSectPoint#2/TextPoint: 70");
+        }
+    }
+
+    [Fact]
+    public void ASectWithoutANoticeShowsItsOwnLine()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r => r.Sect = 2);
+            Assert.Null(game.Host.Open("WindowBig_SectActivity", new string[0]));
+            string screen = game.WaitFor("Window_SectNotice/TextContent: 暂无宗门公告");
+            Assert.DoesNotContain("TextPlayerName", screen);
+            Assert.DoesNotContain("TextSetTime", screen);
         }
     }
 
