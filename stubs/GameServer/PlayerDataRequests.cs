@@ -26,6 +26,8 @@ namespace GameServer
         public class CareerPart
         {
             public int RetreatCount, RetreatLose, XinMoLose, LeiJieLose, BattleCount, BattleWinCount, PlotBattleLose, TravelBattleLose;
+            /// <summary>Fights decided ahead of their time (the old race's bouts), counted once it has come: when, and whether won.</summary>
+            public List<KeyValuePair<long, bool>> Later = new List<KeyValuePair<long, bool>>();
         }
 
         /// <summary>The arena: the opponent drawn for the day (0 for none) and the day's counts.</summary>
@@ -90,6 +92,11 @@ namespace GameServer
             PullInfoRequests.Kinds[PullInfoType.CareerInfo] = (session, w, param) =>
             {
                 CareerPart c = session.Role.Part<CareerPart>();
+                c.Later.FindAll(f => f.Key <= AppTimer.CurTimeStampMsSecond).ForEach(f =>
+                {
+                    c.Later.Remove(f);
+                    CountFight(session.Role, f.Value);
+                });
                 foreach (int value in new[] { c.RetreatCount, c.RetreatLose, c.XinMoLose, c.LeiJieLose, c.BattleCount, c.BattleWinCount, c.PlotBattleLose, c.TravelBattleLose })
                 {
                     w.Write(value);
@@ -107,10 +114,17 @@ namespace GameServer
             PullInfoRequests.Kinds[PullInfoType.GodhoodPlayerList] = WriteGodSeats;
         }
 
-        /// <summary>A fight the stand-in decided, in the career of a role that fought it (none for a guard or a nameless entrant).</summary>
-        public static void CountFight(Role role, bool won)
+        /// <summary>
+        /// A fight the stand-in decided, in the career of a role that fought it (none for a guard or a
+        /// nameless entrant); one fought at a later time counts from then.
+        /// </summary>
+        public static void CountFight(Role role, bool won, long at = 0)
         {
-            if (role != null)
+            if (role != null && at > AppTimer.CurTimeStampMsSecond)
+            {
+                role.Part<CareerPart>().Later.Add(new KeyValuePair<long, bool>(at, won));
+            }
+            else if (role != null)
             {
                 CareerPart career = role.Part<CareerPart>();
                 career.BattleCount++;

@@ -203,8 +203,8 @@ namespace GameServer
                 match.Times.Add(time);
                 match.Battles.Add(mState.NewBattleIdx());
                 match.Winners.Add(left.Level != right.Level ? (left.Level > right.Level ? left : right) : (mRandom.Next(2) == 0 ? left : right));
-                PlayerDataRequests.CountFight(mState.AllRoles().Find(r => r.Uid == left.Uid), match.Winners.Last() == left);
-                PlayerDataRequests.CountFight(mState.AllRoles().Find(r => r.Uid == right.Uid), match.Winners.Last() == right);
+                PlayerDataRequests.CountFight(mState.AllRoles().Find(r => r.Uid == left.Uid), match.Winners.Last() == left, time);
+                PlayerDataRequests.CountFight(mState.AllRoles().Find(r => r.Uid == right.Uid), match.Winners.Last() == right, time);
             }
             return match;
         }

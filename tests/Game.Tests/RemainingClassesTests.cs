@@ -133,7 +133,7 @@ public class RemainingClassesTests
         using (var game = new GameSession())
         {
             Role role = game.EnterLobby(r => r.Part<PlayerDataRequests.CareerPart>().XinMoLose = 2);
-            // The old race's bouts, drawn on entering, are in the career already.
+            // The old race's bouts fought by now, drawn on entering, are in the career already.
             var career = role.Part<PlayerDataRequests.CareerPart>();
             int fights = career.BattleCount + 2, wins = career.BattleWinCount + 1;
             Assert.Null(game.Host.Open("Window_EndlessChoose", new string[0]));
