@@ -504,10 +504,16 @@ public class MessageBridge
     {
         S2C_ZazenStart packet = S2C_ZazenStart(ios);
         PlayerPrefsBridge.Instance.PlayerData.ZazenStartTime = packet.StartTime;
-        Item item = PlayerPrefsBridge.Instance.GetItemByIdx(packet.ItemIdx);
+        SetPillNum(packet.ItemIdx, packet.ItemNum);
+    }
+
+    /// <summary>The count left of the pill a start used; none was used when the player holds no such item.</summary>
+    private static void SetPillNum(int idx, int num)
+    {
+        Item item = PlayerPrefsBridge.Instance.GetItemByIdx(idx);
         if (item != null)
         {
-            item.CurNum = packet.ItemNum;
+            item.CurNum = num;
         }
     }
 
@@ -517,11 +523,7 @@ public class MessageBridge
         GamePlayer player = PlayerPrefsBridge.Instance.PlayerData;
         player.RetreatStartTime = packet.StartTime;
         player.RetreatEndTime = packet.EndTime;
-        Item item = PlayerPrefsBridge.Instance.GetItemByIdx(packet.ItemIdx);
-        if (item != null)
-        {
-            item.CurNum = packet.ItemNum;
-        }
+        SetPillNum(packet.ItemIdx, packet.ItemNum);
     }
 
     /// <summary>The retreat is over; a breakthrough brings the new level's data.</summary>
