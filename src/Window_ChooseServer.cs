@@ -282,13 +282,14 @@ public class Window_ChooseServer : WindowBase
 
     /// <summary>
     /// Clears the passport token and logs out of the SDK before closing, so the next login starts
-    /// without the old token.
+    /// without the old token; the login window connects to the passport server again, as at start.
     /// </summary>
     public void Btn_ReLogin()
     {
         Panel_LoginPassport.PassportToken = string.Empty;
         Window_Login login = UIRootMgr.Instance.GetOpenWindow<Window_Login>(WinName.Window_Login);
         GameSDKBridge.Instance.SDKLogout(false);
+        login.DifferAccount();
         base.CloseWindow(CloseActionType.None);
     }
 

@@ -45,6 +45,31 @@ public class LoginTests
         }
     }
 
+    /// <summary>Back at the server list from the system window, the switch of passport connects the login again.</summary>
+    [Fact]
+    public void AfterARelogAnotherPassportRegistersAndEnters()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby();
+            game.Host.Open("WindowBig_Setting", new string[0]);
+            game.Click("WindowBig_Setting/BtnSystem");
+            game.Click("Window_System/BtnReLogin");
+            game.WaitFor("Window_ChooseServer");
+            game.Click("BtnSwitchPassport");
+            game.Click("LoginPassport/BtnRegister");
+            game.Type("RegisterPanel/AccountInput", "player02");
+            game.Type("RegisterPanel/PasswordInput", "secret2");
+            game.Type("RegisterPanel/PasswordAgainInput", "secret2");
+            game.Click("RegisterPanel/BtnRegister");
+            game.PassIdentityCheck();
+            game.WaitFor("Window_ChooseServer");
+            game.Click("Part_ItemServer#1/BtnChoose");
+            game.WaitFor("天地初开");
+            Assert.Equal("player02", PlayerPrefsBridge.Instance.PlayerPassportAccount);
+        }
+    }
+
     [Fact]
     public void TheServerListsNoticesOpenOnceAndTheNoticeButtonShowsThemAgain()
     {
