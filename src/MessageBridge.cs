@@ -66,6 +66,9 @@ public class MessageBridge
             case NetCode_S.RetreatFinish:
                 ApplyRetreatFinish(ios);
                 break;
+            case NetCode_S.SnapshotCareer:
+                PlayerPrefsBridge.Instance.CareerAccessor.Init(S2C_SnapshotCareer(ios));
+                break;
             case NetCode_S.PullGodhoodInfo:
                 PlayerPrefsBridge.Instance.GodhoodAccessor.IsGodhoodInit = true;
                 ReadGodhoodNums(ios);

@@ -96,4 +96,5 @@ public enum NetCode_S : short
     ResMapDice = 1191,
     RetreatStart = 1292,
     RetreatFinish = 1293,
+    SnapshotCareer = 1294,
 }

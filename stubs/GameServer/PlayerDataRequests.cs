@@ -28,6 +28,8 @@ namespace GameServer
             public int RetreatCount, RetreatLose, XinMoLose, LeiJieLose, BattleCount, BattleWinCount, PlotBattleLose, TravelBattleLose;
             /// <summary>Fights decided ahead of their time (the old race's bouts), counted once it has come: when, and whether won.</summary>
             public List<KeyValuePair<long, bool>> Later = new List<KeyValuePair<long, bool>>();
+            /// <summary>The session that pulled the career: it gets the career's snapshot (SnapshotCareer) each time a fight counts.</summary>
+            public Session Session;
         }
 
         /// <summary>The arena: the opponent drawn for the day (0 for none) and the day's counts.</summary>
@@ -97,10 +99,8 @@ namespace GameServer
                     c.Later.Remove(f);
                     CountFight(session.Role, f.Value);
                 });
-                foreach (int value in new[] { c.RetreatCount, c.RetreatLose, c.XinMoLose, c.LeiJieLose, c.BattleCount, c.BattleWinCount, c.PlotBattleLose, c.TravelBattleLose })
-                {
-                    w.Write(value);
-                }
+                c.Session = session;
+                WriteCareer(c, w);
             };
             PullInfoRequests.Kinds[PullInfoType.PVPActivity] = WriteArena;
             PullInfoRequests.Kinds[PullInfoType.GetSectNotice] = (session, w, param) =>
@@ -116,7 +116,8 @@ namespace GameServer
 
         /// <summary>
         /// A fight the stand-in decided, in the career of a role that fought it (none for a guard or a
-        /// nameless entrant); one fought at a later time counts from then.
+        /// nameless entrant); one fought at a later time counts from then, none fought before the role
+        /// was made. The session that pulled the career gets its snapshot.
         /// </summary>
         public static void CountFight(Role role, bool won, long at = 0)
         {
@@ -124,11 +125,23 @@ namespace GameServer
             {
                 role.Part<CareerPart>().Later.Add(new KeyValuePair<long, bool>(at, won));
             }
-            else if (role != null)
+            else if (role != null && (at == 0 || at >= role.BirthTime))
             {
                 CareerPart career = role.Part<CareerPart>();
                 career.BattleCount++;
                 career.BattleWinCount += won ? 1 : 0;
+                if (career.Session != null)
+                {
+                    career.Session.Send(NetCode_S.SnapshotCareer, StatusCode.Ok, w => WriteCareer(career, w));
+                }
+            }
+        }
+
+        private static void WriteCareer(CareerPart c, BinaryWriter w)
+        {
+            foreach (int value in new[] { c.RetreatCount, c.RetreatLose, c.XinMoLose, c.LeiJieLose, c.BattleCount, c.BattleWinCount, c.PlotBattleLose, c.TravelBattleLose })
+            {
+                w.Write(value);
             }
         }
 

@@ -126,16 +126,22 @@ public class RemainingClassesTests
         }
     }
 
-    /// <summary>The lobby pulls the career on entering; each fight the server decides counts in it.</summary>
+    /// <summary>
+    /// The lobby pulls the career on entering, a new role's without the old race's bouts fought before
+    /// it was made; each fight the server decides comes in the career's snapshot.
+    /// </summary>
     [Fact]
-    public void TheBattleRecordShowsThePulledCareer()
+    public void TheBattleRecordShowsTheCareerAsItsFightsCount()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings =>
+        {
+            settings.Roles.Add(new ServerSettings.ExistingRole { Account = "jian1", Password = "secret1", ServerId = 1, Name = "剑一" });
+            settings.Roles.Add(new ServerSettings.ExistingRole { Account = "jian2", Password = "secret1", ServerId = 1, Name = "剑二" });
+        }))
         {
             Role role = game.EnterLobby(r => r.Part<PlayerDataRequests.CareerPart>().XinMoLose = 2);
-            // The old race's bouts fought by now, drawn on entering, are in the career already.
-            var career = role.Part<PlayerDataRequests.CareerPart>();
-            int fights = career.BattleCount + 2, wins = career.BattleWinCount + 1;
+            game.Host.Open("Window_BattleRecord", new string[0]);
+            game.WaitFor("Window_BattleRecord/TextBattleCount: 战斗总场次：0场");
             Assert.Null(game.Host.Open("Window_EndlessChoose", new string[0]));
             game.Click("Part_ItemEndlessChoose#1/BtnEnter");
             game.WaitFor("TextTitleName: 问心路第1关");
@@ -148,10 +154,9 @@ public class RemainingClassesTests
             }
             game.Click("BtnChallenge");
             game.WaitFor("问心路第2关");
-            game.Pull(PullInfoType.CareerInfo);
             game.Host.Open("Window_BattleRecord", new string[0]);
-            string screen = game.WaitFor("Window_BattleRecord/TextBattleCount: 战斗总场次：" + fights + "场");
-            Assert.Contains("Window_BattleRecord/TextWinRate: 战斗总胜率：" + (wins * 100f / fights).ToString("f0") + "%", screen);
+            string screen = game.WaitFor("Window_BattleRecord/TextBattleCount: 战斗总场次：2场");
+            Assert.Contains("Window_BattleRecord/TextWinRate: 战斗总胜率：50%", screen);
             Assert.Contains("Window_BattleRecord/TextLoseXinMo: 被心魔击败：2次", screen);
         }
     }
