@@ -34,12 +34,17 @@ public class RaceAndBattleRecordTests
 
             string screen = game.WaitFor("Window_RaceResult/TextResult: 入围3人");
             Assert.Contains("Window_RaceResult/TextTitle: 宗门赛结果", screen);
+            Assert.Contains("Part_ItemRaceRank#1/TextName: 剑一", screen);
+            Assert.Contains("Part_ItemRaceRank#3/TextPoint: 积分：0", screen);
             Assert.Contains("[WindowBig_Race/BtnRace0] (disabled)", screen);
             Assert.Contains("[WindowBig_Race/BtnRace1]", screen);
             Assert.DoesNotContain("BtnRace2", screen);
 
             game.Click("WindowBig_Race/BtnRace1");
-            Assert.Contains("Window_RaceResult/TextTitle: 突围赛结果", game.WaitFor("Window_RaceResult/TextResult: 入围8人"));
+            screen = game.WaitFor("Window_RaceResult/TextResult: 入围8人");
+            Assert.Contains("Window_RaceResult/TextTitle: 突围赛结果", screen);
+            Assert.Contains("Part_ItemRaceRank#2/TextName: 剑二", screen);
+            Assert.Contains("Part_ItemRaceRank#8/TextRank: 第8组", screen);
 
             game.Click("WindowBig_Race/BtnExit");
             screen = game.WaitFor("WindowBig_Activity/TextTitle: 日常活动");
