@@ -7,16 +7,26 @@ using UnityEngine.UI;
 /// </summary>
 public class Window_RetreatDetial : WindowBase
 {
-    private Text mTextState;
+    private ViewObj mViewObj;
+
+    public class ViewObj
+    {
+        public Text TextState;
+
+        public ViewObj(UIViewBase view)
+        {
+            TextState = view.GetCommon<Text>("TextState");
+        }
+    }
 
     public void OpenWindow(bool isOrigin)
     {
-        if (mTextState == null)
+        if (mViewObj == null)
         {
-            mTextState = mViewBase.GetCommon<Text>("TextState");
+            mViewObj = new ViewObj(mViewBase);
         }
         OpenWin();
-        mTextState.text = string.Format("闭关中，结束于{0:yyyy-MM-dd HH:mm}", TUtility.ConvertToDateTime(PlayerPrefsBridge.Instance.PlayerData.RetreatEndTime));
+        mViewObj.TextState.text = string.Format("闭关中，结束于{0:yyyy-MM-dd HH:mm}", TUtility.ConvertToDateTime(PlayerPrefsBridge.Instance.PlayerData.RetreatEndTime));
         if (PlayerPrefsBridge.Instance.RetreatFinish())
         {
             RegisterNetCodeHandler(NetCode_S.RetreatFinish, S2C_RetreatFinish);

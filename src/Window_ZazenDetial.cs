@@ -5,16 +5,26 @@ using UnityEngine.UI;
 /// </summary>
 public class Window_ZazenDetial : WindowBase
 {
-    private Text mTextState;
+    private ViewObj mViewObj;
+
+    public class ViewObj
+    {
+        public Text TextState;
+
+        public ViewObj(UIViewBase view)
+        {
+            TextState = view.GetCommon<Text>("TextState");
+        }
+    }
 
     public void OpenWindow(bool isOrigin)
     {
-        if (mTextState == null)
+        if (mViewObj == null)
         {
-            mTextState = mViewBase.GetCommon<Text>("TextState");
+            mViewObj = new ViewObj(mViewBase);
         }
         OpenWin();
         long endTime = PlayerPrefsBridge.Instance.GetCurSitStartTime() + GameConstUtils.max_zazen_time;
-        mTextState.text = string.Format("打坐中，结束于{0:yyyy-MM-dd HH:mm}", TUtility.ConvertToDateTime(endTime));
+        mViewObj.TextState.text = string.Format("打坐中，结束于{0:yyyy-MM-dd HH:mm}", TUtility.ConvertToDateTime(endTime));
     }
 }
