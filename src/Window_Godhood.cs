@@ -25,34 +25,63 @@ public class Window_Godhood : WindowBase
         }
     }
 
-    private Text mTextGodhood;
-    private Text mTextGodNums;
-    private Button mBtnClose;
-    private GameObject mPartItemGod;
-    private Transform mRootGod;
+    public class NumObj : SmallViewObj
+    {
+        public Text TextName;
+        public Text TextNum;
+
+        public override void Init(UIViewBase view)
+        {
+            if (View != null) return;
+
+            base.Init(view);
+            TextName = view.GetCommon<Text>("TextName");
+            TextNum = view.GetCommon<Text>("TextNum");
+        }
+    }
+
+    public class ViewObj
+    {
+        public Text TextGodhood;
+        public Button BtnClose;
+        public GameObject Part_ItemGodNum;
+        public Transform RootGodNum;
+        public GameObject Part_ItemGod;
+        public Transform RootGod;
+
+        public ViewObj(UIViewBase view)
+        {
+            TextGodhood = view.GetCommon<Text>("TextGodhood");
+            BtnClose = view.GetCommon<Button>("BtnClose");
+            Part_ItemGodNum = view.GetCommon<GameObject>("Part_ItemGodNum");
+            RootGodNum = view.GetCommon<Transform>("RootGodNum");
+            Part_ItemGod = view.GetCommon<GameObject>("Part_ItemGod");
+            RootGod = view.GetCommon<Transform>("RootGod");
+        }
+    }
+
+    private ViewObj mViewObj;
+    private List<NumObj> mNumList;
     private List<GodObj> mGodList;
     private List<God> mGods;
 
     public void OpenWindow()
     {
-        if (mTextGodhood == null)
+        if (mViewObj == null)
         {
-            mTextGodhood = mViewBase.GetCommon<Text>("TextGodhood");
-            mTextGodNums = mViewBase.GetCommon<Text>("TextGodNums");
-            mBtnClose = mViewBase.GetCommon<Button>("BtnClose");
-            mPartItemGod = mViewBase.GetCommon<GameObject>("Part_ItemGod");
-            mRootGod = mViewBase.GetCommon<Transform>("RootGod");
+            mViewObj = new ViewObj(mViewBase);
         }
         OpenWin();
-        mTextGodhood.text = string.Format("当前神位:{0}", God.GetGodhoodName(PlayerPrefsBridge.Instance.PlayerData.Godhood));
-        var lines = new List<string>();
-        foreach (KeyValuePair<int, int> pair in PlayerPrefsBridge.Instance.GodhoodAccessor.GodhoodNums)
+        mViewObj.TextGodhood.text = string.Format("当前神位:{0}", God.GetGodhoodName(PlayerPrefsBridge.Instance.PlayerData.Godhood));
+        var nums = new List<KeyValuePair<int, int>>(PlayerPrefsBridge.Instance.GodhoodAccessor.GodhoodNums);
+        mNumList = TAppUtility.Instance.AddViewInstantiate(mNumList, mViewObj.Part_ItemGodNum, mViewObj.RootGodNum, nums.Count, true);
+        for (int i = 0; i < nums.Count; i++)
         {
-            God god = God.GodFetcher.GetGodByCopy(pair.Key);
-            lines.Add(string.Format("{0}({1}) {2}/{3}", god.Name, god.LevelName, pair.Value, god.TotalNum));
+            God god = God.GodFetcher.GetGodByCopy(nums[i].Key);
+            mNumList[i].TextName.text = string.Format("{0}({1})", god.Name, god.LevelName);
+            mNumList[i].TextNum.text = string.Format("{0}/{1}", nums[i].Value, god.TotalNum);
         }
-        mTextGodNums.text = string.Join("\n", lines);
-        UIExtend.SetOnAduioClick(mBtnClose, () => CloseWindow(CloseActionType.None));
+        UIExtend.SetOnAduioClick(mViewObj.BtnClose, () => CloseWindow(CloseActionType.None));
 
         mGods = God.GodFetcher.GetGodAllByCopy();
         FreshSeats(null);
@@ -66,7 +95,7 @@ public class Window_Godhood : WindowBase
     /// <summary>Each god's seats as GodhoodAccessor holds them: its NPCs until its pull has come.</summary>
     private void FreshSeats(BinaryReader ios)
     {
-        mGodList = TAppUtility.Instance.AddViewInstantiate(mGodList, mPartItemGod, mRootGod, mGods.Count, true);
+        mGodList = TAppUtility.Instance.AddViewInstantiate(mGodList, mViewObj.Part_ItemGod, mViewObj.RootGod, mGods.Count, true);
         for (int i = 0; i < mGods.Count; i++)
         {
             mGodList[i].TextName.text = string.Format("{0}({1})", mGods[i].Name, mGods[i].LevelName);

@@ -422,7 +422,8 @@ public class CaveTests
             Role role = game.EnterLobby(r => r.Level = 16);
             OpenCave(game);
             game.Click("BtnGodhood");
-            string screen = game.WaitFor("Window_Godhood/TextGodNums: 土地神(下位神) 2/8");
+            string screen = game.WaitFor("Part_ItemGodNum/TextNum: 2/8");
+            Assert.Contains("Part_ItemGodNum/TextName: 土地神(下位神)", screen);
             Assert.Contains("Window_Godhood/TextGodhood: 当前神位:土地神", screen);
             Assert.True(PlayerPrefsBridge.Instance.GodhoodAccessor.IsGodhoodInit);
 
@@ -430,14 +431,15 @@ public class CaveTests
             game.Click("Window_Godhood/BtnClose");
             OpenCave(game);
             game.Click("BtnGodhood");
-            Assert.Contains("土地神(下位神) 2/8", game.WaitFor("Window_Godhood/TextGodNums"));
+            Assert.Contains("Part_ItemGodNum/TextNum: 2/8", game.WaitFor("Part_ItemGodNum/TextNum"));
 
             PlayerPrefsBridge.Instance.GodhoodAccessor.NextGetNumsTime = 0;
             game.Click("Window_Godhood/BtnClose");
             OpenCave(game);
             game.Click("BtnGodhood");
-            screen = game.WaitFor("山神(中位神) 1/4");
-            Assert.Contains("土地神(下位神) 1/8", screen);
+            screen = game.WaitFor("Part_ItemGodNum#2/TextName: 山神(中位神)");
+            Assert.Contains("Part_ItemGodNum#2/TextNum: 1/4", screen);
+            Assert.Contains("Part_ItemGodNum#1/TextNum: 1/8", screen);
         }
     }
 
