@@ -31,13 +31,33 @@ public class Window_RaceBreakout : WindowBase
     public class GroupObj : SmallViewObj
     {
         public Text TextGroup;
-        public Text TextPlayers;
+        public Transform RootPlayer;
+        public GameObject Part_ItemRacePlayer;
+        public List<PlayerObj> PlayerObjs = new List<PlayerObj>();
 
         public override void Init(UIViewBase view)
         {
+            if (View != null) return;
             base.Init(view);
             TextGroup = view.GetCommon<Text>("TextGroup");
-            TextPlayers = view.GetCommon<Text>("TextPlayers");
+            RootPlayer = view.GetCommon<Transform>("RootPlayer");
+            Part_ItemRacePlayer = view.GetCommon<GameObject>("Part_ItemRacePlayer");
+        }
+    }
+
+    public class PlayerObj : SmallViewObj
+    {
+        public Text TextName;
+        public Text TextPoint;
+        public Text TextResult;
+
+        public override void Init(UIViewBase view)
+        {
+            if (View != null) return;
+            base.Init(view);
+            TextName = view.GetCommon<Text>("TextName");
+            TextPoint = view.GetCommon<Text>("TextPoint");
+            TextResult = view.GetCommon<Text>("TextResult");
         }
     }
 
@@ -62,10 +82,13 @@ public class Window_RaceBreakout : WindowBase
         mGroupObjs = TAppUtility.Instance.AddViewInstantiate<GroupObj>(mGroupObjs, mViewObj.Part_ItemRaceGroup, mViewObj.RootGroup, groups.Count, true);
         for (int i = 0; i < groups.Count; i++)
         {
-            mGroupObjs[i].TextGroup.text = string.Format("第{0}组", groups[i].GroupNum + 1);
-            var lines = new List<string>();
-            foreach (BreakoutPlayer player in groups[i].PlayerList)
+            GroupObj groupObj = mGroupObjs[i];
+            groupObj.TextGroup.text = string.Format("第{0}组", groups[i].GroupNum + 1);
+            List<BreakoutPlayer> players = groups[i].PlayerList;
+            groupObj.PlayerObjs = TAppUtility.Instance.AddViewInstantiate<PlayerObj>(groupObj.PlayerObjs, groupObj.Part_ItemRacePlayer, groupObj.RootPlayer, players.Count, true);
+            for (int j = 0; j < players.Count; j++)
             {
+                BreakoutPlayer player = players[j];
                 // A bit for each round the player won, read back round by round.
                 int winLayer = 0;
                 for (int round = 0; round < race.BreakoutTodayBattleRound; round++)
@@ -83,9 +106,10 @@ public class Window_RaceBreakout : WindowBase
                 {
                     results += RaceAccessor.GetResult(winLayer, round) ? "胜" : "负";
                 }
-                lines.Add(string.Format("{0}  积分：{1}  {2}", player.Name, player.Point, results));
+                groupObj.PlayerObjs[j].TextName.text = player.Name;
+                groupObj.PlayerObjs[j].TextPoint.text = string.Format("积分：{0}", player.Point);
+                groupObj.PlayerObjs[j].TextResult.text = results;
             }
-            mGroupObjs[i].TextPlayers.text = string.Join("\n", lines);
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using GameServer;
 using Xunit;
 
@@ -84,8 +83,10 @@ public class RaceAndBattleRecordTests
 
             string screen = game.WaitFor("Window_RaceBreakout/TextDay: 第1天  已战2/3轮");
             Assert.Contains("Window_RaceBreakout/TextTitle: 第2届突围赛", screen);
-            Assert.Contains("Part_ItemRaceGroup#1/TextPlayers: 剑一  积分：2  胜胜", screen);
-            Assert.Contains("Part_ItemRaceGroup#2/TextPlayers: 剑二  积分：2  胜胜", screen);
+            Assert.Contains("Part_ItemRaceGroup#1/RootPlayer/Part_ItemRacePlayer#1/TextName: 剑一", screen);
+            Assert.Contains("Part_ItemRaceGroup#1/RootPlayer/Part_ItemRacePlayer#1/TextResult: 胜胜", screen);
+            Assert.Contains("Part_ItemRaceGroup#2/RootPlayer/Part_ItemRacePlayer#1/TextName: 剑二", screen);
+            Assert.Contains("Part_ItemRaceGroup#2/RootPlayer/Part_ItemRacePlayer#1/TextPoint: 积分：2", screen);
             Assert.Contains("Part_ItemRaceGroup#8/TextGroup: 第8组", screen);
         }
     }
@@ -104,11 +105,13 @@ public class RaceAndBattleRecordTests
 
             string screen = game.WaitFor("Window_RaceEight/TextTitle: 第2届八强赛");
             Assert.Contains("Window_RaceEight/TextState: 总决赛  第4天  已战1/3轮", screen);
-            Assert.Contains("Window_RaceEight/TextPlayers: 剑一  积分:2  胜:7\n    剑二  积分:0  胜:0", screen);
-            Assert.Contains("Window_RaceEight/TextBracket: 八进四  剑一 对 剑二  剑一胜", screen);
-            Assert.Contains("半决赛  剑一 对 ", screen);
-            Assert.Contains("总决赛  剑一 对 ", screen);
-            Assert.EndsWith("  未决", screen.Split('\n').First(line => line.Contains("总决赛  剑一 对 ")));
+            Assert.Contains("Part_ItemEightPlayer#1/TextWin: 胜:7", screen);
+            Assert.Contains("Part_ItemEightPlayer#2/TextName: 剑二", screen);
+            Assert.Contains("Part_ItemEightPk#1/TextPk: 剑一 对 剑二", screen);
+            Assert.Contains("Part_ItemEightPk#1/TextWinner: 剑一胜", screen);
+            Assert.Contains("Part_ItemEightPk#5/TextPk: 剑一 对 ", screen);
+            Assert.Contains("Part_ItemEightPk#7/TextPk: 剑一 对 ", screen);
+            Assert.Contains("Part_ItemEightPk#7/TextWinner: 未决", screen);
             Assert.Contains("Window_RaceEight/TextChampion: 冠军：未决", screen);
         }
     }
