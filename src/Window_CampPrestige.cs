@@ -16,6 +16,7 @@ public class Window_CampPrestige : WindowBase
 
         public override void Init(UIViewBase view)
         {
+            if (View != null) return;
             base.Init(view);
             TextName = view.GetCommon<Text>("TextName");
             TextScore = view.GetCommon<Text>("TextScore");

@@ -39,6 +39,7 @@ public class Window_RaceSect : WindowBase
 
         public override void Init(UIViewBase view)
         {
+            if (View != null) return;
             base.Init(view);
             TextRank = view.GetCommon<Text>("TextRank");
             TextName = view.GetCommon<Text>("TextName");
