@@ -36,6 +36,9 @@ namespace GameServer
             public int[] Pets = new int[0];
             /// <summary>The spells on the six battle slots, by Spell record (0 for none); each is held in the spell inventory.</summary>
             public int[] SpellList = new int[0];
+            /// <summary>What a role holds of the war map's boss fights, by boss (attack, defence): its fights and its damage or rounds held.</summary>
+            public int[] CrossBossBattles = new int[0];
+            public int[] CrossBossScores = new int[0];
         }
 
         /// <summary>A recipe being made: how many, and the minutes until it is done (0 or less: done).</summary>
@@ -86,10 +89,8 @@ namespace GameServer
             /// <summary>The sect battle's entries and points.</summary>
             public int PVPResMapNum;
             public int PVPResMapPoint;
-            /// <summary>What a role holds of the war map's fights: solo points, and by boss (attack, defence) its fights and its damage or rounds held.</summary>
+            /// <summary>What a new role holds of the war map's solo fights: its points.</summary>
             public int CrossSoloPoint;
-            public int[] CrossBossBattles = new int[0];
-            public int[] CrossBossScores = new int[0];
         }
 
         /// <summary>

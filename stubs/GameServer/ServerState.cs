@@ -178,7 +178,7 @@ namespace GameServer
             foreach (ServerSettings.ExistingRole existing in settings.Roles)
             {
                 RegisterPassport(existing.Account, existing.Password);
-                Role role = CreateRole("passport:" + existing.Account, existing.ServerId, 1);
+                Role role = AddRole("passport:" + existing.Account, existing.ServerId, 1);
                 role.Name = existing.Name;
                 role.Level = existing.Level;
                 role.Sect = (byte)existing.Sect;
@@ -381,6 +381,20 @@ namespace GameServer
         {
             lock (mLock)
             {
+                Role role = AddRole(accountKey, serverId, sex);
+                SectRequests.NewRole(role, Settings.NewRole, Random);
+                PlayerDataRequests.NewRole(role, Settings.NewRole);
+                CrossMapRequests.NewRole(role, Settings.NewRole);
+                Hold(role, Settings.NewRole);
+                return role;
+            }
+        }
+
+        /// <summary>A role on the account's server with a new role's name, body and values; the parts of the settings' NewRole are a new role's alone.</summary>
+        private Role AddRole(string accountKey, int serverId, byte sex)
+        {
+            lock (mLock)
+            {
                 var role = new Role();
                 role.Uid = mNextRoleUid++;
                 role.AccountKey = accountKey;
@@ -405,10 +419,6 @@ namespace GameServer
                 role.PropLevels = (int[])Settings.NewRole.PropLevels.Clone();
                 role.EquipList = (int[])Settings.NewRole.EquipList.Clone();
                 role.BirthTime = AppTimer.CurTimeStampMsSecond;
-                SectRequests.NewRole(role, Settings.NewRole, Random);
-                PlayerDataRequests.NewRole(role, Settings.NewRole);
-                CrossMapRequests.NewRole(role, Settings.NewRole);
-                Hold(role, Settings.NewRole);
                 string key = accountKey + "@" + serverId;
                 if (!mRoles.ContainsKey(key))
                 {
@@ -442,6 +452,11 @@ namespace GameServer
             {
                 role.SpellList[i] = values.SpellList[i] > 0 ? i + 1 : 0;
             }
+            CrossMapPlayer cross = role.Part<CrossMapPlayer>();
+            cross.BossBattles = new int[2];
+            cross.BossScores = new int[2];
+            Array.Copy(values.CrossBossBattles, cross.BossBattles, Math.Min(2, values.CrossBossBattles.Length));
+            Array.Copy(values.CrossBossScores, cross.BossScores, Math.Min(2, values.CrossBossScores.Length));
         }
 
         /// <summary>A new role in the old one's place, on its account and server; the old role is gone.</summary>

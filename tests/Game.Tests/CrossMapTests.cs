@@ -265,24 +265,21 @@ public class CrossMapTests
         }
     }
 
-    /// <summary>Each boss has its own fights, score, ranking and place; the times tell when both bosses end.</summary>
+    /// <summary>
+    /// Each boss has its own fights, score, ranking and place, a role of the settings' its own
+    /// score; the times tell when both bosses end.
+    /// </summary>
     [Fact]
     public void TheBossCitiesShowWhetherTheirBossIsOutAndTheirRanking()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings =>
         {
-            Role role = game.EnterLobby(r =>
-            {
-                Saved(r);
-                r.Part<CrossMapPlayer>().BossBattles = new[] { 3, 2 };
-                r.Part<CrossMapPlayer>().BossScores = new[] { 1500, 6 };
-            });
-            Role rival;
-            lock (game.Server.State)
-            {
-                rival = game.Server.State.CreateRole("rival", 2, 2);
-                rival.Part<CrossMapPlayer>().BossScores = new[] { 2000, 4 };
-            }
+            settings.NewRole.CrossBossBattles = new[] { 3, 2 };
+            settings.NewRole.CrossBossScores = new[] { 1500, 6 };
+            settings.Roles.Add(new ServerSettings.ExistingRole { Account = "rival", Password = "secret1", ServerId = 2, Name = "敌手", CrossBossScores = new[] { 2000, 4 } });
+        }))
+        {
+            Role role = game.EnterLobby(Saved);
             OpenMap(game);
             game.Click(Map + "5/IconImage");
             string screen = game.WaitFor("Window_CrossBoss/TextTitle: 攻城BOSS");
@@ -291,7 +288,7 @@ public class CrossMapTests
             Assert.Contains("Window_CrossBoss/TextValue: 伤害:1500", screen);
             Assert.Contains("Window_CrossBoss/TextMyRank: 伤害排名:2", screen);
             Assert.Contains("Window_CrossBoss/TextEndTime: 结束时间:" + TUtility.ConvertToDateTime(War(game).Start + 2 * CrossMapWar.BossTime).ToString("yyyy-MM-dd HH:mm"), screen);
-            Assert.Contains("Part_ItemCrossBossRank#1/TextName: " + rival.Name, screen);
+            Assert.Contains("Part_ItemCrossBossRank#1/TextName: 敌手", screen);
             Assert.Contains("Part_ItemCrossBossRank#1/TextPoint: 2000", screen);
             Assert.Contains("Part_ItemCrossBossRank#2/TextServer: 青云山", screen);
             game.Click("Window_CrossBoss/BtnClose");
