@@ -190,8 +190,10 @@ namespace GameServer
             });
         }
 
+        /// <summary>The standing once the map has fought what is due (CrossMapWar.Of).</summary>
         private static void PullCrossStatis(Session session, BinaryReader ios)
         {
+            CrossMapWar.Of(session.State, session.ServerId);
             CrossWar war = CrossWar.Of(session.State, session.ServerId);
             if (war == null)
             {

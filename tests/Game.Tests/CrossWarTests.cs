@@ -193,55 +193,43 @@ public class CrossWarTests
         }
     }
 
+    /// <summary>Server 1's champion wins the round against none; each server has its roles' boss scores.</summary>
     [Fact]
     public void TheRankTabListsEachServersPointsAndTheRewardPoints()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(Fought))
         {
             game.EnterLobby(r => Saved(r));
-            lock (game.Server.State)
-            {
-                CrossWar war = CrossWar.Of(game.Server.State, 1);
-                war.Scores[CrossActivityType.CrossCity][2] = 300;
-                war.Scores[CrossActivityType.CrossBoss][1] = 100;
-                war.Scores[CrossActivityType.CrossChampion][1] = 50;
-            }
             OpenWarWindow(game);
             game.Click("BtnRank");
             string screen = game.WaitFor("Window_CrossStatis/TextRewardPoint: 奖励积分:80");
             Assert.Contains("Part_ItemCrossStatis#1/TextServer: 青云山", screen);
             Assert.Contains("Part_ItemCrossStatis#1/TextBoss: 100", screen);
-            Assert.Contains("Part_ItemCrossStatis#1/TextChampion: 50", screen);
-            Assert.Contains("Part_ItemCrossStatis#1/TextTotal: 150", screen);
+            Assert.Contains("Part_ItemCrossStatis#1/TextChampion: 500", screen);
+            Assert.Contains("Part_ItemCrossStatis#1/TextTotal: 600", screen);
             Assert.Contains("Part_ItemCrossStatis#2/TextServer: 昆仑墟", screen);
-            Assert.Contains("Part_ItemCrossStatis#2/TextCity: 300", screen);
-            Assert.Contains("Part_ItemCrossStatis#2/TextTotal: 300", screen);
+            Assert.Contains("Part_ItemCrossStatis#2/TextBoss: 700", screen);
+            Assert.Contains("Part_ItemCrossStatis#2/TextChampion: 0", screen);
+            Assert.Contains("Part_ItemCrossStatis#2/TextTotal: 700", screen);
         }
     }
 
     [Fact]
     public void TheServerInfoShowsTheGroupStandingTitleAndWarMerit()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(Fought))
         {
             game.EnterLobby(r =>
             {
                 r.CrossGold = 12345;
                 r.CrossTitle = 1;
             });
-            lock (game.Server.State)
-            {
-                CrossWar war = CrossWar.Of(game.Server.State, 1);
-                war.Scores[CrossActivityType.CrossCity][2] = 300;
-                war.Scores[CrossActivityType.CrossBoss][1] = 100;
-                war.Scores[CrossActivityType.CrossChampion][1] = 50;
-            }
             string screen = SetUp(game);
 
             Assert.Contains("PanelMyServerInfo/TextServer: 青云山信息", screen);
             Assert.Contains("PanelMyServerInfo/TextRank: 当前排名：2", screen);
-            Assert.Contains("PanelMyServerInfo/TextPointNum: 总积分：150", screen);
-            Assert.Contains("PanelMyServerInfo/TextPointChampion: 至尊积分：50", screen);
+            Assert.Contains("PanelMyServerInfo/TextPointNum: 总积分：600", screen);
+            Assert.Contains("PanelMyServerInfo/TextPointChampion: 至尊积分：500", screen);
             Assert.Contains("PanelMyServerInfo/TextPointBoss: 魔物积分：100", screen);
             Assert.Contains("PanelMyServerInfo/TextPointCity: 城池积分：0", screen);
             Assert.Contains("PanelMyServerInfo/TextMyTitle: 当前称号：武道魁首", screen);
@@ -301,6 +289,17 @@ public class CrossWarTests
             game.Click("BtnCrossShop");
             game.WaitUntil(() => shop.NextRefreshTime == refresh + 1, () => "timed out", 5);
         }
+    }
+
+    /// <summary>
+    /// The war's fights: the new role's attack boss damage, server 1's race champion (title 1), a
+    /// role of server 2 with scores on both bosses.
+    /// </summary>
+    private static void Fought(ServerSettings settings)
+    {
+        settings.NewRole.CrossBossScores = new[] { 100 };
+        settings.Roles.Add(new ServerSettings.ExistingRole { Account = "champion", Password = "secret1", ServerId = 1, Name = "剑尊", Titles = new[] { 1 } });
+        settings.Roles.Add(new ServerSettings.ExistingRole { Account = "rival", Password = "secret1", ServerId = 2, Name = "敌手", CrossBossScores = new[] { 300, 400 } });
     }
 
     /// <summary>A role that set up its war player before: the given spells, or normal attacks.</summary>
