@@ -302,6 +302,21 @@ public class CrossMapTests
         }
     }
 
+    /// <summary>The schedule began two hours ago: both bosses (an hour each) are gone for this session.</summary>
+    [Fact]
+    public void ABossThatHasGoneIsOverForTheSession()
+    {
+        using (var game = new GameSession(settings => settings.CrossMapStartMinutes = -121))
+        {
+            game.EnterLobby(Saved);
+            OpenMap(game);
+            game.Click(Map + "5/IconImage");
+            string screen = game.WaitFor("Window_CrossBoss/TextTitle: 攻城BOSS");
+            Assert.Contains("Window_CrossBoss/TextState: BOSS未出现", screen);
+            Assert.Contains("Window_CrossBoss/TextEndTime: 本届BOSS已结束", screen);
+        }
+    }
+
     [Fact]
     public void TheExpeditionPutsAChildInASlot()
     {
