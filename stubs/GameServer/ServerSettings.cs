@@ -39,6 +39,14 @@ namespace GameServer
             /// <summary>What a role holds of the war map's boss fights, by boss (attack, defence): its fights and its damage or rounds held.</summary>
             public int[] CrossBossBattles = new int[0];
             public int[] CrossBossScores = new int[0];
+            /// <summary>The war's solo challenges left and the expedition disciples' revives.</summary>
+            public int CrossSoloChallenges;
+            public int CrossChildRevives;
+            /// <summary>Its damage to the festival's disciples' world boss, in its best fight and in all; its rewards and fallen disciples (Child records).</summary>
+            public int ChildWorldBossDamage;
+            public long ChildWorldBossDamageAll;
+            public int ChildWorldBossRewards;
+            public int[] ChildWorldBossDeadChildren = new int[0];
         }
 
         /// <summary>A recipe being made: how many, and the minutes until it is done (0 or less: done).</summary>
@@ -108,8 +116,6 @@ namespace GameServer
             public int[] Titles = new int[0];
             /// <summary>The damage the role has dealt to each sage boss (SageBoss records from 1) at the first level of the running week.</summary>
             public long[] SageBossDamage = new long[0];
-            /// <summary>Its damage to the festival's disciples' world boss, in one fight.</summary>
-            public int ChildWorldBossDamage;
         }
 
         /// <summary>The notice of a sect on a game server: who set it, when (Unix milliseconds), its text.</summary>

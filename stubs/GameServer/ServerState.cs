@@ -184,8 +184,6 @@ namespace GameServer
                 role.Sect = (byte)existing.Sect;
                 role.Titles.AddRange(existing.Titles);
                 Hold(role, existing);
-                role.Part<FestivityRequests.FestivityPart>().ChildWorldBossDamageOnce = existing.ChildWorldBossDamage;
-                role.Part<FestivityRequests.FestivityPart>().ChildWorldBossDamageAll = existing.ChildWorldBossDamage;
             }
         }
 
@@ -457,6 +455,13 @@ namespace GameServer
             cross.BossScores = new int[2];
             Array.Copy(values.CrossBossBattles, cross.BossBattles, Math.Min(2, values.CrossBossBattles.Length));
             Array.Copy(values.CrossBossScores, cross.BossScores, Math.Min(2, values.CrossBossScores.Length));
+            cross.SoloChallenges = values.CrossSoloChallenges;
+            cross.ChildRevives = values.CrossChildRevives;
+            FestivityRequests.FestivityPart festivity = role.Part<FestivityRequests.FestivityPart>();
+            festivity.ChildWorldBossDamageOnce = values.ChildWorldBossDamage;
+            festivity.ChildWorldBossDamageAll = values.ChildWorldBossDamageAll;
+            festivity.BossRewardNum = values.ChildWorldBossRewards;
+            festivity.DeadChildList = new List<int>(values.ChildWorldBossDeadChildren);
         }
 
         /// <summary>A new role in the old one's place, on its account and server; the old role is gone.</summary>

@@ -198,13 +198,13 @@ public class CrossMapTests
     [Fact]
     public void ThePvpCityShowsTheSoloGroupAndOpponentsAndItsRankListsTheWarsRoles()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings =>
         {
-            Role role = game.EnterLobby(r =>
-            {
-                Saved(r);
-                r.Part<CrossMapPlayer>().SoloPoint = 30;
-            });
+            settings.NewRole.CrossSoloPoint = 30;
+            settings.NewRole.CrossSoloChallenges = 3;
+        }))
+        {
+            Role role = game.EnterLobby(Saved);
             Role rival;
             lock (game.Server.State)
             {
@@ -218,7 +218,7 @@ public class CrossMapTests
             string screen = game.WaitFor("Window_CrossSolo/TextRank: 排名:2");
             Assert.Contains("Window_CrossSolo/TextGroup: 大乘", screen);
             Assert.Contains("Window_CrossSolo/TextPoint: 积分:30", screen);
-            Assert.Contains("Window_CrossSolo/TextChallengeNum: 剩余挑战次数:0", screen);
+            Assert.Contains("Window_CrossSolo/TextChallengeNum: 剩余挑战次数:3", screen);
             game.Click("Window_CrossSolo/BtnClose");
             game.Click(Map + "7/IconImage");
             screen = game.WaitFor("RootPlayer/Part_ItemCrossSolo/TextName: " + rival.Name);
@@ -349,7 +349,7 @@ public class CrossMapTests
     [Fact]
     public void TheTowerRankShowsTheFloorsAndThePlayersPlace()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings => settings.NewRole.CrossChildRevives = 2))
         {
             Role role = game.EnterLobby(r =>
             {
@@ -364,7 +364,7 @@ public class CrossMapTests
             OpenMap(game);
             game.Click(Map + "11/IconImage");
             string screen = game.WaitFor("Window_CrossChildExpedition/TextTower: 远征第12层");
-            Assert.Contains("Window_CrossChildExpedition/TextReviveNum: 复活次数:0", screen);
+            Assert.Contains("Window_CrossChildExpedition/TextReviveNum: 复活次数:2", screen);
             Assert.Contains("Window_CrossChildExpedition/TextStatus: 远征中", screen);
             game.Click("Window_CrossChildExpedition/BtnRank");
             screen = game.WaitFor("Window_CrossChildTowerRank/TextSelfRank: 2");

@@ -60,29 +60,29 @@ public class FestivityTests
 
     /// <summary>
     /// The world boss is pulled when never loaded, and not again within its refresh CD; the first
-    /// single and total damage are the server's highest.
+    /// single and total damage are the server's highest, from the settings' roles.
     /// </summary>
     [Fact]
     public void TheWorldBossTabPullsTheDamagesOnlyWhenStale()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings =>
         {
-            Role role = game.EnterLobby(r =>
-            {
-                Part(r).ChildWorldBossDamageAll = 1200;
-                Part(r).ChildWorldBossDamageOnce = 700;
-                Part(r).DeadChildList.Add(2);
-            });
-            FestivityRequests.FestivityPart other = Part(game.Server.State.CreateRole("passport:other", 1, 2));
-            other.ChildWorldBossDamageAll = 800;
-            other.ChildWorldBossDamageOnce = 800;
+            settings.NewRole.ChildWorldBossDamage = 700;
+            settings.NewRole.ChildWorldBossDamageAll = 1200;
+            settings.NewRole.ChildWorldBossRewards = 2;
+            settings.NewRole.ChildWorldBossDeadChildren = new[] { 2 };
+            settings.Roles.Add(new ServerSettings.ExistingRole { Account = "other", Password = "secret1", ServerId = 1, Name = "仙子", ChildWorldBossDamage = 800, ChildWorldBossDamageAll = 1000 });
+        }))
+        {
+            Role role = game.EnterLobby();
             Assert.Null(game.Host.Open("WindowBig_Festivity", new[] { "ChildWorldBoss" }));
 
             string screen = game.WaitFor("Window_ChildWorldBoss/TextMyDamage: 累计伤害:1200");
-            Assert.Contains("Window_ChildWorldBoss/TextBossDamage: BOSS已承受伤害:2000", screen);
-            Assert.Contains("TextFirstOnce: 单次伤害第一:仙子10002 800", screen);
-            Assert.Contains("TextFirstTotal: 累计伤害第一:少侠10001 1200", screen);
+            Assert.Contains("Window_ChildWorldBoss/TextBossDamage: BOSS已承受伤害:2200", screen);
+            Assert.Contains("TextFirstOnce: 单次伤害第一:仙子 800", screen);
+            Assert.Contains("TextFirstTotal: 累计伤害第一:" + role.Name + " 1200", screen);
             Assert.Contains("TextMyDamageOnce: 单次最高伤害:700", screen);
+            Assert.Contains("TextRewardNum: 奖励次数:2", screen);
             Assert.Contains("TextDeadChild: 阵亡弟子:苏灵儿", screen);
 
             Part(role).ChildWorldBossDamageAll = 1500;
