@@ -101,7 +101,7 @@ namespace GameServer
         /// The diamond tab: pulled again after a minute (listeners keep paying); the diamonds the
         /// listeners paid the role as champion and not yet taken, all they paid him, today (when
         /// the title holder takes them, as GetDailyCompensateIncome does), whether he took them
-        /// today and whether he may.
+        /// today and whether he may (with diamonds due).
         /// </summary>
         private static void WriteDistributeDiamond(Session session, BinaryWriter w, int param)
         {
@@ -114,7 +114,7 @@ namespace GameServer
             w.Write(role.NextDailyRefreshTime - DayMs);
             w.Write(role.NextDailyRefreshTime);
             w.Write(holder && role.IsGetCompensateIncome);
-            w.Write(holder && !role.IsGetCompensateIncome);
+            w.Write(holder && !role.IsGetCompensateIncome && part.Income > 0);
         }
 
         /// <summary>

@@ -192,6 +192,23 @@ public class CompensateTests
     }
 
     [Fact]
+    public void WithNothingPaidTheDiamondTabHasNothingToTake()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(role =>
+            {
+                role.Level = 12;
+                role.Sect = 2;
+                role.Titles.Add(GameConstUtils.id_race_champion_title);
+            });
+            OpenCompensate(game);
+            game.Click("WindowBig_Compensate/BtnDiamond");
+            Assert.Contains("Window_GetDistributeDiamond/TextDiamond: 应补仙玉:0", game.WaitFor("Window_GetDistributeDiamond/TextState: 不可领取"));
+        }
+    }
+
+    [Fact]
     public void ExchangingGoldPaysTodaysPriceAndShowsTheGold()
     {
         using (var game = new GameSession())
