@@ -298,7 +298,7 @@ public class KingRaceTests
             settings.KingRace.Session = 9;
             for (int session = 1; session < 9; session++)
             {
-                settings.KingRace.PastChampions.Add(new PastChampion { Session = session, Name = "冠军" + session, ServerId = 2, Sect = 1 });
+                settings.KingRace.PastChampions.Add(new PastChampion { Session = session, Name = "冠军" + session, ServerId = session == 1 ? 4 : 2, Sect = 1 });
             }
         }))
         {
@@ -316,7 +316,7 @@ public class KingRaceTests
             game.Click("Window_KingRaceChampion/BtnNext");
             champions = game.WaitFor("Part_KingRaceChampionHis#1/TextName: 冠军1");
             Assert.Contains("Window_KingRaceChampion/TextPageNum: 2/2", champions);
-            Assert.Contains("Part_KingRaceChampionHis#1/TextServer: 昆仑墟", champions);
+            Assert.Contains("Part_KingRaceChampionHis#1/TextServer: 蓬莱岛", champions);
             Assert.Contains("Part_KingRaceChampionHis#1/TextSect: 剑宗", champions);
             Assert.DoesNotContain("Part_KingRaceChampionHis#2/", champions);
             game.Click("Window_KingRaceChampion/BtnPre");
