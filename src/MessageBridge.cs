@@ -1233,6 +1233,7 @@ public class MessageBridge
         }
         player.RecipeList = new List<int>(packet.Recipes);
         PlayerPrefsBridge.Instance.FormatAccessor.ReadForm(ios);
+        ReadChildren(ios);
         PlayerPrefsBridge.Instance.ProduceAccessor = new ProduceAccessor(S2C_SnapShotProduceBotting(ios));
     }
 

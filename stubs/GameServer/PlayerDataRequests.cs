@@ -1,9 +1,9 @@
 // Stand-in for the game server: the role's data that the screens outside this slice pull — the
 // achievement totals, the career counters, the arena (an opponent drawn from the server's other
 // roles, the day's counts), the sect's notice (from the settings) and the holders of a god
-// position — and what the role has at entering that no pull brings: its formation data and its
-// production, sent at the end of EnterGame (a new role's, with its camp, from the settings'
-// NewRole).
+// position — and what the role has at entering: its formation data, its developed disciples (as
+// the sect's pulls bring them too) and its production, sent at the end of EnterGame (a new
+// role's, with its camp, from the settings' NewRole).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -205,7 +205,7 @@ namespace GameServer
             }
         }
 
-        /// <summary>The end of EnterGame: the formation data, in the order FormatAccessor.ReadForm reads it, then the production.</summary>
+        /// <summary>The end of EnterGame: the formation data, in the order FormatAccessor.ReadForm reads it, the developed disciples, then the production.</summary>
         public static void WriteEnterGame(Role role, BinaryWriter w)
         {
             FormatPart f = role.Part<FormatPart>();
@@ -247,6 +247,7 @@ namespace GameServer
                 w.Write((byte)nimbus.Key);
                 w.Write(nimbus.Value);
             }
+            SectRequests.WriteDisciples(w, role.Part<SectRequests.SectPart>());
             List<ProducePart.Item> produce = role.Part<ProducePart>().Items;
             w.Write((byte)produce.Count);
             foreach (ProducePart.Item item in produce)

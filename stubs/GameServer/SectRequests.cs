@@ -253,7 +253,7 @@ namespace GameServer
         }
 
         /// <summary>The disciples, each its Child record and then as ChildData reads one.</summary>
-        private static void WriteDisciples(BinaryWriter w, SectPart part)
+        internal static void WriteDisciples(BinaryWriter w, SectPart part)
         {
             w.Write((byte)part.Disciples.Count);
             foreach (KeyValuePair<int, int> disciple in part.Disciples)

@@ -59,7 +59,7 @@ public class SectTests
         }
     }
 
-    /// <summary>The role's formation: 长蛇阵 at its second level, 60 metal and 12 wood souls, and a disciple.</summary>
+    /// <summary>The role's formation: 长蛇阵 at its second level, 60 metal and 12 wood souls, and a developed disciple of the spring's fate (metal and water souls).</summary>
     private static void GiveFormation(Role role)
     {
         role.Level = 11;
@@ -68,10 +68,12 @@ public class SectTests
         format.Souls[Soul.SoulType.JIN] = 60;
         format.Souls[Soul.SoulType.MU] = 12;
         format.Children.Add(1);
+        Part(role).Disciples[1] = 1;
+        Part(role).DiscipleData[1] = new ChildData { FateIdx = 104, SpellList = new List<int>(), PetList = new int[0] };
     }
 
     [Fact]
-    public void TheSoulTabShowsEachElementsSoulsAndTheFormationSoulsTheyActivate()
+    public void TheSoulTabShowsEachElementsSoulsWithTheFormationsDisciplesAndTheFormationSoulsTheyActivate()
     {
         using (var game = new GameSession())
         {
@@ -82,8 +84,8 @@ public class SectTests
             Assert.Contains("[WindowBig_Sect/BtnSoul] (disabled)", screen);
             Assert.Contains("Part_ItemSoul#1/TextName: 金系", screen);
             Assert.Contains("Part_ItemSoul#1/TextLevel: 修炼: 60(地魂)", screen);
-            Assert.Contains("Part_ItemSoul#1/TextPoint: 灵魂之力: 70 <color=#3fa8ffff>地魂</color>", screen);
-            Assert.Contains("Part_ItemSoul#3/TextPoint: 灵魂之力: 0 <color=#ffffffff>凡魂</color>", screen);
+            Assert.Contains("Part_ItemSoul#1/TextPoint: 灵魂之力: 80 <color=#3fa8ffff>地魂</color>", screen);
+            Assert.Contains("Part_ItemSoul#3/TextPoint: 灵魂之力: 10 <color=#ffffffff>灵魂</color>", screen);
             Assert.Contains("Part_ItemFormationSoul#1/TextActive: 已激活", screen);
             Assert.Contains("Part_ItemFormationSoul#2/TextActive: 未激活", screen);
         }
