@@ -314,6 +314,10 @@ public class MessageBridge
             case GamePlayer.WealthType.CrossGold: player.CrossGold = (add ? player.CrossGold : 0) + value; break;
             case GamePlayer.WealthType.SagePoint: player.SagePoint = (int)((add ? player.SagePoint : 0) + value); break;
         }
+        if (type == GamePlayer.WealthType.Exp)
+        {
+            AppEvtMgr.Instance.Send(new EvtItemData(EvtType.LevelUp, string.Empty), player.Level);
+        }
     }
 
     /// <summary>The companions: the visitors, requests and collection times, then the owned ones.</summary>
@@ -536,6 +540,7 @@ public class MessageBridge
         player.Level = packet.Level;
         player.CurLevelExp = packet.Exp;
         player.Hero.SetLevel(packet.Level);
+        AppEvtMgr.Instance.Send(new EvtItemData(EvtType.LevelUp, string.Empty), player.Level);
     }
 
     /// <summary>The holders of each god position and when they may be pulled again.</summary>
@@ -608,6 +613,7 @@ public class MessageBridge
         player.CurLevelExp += packet.Exp;
         player.Potential += packet.Potential;
         PlayerPrefsBridge.Instance.ChildAccessor.TravelStartTime = 0L;
+        AppEvtMgr.Instance.Send(new EvtItemData(EvtType.LevelUp, string.Empty), player.Level);
     }
 
     /// <summary>The resource map: today's entries, the place reached and the event met there.</summary>
@@ -1152,6 +1158,7 @@ public class MessageBridge
         player.Diamond -= GameUtils.getBuyExpCostDiamond(player.Level - accessor.ChampionPlayer.Level);
         player.CurLevelExp += S2C_BuyExp(ios).Exp;
         accessor.IsBuyExp = true;
+        AppEvtMgr.Instance.Send(new EvtItemData(EvtType.LevelUp, string.Empty), player.Level);
     }
 
     private void ApplyEnterGame(BinaryReader ios)

@@ -60,11 +60,14 @@ public class CompensateTests
             Assert.Contains("Champion/TextState: 化神中期（20级）", screen);
             Assert.Contains("Champion/TextSect: 剑宗", screen);
             Assert.Contains("[Window_Compensate/BtnChange] (disabled)", screen);
+            Assert.DoesNotContain("BtnRetreat/Badge", screen);
 
             game.Click("BtnGetReward");
             game.WaitFor("是否花费80仙玉聆听心得？");
             game.Click("Window_MessageBox/BtnOk");
             screen = game.WaitFor("Lobby/TextSystemMsg: 获得 经验×14400");
+            // The level's experience is full: the hub behind badges the breakthrough retreat.
+            Assert.Contains("WindowBig_CaveChoose/BtnRetreat/Badge: ●", screen);
             Assert.Contains("[Window_Compensate/BtnGetReward] (disabled)", screen);
             Assert.Contains("BtnGetReward/Text: 已领取", screen);
             Assert.Equal(20, player.Diamond);
