@@ -1,6 +1,8 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using NetPacket;
+using UnityEngine;
 
 /// <summary>
 /// The messages: C2S_X builds a request, S2C_X parses a reply and returns it. Before a reply's
@@ -1242,6 +1244,17 @@ public class MessageBridge
         PlayerPrefsBridge.Instance.FormatAccessor.ReadForm(ios);
         ReadChildren(ios);
         PlayerPrefsBridge.Instance.ProduceAccessor = new ProduceAccessor(S2C_SnapShotProduceBotting(ios));
+        foreach (ProduceItem item in PlayerPrefsBridge.Instance.ProduceAccessor.ProduceList)
+        {
+            GameClient.Instance.StartCoroutine(SendProductFinish(item));
+        }
+    }
+
+    /// <summary>Sends ProductFinish once the product reaches its finish time.</summary>
+    private static IEnumerator SendProductFinish(ProduceItem item)
+    {
+        yield return new WaitForSeconds((item.FinishTime - AppTimer.CurTimeStampMsSecond) / 1000f);
+        AppEvtMgr.Instance.Send(new EvtItemData(EvtType.ProductFinish, string.Empty), item);
     }
 
     public IPacket C2S_PassportLogin(string account, string password)

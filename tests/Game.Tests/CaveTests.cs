@@ -78,6 +78,19 @@ public class CaveTests
     }
 
     [Fact]
+    public void AProductReachingItsFinishTimeBadgesTheLifeSkillTab()
+    {
+        using (var game = new GameSession())
+        {
+            game.EnterLobby(r => r.Part<PlayerDataRequests.ProducePart>().Items.Add(
+                new PlayerDataRequests.ProducePart.Item { RecipeId = 6001, Num = 1, FinishTime = AppTimer.CurTimeStampMsSecond + 5000 }));
+            OpenCave(game);
+            Assert.DoesNotContain("BtnLifeSkill/Badge", game.Host.Show());
+            game.WaitFor("WindowBig_CaveChoose/BtnLifeSkill/Badge: ●");
+        }
+    }
+
+    [Fact]
     public void TheCampPrestigeShowsTheCampLevelAndTheNextWithTheirSkills()
     {
         using (var game = new GameSession())
