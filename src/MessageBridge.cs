@@ -133,6 +133,7 @@ public class MessageBridge
             case NetCode_S.CrossChildChange:
                 S2C_CrossChildChange(ios);
                 ReadCrossChildTeam(ios);
+                PlayerPrefsBridge.Instance.CrossChildAccessor.ChildStatus = (CrossChildAccessor.CrossChildStatus)ios.ReadByte();
                 PlayerPrefsBridge.Instance.RaiseSnapShot(PrefsSnapShotEventType.SnapshotCrossChildExpedition);
                 break;
             case NetCode_S.ExchangeGold:

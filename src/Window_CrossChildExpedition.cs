@@ -22,8 +22,8 @@ public class Window_CrossChildExpedition : WindowBase
         CrossChildAccessor childAccessor = PlayerPrefsBridge.Instance.CrossChildAccessor;
         mViewObj.TextTower.text = string.Format("远征第{0}层", childAccessor.ChildExpeditionTower);
         mViewObj.TextReviveNum.text = string.Format("复活次数:{0}", childAccessor.ChildReviveNum);
-        mViewObj.TextStatus.text = childAccessor.ChildStatus == CrossChildAccessor.CrossChildStatus.Doing ? "远征中"
-            : childAccessor.ChildStatus == CrossChildAccessor.CrossChildStatus.Dead ? "已阵亡" : "未出征";
+        FreshStatus();
+        PlayerPrefsBridge.Instance.RegisterSnapShotHandler(PrefsSnapShotEventType.SnapshotCrossChildExpedition, FreshStatus);
         mPanelChildGroup.InitPanel();
         UIExtend.SetOnAduioClick(mViewObj.BtnRank, () =>
         {
@@ -32,8 +32,17 @@ public class Window_CrossChildExpedition : WindowBase
         UIExtend.SetOnAduioClick(mViewObj.BtnClose, () => CloseWindow(CloseActionType.None));
     }
 
+    /// <summary>The expedition's status, on open and with each expedition snapshot.</summary>
+    private void FreshStatus()
+    {
+        CrossChildAccessor childAccessor = PlayerPrefsBridge.Instance.CrossChildAccessor;
+        mViewObj.TextStatus.text = childAccessor.ChildStatus == CrossChildAccessor.CrossChildStatus.Doing ? "远征中"
+            : childAccessor.ChildStatus == CrossChildAccessor.CrossChildStatus.Dead ? "已阵亡" : "未出征";
+    }
+
     public override void CloseWindow(CloseActionType actionType = CloseActionType.None)
     {
+        PlayerPrefsBridge.Instance.RemoveSnapShotHandler(PrefsSnapShotEventType.SnapshotCrossChildExpedition, FreshStatus);
         mPanelChildGroup.ClosePanel();
         base.CloseWindow(actionType);
     }

@@ -318,13 +318,14 @@ public class CrossMapTests
             }
             OpenMap(game);
             game.Click(Map + "11/IconImage");
-            game.WaitFor("Window_CrossChildExpedition/TextTower: 远征第0层");
+            Assert.Contains("Window_CrossChildExpedition/TextStatus: 未出征", game.WaitFor("Window_CrossChildExpedition/TextTower: 远征第0层"));
             game.Click("Panel_CrossChildGroup/Child2/BtnSet");
             game.WaitFor("Part_ItemChildTower#2/TextName");
             game.Click("Part_ItemChildTower#2/BtnBattle");
             string screen = game.WaitFor("Panel_CrossChildGroup/Child2/BtnSet/Text: 更换");
             string name = Child.ChildFetcher.GetChildByCopy(2).Name;
             Assert.Contains("Panel_CrossChildGroup/Child2/TextName: " + name, screen);
+            Assert.Contains("Window_CrossChildExpedition/TextStatus: 远征中", screen);
             Assert.DoesNotContain("Window_CrossChildExpeditionList", screen);
             Assert.Equal(2, role.Part<CrossMapPlayer>().ChildSlots[2]);
 
