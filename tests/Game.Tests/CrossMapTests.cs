@@ -198,13 +198,13 @@ public class CrossMapTests
     [Fact]
     public void ThePvpCityShowsTheSoloGroupAndOpponentsAndItsRankListsTheWarsRoles()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings =>
         {
-            Role role = game.EnterLobby(r =>
-            {
-                Saved(r);
-                r.Part<CrossMapPlayer>().SoloPoint = 30;
-            });
+            settings.NewRole.CrossSoloPoint = 30;
+            settings.NewRole.CrossSoloChallenges = 3;
+        }))
+        {
+            Role role = game.EnterLobby(Saved);
             Role rival;
             lock (game.Server.State)
             {
@@ -218,7 +218,7 @@ public class CrossMapTests
             string screen = game.WaitFor("Window_CrossSolo/TextRank: 排名:2");
             Assert.Contains("Window_CrossSolo/TextGroup: 大乘", screen);
             Assert.Contains("Window_CrossSolo/TextPoint: 积分:30", screen);
-            Assert.Contains("Window_CrossSolo/TextChallengeNum: 剩余挑战次数:0", screen);
+            Assert.Contains("Window_CrossSolo/TextChallengeNum: 剩余挑战次数:3", screen);
             game.Click("Window_CrossSolo/BtnClose");
             game.Click(Map + "7/IconImage");
             screen = game.WaitFor("RootPlayer/Part_ItemCrossSolo/TextName: " + rival.Name);
@@ -265,24 +265,21 @@ public class CrossMapTests
         }
     }
 
-    /// <summary>Each boss has its own fights, score, ranking and place; the times tell when both bosses end.</summary>
+    /// <summary>
+    /// Each boss has its own fights, score, ranking and place, a role of the settings' its own
+    /// score; the times tell when both bosses end.
+    /// </summary>
     [Fact]
     public void TheBossCitiesShowWhetherTheirBossIsOutAndTheirRanking()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings =>
         {
-            Role role = game.EnterLobby(r =>
-            {
-                Saved(r);
-                r.Part<CrossMapPlayer>().BossBattles = new[] { 3, 2 };
-                r.Part<CrossMapPlayer>().BossScores = new[] { 1500, 6 };
-            });
-            Role rival;
-            lock (game.Server.State)
-            {
-                rival = game.Server.State.CreateRole("rival", 2, 2);
-                rival.Part<CrossMapPlayer>().BossScores = new[] { 2000, 4 };
-            }
+            settings.NewRole.CrossBossBattles = new[] { 3, 2 };
+            settings.NewRole.CrossBossScores = new[] { 1500, 6 };
+            settings.Roles.Add(new ServerSettings.ExistingRole { Account = "rival", Password = "secret1", ServerId = 2, Name = "敌手", CrossBossScores = new[] { 2000, 4 } });
+        }))
+        {
+            Role role = game.EnterLobby(Saved);
             OpenMap(game);
             game.Click(Map + "5/IconImage");
             string screen = game.WaitFor("Window_CrossBoss/TextTitle: 攻城BOSS");
@@ -291,7 +288,7 @@ public class CrossMapTests
             Assert.Contains("Window_CrossBoss/TextValue: 伤害:1500", screen);
             Assert.Contains("Window_CrossBoss/TextMyRank: 伤害排名:2", screen);
             Assert.Contains("Window_CrossBoss/TextEndTime: 结束时间:" + TUtility.ConvertToDateTime(War(game).Start + 2 * CrossMapWar.BossTime).ToString("yyyy-MM-dd HH:mm"), screen);
-            Assert.Contains("Part_ItemCrossBossRank#1/TextName: " + rival.Name, screen);
+            Assert.Contains("Part_ItemCrossBossRank#1/TextName: 敌手", screen);
             Assert.Contains("Part_ItemCrossBossRank#1/TextPoint: 2000", screen);
             Assert.Contains("Part_ItemCrossBossRank#2/TextServer: 青云山", screen);
             game.Click("Window_CrossBoss/BtnClose");
@@ -302,6 +299,21 @@ public class CrossMapTests
             Assert.Contains("Window_CrossBoss/TextValue: 守御回合:6", screen);
             Assert.Contains("Window_CrossBoss/TextMyRank: 守御排名:1", screen);
             Assert.Contains("Part_ItemCrossBossRank#1/TextName: " + role.Name, screen);
+        }
+    }
+
+    /// <summary>The schedule began two hours ago: both bosses (an hour each) are gone for this session.</summary>
+    [Fact]
+    public void ABossThatHasGoneIsOverForTheSession()
+    {
+        using (var game = new GameSession(settings => settings.CrossMapStartMinutes = -121))
+        {
+            game.EnterLobby(Saved);
+            OpenMap(game);
+            game.Click(Map + "5/IconImage");
+            string screen = game.WaitFor("Window_CrossBoss/TextTitle: 攻城BOSS");
+            Assert.Contains("Window_CrossBoss/TextState: BOSS未出现", screen);
+            Assert.Contains("Window_CrossBoss/TextEndTime: 本届BOSS已结束", screen);
         }
     }
 
@@ -338,7 +350,7 @@ public class CrossMapTests
     [Fact]
     public void TheTowerRankShowsTheFloorsAndThePlayersPlace()
     {
-        using (var game = new GameSession())
+        using (var game = new GameSession(settings => settings.NewRole.CrossChildRevives = 2))
         {
             Role role = game.EnterLobby(r =>
             {
@@ -353,7 +365,7 @@ public class CrossMapTests
             OpenMap(game);
             game.Click(Map + "11/IconImage");
             string screen = game.WaitFor("Window_CrossChildExpedition/TextTower: 远征第12层");
-            Assert.Contains("Window_CrossChildExpedition/TextReviveNum: 复活次数:0", screen);
+            Assert.Contains("Window_CrossChildExpedition/TextReviveNum: 复活次数:2", screen);
             Assert.Contains("Window_CrossChildExpedition/TextStatus: 远征中", screen);
             game.Click("Window_CrossChildExpedition/BtnRank");
             screen = game.WaitFor("Window_CrossChildTowerRank/TextSelfRank: 2");
