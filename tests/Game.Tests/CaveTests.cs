@@ -83,7 +83,7 @@ public class CaveTests
         using (var game = new GameSession())
         {
             game.EnterLobby(r => r.Part<PlayerDataRequests.ProducePart>().Items.Add(
-                new PlayerDataRequests.ProducePart.Item { RecipeId = 6001, Num = 1, FinishTime = AppTimer.CurTimeStampMsSecond + 5000 }));
+                new PlayerDataRequests.ProducePart.Item { RecipeId = 6001, Num = 1, FinishTime = AppTimer.CurTimeStampMsSecond + 10000 }));
             OpenCave(game);
             Assert.DoesNotContain("BtnLifeSkill/Badge", game.Host.Show());
             game.WaitFor("WindowBig_CaveChoose/BtnLifeSkill/Badge: ●");
