@@ -1,6 +1,8 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using NetPacket;
+using UnityEngine;
 
 /// <summary>
 /// The messages: C2S_X builds a request, S2C_X parses a reply and returns it. Before a reply's
@@ -134,6 +136,7 @@ public class MessageBridge
             case NetCode_S.CrossChildChange:
                 S2C_CrossChildChange(ios);
                 ReadCrossChildTeam(ios);
+                PlayerPrefsBridge.Instance.CrossChildAccessor.ChildStatus = (CrossChildAccessor.CrossChildStatus)ios.ReadByte();
                 PlayerPrefsBridge.Instance.RaiseSnapShot(PrefsSnapShotEventType.SnapshotCrossChildExpedition);
                 break;
             case NetCode_S.ExchangeGold:
@@ -316,6 +319,10 @@ public class MessageBridge
             case GamePlayer.WealthType.Nimbus: player.Nimbus = (add ? player.Nimbus : 0) + value; break;
             case GamePlayer.WealthType.CrossGold: player.CrossGold = (add ? player.CrossGold : 0) + value; break;
             case GamePlayer.WealthType.SagePoint: player.SagePoint = (int)((add ? player.SagePoint : 0) + value); break;
+        }
+        if (type == GamePlayer.WealthType.Exp)
+        {
+            AppEvtMgr.Instance.Send(new EvtItemData(EvtType.LevelUp, string.Empty), player.Level);
         }
     }
 
@@ -539,6 +546,7 @@ public class MessageBridge
         player.Level = packet.Level;
         player.CurLevelExp = packet.Exp;
         player.Hero.SetLevel(packet.Level);
+        AppEvtMgr.Instance.Send(new EvtItemData(EvtType.LevelUp, string.Empty), player.Level);
     }
 
     /// <summary>The holders of each god position and when they may be pulled again.</summary>
@@ -611,6 +619,7 @@ public class MessageBridge
         player.CurLevelExp += packet.Exp;
         player.Potential += packet.Potential;
         PlayerPrefsBridge.Instance.ChildAccessor.TravelStartTime = 0L;
+        AppEvtMgr.Instance.Send(new EvtItemData(EvtType.LevelUp, string.Empty), player.Level);
     }
 
     /// <summary>The resource map: today's entries, the place reached and the event met there.</summary>
@@ -1155,6 +1164,7 @@ public class MessageBridge
         player.Diamond -= GameUtils.getBuyExpCostDiamond(player.Level - accessor.ChampionPlayer.Level);
         player.CurLevelExp += S2C_BuyExp(ios).Exp;
         accessor.IsBuyExp = true;
+        AppEvtMgr.Instance.Send(new EvtItemData(EvtType.LevelUp, string.Empty), player.Level);
     }
 
     private void ApplyEnterGame(BinaryReader ios)
@@ -1236,7 +1246,19 @@ public class MessageBridge
         }
         player.RecipeList = new List<int>(packet.Recipes);
         PlayerPrefsBridge.Instance.FormatAccessor.ReadForm(ios);
+        ReadChildren(ios);
         PlayerPrefsBridge.Instance.ProduceAccessor = new ProduceAccessor(S2C_SnapShotProduceBotting(ios));
+        foreach (ProduceItem item in PlayerPrefsBridge.Instance.ProduceAccessor.ProduceList)
+        {
+            GameClient.Instance.StartCoroutine(SendProductFinish(item));
+        }
+    }
+
+    /// <summary>Sends ProductFinish once the product reaches its finish time.</summary>
+    private static IEnumerator SendProductFinish(ProduceItem item)
+    {
+        yield return new WaitForSeconds((item.FinishTime - AppTimer.CurTimeStampMsSecond) / 1000f);
+        AppEvtMgr.Instance.Send(new EvtItemData(EvtType.ProductFinish, string.Empty), item);
     }
 
     public IPacket C2S_PassportLogin(string account, string password)
