@@ -9,7 +9,7 @@ using UnityEngine.UI;
 public class Window_RaceResult : WindowBase
 {
     private ViewObj mViewObj;
-    private List<RankObj> mRankObjs = new List<RankObj>();
+    private List<Window_RaceSect.RankObj> mRankObjs = new List<Window_RaceSect.RankObj>();
 
     public class ViewObj
     {
@@ -27,22 +27,6 @@ public class Window_RaceResult : WindowBase
         }
     }
 
-    public class RankObj : SmallViewObj
-    {
-        public Text TextRank;
-        public Text TextName;
-        public Text TextPoint;
-
-        public override void Init(UIViewBase view)
-        {
-            if (View != null) return;
-            base.Init(view);
-            TextRank = view.GetCommon<Text>("TextRank");
-            TextName = view.GetCommon<Text>("TextName");
-            TextPoint = view.GetCommon<Text>("TextPoint");
-        }
-    }
-
     public void OpenWindow(RaceType type)
     {
         if (mViewObj == null)
@@ -57,7 +41,7 @@ public class Window_RaceResult : WindowBase
         List<NetRankBotting.RankItem> rankList = isSect ? race.RaceSectEndList : new List<NetRankBotting.RankItem>(race.BreakoutEndList.Values);
         List<int> groups = isSect ? null : new List<int>(race.BreakoutEndList.Keys);
         mViewObj.TextResult.text = string.Format("入围{0}人", rankList.Count);
-        mRankObjs = TAppUtility.Instance.AddViewInstantiate<RankObj>(mRankObjs, mViewObj.Part_ItemRaceRank, mViewObj.RootRank, rankList.Count, true);
+        mRankObjs = TAppUtility.Instance.AddViewInstantiate<Window_RaceSect.RankObj>(mRankObjs, mViewObj.Part_ItemRaceRank, mViewObj.RootRank, rankList.Count, true);
         for (int i = 0; i < rankList.Count; i++)
         {
             mRankObjs[i].TextRank.text = isSect ? (i + 1).ToString() : string.Format("第{0}组", groups[i] + 1);
