@@ -94,6 +94,15 @@ public sealed class GameSession : IDisposable
         Click("LoginPassport/BtnLogin");
     }
 
+    public void Register(string account, string password)
+    {
+        Click("LoginPassport/BtnRegister");
+        Type("RegisterPanel/AccountInput", account);
+        Type("RegisterPanel/PasswordInput", password);
+        Type("RegisterPanel/PasswordAgainInput", password);
+        Click("RegisterPanel/BtnRegister");
+    }
+
     /// <summary>A new passport's first login asks for a real-name check.</summary>
     public void PassIdentityCheck()
     {

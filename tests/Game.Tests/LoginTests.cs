@@ -12,11 +12,7 @@ public class LoginTests
         using (var game = new GameSession())
         {
             game.CloseNotice();
-            game.Click("LoginPassport/BtnRegister");
-            game.Type("RegisterPanel/AccountInput", "player01");
-            game.Type("RegisterPanel/PasswordInput", "secret1");
-            game.Type("RegisterPanel/PasswordAgainInput", "secret1");
-            game.Click("RegisterPanel/BtnRegister");
+            game.Register("player01", "secret1");
 
             game.PassIdentityCheck();
 
@@ -57,11 +53,7 @@ public class LoginTests
             game.Click("Window_System/BtnReLogin");
             game.WaitFor("Window_ChooseServer");
             game.Click("BtnSwitchPassport");
-            game.Click("LoginPassport/BtnRegister");
-            game.Type("RegisterPanel/AccountInput", "player02");
-            game.Type("RegisterPanel/PasswordInput", "secret2");
-            game.Type("RegisterPanel/PasswordAgainInput", "secret2");
-            game.Click("RegisterPanel/BtnRegister");
+            game.Register("player02", "secret2");
             game.PassIdentityCheck();
             game.WaitFor("Window_ChooseServer");
             game.Click("Part_ItemServer#1/BtnChoose");
