@@ -1254,11 +1254,14 @@ public class MessageBridge
         }
     }
 
-    /// <summary>Sends ProductFinish once the product reaches its finish time.</summary>
+    /// <summary>Sends ProductFinish once the product reaches its finish time, if the role in play still holds it.</summary>
     private static IEnumerator SendProductFinish(ProduceItem item)
     {
         yield return new WaitForSeconds((item.FinishTime - AppTimer.CurTimeStampMsSecond) / 1000f);
-        AppEvtMgr.Instance.Send(new EvtItemData(EvtType.ProductFinish, string.Empty), item);
+        if (PlayerPrefsBridge.Instance.ProduceAccessor.ProduceList.Contains(item))
+        {
+            AppEvtMgr.Instance.Send(new EvtItemData(EvtType.ProductFinish, string.Empty), item);
+        }
     }
 
     public IPacket C2S_PassportLogin(string account, string password)

@@ -118,7 +118,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The title holder takes the diamonds listeners paid him; a role far enough below the
+        /// The title holder takes the diamonds listeners paid him, once some are due; a role far enough below the
         /// champion (more than num_offset_compensate levels) hears his insight for free. Once a day.
         /// </summary>
         private static void GetDailyCompensateIncome(Session session, BinaryReader ios)
@@ -126,7 +126,7 @@ namespace GameServer
             bool getDiamond = ios.ReadBoolean();
             Role role = Refresh(session.Role);
             Role champion = session.State.Champion(session.ServerId);
-            bool allowed = getDiamond ? role.Titles.Contains(GameConstUtils.id_race_champion_title)
+            bool allowed = getDiamond ? role.Titles.Contains(GameConstUtils.id_race_champion_title) && role.Part<CompensatePart>().Income > 0
                 : champion != null && champion.Level - role.Level > GameConstUtils.num_offset_compensate;
             if (role.IsGetCompensateIncome || !allowed)
             {

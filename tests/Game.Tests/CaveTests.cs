@@ -90,6 +90,30 @@ public class CaveTests
         }
     }
 
+    /// <summary>After a relog, a product the role no longer holds badges nothing when its time comes.</summary>
+    [Fact]
+    public void AProductOfTheRoleBeforeARelogBadgesNothing()
+    {
+        using (var game = new GameSession())
+        {
+            long finish = AppTimer.CurTimeStampMsSecond + 10000;
+            Role role = game.EnterLobby(r => r.Part<PlayerDataRequests.ProducePart>().Items.Add(
+                new PlayerDataRequests.ProducePart.Item { RecipeId = 6001, Num = 1, FinishTime = finish }));
+            role.Part<PlayerDataRequests.ProducePart>().Items.Clear();
+            game.Host.Open("WindowBig_Setting", new string[0]);
+            game.Click("WindowBig_Setting/BtnSystem");
+            game.Click("Window_System/BtnReLogin");
+            game.WaitFor("Window_ChooseServer");
+            game.Click("Part_ItemServer#1/BtnChoose");
+            game.WaitFor("Window_ChooseRole");
+            game.Click("Part_ItemRole/BtnChoose");
+            game.WaitFor("Lobby/TextRole");
+            OpenCave(game);
+            game.WaitUntil(() => AppTimer.CurTimeStampMsSecond > finish + 1000, () => "still before the finish");
+            Assert.DoesNotContain("BtnLifeSkill/Badge", game.Host.Show());
+        }
+    }
+
     [Fact]
     public void TheCampPrestigeShowsTheCampLevelAndTheNextWithTheirSkills()
     {

@@ -195,11 +195,11 @@ public class CompensateTests
     }
 
     [Fact]
-    public void WithNothingPaidTheDiamondTabHasNothingToTake()
+    public void WithNothingPaidTheDiamondTabHasNothingToTakeAndATakeIsRefused()
     {
         using (var game = new GameSession())
         {
-            game.EnterLobby(role =>
+            Role player = game.EnterLobby(role =>
             {
                 role.Level = 12;
                 role.Sect = 2;
@@ -208,6 +208,11 @@ public class CompensateTests
             OpenCompensate(game);
             game.Click("WindowBig_Compensate/BtnDiamond");
             Assert.Contains("Window_GetDistributeDiamond/TextDiamond: 应补仙玉:0", game.WaitFor("Window_GetDistributeDiamond/TextState: 不可领取"));
+
+            game.Click("WindowBig_Compensate/BtnCompensate");
+            game.Click("BtnGetReward");
+            game.WaitFor("Window_MessageBox/TextMsg: 该功能暂未开放");
+            Assert.False(player.IsGetCompensateIncome);
         }
     }
 

@@ -172,6 +172,22 @@ public class CrossMapTests
         }
     }
 
+    [Fact]
+    public void NoChampionRoundIsFoughtBeforeTheMapStarts()
+    {
+        using (var game = new GameSession(settings => settings.CrossMapStartMinutes = 60))
+        {
+            game.EnterLobby(r =>
+            {
+                Saved(r);
+                r.Titles.Add(GameConstUtils.id_race_champion_title);
+            });
+            OpenMap(game);
+            game.Click(Map + "6/IconImage");
+            Assert.Contains("Window_CrossChampion/TextRoundNum: 已战0轮/共1轮", game.WaitFor("Window_CrossChampion/TextRound"));
+        }
+    }
+
     /// <summary>A bout the reply lacks leaves its row, and the match's other bouts keep their pair.</summary>
     [Fact]
     public void AMissingBoutKeepsTheOtherBoutsPair()
