@@ -100,10 +100,7 @@ public class CaveTests
             Role role = game.EnterLobby(r => r.Part<PlayerDataRequests.ProducePart>().Items.Add(
                 new PlayerDataRequests.ProducePart.Item { RecipeId = 6001, Num = 1, FinishTime = finish }));
             role.Part<PlayerDataRequests.ProducePart>().Items.Clear();
-            game.Host.Open("WindowBig_Setting", new string[0]);
-            game.Click("WindowBig_Setting/BtnSystem");
-            game.Click("Window_System/BtnReLogin");
-            game.WaitFor("Window_ChooseServer");
+            game.Relog();
             game.Click("Part_ItemServer#1/BtnChoose");
             game.WaitFor("Window_ChooseRole");
             game.Click("Part_ItemRole/BtnChoose");

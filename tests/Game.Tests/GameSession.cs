@@ -114,6 +114,15 @@ public sealed class GameSession : IDisposable
         Click("Window_MessageBox/BtnOk");
     }
 
+    /// <summary>From the lobby back to the server list through the settings' system window.</summary>
+    public void Relog()
+    {
+        Host.Open("WindowBig_Setting", new string[0]);
+        Click("WindowBig_Setting/BtnSystem");
+        Click("Window_System/BtnReLogin");
+        WaitFor("Window_ChooseServer");
+    }
+
     /// <summary>Reads and agrees to both documents, then picks the server of the list row.</summary>
     public void AgreeAndChoose(string serverRow)
     {

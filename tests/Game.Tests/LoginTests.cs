@@ -48,10 +48,7 @@ public class LoginTests
         using (var game = new GameSession())
         {
             game.EnterLobby();
-            game.Host.Open("WindowBig_Setting", new string[0]);
-            game.Click("WindowBig_Setting/BtnSystem");
-            game.Click("Window_System/BtnReLogin");
-            game.WaitFor("Window_ChooseServer");
+            game.Relog();
             game.Click("BtnSwitchPassport");
             game.Register("player02", "secret2");
             game.PassIdentityCheck();
