@@ -114,7 +114,13 @@ namespace GameServer
             w.Write(role.NextDailyRefreshTime - DayMs);
             w.Write(role.NextDailyRefreshTime);
             w.Write(holder && role.IsGetCompensateIncome);
-            w.Write(holder && !role.IsGetCompensateIncome && part.Income > 0);
+            w.Write(!role.IsGetCompensateIncome && DiamondsDue(role));
+        }
+
+        /// <summary>Whether the role holds the champion title and listeners' diamonds are due to him: the tab's flag and the take's rule.</summary>
+        private static bool DiamondsDue(Role role)
+        {
+            return role.Titles.Contains(GameConstUtils.id_race_champion_title) && role.Part<CompensatePart>().Income > 0;
         }
 
         /// <summary>
@@ -126,7 +132,7 @@ namespace GameServer
             bool getDiamond = ios.ReadBoolean();
             Role role = Refresh(session.Role);
             Role champion = session.State.Champion(session.ServerId);
-            bool allowed = getDiamond ? role.Titles.Contains(GameConstUtils.id_race_champion_title) && role.Part<CompensatePart>().Income > 0
+            bool allowed = getDiamond ? DiamondsDue(role)
                 : champion != null && champion.Level - role.Level > GameConstUtils.num_offset_compensate;
             if (role.IsGetCompensateIncome || !allowed)
             {
