@@ -188,6 +188,8 @@ public class Panel_CrossChampionPlayBack : MonoBehaviour
             int index = match * 2;
 
             int key = CrossChampionInfo.GetBattleKey(round, match, count);
+            obj.TextNameL.text = obj.TextNameR.text = obj.TextResultL.text = obj.TextResultR.text = obj.TextRound.text = "";
+            obj.BtnPlay.gameObject.SetActive(false);
             if (dic.ContainsKey(key))
             {
                 CrossChampionBattleItem battleItem = dic[key];
@@ -216,6 +218,7 @@ public class Panel_CrossChampionPlayBack : MonoBehaviour
                     obj.TextNameR.text = s2 == null ? npcName : s2.PlayerName;
                     int tempBattleIdx = battleItem.BattleIdx;
                     obj.TextRound.text = string.Format("第{0}场", count + 1);
+                    obj.BtnPlay.gameObject.SetActive(true);
                     UIExtend.SetOnAduioClick(obj.BtnPlay, () =>
                     {
                         Btn_PlayBack(tempBattleIdx);
