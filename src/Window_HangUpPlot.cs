@@ -55,8 +55,8 @@ public class Window_HangUpPlot : WindowBase
         mCurPlotStr = LobbyDialogue.RemoveN(travel.Plot).Split(new string[] { "\n" }, System.StringSplitOptions.None);
         string line = string.Empty;
         StringBuilder builder = null;
-        // Lines are taken in pairs: entry 0 alone, then lines 1+2, 3+4 and so on. With 4 lines the
-        // last line is never shown.
+        // Lines are taken in pairs: entry 0 alone, then lines 1+2, 3+4 and so on. With an even
+        // count the last line is added alone after the loop.
         for (int index = 0; index < mCurPlotStr.Length; index += 2)
         {
             if (index > 0)
@@ -72,6 +72,8 @@ public class Window_HangUpPlot : WindowBase
             }
             mViewObj.TextScrollView.AddNewTextLine(line, false);
         }
+        if (mCurPlotStr.Length > 0 && mCurPlotStr.Length % 2 == 0)
+            mViewObj.TextScrollView.AddNewTextLine(mCurPlotStr[mCurPlotStr.Length - 1], false);
     }
 
     public void BtnEvt_Exist(int index)
