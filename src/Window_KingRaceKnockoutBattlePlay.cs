@@ -169,15 +169,22 @@ public class Window_KingRaceKnockoutBattlePlay : WindowBase
             {
                 PlayObj playObj = mPlayObjList[i];
                 KingRaceResultInfo resultInfo = new KingRaceResultInfo();
-                // A missing game falls back to a default result, so its row shows the right-hand
-                // side as winner and replays the default BattleIdx.
-                if (!resultDic.TryGetValue(KingRaceAccessor.GetKnockoutBattleKey(round, mathIndex, i), out resultInfo))
+                // A missing game falls back to a default result; its row shows no result and no
+                // replay button.
+                bool hasResult = resultDic.TryGetValue(KingRaceAccessor.GetKnockoutBattleKey(round, mathIndex, i), out resultInfo);
+                if (!hasResult)
                 {
                     resultInfo = new KingRaceResultInfo();
                 }
+                playObj.BtnPlay.gameObject.SetActive(hasResult);
 
                 // Result is read from the left player's side: true means playerList[0] won.
-                if (resultInfo.Result)
+                if (!hasResult)
+                {
+                    playObj.TextResultL.text = string.Empty;
+                    playObj.TextResultR.text = string.Empty;
+                }
+                else if (resultInfo.Result)
                 {
                     playObj.TextResultL.text = LangMgr.GetText("胜");
                     playObj.TextResultR.text = LangMgr.GetText("负");
