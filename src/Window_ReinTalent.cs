@@ -155,8 +155,8 @@ public class Window_ReinTalent : WindowBase
 			if(spell != null)
 				descStr = spell.Desc;
 		}
-		// Rein and Potential must both have an entry at iLeIdx.
-		mViewObj.TextTitle.text = string.Format("{0}(升级消耗：{1}轮回点，{2}潜能。需累计消耗轮回点：{3})", reinTalentData.Name, reinTalentData.Rein[iLeIdx], TUtility.GetLargerNumStr(reinTalentData.Potential [iLeIdx]), reinTalentData.Need);
+		// Rein must have an entry at iLeIdx. A missing Potential entry shows as 0.
+		mViewObj.TextTitle.text = string.Format("{0}(升级消耗：{1}轮回点，{2}潜能。需累计消耗轮回点：{3})", reinTalentData.Name, reinTalentData.Rein[iLeIdx], TUtility.GetLargerNumStr(reinTalentData.Potential.Length > iLeIdx ? reinTalentData.Potential [iLeIdx] : 0), reinTalentData.Need);
 		mViewObj.TextDesc.text = descStr;
 		// Disabling the selected button stops it being clicked again. The previous selection was
 		// re-enabled above.
