@@ -61,6 +61,7 @@ public class Window_WorldCreatorCompanionEvent : WindowBase
     private List<CompanionEvent> mCompanionEvents = new List<CompanionEvent>();
     private List<int> mCanFinishEvents = new List<int>();
     private bool mShowFreshTime;
+    private int mSelectIndex;
 
     private int mSearchNum; 
     private long mLastFreshTime;
@@ -200,6 +201,9 @@ public class Window_WorldCreatorCompanionEvent : WindowBase
         if (mViewObj.Scroller._unUsedQueue.Count > 0)
         {
             itemObj = mViewObj.Scroller._unUsedQueue.Dequeue() as EventObj;
+            EventObj oldObj;
+            if (mEventObjDic.TryGetValue(itemObj.Index, out oldObj) && oldObj == itemObj)
+                mEventObjDic.Remove(itemObj.Index);
         }
         else
         {
@@ -218,6 +222,7 @@ public class Window_WorldCreatorCompanionEvent : WindowBase
             // sorted list.
             BtnEvt_SelectEvent(index);
         });
+        itemObj.Mark.gameObject.SetActive(index == mSelectIndex);
         // Rows are keyed by list index, so a reused row overwrites the entry for its new index.
         mEventObjDic[index] = itemObj;
     }
@@ -303,6 +308,7 @@ public class Window_WorldCreatorCompanionEvent : WindowBase
 
     private void BtnEvt_SelectEvent(int index)
     {
+        mSelectIndex = index;
         foreach (var item in mEventObjDic)
         {
             item.Value.Mark.gameObject.SetActive(index == item.Key);
