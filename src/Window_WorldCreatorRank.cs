@@ -165,8 +165,7 @@ public class Window_WorldCreatorRank : WindowBase
         mViewObj.ItemRoot.gameObject.SetActive(false);
         mViewObj.SelectTabBtn(index);
         var worldCreatorData = PlayerPrefsBridge.Instance.WorldCreatorAccessor;
-        // Tabs other than SagePoint and Companion fall through to InitRank with no list and fail
-        // there.
+        // Tabs other than SagePoint and Companion fall through to InitRank with an empty list.
         ChildTab tab = (ChildTab)index;
         if (tab == ChildTab.Companion && mCompanionRankItems == null)
         {
@@ -229,7 +228,7 @@ public class Window_WorldCreatorRank : WindowBase
     void InitRank(ChildTab childTab)
     {
         var curData = PlayerPrefsBridge.Instance.WorldCreatorAccessor;
-        List<WorldCreatorRankItem> rankItems = null;
+        List<WorldCreatorRankItem> rankItems = new List<WorldCreatorRankItem>();
         if (childTab == ChildTab.SagePoint)
         {
             rankItems = mSagePointRankItems;
