@@ -235,9 +235,9 @@ public class Window_WorldSagePVE : WindowBase
         RegisterNetCodeHandler(NetCode_S.CrossSageBuyChallenge, (ios) =>
         {
             UIRootMgr.Instance.IsLoading = false;
-            // Only the attempt count and buy button are refreshed here. The boss rows keep their
-            // state.
-            InitChallengeNum();
+            // The whole screen is refreshed so the final boss button reflects the new attempt
+            // count.
+            Init();
         });
         UIRootMgr.Instance.IsLoading = true;
         GameClient.Instance.SendMessage(MessageBridge.Instance.C2S_CrossSageBuyChallenge());
