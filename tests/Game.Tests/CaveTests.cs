@@ -421,6 +421,10 @@ public class CaveTests
             screen = game.WaitFor("Window_SiteHang/TextPlot: 第2篇");
             Assert.Contains("WindowBig_WorldChoose/TextTitle: 游历", screen);
             Assert.DoesNotContain("Window_HangUpPlot", screen);
+
+            game.Click("Part_ItemPlot#3/BtnPlot");
+            game.WaitFor("Window_HangUpPlot/TextName: 古战场探秘");
+            Assert.Contains("TextLine#4: 参悟半日，你对剑道又多了几分领悟。", game.Host.Show());
         }
     }
 

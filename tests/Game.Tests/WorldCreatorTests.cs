@@ -398,6 +398,28 @@ public class WorldCreatorTests
         }
     }
 
+    [Fact]
+    public void AChallengeBoughtWithNoneLeftOpensTheFinalBoss()
+    {
+        using (var game = new GameSession())
+        {
+            Role role = game.EnterLobby(World(new[,] { { 12, 1, 0, 0 } }, more: r => r.Diamond = 80));
+            lock (game.Server.State)
+            {
+                CrossSage(game).Damage[1] = new Dictionary<Role, long> { { role, 10000 } };
+                CrossSage(game).Damage[2] = new Dictionary<Role, long> { { role, 30000 } };
+                CrossSage(game).FighterOf(role).ChallengeNum = 3;
+            }
+            OpenWorldCreator(game);
+            game.Click("WindowBig_WorldCreator/ButtonTab2");
+            Assert.Contains("[Window_WorldSagePVE/PanelFinalBoss/BtnChallenge] (disabled)", game.WaitFor("可挑战次数：0"));
+
+            game.Click("Window_WorldSagePVE/BtnAddChallenge");
+            game.Click("Window_MessageBox/BtnOk");
+            Assert.Contains("[Window_WorldSagePVE/PanelFinalBoss/BtnChallenge]\n", game.WaitFor("可挑战次数：1"));
+        }
+    }
+
     /// <summary>
     /// With the regular bosses beaten the final boss comes; when it falls the bosses go a level up and
     /// each fighter's share of the level's hp is its reward, the best on the final boss its MVP.
@@ -474,6 +496,9 @@ public class WorldCreatorTests
             Assert.Contains("Part_ItemRanking#2/TextContent1: 80", screen);
             Assert.DoesNotContain("Part_ItemRanking#3", screen);
             Assert.DoesNotContain("MyRankItem/TextRank", screen);
+
+            game.Click("Window_WorldCreatorRank/BtnTab2");
+            Assert.DoesNotContain("Part_ItemRanking#1", game.Host.Show());
         }
     }
 }
