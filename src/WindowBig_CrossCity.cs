@@ -61,7 +61,7 @@ public class WindowBig_CrossCity : WindowBase
 
     private void Init(int cityIndex, WindowBig_CrossCity.ChildTab childTab)
     {
-        this.mViewObj.BtnQA.SetOnAduioClick((UnityEngine.Events.UnityAction)(() => UIRootMgr.Instance.Introduce.ShowIntroduce("desc_cross_city")));
+        this.mViewObj.BtnQA.SetOnAduioClick(() => UIRootMgr.Instance.Introduce.ShowIntroduce("desc_cross_city"));
         CrossMap mapByNoCopy = CrossMap.CrossMapFetcher.GetCrossMapByNoCopy(CrossGroup.GetCurCrossMapId(PlayerPrefsBridge.Instance.PlayerData.CurServerId));
         // An index past the map's name table falls back to a placeholder name instead of throwing.
         this.mViewObj.TextCityName.text = cityIndex < mapByNoCopy.TerrainName.Length ? mapByNoCopy.TerrainName[cityIndex] : "未知城池";
@@ -71,16 +71,16 @@ public class WindowBig_CrossCity : WindowBase
         else if (crossCityItem.IsRuins)
             this.mViewObj.TextOwner.text = "该城池已化为一片废墟";
         else
-            this.mViewObj.TextOwner.text = string.Format("所属阵营：{0}", (object)PlayerPrefsBridge.Instance.CrossAccessor.GetCityOwnerName(cityIndex));
+            this.mViewObj.TextOwner.text = string.Format("所属阵营：{0}", PlayerPrefsBridge.Instance.CrossAccessor.GetCityOwnerName(cityIndex));
         // Score falls back to 0 when the index is past the score table.
-        this.mViewObj.TextPoint.text = string.Format("城池积分：{0}", (object)(cityIndex < mapByNoCopy.Score.Length ? mapByNoCopy.Score[cityIndex] : 0));
+        this.mViewObj.TextPoint.text = string.Format("城池积分：{0}", cityIndex < mapByNoCopy.Score.Length ? mapByNoCopy.Score[cityIndex] : 0);
         this.FreshTime();
         // mCurCity must be set before OpenChildWindow below, which reads it for the pull and for
         // the child windows.
         this.mCurCity = cityIndex;
-        this.mViewObj.BtnMask.SetOnClick((UnityEngine.Events.UnityAction)(() => this.CloseWindow(CloseActionType.None)));
-        this.mViewObj.BtnBattleReport.SetOnAduioClick((UnityEngine.Events.UnityAction)(() => this.OpenChildWindow(WindowBig_CrossCity.ChildTab.BattleReport)));
-        this.mViewObj.BtnTeamSetting.SetOnAduioClick((UnityEngine.Events.UnityAction)(() => this.OpenChildWindow(WindowBig_CrossCity.ChildTab.Team)));
+        this.mViewObj.BtnMask.SetOnClick(() => this.CloseWindow(CloseActionType.None));
+        this.mViewObj.BtnBattleReport.SetOnAduioClick(() => this.OpenChildWindow(WindowBig_CrossCity.ChildTab.BattleReport));
+        this.mViewObj.BtnTeamSetting.SetOnAduioClick(() => this.OpenChildWindow(WindowBig_CrossCity.ChildTab.Team));
         this.OpenChildWindow(childTab);
         // When opened on BattleReport the team button is greyed and disabled; when opened on Team
         // the method returns early and OpenChildWindow has already set the buttons.

@@ -86,11 +86,11 @@ public class WindowBig_CrossRace : WindowBase
             this.mViewObj = new WindowBig_CrossRace.ViewObj(this.mViewBase);
         this.OpenWin();
         LobbySceneMainUIMgr.Instance.SetDownRoot(false);
-        this.mViewObj.ButtonExit.SetOnAduioClick((UnityEngine.Events.UnityAction)(() => this.BtnEvt_Exit()));
-        this.mViewObj.ButtonMain.SetOnAduioClick((UnityEngine.Events.UnityAction)(() => this.OpenChildWindow(WindowBig_CrossRace.ChildTab.Main, false)));
-        this.mViewObj.ButtonAssem.SetOnAduioClick((UnityEngine.Events.UnityAction)(() => this.OpenChildWindow(WindowBig_CrossRace.ChildTab.Assem, false)));
-        this.mViewObj.ButtonProm.SetOnAduioClick((UnityEngine.Events.UnityAction)(() => this.OpenChildWindow(WindowBig_CrossRace.ChildTab.Prom, false)));
-        this.mViewObj.BtnRank.SetOnAduioClick((UnityEngine.Events.UnityAction)(() => this.OpenChildWindow(WindowBig_CrossRace.ChildTab.Rank, false)));
+        this.mViewObj.ButtonExit.SetOnAduioClick(() => this.BtnEvt_Exit());
+        this.mViewObj.ButtonMain.SetOnAduioClick(() => this.OpenChildWindow(WindowBig_CrossRace.ChildTab.Main, false));
+        this.mViewObj.ButtonAssem.SetOnAduioClick(() => this.OpenChildWindow(WindowBig_CrossRace.ChildTab.Assem, false));
+        this.mViewObj.ButtonProm.SetOnAduioClick(() => this.OpenChildWindow(WindowBig_CrossRace.ChildTab.Prom, false));
+        this.mViewObj.BtnRank.SetOnAduioClick(() => this.OpenChildWindow(WindowBig_CrossRace.ChildTab.Rank, false));
         CrossAccessor crossAccessor = PlayerPrefsBridge.Instance.CrossAccessor;
         // After the compete phase but before the season end only the ranking tab is offered; the
         // other tabs are hidden and the rank button is moved into the first slot.
@@ -118,7 +118,7 @@ public class WindowBig_CrossRace : WindowBase
 
     public void FreshServerInfo()
     {
-        if ((UnityEngine.Object)this.mServerInfo == (UnityEngine.Object)null)
+        if (this.mServerInfo == null)
             this.mServerInfo = UIExtend.CheckAddComponent<Panel_MyServerInfo>(this.mViewObj.PanelMyServerInfo);
         this.mServerInfo.InitPanel();
     }
