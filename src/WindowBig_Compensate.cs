@@ -114,9 +114,9 @@ public class WindowBig_Compensate : WindowBase
         // Reset to None on every open so the default tab opens even if the window was last left on
         // that same tab.
         this.CurTab = WindowBig_Compensate.ChildTab.None;
-        this.mViewObj.BtnCompensate.SetOnAduioClick((UnityEngine.Events.UnityAction)(() => this.OpenChildWindow(WindowBig_Compensate.ChildTab.Compenstate)));
-        this.mViewObj.BtnDiamond.SetOnAduioClick((UnityEngine.Events.UnityAction)(() => this.OpenChildWindow(WindowBig_Compensate.ChildTab.Diamond)));
-        this.mViewObj.BtnMask.SetOnClick((UnityEngine.Events.UnityAction)(() => this.CloseWindow(CloseActionType.None)));
+        this.mViewObj.BtnCompensate.SetOnAduioClick(() => this.OpenChildWindow(WindowBig_Compensate.ChildTab.Compenstate));
+        this.mViewObj.BtnDiamond.SetOnAduioClick(() => this.OpenChildWindow(WindowBig_Compensate.ChildTab.Diamond));
+        this.mViewObj.BtnMask.SetOnClick(() => this.CloseWindow(CloseActionType.None));
         this.OpenChildWindow(WindowBig_Compensate.ChildTab.Compenstate);
         NetRankBotting.OtherRoleInfo championPlayer = PlayerPrefsBridge.Instance.CompensateAccessor.ChampionPlayer;
         this.InitChampionInfo(championPlayer);
@@ -179,7 +179,7 @@ public class WindowBig_Compensate : WindowBase
         this.mChampionViewObj.TextName.text = otherRole.Name;
         this.mChampionViewObj.TextGod.text = God.GetGodhoodName(otherRole.Godhood);
         // The background texture is loaded once and kept for the life of this window instance.
-        if ((UnityEngine.Object)this.BG_SP_1 == (UnityEngine.Object)null)
+        if (this.BG_SP_1 == null)
             this.BG_SP_1 = SharedAsset.Instance.LoadObjNoRelease<Texture>("BG_SP_1");
         this.mChampionViewObj.Bg_RoleTx.texture = this.BG_SP_1;
         // Default sect text, kept when the champion has no sect or the sect lookup returns null.
@@ -195,9 +195,9 @@ public class WindowBig_Compensate : WindowBase
         string str = HeadIcon.GetHeadIcon(otherRole.IconHead, otherRole.Sex, true);
         this.mChampionViewObj.IconHead.texture = this.GetAsset<Texture>(SharedAsset.Instance.LoadSpritePart<Texture>(str));
         this.mChampionViewObj.TextSect.text = sectName;
-        this.mChampionViewObj.TextAge.text = string.Format("{0}岁", (object)otherRole.Age);
+        this.mChampionViewObj.TextAge.text = string.Format("{0}岁", otherRole.Age);
         HeroLevelUp levelUpByCopy = HeroLevelUp.LevelUpFetcher.GetLevelUpByCopy(otherRole.Level);
         // Shows the level name followed by the numeric level, e.g. level 30 gives "Name（30级）".
-        this.mChampionViewObj.TextState.text = string.Format("{0}（{1}级）", (object)levelUpByCopy.Name, (object)otherRole.Level);
+        this.mChampionViewObj.TextState.text = string.Format("{0}（{1}级）", levelUpByCopy.Name, otherRole.Level);
     }
 }

@@ -46,19 +46,19 @@ public class WindowBig_CrossStore : WindowBase
         this.FreshServerInfo();
         // Cross gold changes refresh the server panel until CloseWindow removes the handler.
         PlayerPrefsBridge.Instance.RegisterSnapShotHandler(PrefsSnapShotEventType.SnapshotCrossGold, new Action(this.FreshServerInfo));
-        this.mViewObj.BtnExit.SetOnAduioClick((UnityEngine.Events.UnityAction)(() =>
+        this.mViewObj.BtnExit.SetOnAduioClick(() =>
         {
             this.CloseWindow(CloseActionType.None);
             // Exiting goes back to the war window on its Main tab.
             UIRootMgr.Instance.OpenWindow<WindowBig_CrossRace>(WinName.WindowBig_CrossRace, CloseUIEvent.CloseCurrent).OpenWindow(WindowBig_CrossRace.ChildTab.Main);
-        }));
+        });
         int shopId = GameConstUtils.id_cross_shop;
         this.OpenChildTabWindow<Window_CrossShop>(WinName.Window_CrossShop, CloseUIEvent.None).OpenWindow(shopId, Shop.ShopType.CrossShop);
     }
 
     private void FreshServerInfo()
     {
-        if ((UnityEngine.Object)this.mServerInfo == (UnityEngine.Object)null)
+        if (this.mServerInfo == null)
             this.mServerInfo = UIExtend.CheckAddComponent<Panel_MyServerInfo>(this.mViewObj.PanelMyServerInfo);
         this.mServerInfo.InitPanel();
     }
