@@ -84,7 +84,7 @@ public class CompanionAccessor
 						flag = ((int)playerData.Gold >= number);
 						break;
 					case GamePlayer.WealthType.Diamond:
-						flag = ((int)playerData.Diamond >= number);
+						flag = (playerData.Diamond >= number);
 						break;
 					case GamePlayer.WealthType.Potentail:
 						flag = ((int)playerData.Potential >= number);

@@ -192,7 +192,7 @@ public class Window_KingRaceGrade : WindowBase
 
         if (mCommonAtlas == null)
         {
-            GameObject go = (GameObject)SharedAsset.Instance.LoadSpritePrefabObj("CommonAtlas");
+            GameObject go = SharedAsset.Instance.LoadSpritePrefabObj("CommonAtlas");
             this.mCommonAtlas = go.GetComponent<SpritePrefab>();
         }
 
