@@ -102,14 +102,14 @@ public class Window_CrossChildBattlePlay : WindowBase
     /// </summary>
     private void InitPanel(int round)
     {
-        int num = (round <= 0) ? 6 : 3;
-        int num2 = round * 6;
+        int reportCount = (round <= 0) ? 6 : 3;
+        int reportIndex = round * 6;
         // The page is shown only when every report it needs exists. With 7 reports, round 1 needs
         // indexes 6 to 8 and gets the empty text. With 9 it shows reports 6, 7 and 8.
-        bool flag = num2 > this.mBattleItemList.Count || this.mBattleItemList.Count < num2 + num;
-        this.mViewObj.TextNull.gameObject.SetActive(flag);
-        this.mViewObj.root.gameObject.SetActive(!flag);
-        if(flag)
+        bool missingReports = reportIndex > this.mBattleItemList.Count || this.mBattleItemList.Count < reportIndex + reportCount;
+        this.mViewObj.TextNull.gameObject.SetActive(missingReports);
+        this.mViewObj.root.gameObject.SetActive(!missingReports);
+        if(missingReports)
         {
             return;
         }
@@ -117,14 +117,14 @@ public class Window_CrossChildBattlePlay : WindowBase
         {
             this.mPlayBackList = new List<Window_CrossChildBattlePlay.PlayBackItem>();
         }
-        // This reuses earlier item views and sizes the list to exactly num. The loop below relies
-        // on mPlayBackList having at least num entries.
-        this.mPlayBackList = TAppUtility.Instance.AddViewInstantiate<Window_CrossChildBattlePlay.PlayBackItem>(this.mPlayBackList, this.mViewObj.Part_RacePlayBack, this.mViewObj.root, num, true);
-        for(int i = 0; i < num; ++i)
+        // This reuses earlier item views and sizes the list to exactly reportCount. The loop below relies
+        // on mPlayBackList having at least reportCount entries.
+        this.mPlayBackList = TAppUtility.Instance.AddViewInstantiate<Window_CrossChildBattlePlay.PlayBackItem>(this.mPlayBackList, this.mViewObj.Part_RacePlayBack, this.mViewObj.root, reportCount, true);
+        for(int i = 0; i < reportCount; ++i)
         {
-            // num2 is the running report index. It starts at round * 6 and increases once per
+            // reportIndex is the running report index. It starts at round * 6 and increases once per
             // item.
-            CrossChildBattleItem crossChildBattleItem = this.mBattleItemList[num2];
+            CrossChildBattleItem crossChildBattleItem = this.mBattleItemList[reportIndex];
             Window_CrossChildBattlePlay.PlayBackItem playBackItem = this.mPlayBackList[i];
             playBackItem.TextNameL.text = this.GetPlayerName(crossChildBattleItem.AtkPos);
             playBackItem.TextNameR.text = this.GetPlayerName(crossChildBattleItem.DefPos);
@@ -148,7 +148,7 @@ public class Window_CrossChildBattlePlay : WindowBase
                 playBackItem.TextResultL.text = "负";
                 playBackItem.TextResultR.text = "胜";
             }
-            num2++;
+            reportIndex++;
         }
     }
 
