@@ -84,10 +84,10 @@ public class WindowBig_CrossCity : WindowBase
         this.OpenChildWindow(childTab);
         // When opened on BattleReport the team button is greyed and disabled; when opened on Team
         // the method returns early and OpenChildWindow has already set the buttons.
-        bool flag = childTab == WindowBig_CrossCity.ChildTab.Team;
-        if (flag)
+        bool isTeamTab = childTab == WindowBig_CrossCity.ChildTab.Team;
+        if (isTeamTab)
             return;
-        this.mViewObj.BtnTeamSetting.enabled = flag;
+        this.mViewObj.BtnTeamSetting.enabled = isTeamTab;
         this.mViewObj.BtnTeamSetting.TextBtn.color = TUtility.Color_Btn_Disable;
     }
 
@@ -130,11 +130,11 @@ public class WindowBig_CrossCity : WindowBase
             this.needFreshTime = true;
             // Remaining milliseconds to the next battle, clamped to 0; e.g. 90,500 ms left shows
             // 90 seconds.
-            long num = crossAccessor.NextCrossCityBattleTime - AppTimer.CurTimeStampMsSecond;
-            if (num < 0L)
-                num = 0L;
+            long remainingMs = crossAccessor.NextCrossCityBattleTime - AppTimer.CurTimeStampMsSecond;
+            if (remainingMs < 0L)
+                remainingMs = 0L;
             // At 0 the battle is being resolved, so a status text replaces the countdown.
-            this.mViewObj.TextTime.text = num > 0L ? TUtility.TimeSecondsToDayStr_LCD((int)(num / 1000)) : "演算中";
+            this.mViewObj.TextTime.text = remainingMs > 0L ? TUtility.TimeSecondsToDayStr_LCD((int)(remainingMs / 1000)) : "演算中";
         }
     }
 
