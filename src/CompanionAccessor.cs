@@ -35,21 +35,21 @@ public class CompanionAccessor
 	{
 		// Sex is a 1-based index into SexName. Owned companions use their stored Sex. Otherwise a
 		// female player gets 1 and any other player gets 2.
-		int num = 0;
+		int sex = 0;
 		if (this.CompanionDic.ContainsKey(companionIdx))
 		{
-			num = this.CompanionDic[companionIdx].Sex;
+			sex = this.CompanionDic[companionIdx].Sex;
 		}
 		else if (playerSex == Hero.Sex.Female)
 		{
-			num = 1;
+			sex = 1;
 		}
 		else
 		{
-			num = 2;
+			sex = 2;
 		}
 		Companion companionByCopy = Companion.CompanionFetcher.GetCompanionByCopy(companionIdx, false);
-		return TUtility.GetTextByQuality(companionByCopy.SexName[num - 1], companionByCopy.Quality);
+		return TUtility.GetTextByQuality(companionByCopy.SexName[sex - 1], companionByCopy.Quality);
 	}
 
 	/// <summary>
@@ -75,31 +75,31 @@ public class CompanionAccessor
 				{
 					GamePlayer.WealthType misc = (GamePlayer.WealthType)companionEventByCopy.Misc;
 					int number = companionEventByCopy.Number;
-					bool flag = false;
-					// Wealth types not listed leave flag false, so such events are not added to
+					bool canFinish = false;
+					// Wealth types not listed leave canFinish false, so such events are not added to
 					// canFinishEvents.
 					switch (misc)
 					{
 					case GamePlayer.WealthType.Gold:
-						flag = ((int)playerData.Gold >= number);
+						canFinish = ((int)playerData.Gold >= number);
 						break;
 					case GamePlayer.WealthType.Diamond:
-						flag = (playerData.Diamond >= number);
+						canFinish = (playerData.Diamond >= number);
 						break;
 					case GamePlayer.WealthType.Potentail:
-						flag = ((int)playerData.Potential >= number);
+						canFinish = ((int)playerData.Potential >= number);
 						break;
 					case GamePlayer.WealthType.Nimbus:
-						flag = ((int)playerData.Nimbus >= number);
+						canFinish = ((int)playerData.Nimbus >= number);
 						break;
 					case GamePlayer.WealthType.CrossGold:
-						flag = ((int)playerData.CrossGold >= number);
+						canFinish = ((int)playerData.CrossGold >= number);
 						break;
 					case GamePlayer.WealthType.SagePoint:
-						flag = (playerData.SagePoint >= number);
+						canFinish = (playerData.SagePoint >= number);
 						break;
 					}
-					if (flag)
+					if (canFinish)
 					{
 						canFinishEvents.Add(this.CompanionEventList[i]);
 					}
@@ -128,9 +128,9 @@ public class CompanionAccessor
 	/// </summary>
 	public void ReadFrom(BinaryReader ios)
 	{
-		int num = (int)ios.ReadByte();
+		int count = (int)ios.ReadByte();
 		this.RecruitCompanions = new List<CompanionData>();
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < count; i++)
 		{
 			CompanionData companionData = new CompanionData();
 			companionData.ReadFrom(ios);
@@ -141,16 +141,16 @@ public class CompanionAccessor
 		this.RecruitNum = ios.ReadInt32();
 		this.CompanionEventBinary = new TBigInteger(NetUtils.ReadUTF(ios), 10);
 		this.CompanionEventList = new List<int>();
-		num = (int)ios.ReadInt16();
-		for (int j = 0; j < num; j++)
+		count = (int)ios.ReadInt16();
+		for (int j = 0; j < count; j++)
 		{
 			this.CompanionEventList.Add(ios.ReadInt32());
 		}
 		this.LastCompanionEventFreshTime = ios.ReadInt64();
 		this.CompanionEventSearchNum = ios.ReadInt32();
-		num = (int)ios.ReadByte();
+		count = (int)ios.ReadByte();
 		this.LastCompanionRewardTimeDic = new Dictionary<int, long>();
-		for (int k = 0; k < num; k++)
+		for (int k = 0; k < count; k++)
 		{
 			int key = ios.ReadInt32();
 			// A repeated key overwrites the earlier value instead of throwing.
@@ -165,9 +165,9 @@ public class CompanionAccessor
 	public void ReadFromInventory(BinaryReader ios)
 	{
 		this.CurCompanion = ios.ReadInt32();
-		int num = (int)ios.ReadInt16();
+		int count = (int)ios.ReadInt16();
 		this.CompanionDic = new Dictionary<int, CompanionData>();
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < count; i++)
 		{
 			CompanionData companionData = new CompanionData();
 			companionData.ReadFrom(ios);
@@ -237,22 +237,22 @@ public class CompanionAccessor
 					{
 						break;
 					}
-					int num = companionByCopy.BookSpell[i];
+					int bookSpellId = companionByCopy.BookSpell[i];
 					// Slots with no spell id (0 or less) add nothing.
-					if (num > 0)
+					if (bookSpellId > 0)
 					{
-						BookSpell bookSpellByNoCopy = BookSpell.BookSpellFetcher.GetBookSpellByNoCopy(num);
+						BookSpell bookSpellByNoCopy = BookSpell.BookSpellFetcher.GetBookSpellByNoCopy(bookSpellId);
 						if (bookSpellByNoCopy != null)
 						{
 							for (int j = 0; j < bookSpellByNoCopy.BaseAttType.Length; j++)
 							{
 								PromType key = bookSpellByNoCopy.BaseAttType[j];
-								int num2 = bookSpellByNoCopy.BaseAttVal[j];
+								int attValue = bookSpellByNoCopy.BaseAttVal[j];
 								if (dictionary.ContainsKey(key))
 								{
-									num2 += dictionary[key];
+									attValue += dictionary[key];
 								}
-								dictionary[key] = num2;
+								dictionary[key] = attValue;
 							}
 						}
 					}
@@ -263,15 +263,15 @@ public class CompanionAccessor
 		if (companionData != null)
 		{
 			CompanionLevel companionLevelByCopy = CompanionLevel.CompanionLevelFetcher.GetCompanionLevelByCopy(companionData.Level, false);
-			float num3 = (float)companionLevelByCopy.AddLevel / 10000f;
-			Companion companionByCopy2 = Companion.CompanionFetcher.GetCompanionByCopy(companionData.Idx, false);
-			for (int k = 0; k < companionByCopy2.Attribute.Length; k++)
+			float levelScale = (float)companionLevelByCopy.AddLevel / 10000f;
+			Companion curCompanionByCopy = Companion.CompanionFetcher.GetCompanionByCopy(companionData.Idx, false);
+			for (int k = 0; k < curCompanionByCopy.Attribute.Length; k++)
 			{
-				PromType promType = (PromType)companionByCopy2.Attribute[k];
+				PromType promType = (PromType)curCompanionByCopy.Attribute[k];
 				// AddLevel and AttArray are both in ten-thousandths. Example: AttValue 200,
 				// AddLevel 15000 (x1.5) and AttArray 8000 (x0.8) give round(200*1.5*0.8) = 240.
-				int num = Mathf.RoundToInt((float)companionByCopy2.AttValue[k] * num3 * ((float)companionData.AttArray[k] / 10000f));
-				dictionary = PromTypeTool.AddPutPromDict(dictionary, promType, num);
+				int promValue = Mathf.RoundToInt((float)curCompanionByCopy.AttValue[k] * levelScale * ((float)companionData.AttArray[k] / 10000f));
+				dictionary = PromTypeTool.AddPutPromDict(dictionary, promType, promValue);
 			}
 		}
 		return dictionary;

@@ -41,9 +41,9 @@ public class CompanionData
 		this.Level = (int)ios.ReadInt16();
 		this.Idx = ios.ReadInt32();
 		this.Point = ios.ReadInt32();
-		int num = (int)ios.ReadByte();
-		this.AttArray = new int[num];
-		for (int i = 0; i < num; i++)
+		int count = (int)ios.ReadByte();
+		this.AttArray = new int[count];
+		for (int i = 0; i < count; i++)
 		{
 			this.AttArray[i] = ios.ReadInt32();
 		}
@@ -61,18 +61,18 @@ public class CompanionData
 
 	public int GetCompaionSpell(Sect.SectType sectType)
 	{
-		int num = 0;
+		int lootId = 0;
 		// When several Sect entries match, the last one wins; with no match the loot id stays 0.
 		for (int i = 0; i < this.Companion.Sect.Length; i++)
 		{
 			if ((int)sectType == this.Companion.Sect[i])
 			{
-				num = this.Companion.SpellLoot[i];
+				lootId = this.Companion.SpellLoot[i];
 			}
 		}
 		List<GoodsDrop> goodsDropList = Loot.GetGoodsDropList(new int[]
 		{
-			num
+			lootId
 		});
 		return goodsDropList[0].GoodsIdx;
 	}
@@ -86,8 +86,8 @@ public class CompanionData
 			// Attributes beyond AttArray's length are skipped instead of indexing past it.
 			if (i < this.AttArray.Length)
 			{
-				int num = GameUtils.companionPromValue(this.Companion.AttValue[i], this.AttArray[i], companionLevelByCopy.AddLevel);
-				dictionary[this.Companion.Attribute[i]] = num;
+				int promValue = GameUtils.companionPromValue(this.Companion.AttValue[i], this.AttArray[i], companionLevelByCopy.AddLevel);
+				dictionary[this.Companion.Attribute[i]] = promValue;
 			}
 		}
 		return dictionary;
