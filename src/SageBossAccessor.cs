@@ -52,20 +52,20 @@ public class SageBossAccessor
 	public int GetBossRemainHp(int bossIdx, long[] hpArray)
 	{
 		// Indices past the end of the HP table reuse its last entry.
-		long num = hpArray[Mathf.Min(hpArray.Length - 1, this.BossIndex)];
-		long num2 = 0L;
-		if (!this.BossDmgDic.TryGetValue(bossIdx, out num2))
+		long maxHp = hpArray[Mathf.Min(hpArray.Length - 1, this.BossIndex)];
+		long damage = 0L;
+		if (!this.BossDmgDic.TryGetValue(bossIdx, out damage))
 		{
-			num2 = 0L;
+			damage = 0L;
 		}
-		long num3 = num - num2;
-		if (num3 < 0L)
+		long remainHp = maxHp - damage;
+		if (remainHp < 0L)
 		{
-			num3 = 0L;
+			remainHp = 0L;
 		}
 		// Damage above max HP is floored to 0 left. The percent is rounded up, so 1 HP left of
 		// 1000 shows 1.
-		return Mathf.CeilToInt((float)num3 / (float)num * 100f);
+		return Mathf.CeilToInt((float)remainHp / (float)maxHp * 100f);
 	}
 
 	public string GetMVPStr(int bossIdx)
@@ -91,22 +91,22 @@ public class SageBossAccessor
 		this.SageBossRewardIndex = (int)ios.ReadByte();
 		this.SageBossChallengeNum = (int)ios.ReadInt16();
 		this.SageBossChallengeBuy = (int)ios.ReadInt16();
-		int num = (int)ios.ReadByte();
+		int count = (int)ios.ReadByte();
 		this.BossDmgDic = new Dictionary<int, long>();
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < count; i++)
 		{
 			int key = ios.ReadInt32();
 			long value = ios.ReadInt64();
 			this.BossDmgDic[key] = value;
 		}
-		num = (int)ios.ReadByte();
+		count = (int)ios.ReadByte();
 		this.BossMVPDic = new Dictionary<int, SageBossMVP>();
-		for (int j = 0; j < num; j++)
+		for (int j = 0; j < count; j++)
 		{
-			int key2 = ios.ReadInt32();
+			int bossIdx = ios.ReadInt32();
 			SageBossMVP sageBossMVP = new SageBossMVP();
 			sageBossMVP.ReadFrom(ios);
-			this.BossMVPDic[key2] = sageBossMVP;
+			this.BossMVPDic[bossIdx] = sageBossMVP;
 		}
 	}
 }

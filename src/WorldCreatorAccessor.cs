@@ -82,29 +82,29 @@ public class WorldCreatorAccessor
 		this.LastFreeExchangeFreshTime = ios.ReadInt64();
 		this.DailyFreshTime = ios.ReadInt64();
 		this.ExchangeNumDic = new Dictionary<GamePlayer.WealthType, int>();
-		int num = (int)ios.ReadByte();
-		for (int i = 0; i < num; i++)
+		int count = (int)ios.ReadByte();
+		for (int i = 0; i < count; i++)
 		{
 			GamePlayer.WealthType key = (GamePlayer.WealthType)ios.ReadByte();
 			int value = (int)ios.ReadByte();
 			this.ExchangeNumDic[key] = value;
 		}
-		num = (int)ios.ReadByte();
+		count = (int)ios.ReadByte();
 		this.RescoureDic = new Dictionary<CreateResourceEnum, int>();
-		for (int j = 0; j < num; j++)
+		for (int j = 0; j < count; j++)
 		{
-			CreateResourceEnum key2 = (CreateResourceEnum)ios.ReadByte();
-			int value2 = ios.ReadInt32();
-			this.RescoureDic[key2] = value2;
+			CreateResourceEnum resourceType = (CreateResourceEnum)ios.ReadByte();
+			int resourceNum = ios.ReadInt32();
+			this.RescoureDic[resourceType] = resourceNum;
 		}
-		num = (int)ios.ReadByte();
+		count = (int)ios.ReadByte();
 		this.CurMapItemDic = new Dictionary<int, CreatorSiteData>();
-		for (int k = 0; k < num; k++)
+		for (int k = 0; k < count; k++)
 		{
-			int num2 = (int)ios.ReadByte();
+			int pos = (int)ios.ReadByte();
 			CreatorSiteData creatorSiteData = new CreatorSiteData();
 			creatorSiteData.ReadFrom(ios);
-			this.CurMapItemDic[num2] = creatorSiteData;
+			this.CurMapItemDic[pos] = creatorSiteData;
 		}
 	}
 
@@ -129,30 +129,30 @@ public class WorldCreatorAccessor
 		List<CreateBuilding> list = new List<CreateBuilding>();
 		// Stays -1 when the tile is missing, bare or already built, so only entries without
 		// NeedLand pass then.
-		int num = -1;
+		int landType = -1;
 		if (this.CurMapItemDic.ContainsKey(pos))
 		{
 			CreatorSiteData creatorSiteData = this.CurMapItemDic[pos];
 			if (creatorSiteData.Land > 0 && creatorSiteData.Building == 0)
 			{
 				CreateLand createLandByCopy = CreateLand.CreateLandFetcher.GetCreateLandByCopy(creatorSiteData.Land, false);
-				num = ((createLandByCopy != null) ? createLandByCopy.Type : -1);
+				landType = ((createLandByCopy != null) ? createLandByCopy.Type : -1);
 			}
 		}
-		HashSet<int> hashSet = new HashSet<int>();
-		HashSet<int> hashSet2 = new HashSet<int>();
+		HashSet<int> builtBuildings = new HashSet<int>();
+		HashSet<int> builtSorts = new HashSet<int>();
 		using (Dictionary<int, CreatorSiteData>.ValueCollection.Enumerator enumerator = this.CurMapItemDic.Values.GetEnumerator())
 		{
 			while (enumerator.MoveNext())
 			{
-				CreatorSiteData creatorSiteData2 = enumerator.Current;
-				if (creatorSiteData2.Building > 0)
+				CreatorSiteData siteData = enumerator.Current;
+				if (siteData.Building > 0)
 				{
-					hashSet.Add(creatorSiteData2.Building);
-					CreateBuilding createBuildingByCopy = CreateBuilding.CreateBuildingFetcher.GetCreateBuildingByCopy(creatorSiteData2.Building, false);
+					builtBuildings.Add(siteData.Building);
+					CreateBuilding createBuildingByCopy = CreateBuilding.CreateBuildingFetcher.GetCreateBuildingByCopy(siteData.Building, false);
 					if (createBuildingByCopy != null)
 					{
-						hashSet2.Add(createBuildingByCopy.Sort);
+						builtSorts.Add(createBuildingByCopy.Sort);
 					}
 				}
 			}
@@ -160,13 +160,13 @@ public class WorldCreatorAccessor
 		for (int i = 0; i < createBuildingAllNoCopy.Count; i++)
 		{
 			CreateBuilding createBuilding = createBuildingAllNoCopy[i];
-			if (createBuilding.NeedLand <= 0 || num == createBuilding.NeedLand)
+			if (createBuilding.NeedLand <= 0 || landType == createBuilding.NeedLand)
 			{
-				if (createBuilding.NeedBuild <= 0 || hashSet.Contains(createBuilding.NeedBuild))
+				if (createBuilding.NeedBuild <= 0 || builtBuildings.Contains(createBuilding.NeedBuild))
 				{
 					// Entries with Sort 0 or less are not limited; otherwise one building per Sort
 					// on the whole map.
-					if (createBuilding.Sort <= 0 || !hashSet2.Contains(createBuilding.Sort))
+					if (createBuilding.Sort <= 0 || !builtSorts.Contains(createBuilding.Sort))
 					{
 						list.Add(createBuilding);
 					}
@@ -265,28 +265,28 @@ public class WorldCreatorAccessor
 	/// </summary>
 	public static string GetSystemMsg(CreatroSystemMsg type, params string[] parm)
 	{
-		string text = string.Empty;
+		string descKey = string.Empty;
 		switch (type)
 		{
 		case CreatroSystemMsg.NewBuilding:
-			text = "desc_creator_new_building";
+			descKey = "desc_creator_new_building";
 			break;
 		case CreatroSystemMsg.RewardedSagePoint:
-			text = "desc_creator_get_sage_point";
+			descKey = "desc_creator_get_sage_point";
 			break;
 		case CreatroSystemMsg.CompanionScoreUp:
-			text = "desc_companion_score_upgrade";
+			descKey = "desc_companion_score_upgrade";
 			break;
 		case CreatroSystemMsg.SageBossBattle:
-			text = "desc_sage_boss_battle";
+			descKey = "desc_sage_boss_battle";
 			break;
 		case CreatroSystemMsg.SageBossEnd:
-			text = "desc_sage_boss_end";
+			descKey = "desc_sage_boss_end";
 			break;
 		case CreatroSystemMsg.SageBossEndMVP:
-			text = "desc_sage_boss_end_mvp";
+			descKey = "desc_sage_boss_end_mvp";
 			break;
 		}
-		return LobbyDialogue.GetDescStr(text, parm);
+		return LobbyDialogue.GetDescStr(descKey, parm);
 	}
 }
