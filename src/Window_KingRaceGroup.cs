@@ -36,7 +36,7 @@ public class Window_KingRaceGroup : WindowBase
         OpenWin();
         if (mCommonAtlas == null)
         {
-            GameObject go = (GameObject)SharedAsset.Instance.LoadSpritePrefabObj("CommonAtlas");
+            GameObject go = SharedAsset.Instance.LoadSpritePrefabObj("CommonAtlas");
             mCommonAtlas = go.GetComponent<SpritePrefab>();
         }
         if (mPanelVsInfo == null)
