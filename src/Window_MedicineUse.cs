@@ -123,7 +123,7 @@ public class Window_MedicineUse : WindowBase
     public void Init(Item.ItemEffectType type)
     {
         //洞天增益IDX
-        int caveLevel = Mathf.Max(1, (int)PlayerPrefsBridge.Instance.PlayerData.CaveLevel);
+        int caveLevel = Mathf.Max(1, PlayerPrefsBridge.Instance.PlayerData.CaveLevel);
         Cave caveEffect = Cave.CaveFetcher.GetCaveByCopy(caveLevel);
 
         if (type == Item.ItemEffectType.Retreat)

@@ -29,7 +29,7 @@ public class Window_Zazen : WindowBase
     {
         int playerLevel = (int)PlayerPrefsBridge.Instance.PlayerData.Level;
         HeroLevelUp heroLevel = HeroLevelUp.LevelUpFetcher.GetLevelUpByCopy(playerLevel);
-        int caveLevel = Mathf.Max(1, (int)PlayerPrefsBridge.Instance.PlayerData.CaveLevel);
+        int caveLevel = Mathf.Max(1, PlayerPrefsBridge.Instance.PlayerData.CaveLevel);
         Cave cave = Cave.CaveFetcher.GetCaveByCopy(caveLevel);
         int luck = PlayerPrefsBridge.Instance.PlayerData.GetLuck();
         bool isvip = PlayerPrefsBridge.Instance.PlayerData.IsVip();
