@@ -56,8 +56,7 @@ public class Window_ResourceMap : WindowBase
     private void S2C_ResMapDice(BinaryReader ios)
     {
         UIRootMgr.Instance.IsLoading = false;
-        NetPacket.S2C_ResMapDice packet = MessageBridge.Instance.S2C_ResMapDice(ios);
-        mPanelDice.Init(packet.DiceNum, PlayerPrefsBridge.Instance.ActivityData.resMapEvent, FreshPos);
+        mPanelDice.Init(MessageBridge.Instance.S2C_ResMapDice(ios).DiceNum, PlayerPrefsBridge.Instance.ActivityData.resMapEvent, FreshPos);
     }
 
     private void FreshPos()
