@@ -542,8 +542,7 @@ namespace GameServer
         {
             World world = role.Part<World>();
             WorldCreatorAccessor data = world.Data;
-            long now = AppTimer.CurTimeStampMsSecond;
-            if (now >= data.DailyFreshTime)
+            if (AppTimer.CurTimeStampMsSecond >= data.DailyFreshTime)
             {
                 data.ExchangeNumDic.Clear();
                 data.DailyFreshTime = ServerState.NextMidnight();
