@@ -122,8 +122,7 @@ namespace GameServer
                 session.Send(NetCode_S.ZazenFinish, StatusCode.NotOpen, null);
                 return;
             }
-            long now = AppTimer.CurTimeStampMsSecond;
-            long minutes = Math.Min(now - role.ZazenStartTime, GameConstUtils.max_zazen_time) / 60000;
+            long minutes = Math.Min(AppTimer.CurTimeStampMsSecond - role.ZazenStartTime, GameConstUtils.max_zazen_time) / 60000;
             HeroLevelUp level = HeroLevelUp.LevelUpFetcher.GetLevelUpByCopy(role.Level);
             Cave cave = Cave.CaveFetcher.GetCaveByCopy(Math.Max(1, role.CaveLevel));
             CaveRequests.ZazenPart zazen = role.Part<CaveRequests.ZazenPart>();
