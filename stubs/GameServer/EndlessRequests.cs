@@ -87,8 +87,7 @@ namespace GameServer
                 return;
             }
             EndlessMod mod = EndlessMod.EndlessModFetcher.GetEndlessModNoCopy(item.EndlessModId);
-            bool isVip = role.IsVip();
-            if (item.TowerIndex >= mod.HeroID.Length || item.FailNum >= VipAdditionExt.getValueByVip(VipAddition.MAX_ENDLESS_FAIL_NUM, isVip))
+            if (item.TowerIndex >= mod.HeroID.Length || item.FailNum >= VipAdditionExt.getValueByVip(VipAddition.MAX_ENDLESS_FAIL_NUM, role.IsVip()))
             {
                 session.Send(NetCode_S.EndlessChallenge, StatusCode.NotOpen, null);
                 return;
