@@ -122,8 +122,7 @@ namespace GameServer
                     }
                 }
                 // The most matches won; the first seat of them on a tie, as getMaxPointPlayer picks.
-                List<RaceEntrant> players = GroupPlayers[g];
-                Eight.Add(players.OrderByDescending(p => GroupMatches[g].Count(m => m.Outcome == p)).First());
+                Eight.Add(GroupPlayers[g].OrderByDescending(p => GroupMatches[g].Count(m => m.Outcome == p)).First());
             }
             int bouts = GameConstUtils.num_eight_race_daily_battle;
             for (int day = 0; day < EightMatches.Length; day++)
