@@ -178,7 +178,7 @@ namespace GameServer
             foreach (ServerSettings.ExistingRole existing in settings.Roles)
             {
                 RegisterPassport(existing.Account, existing.Password);
-                Role role = AddRole("passport:" + existing.Account, existing.ServerId, 1);
+                Role role = AddRole("passport:" + existing.Account, existing.ServerId, (byte)Hero.Sex.Male);
                 role.Name = existing.Name;
                 role.Level = existing.Level;
                 role.Sect = (byte)existing.Sect;
@@ -397,7 +397,7 @@ namespace GameServer
                 role.Uid = mNextRoleUid++;
                 role.AccountKey = accountKey;
                 role.ServerId = serverId;
-                role.Name = (sex == 1 ? "少侠" : "仙子") + role.Uid;
+                role.Name = (sex == (byte)Hero.Sex.Male ? "少侠" : "仙子") + role.Uid;
                 role.Sex = sex;
                 role.Level = Settings.NewRole.Level;
                 role.Exp = Settings.NewRole.Exp;
