@@ -52,8 +52,8 @@ public class RemainingClassesTests
             Assert.Equal(255, drawn[6].color.b);
             // Between the lines the colour runs from red towards blue: the first line's bottom is
             // above the center, the second line's top below it.
-            Assert.InRange((int)drawn[3].color.r, 128, 254);
-            Assert.InRange((int)drawn[4].color.r, 1, 127);
+            Assert.InRange(drawn[3].color.r, 128, 254);
+            Assert.InRange(drawn[4].color.r, 1, 127);
 
             gradient.enabled = false;
             game.Host.Wait(0.05f);

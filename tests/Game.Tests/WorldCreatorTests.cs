@@ -357,7 +357,7 @@ public class WorldCreatorTests
             long damage = CrossSage(game).DamageOn(2);
             Assert.InRange(damage, 200, 2000);
             Assert.Contains(MsgLine + ": 你对黑风老妖造成了" + damage + "点伤害。", screen);
-            Assert.Contains("Part_ItemSageBossInfo#2/TextHp: " + UnityEngine.Mathf.CeilToInt((float)(30000 - damage) / 30000f * 100f) + "%", screen);
+            Assert.Contains("Part_ItemSageBossInfo#2/TextHp: " + UnityEngine.Mathf.CeilToInt((30000 - damage) / 30000f * 100f) + "%", screen);
             Assert.Contains("Part_ItemSageBossInfo#2/TextFirstName: " + ServerSetting.GetServerName(1) + "-" + role.Name, screen);
 
             game.Click("Part_ItemSageBossInfo#2/BtnChallenge");
