@@ -315,8 +315,7 @@ namespace UnityEngine.UI
             {
                 if (mContent == null)
                 {
-                    Transform child = transform.Find("Content");
-                    mContent = child as RectTransform;
+                    mContent = transform.Find("Content") as RectTransform;
                     if (mContent == null)
                     {
                         mContent = (RectTransform)new GameObject("Content", typeof(RectTransform)).transform;

@@ -124,8 +124,7 @@ public class Host
     /// </summary>
     public string Open(string winName, string[] args)
     {
-        Assembly game = typeof(UIRootMgr).Assembly;
-        Type windowType = game.GetType(winName);
+        Type windowType = typeof(UIRootMgr).Assembly.GetType(winName);
         WinName name;
         if (windowType == null || !Enum.TryParse(winName, out name))
         {

@@ -351,8 +351,7 @@ public class CrossMapTests
             game.WaitFor("Part_ItemChildTower#2/TextName");
             game.Click("Part_ItemChildTower#2/BtnBattle");
             string screen = game.WaitFor("Panel_CrossChildGroup/Child2/BtnSet/Text: 更换");
-            string name = Child.ChildFetcher.GetChildByCopy(2).Name;
-            Assert.Contains("Panel_CrossChildGroup/Child2/TextName: " + name, screen);
+            Assert.Contains("Panel_CrossChildGroup/Child2/TextName: " + Child.ChildFetcher.GetChildByCopy(2).Name, screen);
             Assert.Contains("Window_CrossChildExpedition/TextStatus: 远征中", screen);
             Assert.DoesNotContain("Window_CrossChildExpeditionList", screen);
             Assert.Equal(2, role.Part<CrossMapPlayer>().ChildSlots[2]);
