@@ -19,8 +19,8 @@ namespace SeverStressTest
         {
             int robots = args.Length > 0 ? int.Parse(args[0]) : 3;
             int repeat = args.Length > 1 ? int.Parse(args[1]) : 2;
-            string list = args.Length > 2 ? args[2] : Path.Combine(AppContext.BaseDirectory, "Config", "ServerList.json");
-            ServerAreaInfo.Load(File.ReadAllText(list));
+            string listPath = args.Length > 2 ? args[2] : Path.Combine(AppContext.BaseDirectory, "Config", "ServerList.json");
+            ServerAreaInfo.Load(File.ReadAllText(listPath));
             Run(robots, repeat, Console.Out);
         }
 
