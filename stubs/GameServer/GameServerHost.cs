@@ -81,6 +81,10 @@ namespace GameServer
             catch (ObjectDisposedException)
             {
             }
+            catch (InvalidOperationException)
+            {
+                // Stopped before the loop's first accept.
+            }
         }
 
         public static void Main(string[] args)
