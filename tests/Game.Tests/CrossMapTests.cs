@@ -11,7 +11,6 @@ using Xunit;
 public class CrossMapTests
 {
     private const string Map = "Window_CrossMap/NodeRoot/Part_CrossMapBtnItem#";
-    private const int Pass = 1;
 
     [Fact]
     public void TheMapShowsTheCityOwnersAndAnOpenCityShowsItsTeams()
