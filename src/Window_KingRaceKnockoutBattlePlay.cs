@@ -172,15 +172,12 @@ public class Window_KingRaceKnockoutBattlePlay : WindowBase
                 // A missing game falls back to a default result; its row shows no result and no
                 // replay button.
                 bool hasResult = resultDic.TryGetValue(KingRaceAccessor.GetKnockoutBattleKey(round, mathIndex, i), out resultInfo);
-                if (!hasResult)
-                {
-                    resultInfo = new KingRaceResultInfo();
-                }
                 playObj.BtnPlay.gameObject.SetActive(hasResult);
 
                 // Result is read from the left player's side: true means playerList[0] won.
                 if (!hasResult)
                 {
+                    resultInfo = new KingRaceResultInfo();
                     playObj.TextResultL.text = string.Empty;
                     playObj.TextResultR.text = string.Empty;
                 }
