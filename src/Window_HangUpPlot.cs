@@ -72,7 +72,7 @@ public class Window_HangUpPlot : WindowBase
             }
             mViewObj.TextScrollView.AddNewTextLine(line, false);
         }
-        if (mCurPlotStr.Length > 0 && mCurPlotStr.Length % 2 == 0)
+        if (mCurPlotStr.Length % 2 == 0)
             mViewObj.TextScrollView.AddNewTextLine(mCurPlotStr[mCurPlotStr.Length - 1], false);
     }
 
