@@ -57,8 +57,14 @@ public class AdsSdkOneWay : MonoBehaviour, IAdsSDK
         OneWaySDK.onRewardedAdFinishEvent += (tag, state, sessionId) =>
         {
             TDebug.LogFormat("OneWaySDK RewardedAd Finish for tag: {0} state is:{1}  sessionId is: {2}", tag, state, sessionId);
-            // Success is reported whatever finish state the SDK passes.
-            OnADCallBack(AdsStatus.Success, "广告播放成功");
+            if (state == OneWaySDK.OneWaySDKFinishState.Completed)
+            {
+                OnADCallBack(AdsStatus.Success, "广告播放成功");
+            }
+            else
+            {
+                OnADCallBack(AdsStatus.Error, "广告播放失败");
+            }
         };
 
         OneWaySDK.onOneWaySDKDidErrorEvent += (err, msg) =>
