@@ -271,7 +271,7 @@ public class Window_CrossPrepareSpell : WindowBase
                 }
                 else
                 {
-                    spellList[i] = LSpell.SpellFetcher.GetSpellByCopy(this.GetNullNameByIndex(i));
+                    spellList[i] = LSpell.SpellFetcher.GetSpellByCopy(this.GetNullNameByIndex(prepareSpellPosList[i] < 0 ? prepareSpellPosList[i] : i));
                 }
             }
             else

@@ -67,7 +67,7 @@ public class Window_KingRaceSpell : WindowBase
         int[] godhoodPrepareSpells = PlayerPrefsBridge.Instance.GodhoodAccessor.GodhoodPrepareSpells;
 
         // Slot 5 is forced empty, so its waiting entry becomes the idle placeholder that
-        // GetNullNameByIndex gives for index 5.
+        // GetNullNameByIndex gives for -1.
         allSpells[5] = -1;
         this.mWaitSeletSpellList = this.GetSpellList(allSpells);
         FreshItem(this.mWaitSeletSpellList, this.mWaitObjList);
@@ -171,9 +171,9 @@ public class Window_KingRaceSpell : WindowBase
     }
 
     /// <summary>
-    /// Builds exactly six spells. Positive entries are inventory positions; zero, negatives and
-    /// missing entries become placeholders by slot. A short input array is logged as an error but
-    /// still padded.
+    /// Builds exactly six spells. Positive entries are inventory positions; -1 and -2 become idle
+    /// and normal attack, and zero and missing entries become placeholders by slot. A short input
+    /// array is logged as an error but still padded.
     /// </summary>
     private Spell[] GetSpellList(int[] prepareSpellPosList)
     {
@@ -190,7 +190,7 @@ public class Window_KingRaceSpell : WindowBase
                 }
                 else
                 {
-                    retSpell[i] = SpellFetcher.GetSpellByCopy(GetNullNameByIndex(i));
+                    retSpell[i] = SpellFetcher.GetSpellByCopy(GetNullNameByIndex(prepareSpellPosList[i] < 0 ? prepareSpellPosList[i] : i));
                 }
             }
             else

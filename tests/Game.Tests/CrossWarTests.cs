@@ -12,13 +12,13 @@ public class CrossWarTests
     private const int Idle = 10010;
     private const int Attack = 10000;
 
-    /// <summary>The first setup lists the spell bar: the settings' spell on slot 4, the slots' defaults on the others.</summary>
+    /// <summary>The first setup lists the spell bar: the settings' spell on slot 4, a normal attack on slot 5, the slots' defaults on the others.</summary>
     [Fact]
     public void TheIntroSavesTheWarPlayerAndOpensTheWarWindow()
     {
         using (var game = new GameSession(settings => settings.NewRole.SpellList = new[] { 0, 0, 0, 10100, 0, 0 }))
         {
-            Role role = game.EnterLobby();
+            Role role = game.EnterLobby(r => r.SpellList[4] = -2);
             string screen = SetUp(game);
 
             Assert.Contains("[WindowBig_CrossRace/ButtonMain] (disabled)", screen);
@@ -26,7 +26,7 @@ public class CrossWarTests
             CrossPlayer player = role.Part<CrossPlayer>();
             Assert.True(player.IsSaved);
             Assert.Equal(7, player.PromIdx);
-            Assert.Equal(new[] { 10100, Attack, Idle, Attack, Idle, Attack }, player.Spells);
+            Assert.Equal(new[] { 10100, Attack, Attack, Attack, Idle, Attack }, player.Spells);
         }
     }
 

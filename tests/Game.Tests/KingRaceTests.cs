@@ -135,7 +135,7 @@ public class KingRaceTests
     {
         using (var game = Race(KingRaceStage.Entry, -60))
         {
-            Role role = game.EnterLobby();
+            Role role = game.EnterLobby(r => r.SpellList[3] = -2);
             OpenLobby(game);
             game.WaitFor("Window_KingRaceSpell/BtnOk");
             game.Click("RootWaitSelectItem/Part_BattleSpellSelect#1/BtnBg");
@@ -154,7 +154,7 @@ public class KingRaceTests
             Assert.DoesNotContain("Window_KingRaceSpell", game.Host.Show());
             KingRaceRecord record = role.Part<KingRaceRecord>();
             Assert.Equal(1, record.PropertySession);
-            Assert.Equal(new[] { -2, -2, -2, -1, -1, -1 }, record.Spells);
+            Assert.Equal(new[] { -2, -2, -2, -2, -1, -1 }, record.Spells);
 
             game.Click("WindowBig_KingRace/BtnExit");
             OpenLobby(game);
